@@ -1,0 +1,1123 @@
+using System.Runtime.InteropServices;
+
+internal unsafe partial class Module1
+{
+    [return: MarshalAs(UnmanagedType.U1)]
+internal static unsafe bool TimerQueueEntryLess(std.kt* lhs, std.kt* rhs)
+{
+int isEarlier;
+// Entries are ordered only by the double at offset 0, the due time; the listener is not compared.
+// Equal times give false both ways, so ties keep a strict ordering.
+if (*(double*)lhs < *(double*)rhs)
+{
+isEarlier = 1;
+}
+else
+{
+isEarlier = 0;
+}
+bool result = (isEarlier != 0 ? true : false);
+return result;
+}
+internal static unsafe void InterruptSignalHandler(int signalNumber)
+{
+// The handler stops the multiplexer stored in the static field, so that field must point at a live
+// multiplexer whenever this handler is installed.
+AsynchronousBreak(multiplexerInstanceToAbortWithSigInt_);
+// Signal 2 is SIGINT, and 0 is the default action. After the first interrupt has asked the
+// multiplexer to stop, a second one no longer reaches this handler.
+signal(2, 0);
+}
+internal static unsafe double GetCurrentTimeMilliseconds(SocketReceiveMultiplexer.Implementation* implementation)
+{
+// timeGetTime counts milliseconds since Windows started in a 32-bit value. The count returns to 0
+// after about 49.7 days.
+double milliseconds = timeGetTime();
+return milliseconds;
+}
+internal static unsafe void DestroySocketIterator(std.ku* iterator)
+{
+DestroySocketConstIterator((std.kv*)iterator);
+}
+internal static unsafe void DestroySocketConstIterator(std.kv* iterator)
+{
+DestroySocketIteratorBase((std.kz*)iterator);
+}
+internal static unsafe void DestroyTimerListenerIterator(std.kw* iterator)
+{
+DestroyTimerListenerConstIterator((std.kx*)iterator);
+}
+internal static unsafe void DestroyTimerListenerConstIterator(std.kx* iterator)
+{
+DestroyTimerListenerIteratorBase((std.la*)iterator);
+}
+internal static unsafe void DestroyTimerQueueIterator(std.ky* iterator)
+{
+DestroyTimerQueueConstIterator((std.lb*)iterator);
+}
+internal static unsafe std.ku* AssignSocketIterator(std.ku* iterator, std.ku* source)
+{
+bdk((std.kv*)iterator, (std.kv*)source);
+return iterator;
+}
+internal static unsafe std.kz* AssignSocketIteratorBase(std.kz* iterator, std.kz* source)
+{
+all((std._Iterator_base12*)iterator, (std._Iterator_base12*)source);
+return iterator;
+}
+internal static unsafe void DestroySocketIteratorBase(std.kz* iterator)
+{
+aln((std._Iterator_base12*)iterator);
+}
+internal static unsafe std.la* AssignTimerListenerIteratorBase(std.la* iterator, std.la* source)
+{
+all((std._Iterator_base12*)iterator, (std._Iterator_base12*)source);
+return iterator;
+}
+internal static unsafe void DestroyTimerListenerIteratorBase(std.la* iterator)
+{
+aln((std._Iterator_base12*)iterator);
+}
+internal static unsafe void DestroyTimerQueueConstIterator(std.lb* iterator)
+{
+DestroyTimerQueueIteratorBase((std.lc*)iterator);
+}
+internal static unsafe std.ky* AssignTimerQueueIterator(std.ky* iterator, std.ky* source)
+{
+bdy((std.lb*)iterator, (std.lb*)source);
+return iterator;
+}
+internal static unsafe void DestroyTimerQueueIteratorBase(std.lc* iterator)
+{
+aln((std._Iterator_base12*)iterator);
+}
+internal static unsafe std.lc* AssignTimerQueueIteratorBase(std.lc* iterator, std.lc* source)
+{
+all((std._Iterator_base12*)iterator, (std._Iterator_base12*)source);
+return iterator;
+}
+internal static unsafe void DestroyMultiplexer(SocketReceiveMultiplexer* multiplexer)
+{
+SocketReceiveMultiplexer.Implementation* implementation = *(SocketReceiveMultiplexer.Implementation**)multiplexer;
+// The implementation pointer is the multiplexer's first field. A null one means there is nothing
+// to free.
+if (implementation != null)
+{
+DeleteImplementation(implementation, 1u);
+}
+}
+internal static unsafe void* DeleteImplementation(SocketReceiveMultiplexer.Implementation* implementation, uint flags)
+{
+bdb(implementation);
+// Bit 0 of flags selects whether the memory is freed after the teardown call. Either way the
+// original address is returned.
+if ((flags & 1u) != 0u)
+{
+delete((void*)implementation);
+}
+void* result = (void*)implementation;
+return result;
+}
+internal static unsafe void AttachSocketListener(SocketReceiveMultiplexer* multiplexer, UdpSocket* socket, PacketListener* listener)
+{
+bdc(*(SocketReceiveMultiplexer.Implementation**)multiplexer, socket, listener);
+}
+internal static unsafe void DetachSocketListener(SocketReceiveMultiplexer* multiplexer, UdpSocket* socket, PacketListener* listener)
+{
+bdd(*(SocketReceiveMultiplexer.Implementation**)multiplexer, socket, listener);
+}
+/// <summary>
+/// Two overloads: this one passes no initial delay, and the other takes the first delay separately
+/// from the period. Both are in milliseconds.
+/// </summary>
+internal static unsafe void AttachPeriodicTimerListener(SocketReceiveMultiplexer* multiplexer, int periodMilliseconds, TimerListener* listener)
+{
+bde(*(SocketReceiveMultiplexer.Implementation**)multiplexer, periodMilliseconds, listener);
+}
+internal static unsafe void AttachPeriodicTimerListener(SocketReceiveMultiplexer* multiplexer, int initialDelayMilliseconds, int periodMilliseconds, TimerListener* listener)
+{
+bde(*(SocketReceiveMultiplexer.Implementation**)multiplexer, initialDelayMilliseconds, periodMilliseconds, listener);
+}
+internal static unsafe void DetachPeriodicTimerListener(SocketReceiveMultiplexer* multiplexer, TimerListener* listener)
+{
+bdf(*(SocketReceiveMultiplexer.Implementation**)multiplexer, listener);
+}
+internal static unsafe void Run(SocketReceiveMultiplexer* multiplexer)
+{
+bdg(*(SocketReceiveMultiplexer.Implementation**)multiplexer);
+}
+internal static unsafe void Break(SocketReceiveMultiplexer* multiplexer)
+{
+bdh(*(SocketReceiveMultiplexer.Implementation**)multiplexer);
+}
+internal static unsafe void AsynchronousBreak(SocketReceiveMultiplexer* multiplexer)
+{
+bdi(*(SocketReceiveMultiplexer.Implementation**)multiplexer);
+}
+internal static unsafe void PushBackSocketListener(std.ld* vector, std.le* _Val)
+{
+// Layout of this vector: offset 4 is the first element, offset 8 one past the last element, offset
+// 12 one past the allocated storage, and offset 16 the allocator. The Tidy and iterator code cast
+// offset 0 to the container base.
+std.le** first = (std.le**)((nint)vector + 4);
+std.le** last = (std.le**)((nint)vector + 8);
+std.le** end = (std.le**)((nint)vector + 12);
+std.li* allocator = (std.li*)((nint)vector + 16);
+if (IsInsideSocketListeners(vector, AddressOfSocketListener(_Val)))
+{
+// _Val points into this vector's own storage, so its index is saved before any reserve. Growing
+// moves the elements, which would leave _Val pointing at freed memory; the source is then found
+// again as *first + index.
+uint index = (uint)(AddressOfSocketListener(_Val) - *first);
+// Storage is full only when last has reached end. Then room for one more element is reserved,
+// which grows the capacity by half (see GrowSocketListenerCapacity).
+if (*last == *end)
+{
+ReserveSocketListeners(vector, 1u);
+}
+bfz(vector, *last, *last);
+// The new element is built in place at last, and last is advanced only after construction.
+ConstructSocketListener(allocator, *last, ForwardSocketListener(*first + index));
+*last = *last + 1;
+}
+else
+{
+if (*last == *end)
+{
+ReserveSocketListeners(vector, 1u);
+}
+bfz(vector, *last, *last);
+// The source lies outside this vector, so it stays valid across the reserve and is used directly.
+ConstructSocketListener(allocator, *last, ForwardSocketListener(_Val));
+*last = *last + 1;
+}
+}
+internal static unsafe uint SocketListenerCount(std.ld* vector)
+{
+// The pointer difference counts elements, not bytes.
+uint count = (uint)(*(std.le**)((nint)vector + 8) - *(std.le**)((nint)vector + 4));
+return count;
+}
+internal static unsafe void PushBackTimerListener(std.lf* vector, AttachedTimerListener* _Val)
+{
+AttachedTimerListener** first = (AttachedTimerListener**)((nint)vector + 4);
+AttachedTimerListener** last = (AttachedTimerListener**)((nint)vector + 8);
+AttachedTimerListener** end = (AttachedTimerListener**)((nint)vector + 12);
+std.ll* allocator = (std.ll*)((nint)vector + 16);
+if (IsInsideTimerListeners(vector, AddressOfTimerListener(_Val)))
+{
+// Same aliasing rule as the socket list: keep the index, not the pointer, because
+// ReserveTimerListeners may move every element to new storage.
+uint index = (uint)(AddressOfTimerListener(_Val) - *first);
+if (*last == *end)
+{
+ReserveTimerListeners(vector, 1u);
+}
+bgi(vector, *last, *last);
+ConstructTimerListener(allocator, *last, ForwardTimerListener(*first + index));
+*last = *last + 1;
+}
+else
+{
+if (*last == *end)
+{
+ReserveTimerListeners(vector, 1u);
+}
+bgi(vector, *last, *last);
+ConstructTimerListener(allocator, *last, ForwardTimerListener(_Val));
+*last = *last + 1;
+}
+}
+internal static unsafe std.le* DereferenceSocketIterator(std.ku* iterator)
+{
+std.le* element = SocketIteratorPointer(iterator);
+return element;
+}
+internal static unsafe std.ku* IncrementSocketIterator(std.ku* iterator)
+{
+bgn((std.kv*)iterator);
+std.ku* result = iterator;
+return result;
+}
+[return: MarshalAs(UnmanagedType.U1)]
+internal static unsafe bool SocketIteratorsEqual(std.kv* iterator, std.kv* _Right)
+{
+bgo(iterator, _Right);
+int isEqual;
+// Equality depends only on the element pointer at offset 8. The call above runs on both iterators
+// first.
+if (*(void**)((nint)iterator + 8) == *(void**)((nint)_Right + 8))
+{
+isEqual = 1;
+}
+else
+{
+isEqual = 0;
+}
+bool result = isEqual != 0;
+return result;
+}
+[return: MarshalAs(UnmanagedType.U1)]
+internal static unsafe bool SocketIteratorsDiffer(std.kv* iterator, std.kv* _Right)
+{
+int differs;
+if (!SocketIteratorsEqual(iterator, _Right))
+{
+differs = 1;
+}
+else
+{
+differs = 0;
+}
+bool result = differs != 0;
+return result;
+}
+internal static unsafe AttachedTimerListener* TimerListenerIteratorPointer(std.kw* iterator)
+{
+AttachedTimerListener* element = bgq((std.kx*)iterator);
+return element;
+}
+internal static unsafe AttachedTimerListener* DereferenceTimerListenerIterator(std.kw* iterator)
+{
+AttachedTimerListener* element = TimerListenerIteratorPointer(iterator);
+return element;
+}
+internal static unsafe std.kw* IncrementTimerListenerIterator(std.kw* iterator)
+{
+bgr((std.kx*)iterator);
+std.kw* result = iterator;
+return result;
+}
+[return: MarshalAs(UnmanagedType.U1)]
+internal static unsafe bool TimerListenerIteratorsDiffer(std.kx* iterator, std.kx* _Right)
+{
+int differs;
+if (!TimerListenerIteratorsEqual(iterator, _Right))
+{
+differs = 1;
+}
+else
+{
+differs = 0;
+}
+bool result = differs != 0;
+return result;
+}
+internal static unsafe void PushBackTimerQueueEntry(std.lh* vector, std.kt* _Val)
+{
+std.kt** first = (std.kt**)((nint)vector + 4);
+std.kt** last = (std.kt**)((nint)vector + 8);
+std.kt** end = (std.kt**)((nint)vector + 12);
+std.lr* allocator = (std.lr*)((nint)vector + 16);
+if (IsInsideTimerQueue(vector, AddressOfTimerQueueEntry(_Val)))
+{
+// Same aliasing rule: an entry taken from this queue is found again by index after
+// ReserveTimerQueue, since a reallocation would leave the old pointer dangling.
+uint index = (uint)(AddressOfTimerQueueEntry(_Val) - *first);
+if (*last == *end)
+{
+ReserveTimerQueue(vector, 1u);
+}
+bhc(vector, *last, *last);
+ConstructTimerQueueEntryAt(allocator, *last, ForwardTimerQueueEntry(*first + index));
+*last = *last + 1;
+}
+else
+{
+if (*last == *end)
+{
+ReserveTimerQueue(vector, 1u);
+}
+bhc(vector, *last, *last);
+ConstructTimerQueueEntryAt(allocator, *last, ForwardTimerQueueEntry(_Val));
+*last = *last + 1;
+}
+}
+[return: MarshalAs(UnmanagedType.U1)]
+internal static unsafe bool IsTimerQueueEmpty(std.lh* vector)
+{
+int isEmpty;
+// The queue is empty exactly when first equals last, including when both are null.
+if (*(std.kt**)((nint)vector + 4) == *(std.kt**)((nint)vector + 8))
+{
+isEmpty = 1;
+}
+else
+{
+isEmpty = 0;
+}
+bool result = isEmpty != 0;
+return result;
+}
+internal static unsafe std.kt* DereferenceTimerQueueIterator(std.ky* iterator)
+{
+std.kt* element = TimerQueueIteratorPointer(iterator);
+return element;
+}
+internal static unsafe std.ky* IncrementTimerQueueIterator(std.ky* iterator)
+{
+bhh((std.lb*)iterator);
+std.ky* result = iterator;
+return result;
+}
+[return: MarshalAs(UnmanagedType.U1)]
+internal static unsafe bool TimerQueueIteratorsDiffer(std.lb* iterator, std.lb* _Right)
+{
+int differs;
+if (!TimerQueueIteratorsEqual(iterator, _Right))
+{
+differs = 1;
+}
+else
+{
+differs = 0;
+}
+bool result = differs != 0;
+return result;
+}
+internal static unsafe void DestroySocketListenerRange(std.ld* vector, std.le* _First, std.le* _Last)
+{
+DestroySocketListenerElements(_First, _Last, (std.li*)((nint)vector + 16));
+}
+[return: MarshalAs(UnmanagedType.U1)]
+internal static unsafe bool IsInsideSocketListeners(std.ld* vector, std.le* _Ptr)
+{
+std.le* first = *(std.le**)((nint)vector + 4);
+std.le* last = *(std.le**)((nint)vector + 8);
+int isInside;
+// The range is half-open, [first, last). A pointer equal to last, or any pointer when the vector
+// is empty, counts as outside.
+if (!(_Ptr >= last) && !(first > _Ptr))
+{
+isInside = 1;
+}
+else
+{
+isInside = 0;
+}
+bool result = isInside != 0;
+return result;
+}
+internal static unsafe void ReserveSocketListeners(std.ld* vector, uint _Count)
+{
+uint size = SocketListenerCount(vector);
+// The check is written as max - count < size, so size + count is never computed when it would pass
+// the maximum or wrap around. Example: max 536870911, count 1 and size 536870911 give 536870910 <
+// size, so this branch is taken.
+if (SocketListenerMaxSize(vector) - _Count < size)
+{
+bhn(vector);
+}
+else
+{
+size = size + _Count;
+if (size > SocketListenerCapacity(vector))
+{
+bhj(vector, GrowSocketListenerCapacity(vector, size));
+}
+}
+}
+internal static unsafe void TidySocketListeners(std.ld* vector)
+{
+std.le** first = (std.le**)((nint)vector + 4);
+std.le** last = (std.le**)((nint)vector + 8);
+std.le** end = (std.le**)((nint)vector + 12);
+// A null first pointer means storage was never allocated, so only the three pointers are reset.
+if (*first != null)
+{
+bsr((std._Container_base12*)vector);
+// Elements are destroyed before their storage is released. The pointers are cleared afterwards
+// whether or not anything was freed, so tidying twice is harmless.
+DestroySocketListenerRange(vector, *first, *last);
+DeallocateSocketListeners((std.li*)((nint)vector + 16), *first, (uint)(*end - *first));
+}
+*first = null;
+*last = null;
+*end = null;
+}
+internal static unsafe std.li* ConstructSocketListenerAllocator(std.li* allocator)
+{
+// The allocator holds no state, so constructing or copying it only returns the same address.
+return allocator;
+}
+internal static unsafe std.li* CopySocketListenerAllocator(std.li* allocator, std.li* source)
+{
+return allocator;
+}
+internal static unsafe void DestroyTimerListenerRange(std.lf* vector, AttachedTimerListener* _First, AttachedTimerListener* _Last)
+{
+DestroyTimerListenerElements(_First, _Last, (std.ll*)((nint)vector + 16));
+}
+[return: MarshalAs(UnmanagedType.U1)]
+internal static unsafe bool IsInsideTimerListeners(std.lf* vector, AttachedTimerListener* _Ptr)
+{
+AttachedTimerListener* first = *(AttachedTimerListener**)((nint)vector + 4);
+AttachedTimerListener* last = *(AttachedTimerListener**)((nint)vector + 8);
+int isInside;
+if (!(_Ptr >= last) && !(first > _Ptr))
+{
+isInside = 1;
+}
+else
+{
+isInside = 0;
+}
+bool result = isInside != 0;
+return result;
+}
+internal static unsafe void ReserveTimerListeners(std.lf* vector, uint _Count)
+{
+uint size = TimerListenerCount(vector);
+if (TimerListenerMaxSize(vector) - _Count < size)
+{
+bhu(vector);
+}
+else
+{
+size = size + _Count;
+if (size > TimerListenerCapacity(vector))
+{
+bhp(vector, GrowTimerListenerCapacity(vector, size));
+}
+}
+}
+internal static unsafe void TidyTimerListeners(std.lf* vector)
+{
+AttachedTimerListener** first = (AttachedTimerListener**)((nint)vector + 4);
+AttachedTimerListener** last = (AttachedTimerListener**)((nint)vector + 8);
+AttachedTimerListener** end = (AttachedTimerListener**)((nint)vector + 12);
+if (*first != null)
+{
+bsr((std._Container_base12*)vector);
+DestroyTimerListenerRange(vector, *first, *last);
+DeallocateTimerListeners((std.ll*)((nint)vector + 16), *first, (uint)(*end - *first));
+}
+*first = null;
+*last = null;
+*end = null;
+}
+internal static unsafe std.ll* ConstructTimerListenerAllocator(std.ll* allocator)
+{
+return allocator;
+}
+internal static unsafe std.ll* CopyTimerListenerAllocator(std.ll* allocator, std.ll* source)
+{
+return allocator;
+}
+internal static unsafe std.ku* ConstructSocketIterator(std.ku* iterator, std.le* _Parg, std._Container_base12* _Pvector)
+{
+bdk((std.kv*)iterator, _Parg, _Pvector);
+return iterator;
+}
+internal static unsafe std.le* SocketIteratorPointer(std.ku* iterator)
+{
+std.le* element = bhw((std.kv*)iterator);
+return element;
+}
+internal static unsafe std.kw* ConstructTimerListenerIterator(std.kw* iterator, AttachedTimerListener* _Parg, std._Container_base12* _Pvector)
+{
+bdn((std.kx*)iterator, _Parg, _Pvector);
+return iterator;
+}
+[return: MarshalAs(UnmanagedType.U1)]
+internal static unsafe bool TimerListenerIteratorsEqual(std.kx* iterator, std.kx* _Right)
+{
+bhx(iterator, _Right);
+int isEqual;
+// As with socket iterators, only the element pointer at offset 8 decides equality.
+if (*(void**)((nint)iterator + 8) == *(void**)((nint)_Right + 8))
+{
+isEqual = 1;
+}
+else
+{
+isEqual = 0;
+}
+bool result = isEqual != 0;
+return result;
+}
+internal static unsafe uint PointerVectorCount(std.lg* vector)
+{
+uint count = (uint)(*(void***)((nint)vector + 8) - *(void***)((nint)vector + 4));
+return count;
+}
+internal static unsafe void TidyPointerVector(std.lg* vector)
+{
+void*** first = (void***)((nint)vector + 4);
+void*** last = (void***)((nint)vector + 8);
+void*** end = (void***)((nint)vector + 12);
+if (*first != null)
+{
+bsr((std._Container_base12*)vector);
+DestroyPointerVectorRange(vector, *first, *last);
+DeallocatePointers((std.lo*)((nint)vector + 16), *first, (uint)(*end - *first));
+}
+*first = null;
+*last = null;
+*end = null;
+}
+internal static unsafe std.lo* ConstructPointerAllocator(std.lo* allocator)
+{
+return allocator;
+}
+internal static unsafe std.lo* CopyPointerAllocator(std.lo* allocator, std.lo* source)
+{
+return allocator;
+}
+[return: MarshalAs(UnmanagedType.U1)]
+internal static unsafe bool IsInsideTimerQueue(std.lh* vector, std.kt* _Ptr)
+{
+std.kt* first = *(std.kt**)((nint)vector + 4);
+std.kt* last = *(std.kt**)((nint)vector + 8);
+int isInside;
+if (!(_Ptr >= last) && !(first > _Ptr))
+{
+isInside = 1;
+}
+else
+{
+isInside = 0;
+}
+bool result = isInside != 0;
+return result;
+}
+internal static unsafe void ReserveTimerQueue(std.lh* vector, uint _Count)
+{
+uint size = TimerQueueCount(vector);
+if (TimerQueueMaxSize(vector) - _Count < size)
+{
+bii(vector);
+}
+else
+{
+size = size + _Count;
+if (size > TimerQueueCapacity(vector))
+{
+bic(vector, GrowTimerQueueCapacity(vector, size));
+}
+}
+}
+internal static unsafe void TidyTimerQueue(std.lh* vector)
+{
+std.kt** first = (std.kt**)((nint)vector + 4);
+std.kt** last = (std.kt**)((nint)vector + 8);
+std.kt** end = (std.kt**)((nint)vector + 12);
+if (*first != null)
+{
+bsr((std._Container_base12*)vector);
+DestroyTimerQueueRange(vector, *first, *last);
+DeallocateTimerQueueEntries((std.lr*)((nint)vector + 16), *first, (uint)(*end - *first));
+}
+*first = null;
+*last = null;
+*end = null;
+}
+internal static unsafe std.lr* ConstructTimerQueueAllocator(std.lr* allocator)
+{
+return allocator;
+}
+internal static unsafe std.lr* CopyTimerQueueAllocator(std.lr* allocator, std.lr* source)
+{
+return allocator;
+}
+internal static unsafe std.ky* ConstructTimerQueueIterator(std.ky* iterator, std.kt* _Parg, std._Container_base12* _Pvector)
+{
+bdy((std.lb*)iterator, _Parg, _Pvector);
+return iterator;
+}
+internal static unsafe std.kt* TimerQueueIteratorPointer(std.ky* iterator)
+{
+std.kt* element = bik((std.lb*)iterator);
+return element;
+}
+[return: MarshalAs(UnmanagedType.U1)]
+internal static unsafe bool TimerQueueIteratorsEqual(std.lb* iterator, std.lb* _Right)
+{
+bil(iterator, _Right);
+int isEqual;
+// Only the element pointer at offset 8 decides equality.
+if (*(void**)((nint)iterator + 8) == *(void**)((nint)_Right + 8))
+{
+isEqual = 1;
+}
+else
+{
+isEqual = 0;
+}
+bool result = isEqual != 0;
+return result;
+}
+internal static unsafe uint SocketListenerCapacity(std.ld* vector)
+{
+uint capacity = (uint)(*(std.le**)((nint)vector + 12) - *(std.le**)((nint)vector + 4));
+return capacity;
+}
+internal static unsafe uint SocketListenerMaxSize(std.ld* vector)
+{
+uint maxSize = SocketListenerAllocatorMaxSize((std.li*)((nint)vector + 16));
+return maxSize;
+}
+internal static unsafe uint GrowSocketListenerCapacity(std.ld* vector, uint _Count)
+{
+uint capacity = SocketListenerCapacity(vector);
+int grown;
+// Growth is 1.5 times the capacity, for example 10 becomes 15. When that would pass the maximum,
+// grown is 0, so the requested count is used instead.
+if (SocketListenerMaxSize(vector) - capacity / 2u < capacity)
+{
+grown = 0;
+}
+else
+{
+grown = (int)(capacity + capacity / 2u);
+}
+capacity = (uint)grown;
+// The request wins whenever growth is too small. Capacity 0 grows to 0 and capacity 1 grows to 1,
+// so a push into either gets exactly _Count.
+if (capacity < _Count)
+{
+capacity = _Count;
+}
+uint result = capacity;
+return result;
+}
+internal static unsafe void DeallocateSocketListeners(std.li* allocator, std.le* _Ptr, uint count)
+{
+// The count is not needed here: the whole block is released with delete.
+delete((void*)_Ptr);
+}
+internal static unsafe uint TimerListenerCapacity(std.lf* vector)
+{
+uint capacity = (uint)(*(AttachedTimerListener**)((nint)vector + 12) - *(AttachedTimerListener**)((nint)vector + 4));
+return capacity;
+}
+internal static unsafe uint TimerListenerCount(std.lf* vector)
+{
+uint count = (uint)(*(AttachedTimerListener**)((nint)vector + 8) - *(AttachedTimerListener**)((nint)vector + 4));
+return count;
+}
+internal static unsafe uint TimerListenerMaxSize(std.lf* vector)
+{
+uint maxSize = TimerListenerAllocatorMaxSize((std.ll*)((nint)vector + 16));
+return maxSize;
+}
+internal static unsafe uint GrowTimerListenerCapacity(std.lf* vector, uint _Count)
+{
+uint capacity = TimerListenerCapacity(vector);
+int grown;
+// Same 1.5x growth rule as the socket list. Example: capacity 4 becomes 6, and capacity 0 falls
+// back to _Count.
+if (TimerListenerMaxSize(vector) - capacity / 2u < capacity)
+{
+grown = 0;
+}
+else
+{
+grown = (int)(capacity + capacity / 2u);
+}
+capacity = (uint)grown;
+if (capacity < _Count)
+{
+capacity = _Count;
+}
+uint result = capacity;
+return result;
+}
+internal static unsafe void DeallocateTimerListeners(std.ll* allocator, AttachedTimerListener* _Ptr, uint count)
+{
+delete((void*)_Ptr);
+}
+[return: MarshalAs(UnmanagedType.U1)]
+internal static unsafe bool BuyPointerVector(std.lg* vector, uint _Capacity)
+{
+void*** first = (void***)((nint)vector + 4);
+void*** last = (void***)((nint)vector + 8);
+void*** end = (void***)((nint)vector + 12);
+*first = null;
+*last = null;
+*end = null;
+bool result;
+// A zero capacity allocates nothing and returns false, with all three pointers left null.
+if (_Capacity == 0u)
+{
+result = false;
+}
+else
+{
+if (PointerVectorMaxSize(vector) < _Capacity)
+{
+bir(vector);
+}
+else
+{
+*first = AllocatePointers((std.lo*)((nint)vector + 16), _Capacity);
+*last = *first;
+*end = *first + _Capacity;
+}
+result = true;
+}
+return result;
+}
+internal static unsafe void DestroyPointerVectorRange(std.lg* vector, void** _First, void** _Last)
+{
+DestroyPointerElements(_First, _Last, (std.lo*)((nint)vector + 16));
+}
+internal static unsafe void** FillPointerVector(std.lg* vector, void** _Ptr, uint _Count, void** _Pval)
+{
+UninitializedFillPointers(_Ptr, _Count, _Pval, (std.lo*)((nint)vector + 16));
+// Returns one past the last filled slot. Example: _Ptr + 3 after filling 3 pointers.
+void** result = _Ptr + _Count;
+return result;
+}
+internal static unsafe void DeallocatePointers(std.lo* allocator, void** _Ptr, uint count)
+{
+delete((void*)_Ptr);
+}
+internal static unsafe uint TimerQueueCapacity(std.lh* vector)
+{
+uint capacity = (uint)(*(std.kt**)((nint)vector + 12) - *(std.kt**)((nint)vector + 4));
+return capacity;
+}
+internal static unsafe uint TimerQueueCount(std.lh* vector)
+{
+uint count = (uint)(*(std.kt**)((nint)vector + 8) - *(std.kt**)((nint)vector + 4));
+return count;
+}
+internal static unsafe uint TimerQueueMaxSize(std.lh* vector)
+{
+uint maxSize = TimerQueueAllocatorMaxSize((std.lr*)((nint)vector + 16));
+return maxSize;
+}
+internal static unsafe void DestroyTimerQueueRange(std.lh* vector, std.kt* _First, std.kt* _Last)
+{
+DestroyTimerQueueElements(_First, _Last, (std.lr*)((nint)vector + 16));
+}
+internal static unsafe uint GrowTimerQueueCapacity(std.lh* vector, uint _Count)
+{
+uint capacity = TimerQueueCapacity(vector);
+int grown;
+// Same 1.5x growth rule. Example: capacity 2 becomes 3, and if the maximum would be passed the
+// requested count is used.
+if (TimerQueueMaxSize(vector) - capacity / 2u < capacity)
+{
+grown = 0;
+}
+else
+{
+grown = (int)(capacity + capacity / 2u);
+}
+capacity = (uint)grown;
+if (capacity < _Count)
+{
+capacity = _Count;
+}
+uint result = capacity;
+return result;
+}
+internal static unsafe void DeallocateTimerQueueEntries(std.lr* allocator, std.kt* _Ptr, uint count)
+{
+delete((void*)_Ptr);
+}
+internal static unsafe std.kz* ConstructSocketIteratorBase(std.kz* iterator)
+{
+all((std._Iterator_base12*)iterator);
+return iterator;
+}
+internal static unsafe std.la* ConstructTimerListenerIteratorBase(std.la* iterator)
+{
+all((std._Iterator_base12*)iterator);
+return iterator;
+}
+internal static unsafe std.lc* ConstructTimerQueueIteratorBase(std.lc* iterator)
+{
+all((std._Iterator_base12*)iterator);
+return iterator;
+}
+internal static unsafe std.le* AllocateSocketListeners(std.li* allocator, uint _Count)
+{
+std.le* memory = bjy(_Count, 0);
+return memory;
+}
+internal static unsafe uint SocketListenerAllocatorMaxSize(std.li* allocator)
+{
+// 0xFFFFFFFF / 8 rounded down, which matches an 8-byte socket-listener pair (listener at offset 0,
+// socket at offset 4). The 0 < count test keeps the result at least 1.
+uint count = 536870911u;
+uint result;
+if (0u < count)
+{
+result = count;
+}
+else
+{
+result = 1u;
+}
+return result;
+}
+internal static unsafe AttachedTimerListener* AllocateTimerListeners(std.ll* allocator, uint _Count)
+{
+AttachedTimerListener* memory = bjz(_Count, 0);
+return memory;
+}
+internal static unsafe uint TimerListenerAllocatorMaxSize(std.ll* allocator)
+{
+// 0xFFFFFFFF / 12 rounded down, so a count at or below this still fits in 32 bits of bytes.
+uint count = 357913941u;
+uint result;
+if (0u < count)
+{
+result = count;
+}
+else
+{
+result = 1u;
+}
+return result;
+}
+internal static unsafe uint PointerVectorMaxSize(std.lg* vector)
+{
+uint maxSize = PointerAllocatorMaxSize((std.lo*)((nint)vector + 16));
+return maxSize;
+}
+internal static unsafe void** AllocatePointers(std.lo* allocator, uint _Count)
+{
+void** memory = bka(_Count, 0);
+return memory;
+}
+internal static unsafe std.kt* AllocateTimerQueueEntries(std.lr* allocator, uint _Count)
+{
+std.kt* memory = bkb(_Count, 0);
+return memory;
+}
+internal static unsafe uint TimerQueueAllocatorMaxSize(std.lr* allocator)
+{
+// 0xFFFFFFFF / 24 rounded down, which matches a timer-queue entry with a double at offset 0 and
+// the listener starting at offset 8.
+uint count = 178956970u;
+uint result;
+if (0u < count)
+{
+result = count;
+}
+else
+{
+result = 1u;
+}
+return result;
+}
+internal static unsafe uint PointerAllocatorMaxSize(std.lo* allocator)
+{
+// 0xFFFFFFFF / 4 rounded down, for 4-byte pointer elements.
+uint count = 1073741823u;
+uint result;
+if (0u < count)
+{
+result = count;
+}
+else
+{
+result = 1u;
+}
+return result;
+}
+internal static unsafe std.le* ConstructSocketListenerPair(std.le* pair, PacketListener** _Val1, UdpSocket** _Val2)
+{
+InitializeSocketListenerPair(pair, ForwardPacketListener(_Val1), ForwardUdpSocket(_Val2));
+std.le* result = pair;
+return result;
+}
+internal static unsafe std.le* AddressOfSocketListener(std.le* _Val)
+{
+std.le* address = _Val;
+return address;
+}
+internal static unsafe std.le* ForwardSocketListener(std.le* _Arg)
+{
+std.le* forwarded = _Arg;
+return forwarded;
+}
+internal static unsafe void ConstructSocketListener(std.li* _Alval, std.le* _Pdest, std.le* _Src)
+{
+bkc(_Alval, _Pdest, ForwardSocketListener(_Src));
+}
+internal static unsafe std.le* CopySocketListenerRange(std.le* _First, std.le* _Last, std.le* _Dest)
+{
+std.le* result;
+std._Nonscalar_ptr_iterator_tag category = SocketListenerPointerCategory(_First, _Dest);
+result = bjd(_First, _Last, _Dest, category);
+return result;
+}
+internal static unsafe AttachedTimerListener* AddressOfTimerListener(AttachedTimerListener* _Val)
+{
+AttachedTimerListener* address = _Val;
+return address;
+}
+internal static unsafe AttachedTimerListener* ForwardTimerListener(AttachedTimerListener* _Arg)
+{
+AttachedTimerListener* forwarded = _Arg;
+return forwarded;
+}
+internal static unsafe void ConstructTimerListener(std.ll* _Alval, AttachedTimerListener* _Pdest, AttachedTimerListener* _Src)
+{
+bkd(_Alval, _Pdest, ForwardTimerListener(_Src));
+}
+internal static unsafe AttachedTimerListener* CopyTimerListenerRange(AttachedTimerListener* _First, AttachedTimerListener* _Last, AttachedTimerListener* _Dest)
+{
+AttachedTimerListener* result;
+std._Nonscalar_ptr_iterator_tag category = bky(_First, _Dest);
+result = bjh(_First, _Last, _Dest, category);
+return result;
+}
+internal static unsafe void** ForwardPointer(void** _Val)
+{
+void** forwarded = _Val;
+return forwarded;
+}
+internal static unsafe std.kt* AddressOfTimerQueueEntry(std.kt* _Val)
+{
+std.kt* address = _Val;
+return address;
+}
+internal static unsafe std.kt* ForwardTimerQueueEntry(std.kt* _Arg)
+{
+std.kt* forwarded = _Arg;
+return forwarded;
+}
+internal static unsafe void ConstructTimerQueueEntryAt(std.lr* _Alval, std.kt* _Pdest, std.kt* _Src)
+{
+bke(_Alval, _Pdest, ForwardTimerQueueEntry(_Src));
+}
+internal static unsafe void DestroySocketListenerElements(std.le* _First, std.le* _Last, std.li* _Al)
+{
+std._Nonscalar_ptr_iterator_tag category = SocketListenerPointerCategory(_First, _Last);
+bjm(_First, _Last, _Al, category);
+}
+internal static unsafe std.gy* WrapSocketListenerAllocator(std.gy* wrapper, std.li* allocator)
+{
+return wrapper;
+}
+internal static unsafe void DestroyTimerListenerElements(AttachedTimerListener* _First, AttachedTimerListener* _Last, std.ll* _Al)
+{
+std._Nonscalar_ptr_iterator_tag category = bky(_First, _Last);
+bjo(_First, _Last, _Al, category);
+}
+internal static unsafe std.gy* WrapTimerListenerAllocator(std.gy* wrapper, std.ll* allocator)
+{
+return wrapper;
+}
+internal static unsafe std.gy* WrapPointerAllocator(std.gy* wrapper, std.lo* allocator)
+{
+return wrapper;
+}
+internal static unsafe std.gy* WrapTimerQueueAllocator(std.gy* wrapper, std.lr* allocator)
+{
+return wrapper;
+}
+internal static unsafe std.le* UninitializedMoveSocketListeners(std.ld* vector, std.le* _First, std.le* _Last, std.le* _Ptr)
+{
+std.le* result = bkz(_First, _Last, _Ptr, (std.li*)((nint)vector + 16));
+return result;
+}
+internal static unsafe AttachedTimerListener* UninitializedMoveTimerListeners(std.lf* vector, AttachedTimerListener* _First, AttachedTimerListener* _Last, AttachedTimerListener* _Ptr)
+{
+AttachedTimerListener* result = bla(_First, _Last, _Ptr, (std.ll*)((nint)vector + 16));
+return result;
+}
+internal static unsafe void DestroyPointerElements(void** _First, void** _Last, std.lo* _Al)
+{
+std._Scalar_ptr_iterator_tag category = blb(_First, _Last);
+bju(_First, _Last, _Al, category);
+}
+internal static unsafe void UninitializedFillPointers(void** _First, uint _Count, void** _Pval, std.lo* _Al)
+{
+std._Scalar_ptr_iterator_tag category = blb(_First, _First);
+bld(_First, _Count, _Pval, _Al, blc(_First), category);
+}
+internal static unsafe std.kt* UninitializedMoveTimerQueueEntries(std.lh* vector, std.kt* _First, std.kt* _Last, std.kt* _Ptr)
+{
+std.kt* result = ble(_First, _Last, _Ptr, (std.lr*)((nint)vector + 16));
+return result;
+}
+internal static unsafe void DestroyTimerQueueElements(std.kt* _First, std.kt* _Last, std.lr* _Al)
+{
+std._Nonscalar_ptr_iterator_tag category = blf(_First, _Last);
+bjx(_First, _Last, _Al, category);
+}
+internal static unsafe int TimerQueueIteratorDistance(std.ky* iterator, std.lb* _Right)
+{
+int distance = TimerQueueConstIteratorDistance((std.lb*)iterator, _Right);
+return distance;
+}
+internal static unsafe int TimerQueueConstIteratorDistance(std.lb* iterator, std.lb* _Right)
+{
+bil(iterator, _Right);
+// Signed count of elements between the two positions. It is negative when iterator comes before
+// _Right, for example -2 for two entries earlier.
+int distance = (int)(*(std.kt**)((nint)iterator + 8) - *(std.kt**)((nint)_Right + 8));
+return distance;
+}
+internal static unsafe PacketListener** ForwardPacketListener(PacketListener** _Arg)
+{
+PacketListener** forwarded = _Arg;
+return forwarded;
+}
+internal static unsafe UdpSocket** ForwardUdpSocket(UdpSocket** _Arg)
+{
+UdpSocket** forwarded = _Arg;
+return forwarded;
+}
+internal static unsafe std.le* InitializeSocketListenerPair(std.le* pair, PacketListener** _Val1, UdpSocket** _Val2)
+{
+blm((std.lz*)pair, ForwardPacketListener(_Val1), ForwardUdpSocket(_Val2));
+return pair;
+}
+internal static unsafe std.le* CopySocketListenerPair(std.le* pair, std.le* _Right)
+{
+// The pair holds the PacketListener at offset 0 and the UdpSocket at offset 4.
+blk((std.lz*)pair, bln((PacketListener**)_Right), blo((UdpSocket**)((nint)_Right + 4)));
+return pair;
+}
+internal static unsafe std.le* FindSocketListener(std.le* _First, std.le* _Last, std.le* _Val)
+{
+// Linear search from _First. It returns _Last when no element matches _Val.
+while (_First != _Last && !blr(_First, _Val))
+{
+_First = _First + 1;
+}
+std.le* found = _First;
+return found;
+}
+internal static unsafe std.ku* RewrapSocketIterator(std.ku* _Iter, std.le* _Right)
+{
+std.ku* result = blh(_Iter, _Right);
+return result;
+}
+internal static unsafe double* ForwardTime(double* _Arg)
+{
+double* forwarded = _Arg;
+return forwarded;
+}
+internal static unsafe AttachedTimerListener* ForwardTimerListenerValue(AttachedTimerListener* _Arg)
+{
+AttachedTimerListener* forwarded = _Arg;
+return forwarded;
+}
+internal static unsafe std.kt* ConstructTimerQueueEntry(std.kt* entry, double* _Val1, AttachedTimerListener* _Val2)
+{
+bls((std.ly*)entry, ForwardTime(_Val1), ForwardTimerListenerValue(_Val2));
+return entry;
+}
+internal static unsafe std.kt* CopyTimerQueueEntry(std.kt* entry, std.kt* _Right)
+{
+// A timer-queue entry holds its due time (double) at offset 0 and the AttachedTimerListener from
+// offset 8.
+blg((std.ly*)entry, ForwardTime((double*)_Right), ForwardTimerListener((AttachedTimerListener*)((nint)_Right + 8)));
+return entry;
+}
+internal static unsafe std._Nonscalar_ptr_iterator_tag SocketListenerPointerCategory(std.le* _First, std.le* _Last)
+{
+// Only the tag type matters; it selects the non-scalar overload in the called helpers.
+std._Nonscalar_ptr_iterator_tag category = default(std._Nonscalar_ptr_iterator_tag);
+return category;
+}
+}

@@ -1,0 +1,1064 @@
+using System;
+using System.Runtime.InteropServices;
+
+unsafe partial class Module1
+{
+    /// <summary>
+    /// Format values are single-bit flags. `ByteSwapBuffer` matches them exactly, so combined flags
+    /// match no branch.
+    /// </summary>
+    private const uint FormatSInt16 = 0x2U;
+    private const uint FormatSInt24 = 0x4U;
+    private const uint FormatSInt32 = 0x8U;
+    private const uint FormatFloat32 = 0x10U;
+    private const uint FormatFloat64 = 0x20U;
+
+    /// <summary>
+    /// Reverses byte order in place for `samples` samples. The buffer must hold `samples` × 2, 4 or
+    /// 8 bytes, depending on format. Any format not listed leaves the buffer untouched.
+    /// </summary>
+    internal static unsafe void ByteSwapBuffer(RtApi* p, sbyte* buffer, uint samples, uint format)
+    {
+        sbyte* s = buffer;
+        sbyte t;
+        if (format == FormatSInt16)
+            for (uint i = 0U; i < samples; ++i)
+            {
+                // Swap 1st and 2nd bytes.
+                t = *s;
+                *s = *(s + 1);
+                *(s + 1) = t;
+                // Increment 2 bytes.
+                s += 2;
+            }
+        else if ((format == FormatSInt32 || format == FormatFloat32) || format == FormatSInt24)
+            for (uint ii = 0U; ii < samples; ++ii)
+            {
+                // Swap 1st and 4th bytes.
+                t = *s;
+                *s = *(s + 3);
+                *(s + 3) = t;
+                // Swap 2nd and 3rd bytes.
+                ++s;
+                // `s` now points at byte 2, so `s + 1` is byte 3. The `++s` plus the `s += 3`
+                // below advance 4 bytes per sample.
+                t = *s;
+                *s = *(s + 1);
+                *(s + 1) = t;
+                // Increment 3 more bytes.
+                s += 3;
+            }
+        else if (format == FormatFloat64)
+            for (uint j = 0U; j < samples; ++j)
+            {
+                // Swap 1st and 8th bytes
+                t = *s;
+                *s = *(s + 7);
+                *(s + 7) = t;
+                // Swap 2nd and 7th bytes
+                ++s;
+                // `s` is at byte 2 of 8 and `s + 5` is byte 7. Each `++s` shrinks the partner
+                // distance by 2 (7, 5, 3, 1).
+                t = *s;
+                *s = *(s + 5);
+                *(s + 5) = t;
+                // Swap 3rd and 6th bytes
+                ++s;
+                t = *s;
+                *s = *(s + 3);
+                *(s + 3) = t;
+                // Swap 4th and 5th bytes
+                ++s;
+                // `s` is at byte 4 here, so `s += 5` lands on byte 1 of the next 8-byte sample.
+                t = *s;
+                *s = *(s + 1);
+                *(s + 1) = t;
+                // Increment 5 more bytes.
+                s += 5;
+            }
+    }
+
+    internal static unsafe std.ee* StringAssign(std.ee* p, std.ee* _Right)
+    {
+        std.ee* s = aqr(p, awb(_Right));
+        return s;
+    }
+
+    internal static unsafe std.ee* StringCopyAssign(std.ee* p, std.ee* _Right)
+    {
+        std.ee* s = StringAssignFrom(p, _Right);
+        return s;
+    }
+
+    internal static unsafe std.ee* StringAssign(std.ee* p, sbyte* _Ptr)
+    {
+        std.ee* s = aqr(p, _Ptr);
+        return s;
+    }
+
+    internal static unsafe sbyte* StringCStr(std.ee* p)
+    {
+        sbyte* s = StringConstPtr(p);
+        return s;
+    }
+
+    internal static unsafe uint StringSize(std.ee* p)
+    {
+        uint s = (uint)(*(int*)((nint)p + 20));
+        return s;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool StringEmpty(std.ee* p)
+    {
+        int s;
+        if (*(int*)((nint)p + 20) == 0)
+            s = 1;
+        else
+            s = 0;
+        bool t = s != 0;
+        return t;
+    }
+
+    internal static unsafe uint WideStringSize(std.ep* p)
+    {
+        uint s = (uint)(*(int*)((nint)p + 20));
+        return s;
+    }
+
+    /// <summary>
+    /// Offsets: +4 first, +8 last, +12 end of storage, +16 allocator, each a 32-bit pointer. Byte
+    /// differences are shifted right by 2 for 4-byte elements.
+    /// </summary>
+    internal static unsafe void UIntVectorPushBack(std.fp* p, uint* _Val)
+    {
+        // `_Val` may point into this vector's own storage. Reserving can reallocate, so its index
+        // is saved first and the element is reread from the new buffer.
+        if (UIntVectorInside(p, awe(_Val)))
+        {
+            // Example: `_Val` at first + 12 gives index 3.
+            uint num = (uint)(int)((nint)awe(_Val) - *(int*)((nint)p + 4) >> 2);
+            if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
+                UIntVectorReserve(p, 1U);
+            arp(p, *(int*)((nint)p + 8), *(int*)((nint)p + 8));
+            awg((std.ga*)((nint)p + 16), *(int*)((nint)p + 8), awf(*(int*)((nint)p + 4) + (int)(num * 4U)));
+            *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
+        }
+        else
+        {
+            if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
+                UIntVectorReserve(p, 1U);
+            arp(p, *(int*)((nint)p + 8), *(int*)((nint)p + 8));
+            awg((std.ga*)((nint)p + 16), *(int*)((nint)p + 8), awf(_Val));
+            *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
+        }
+    }
+
+    /// <summary>
+    /// Same order as `UIntVectorPushBack`, with the element passed on through `awi`/`awj`.
+    /// </summary>
+    internal static unsafe void UIntVectorPushBackMove(std.fp* p, uint* _Val)
+    {
+        if (UIntVectorInside(p, awh(_Val)))
+        {
+            uint num = (uint)(int)((nint)awh(_Val) - *(int*)((nint)p + 4) >> 2);
+            if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
+                UIntVectorReserve(p, 1U);
+            arp(p, *(int*)((nint)p + 8), *(int*)((nint)p + 8));
+            awi((std.ga*)((nint)p + 16), *(int*)((nint)p + 8), *(int*)((nint)p + 4) + (int)(num * 4U));
+            *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
+        }
+        else
+        {
+            if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
+                UIntVectorReserve(p, 1U);
+            arp(p, *(int*)((nint)p + 8), *(int*)((nint)p + 8));
+            awj((std.ga*)((nint)p + 16), *(int*)((nint)p + 8), _Val);
+            *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
+        }
+    }
+
+    /// <summary>
+    /// Same aliasing rule as `UIntVectorPushBack`, for int elements.
+    /// </summary>
+    internal static unsafe void IntVectorPushBack(std.fq* p, int* _Val)
+    {
+        if (IntVectorInside(p, awk(_Val)))
+        {
+            uint num = (uint)(int)((nint)awk(_Val) - *(int*)((nint)p + 4) >> 2);
+            if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
+                IntVectorReserve(p, 1U);
+            asa(p, *(int*)((nint)p + 8), *(int*)((nint)p + 8));
+            awm((std.gf*)((nint)p + 16), *(int*)((nint)p + 8), awl(*(int*)((nint)p + 4) + (int)(num * 4U)));
+            *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
+        }
+        else
+        {
+            if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
+                IntVectorReserve(p, 1U);
+            asa(p, *(int*)((nint)p + 8), *(int*)((nint)p + 8));
+            awm((std.gf*)((nint)p + 16), *(int*)((nint)p + 8), awl(_Val));
+            *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
+        }
+    }
+
+    internal static unsafe void IntVectorPushBackMove(std.fq* p, int* _Val)
+    {
+        if (IntVectorInside(p, awn(_Val)))
+        {
+            uint num = (uint)(int)((nint)awn(_Val) - *(int*)((nint)p + 4) >> 2);
+            if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
+                IntVectorReserve(p, 1U);
+            asa(p, *(int*)((nint)p + 8), *(int*)((nint)p + 8));
+            awo((std.gf*)((nint)p + 16), *(int*)((nint)p + 8), *(int*)((nint)p + 4) + (int)(num * 4U));
+            *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
+        }
+        else
+        {
+            if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
+                IntVectorReserve(p, 1U);
+            asa(p, *(int*)((nint)p + 8), *(int*)((nint)p + 8));
+            awp((std.gf*)((nint)p + 16), *(int*)((nint)p + 8), _Val);
+            *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
+        }
+    }
+
+    internal static unsafe void StringStreamSetString(std.eu* p, std.ee* _Newstr)
+    {
+        StringBufSetString((std.fr*)((nint)p + 4), _Newstr);
+    }
+
+    /// <summary>
+    /// Returns the char at the read position if one is buffered. Otherwise it extends the read end
+    /// up to the high-water mark at +60.
+    /// </summary>
+    internal static unsafe int StringBufUnderflow(std.fr* p)
+    {
+        int result;
+        if (btf((std.ex*)p) == null)
+        {
+            result = alj();
+        }
+        else if ((nuint)(nint)btf((std.ex*)p) < (nuint)(nint)bti((std.ex*)p))
+        {
+            result = alg(btf((std.ex*)p));
+        }
+        else if ((*(int*)((nint)p + 64) & 4) != 0 || bth((std.ex*)p) == null || (nuint)(nint)bth((std.ex*)p) <= (nuint)(nint)btf((std.ex*)p) && !((uint)(*(int*)((nint)p + 60)) > (nuint)(nint)btf((std.ex*)p)))
+        {
+            result = alj();
+        }
+        else
+        {
+            // The high-water mark is raised to `bth` first, so chars written since the last call
+            // become readable.
+            if (!((uint)(*(int*)((nint)p + 60)) >= (nuint)(nint)bth((std.ex*)p)))
+                *(int*)((nint)p + 60) = (int)bth((std.ex*)p);
+            btk((std.ex*)p, bte((std.ex*)p), btf((std.ex*)p), *(int*)((nint)p + 60));
+            result = alg(btf((std.ex*)p));
+        }
+        return result;
+    }
+
+    /// <summary>
+    /// Same aliasing rule as `UIntVectorPushBack`, for 4-byte `Api` elements.
+    /// </summary>
+    internal static unsafe void ApiVectorPushBack(std.et* p, RtAudio.Api* _Val)
+    {
+        if (ApiVectorInside(p, awq(_Val)))
+        {
+            uint num = (uint)(int)((nint)awq(_Val) - *(int*)((nint)p + 4) >> 2);
+            if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
+                ApiVectorReserve(p, 1U);
+            asn(p, *(int*)((nint)p + 8), *(int*)((nint)p + 8));
+            aws((std.gk*)((nint)p + 16), *(int*)((nint)p + 8), awr(*(int*)((nint)p + 4) + (int)(num * 4U)));
+            *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
+        }
+        else
+        {
+            if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
+                ApiVectorReserve(p, 1U);
+            asn(p, *(int*)((nint)p + 8), *(int*)((nint)p + 8));
+            aws((std.gk*)((nint)p + 16), *(int*)((nint)p + 8), awr(_Val));
+            *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
+        }
+    }
+
+    internal static unsafe uint ApiVectorSize(std.et* p)
+    {
+        uint s = (uint)(*(int*)((nint)p + 8) - *(int*)((nint)p + 4) >> 2);
+        return s;
+    }
+
+    /// <summary>
+    /// Each iterator destroy walks down to its base, which `aln` releases.
+    /// </summary>
+    internal static unsafe void DestroyStringIterator(std.fv* p)
+    {
+        DestroyStringConstIterator((std.fw*)p);
+    }
+
+    internal static unsafe void DestroyStringConstIterator(std.fw* p)
+    {
+        DestroyStringIteratorBase((std.gp*)p);
+    }
+
+    internal static unsafe void DestroyVectorConstIteratorA(std.gd* p)
+    {
+        DestroyVectorIteratorBaseA((std.gq*)p);
+    }
+
+    internal static unsafe void DestroyVectorIteratorA(std.ge* p)
+    {
+        DestroyVectorConstIteratorA((std.gd*)p);
+    }
+
+    internal static unsafe void DestroyVectorIteratorB(std.gi* p)
+    {
+        DestroyVectorConstIteratorB((std.gj*)p);
+    }
+
+    internal static unsafe void DestroyVectorConstIteratorB(std.gj* p)
+    {
+        DestroyVectorIteratorBaseB((std.gr*)p);
+    }
+
+    internal static unsafe void DestroyVectorIteratorC(std.gn* p)
+    {
+        DestroyVectorConstIteratorC((std.go*)p);
+    }
+
+    internal static unsafe void DestroyVectorConstIteratorC(std.go* p)
+    {
+        DestroyVectorIteratorBaseC((std.gs*)p);
+    }
+
+    /// <summary>
+    /// Copies through the shared iterator base via `all` and returns `p`, as an assignment operator
+    /// does.
+    /// </summary>
+    [System.Runtime.CompilerServices.SpecialName]
+    internal static unsafe std.gp* AssignStringIteratorBase(std.gp* p, std.gp* _Right)
+    {
+        all((std._Iterator_base12*)p, (std._Iterator_base12*)_Right);
+        return p;
+    }
+
+    internal static unsafe void DestroyStringIteratorBase(std.gp* p)
+    {
+        aln((std._Iterator_base12*)p);
+    }
+
+    internal static unsafe void DestroyVectorIteratorBaseA(std.gq* p)
+    {
+        aln((std._Iterator_base12*)p);
+    }
+
+    [System.Runtime.CompilerServices.SpecialName]
+    internal static unsafe std.gq* AssignVectorIteratorBaseA(std.gq* p, std.gq* _Right)
+    {
+        all((std._Iterator_base12*)p, (std._Iterator_base12*)_Right);
+        return p;
+    }
+
+    [System.Runtime.CompilerServices.SpecialName]
+    internal static unsafe std.gr* AssignVectorIteratorBaseB(std.gr* p, std.gr* _Right)
+    {
+        all((std._Iterator_base12*)p, (std._Iterator_base12*)_Right);
+        return p;
+    }
+
+    internal static unsafe void DestroyVectorIteratorBaseB(std.gr* p)
+    {
+        aln((std._Iterator_base12*)p);
+    }
+
+    [System.Runtime.CompilerServices.SpecialName]
+    internal static unsafe std.gs* AssignVectorIteratorBaseC(std.gs* p, std.gs* _Right)
+    {
+        all((std._Iterator_base12*)p, (std._Iterator_base12*)_Right);
+        return p;
+    }
+
+    internal static unsafe void DestroyVectorIteratorBaseC(std.gs* p)
+    {
+        aln((std._Iterator_base12*)p);
+    }
+
+    internal static unsafe std.ee* StringAssignFrom(std.ee* p, std.ee* _Right)
+    {
+        // `yv` as the count is clamped below to everything from offset 0 to the end of `_Right`.
+        std.ee* s = StringAssignRange(p, _Right, 0U, yv);
+        return s;
+    }
+
+    /// <summary>
+    /// Copies at most `_Count` chars of `_Right`, starting at `_Roff`. `_Roff` past the end goes to
+    /// `atf`. If `atf` returns, the subtraction below wraps.
+    /// </summary>
+    internal static unsafe std.ee* StringAssignRange(std.ee* p, std.ee* _Right, uint _Roff, uint _Count)
+    {
+        if (StringSize(_Right) < _Roff)
+        {
+            atf(p);
+        }
+        uint num = StringSize(_Right) - _Roff;
+        if (_Count < num)
+        {
+            num = _Count;
+        }
+        // For self-assignment the tail is erased before the head, so `_Roff` still indexes the
+        // kept range. Example: size 10, `_Roff` 3, `num` 4 erases [7,10) and then [0,3), leaving 4
+        // chars.
+        if (p == _Right)
+        {
+            StringErase(p, _Roff + num, yv);
+            StringErase(p, 0U, _Roff);
+        }
+        else if (StringGrow(p, num, false))
+        {
+            // `_Right` is a different object here, so source and destination do not overlap.
+            alb(StringPtr(p), (sbyte*)((nint)StringConstPtr(_Right) + (int)_Roff), num);
+            atc(p, num);
+        }
+        return p;
+    }
+
+    /// <summary>
+    /// Layout used throughout: +4 is a 16-byte inline buffer or a heap pointer, +20 is the length
+    /// and +24 is the capacity. A capacity of 16 or more means the data is on the heap.
+    /// </summary>
+    internal static unsafe void StringTidy(std.ee* p, [MarshalAs(UnmanagedType.U1)] bool _Built, uint _Newsize)
+    {
+        if (_Built && 16U <= (uint)(*(int*)((nint)p + 24)))
+        {
+            // The chars to keep are copied into the inline buffer before the heap block is freed.
+            // `_Newsize` must be at most 15 to fit.
+            sbyte* ptr = (sbyte*)*(int*)((nint)p + 4);
+            if (0U < _Newsize)
+                alb((sbyte*)((nint)p + 4), ptr, _Newsize);
+            // The block size is capacity + 1 to count the terminator slot.
+            CharAllocatorDeallocate((std.fs*)((nint)p + 28), ptr, (uint)(*(int*)((nint)p + 24) + 1));
+        }
+        *(int*)((nint)p + 24) = 15;
+        atc(p, _Newsize);
+    }
+
+    internal static unsafe sbyte* StringConstPtr(std.ee* p)
+    {
+        nint num;
+        // Must match the test in `StringPtr` and `StringTidy`, or the inline bytes would be read
+        // as a pointer.
+        if (16U <= (uint)(*(int*)((nint)p + 24)))
+            num = *(int*)((nint)p + 4);
+        else
+            num = (nint)p + 4;
+        sbyte* ptr = (sbyte*)num;
+        return ptr;
+    }
+
+    internal static unsafe std.fs* CharAllocatorConstruct(std.fs* p)
+    {
+        return p;
+    }
+
+    [System.Runtime.CompilerServices.SpecialName]
+    internal static unsafe std.fs* CharAllocatorConstruct(std.fs* p, std.fs* _Right)
+    {
+        return p;
+    }
+
+    /// <summary>
+    /// The size argument is ignored. The block is released with `delete`, so it must come from
+    /// `CharAllocatorAllocate`.
+    /// </summary>
+    internal static unsafe void CharAllocatorDeallocate(std.fs* p, sbyte* _Ptr, uint __unnamed001)
+    {
+        delete((void*)_Ptr);
+    }
+
+    internal static unsafe sbyte* CharAllocatorAllocate(std.fs* p, uint _Count)
+    {
+        sbyte* num = awx(_Count, 0);
+        return num;
+    }
+
+    /// <summary>
+    /// Same rules as `StringAssignRange`, with 2-byte chars: `_Roff` is scaled by 2 to get a byte
+    /// offset.
+    /// </summary>
+    internal static unsafe std.ep* WideStringAssignRange(std.ep* p, std.ep* _Right, uint _Roff, uint _Count)
+    {
+        if (WideStringSize(_Right) < _Roff)
+        {
+            atj(p);
+        }
+        uint num = WideStringSize(_Right) - _Roff;
+        if (_Count < num)
+        {
+            num = _Count;
+        }
+        if (p == _Right)
+        {
+            WideStringErase(p, _Roff + num, yx);
+            WideStringErase(p, 0U, _Roff);
+        }
+        else if (WideStringGrow(p, num, false))
+        {
+            akx(WideStringPtr(p), (char*)((nint)WideStringConstPtr(_Right) + (int)(_Roff * 2U)), num);
+            ath(p, num);
+        }
+        return p;
+    }
+
+    /// <summary>
+    /// The wide inline buffer holds 8 chars (16 bytes), so the heap threshold is 8 and the inline
+    /// capacity is 7.
+    /// </summary>
+    internal static unsafe void WideStringTidy(std.ep* p, [MarshalAs(UnmanagedType.U1)] bool _Built, uint _Newsize)
+    {
+        if (_Built && 8U <= (uint)(*(int*)((nint)p + 24)))
+        {
+            char* ptr = (char*)*(int*)((nint)p + 4);
+            if (0U < _Newsize)
+                akx((char*)((nint)p + 4), ptr, _Newsize);
+            WideCharAllocatorDeallocate((std.fx*)((nint)p + 28), ptr, (uint)(*(int*)((nint)p + 24) + 1));
+        }
+        *(int*)((nint)p + 24) = 7;
+        ath(p, _Newsize);
+    }
+
+    internal static unsafe char* WideStringConstPtr(std.ep* p)
+    {
+        nint num;
+        if (8U <= (uint)(*(int*)((nint)p + 24)))
+            num = *(int*)((nint)p + 4);
+        else
+            num = (nint)p + 4;
+        char* ptr = (char*)num;
+        return ptr;
+    }
+
+    [System.Runtime.CompilerServices.SpecialName]
+    internal static unsafe std.fx* WideCharAllocatorConstruct(std.fx* p, std.fx* _Right)
+    {
+        return p;
+    }
+
+    internal static unsafe uint UIntVectorSize(std.fp* p)
+    {
+        uint s = (uint)(*(int*)((nint)p + 8) - *(int*)((nint)p + 4) >> 2);
+        return s;
+    }
+
+    /// <summary>
+    /// All three pointers are cleared first, so zero capacity leaves an empty vector and returns
+    /// false. A capacity above the max size goes to `atr`.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool UIntVectorBuy(std.fp* p, uint _Capacity)
+    {
+        *(int*)((nint)p + 4) = 0;
+        *(int*)((nint)p + 8) = 0;
+        *(int*)((nint)p + 12) = 0;
+        bool result;
+        if (_Capacity == 0U)
+        {
+            result = false;
+        }
+        else
+        {
+            if (UIntVectorMaxSize(p) < _Capacity)
+            {
+                atr(p);
+            }
+            else
+            {
+                *(int*)((nint)p + 4) = (int)UIntAllocatorAllocate((std.ga*)((nint)p + 16), _Capacity);
+                *(int*)((nint)p + 8) = *(int*)((nint)p + 4);
+                *(int*)((nint)p + 12) = *(int*)((nint)p + 4) + (int)_Capacity * 4;
+            }
+            result = true;
+        }
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool UIntVectorInside(std.fp* p, uint* _Ptr)
+    {
+        int num;
+        // True only for first <= `_Ptr` < last. Pointers into spare capacity count as outside.
+        if (!((nuint)(nint)_Ptr >= (uint)(*(int*)((nint)p + 8))) && !((uint)(*(int*)((nint)p + 4)) > (nuint)(nint)_Ptr))
+            num = 1;
+        else
+            num = 0;
+        bool result = num != 0;
+        return result;
+    }
+
+    /// <summary>
+    /// `_Count` is the number of extra elements beyond the current size. Testing `max - _Count &lt;
+    /// size` rejects a size + `_Count` that would exceed the max without overflowing the sum.
+    /// </summary>
+    internal static unsafe void UIntVectorReserve(std.fp* p, uint _Count)
+    {
+        uint num = UIntVectorSize(p);
+        if (UIntVectorMaxSize(p) - _Count < num)
+        {
+            atr(p);
+        }
+        else
+        {
+            num = num + _Count;
+            // Reallocates only when the room is short. An existing capacity is never reduced.
+            if (num > UIntVectorCapacity(p))
+            {
+                atl(p, UIntVectorGrowTo(p, num));
+            }
+        }
+    }
+
+    internal static unsafe void UIntVectorTidy(std.fp* p)
+    {
+        if (*(int*)((nint)p + 4) != 0)
+        {
+            // `bsr` runs on the container base before the storage is destroyed and freed.
+            bsr((std._Container_base12*)p);
+            UIntVectorDestroy(p, (uint*)*(int*)((nint)p + 4), (uint*)*(int*)((nint)p + 8));
+            // Elements are destroyed before the block is freed, and the pointers are nulled after,
+            // so a second tidy does nothing.
+            UIntAllocatorDeallocate((std.ga*)((nint)p + 16), (uint*)*(int*)((nint)p + 4), (uint)(*(int*)((nint)p + 12) - *(int*)((nint)p + 4) >> 2));
+        }
+        *(int*)((nint)p + 4) = 0;
+        *(int*)((nint)p + 8) = 0;
+        *(int*)((nint)p + 12) = 0;
+    }
+
+    internal static unsafe std.ga* UIntAllocatorConstruct(std.ga* p)
+    {
+        return p;
+    }
+
+    [System.Runtime.CompilerServices.SpecialName]
+    internal static unsafe std.ga* UIntAllocatorConstruct(std.ga* p, std.ga* _Right)
+    {
+        return p;
+    }
+
+    internal static unsafe uint IntVectorSize(std.fq* p)
+    {
+        uint s = (uint)(*(int*)((nint)p + 8) - *(int*)((nint)p + 4) >> 2);
+        return s;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool IntVectorInside(std.fq* p, int* _Ptr)
+    {
+        int num;
+        if (!((nuint)(nint)_Ptr >= (uint)(*(int*)((nint)p + 8))) && !((uint)(*(int*)((nint)p + 4)) > (nuint)(nint)_Ptr))
+            num = 1;
+        else
+            num = 0;
+        bool result = num != 0;
+        return result;
+    }
+
+    internal static unsafe void IntVectorReserve(std.fq* p, uint _Count)
+    {
+        uint num = IntVectorSize(p);
+        if (IntVectorMaxSize(p) - _Count < num)
+        {
+            aua(p);
+        }
+        else
+        {
+            num = num + _Count;
+            if (num > IntVectorCapacity(p))
+            {
+                atu(p, IntVectorGrowTo(p, num));
+            }
+        }
+    }
+
+    internal static unsafe void IntVectorTidy(std.fq* p)
+    {
+        if (*(int*)((nint)p + 4) != 0)
+        {
+            bsr((std._Container_base12*)p);
+            IntVectorDestroy(p, (int*)*(int*)((nint)p + 4), (int*)*(int*)((nint)p + 8));
+            IntAllocatorDeallocate((std.gf*)((nint)p + 16), (int*)*(int*)((nint)p + 4), (uint)(*(int*)((nint)p + 12) - *(int*)((nint)p + 4) >> 2));
+        }
+        *(int*)((nint)p + 4) = 0;
+        *(int*)((nint)p + 8) = 0;
+        *(int*)((nint)p + 12) = 0;
+    }
+
+    internal static unsafe std.gf* IntAllocatorConstruct(std.gf* p)
+    {
+        return p;
+    }
+
+    [System.Runtime.CompilerServices.SpecialName]
+    internal static unsafe std.gf* IntAllocatorConstruct(std.gf* p, std.gf* _Right)
+    {
+        return p;
+    }
+
+    /// <summary>
+    /// The old buffer is released before `auc` builds the new one from `_Newstr` with the current
+    /// mode word.
+    /// </summary>
+    internal static unsafe void StringBufSetString(std.fr* p, std.ee* _Newstr)
+    {
+        StringBufTidy(p);
+        auc(p, StringCStr(_Newstr), StringSize(_Newstr), *(int*)((nint)p + 64));
+    }
+
+    internal static unsafe void StringBufTidy(std.fr* p)
+    {
+        // Bit 1 of the mode word at +64 marks a buffer this object allocated. Only then is it
+        // freed.
+        if ((*(int*)((nint)p + 64) & 1) != 0)
+        {
+            sbyte* end;
+            // Frees up to `btl` when `bth` is set, otherwise up to `bti`.
+            if (bth((std.ex*)p) != null)
+                end = btl((std.ex*)p);
+            else
+                end = bti((std.ex*)p);
+            CharAllocatorDeallocate((std.fs*)((nint)p + 68), bte((std.ex*)p), (uint)(int)((nint)end - (nint)bte((std.ex*)p)));
+        }
+        btk((std.ex*)p, 0, 0, 0);
+        btn((std.ex*)p, 0, 0);
+        *(int*)((nint)p + 60) = 0;
+        *(int*)((nint)p + 64) = *(int*)((nint)p + 64) & -2;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool ApiVectorInside(std.et* p, RtAudio.Api* _Ptr)
+    {
+        int num;
+        if (!((nuint)(nint)_Ptr >= (uint)(*(int*)((nint)p + 8))) && !((uint)(*(int*)((nint)p + 4)) > (nuint)(nint)_Ptr))
+            num = 1;
+        else
+            num = 0;
+        bool result = num != 0;
+        return result;
+    }
+
+    internal static unsafe void ApiVectorReserve(std.et* p, uint _Count)
+    {
+        uint num = ApiVectorSize(p);
+        if (auh(p) - _Count < num)
+        {
+            auk(p);
+        }
+        else
+        {
+            num = num + _Count;
+            if (num > auf(p))
+            {
+                aue(p, auj(p, num));
+            }
+        }
+    }
+
+    internal static unsafe void ApiVectorTidy(std.et* p)
+    {
+        if (*(int*)((nint)p + 4) != 0)
+        {
+            bsr((std._Container_base12*)p);
+            aui(p, *(int*)((nint)p + 4), *(int*)((nint)p + 8));
+            aul((std.gk*)((nint)p + 16), *(int*)((nint)p + 4), (uint)(*(int*)((nint)p + 12) - *(int*)((nint)p + 4) >> 2));
+        }
+        *(int*)((nint)p + 4) = 0;
+        *(int*)((nint)p + 8) = 0;
+        *(int*)((nint)p + 12) = 0;
+    }
+
+    internal static unsafe std.gk* ApiAllocatorConstruct(std.gk* p)
+    {
+        return p;
+    }
+
+    [System.Runtime.CompilerServices.SpecialName]
+    internal static unsafe std.gk* ApiAllocatorConstruct(std.gk* p, std.gk* _Right)
+    {
+        return p;
+    }
+
+    /// <summary>
+    /// Stores the offset and clears the second 64-bit field. The state word at +16 gets `yt`.
+    /// </summary>
+    internal static unsafe std.fn* StreamPositionInit(std.fn* p, long _Off)
+    {
+        *(long*)p = _Off;
+        *(long*)((nint)p + 8) = 0L;
+        *(int*)((nint)p + 16) = yt;
+        return p;
+    }
+
+    internal static unsafe long StreamPositionOffset(std.fn* p)
+    {
+        // Only the low 32 bits of the second field are added to the offset.
+        long s = *(long*)p + (int)(*(long*)((nint)p + 8));
+        return s;
+    }
+
+    [System.Runtime.CompilerServices.SpecialName]
+    internal static unsafe std.ge* AssignVectorIteratorA(std.ge* p, std.ge* _Right)
+    {
+        aqa((std.gd*)p, (std.gd*)_Right);
+        return p;
+    }
+
+    [System.Runtime.CompilerServices.SpecialName]
+    internal static unsafe std.gi* AssignVectorIteratorB(std.gi* p, std.gi* _Right)
+    {
+        aqc((std.gj*)p, (std.gj*)_Right);
+        return p;
+    }
+
+    [System.Runtime.CompilerServices.SpecialName]
+    internal static unsafe std.gn* AssignVectorIteratorC(std.gn* p, std.gn* _Right)
+    {
+        aqh((std.go*)p, (std.go*)_Right);
+        return p;
+    }
+
+    /// <summary>
+    /// Inserts `_Count` copies of `_Ch` at `_Off`. Example: "abc" with `_Off` 1, `_Count` 2 and 'x'
+    /// becomes "axxbc".
+    /// </summary>
+    internal static unsafe std.ee* StringInsert(std.ee* p, uint _Off, uint _Count, sbyte _Ch)
+    {
+        uint size = (uint)(*(int*)((nint)p + 20));
+        if (size < _Off)
+        {
+            atf(p);
+        }
+        // Sends a length of `yv` or more to `avc`, checked before adding to the size.
+        if ((uint)((int)yv - *(int*)((nint)p + 20)) <= _Count)
+        {
+            avc(p);
+        }
+        if (0U < _Count)
+        {
+            uint newSize = (uint)(*(int*)((nint)p + 20)) + _Count;
+            if (StringGrow(p, newSize, false))
+            {
+                sbyte* start = (sbyte*)((nint)StringPtr(p) + (int)_Off);
+                // The tail is shifted right by `_Count` before the gap is filled. `alc` is used
+                // here on overlapping ranges.
+                alc((sbyte*)((nint)start + (int)_Count), start, (uint)(*(int*)((nint)p + 20)) - _Off);
+                auz(p, _Off, _Count, _Ch);
+                atc(p, newSize);
+            }
+        }
+        return p;
+    }
+
+    /// <summary>
+    /// `_Count` is clamped to the chars after `_Off`. Example: size 10, `_Off` 7 and `_Count` 5
+    /// removes 3.
+    /// </summary>
+    internal static unsafe std.ee* StringErase(std.ee* p, uint _Off, uint _Count)
+    {
+        uint size = (uint)(*(int*)((nint)p + 20));
+        if (size < _Off)
+        {
+            atf(p);
+        }
+        if (size - _Off < _Count)
+        {
+            _Count = size - _Off;
+        }
+        if (0U < _Count)
+        {
+            sbyte* start = (sbyte*)((nint)StringPtr(p) + (int)_Off);
+            // The tail moves left over the erased chars, an overlapping move.
+            alc(start, (sbyte*)((nint)start + (int)_Count), size - _Off - _Count);
+            atc(p, size - _Count);
+        }
+        return p;
+    }
+
+    internal static unsafe std.fs* StringGetAllocator(std.ee* p, std.fs* _Result)
+    {
+        CharAllocatorConstruct(_Result, (std.fs*)((nint)p + 28));
+        return _Result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool StringGrow(std.ee* p, uint _Newsize, [MarshalAs(UnmanagedType.U1)] bool _Trim)
+    {
+        if (auy(p) < _Newsize)
+        {
+            avc(p);
+        }
+        uint size = (uint)(*(int*)((nint)p + 20));
+        if ((uint)(*(int*)((nint)p + 24)) < _Newsize)
+        {
+            ava(p, _Newsize, size);
+        }
+        else if (_Trim && _Newsize < 16U)
+        {
+            StringTidy(p, true, _Newsize < size ? _Newsize : size);
+        }
+        else if (_Newsize == 0U)
+        {
+            atc(p, 0U);
+        }
+        return 0U < _Newsize;
+    }
+
+    internal static unsafe sbyte* StringPtr(std.ee* p)
+    {
+        nint num;
+        if (16U <= (uint)(*(int*)((nint)p + 24)))
+            num = *(int*)((nint)p + 4);
+        else
+            num = (nint)p + 4;
+        sbyte* ptr = (sbyte*)num;
+        return ptr;
+    }
+
+    internal static unsafe std.ep* WideStringErase(std.ep* p, uint _Off, uint _Count)
+    {
+        uint size = (uint)(*(int*)((nint)p + 20));
+        if (size < _Off)
+        {
+            atj(p);
+        }
+        if (size - _Off < _Count)
+        {
+            _Count = size - _Off;
+        }
+        if (0U < _Count)
+        {
+            char* start = (char*)((nint)WideStringPtr(p) + (int)(_Off * 2U));
+            aky(start, (char*)((nint)start + (int)(_Count * 2U)), size - _Off - _Count);
+            ath(p, size - _Count);
+        }
+        return p;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool WideStringGrow(std.ep* p, uint _Newsize, [MarshalAs(UnmanagedType.U1)] bool _Trim)
+    {
+        if (avd(p) < _Newsize)
+        {
+            avf(p);
+        }
+        uint size = (uint)(*(int*)((nint)p + 20));
+        if ((uint)(*(int*)((nint)p + 24)) < _Newsize)
+        {
+            ave(p, _Newsize, size);
+        }
+        else if (_Trim && _Newsize < 8U)
+        {
+            WideStringTidy(p, true, _Newsize < size ? _Newsize : size);
+        }
+        else if (_Newsize == 0U)
+        {
+            ath(p, 0U);
+        }
+        return 0U < _Newsize;
+    }
+
+    internal static unsafe char* WideStringPtr(std.ep* p)
+    {
+        nint num;
+        if (8U <= (uint)(*(int*)((nint)p + 24)))
+            num = *(int*)((nint)p + 4);
+        else
+            num = (nint)p + 4;
+        char* ptr = (char*)num;
+        return ptr;
+    }
+
+    internal static unsafe void WideCharAllocatorDeallocate(std.fx* p, char* _Ptr, uint __unnamed001)
+    {
+        delete((void*)_Ptr);
+    }
+
+    internal static unsafe uint UIntVectorCapacity(std.fp* p)
+    {
+        uint s = (uint)(*(int*)((nint)p + 12) - *(int*)((nint)p + 4) >> 2);
+        return s;
+    }
+
+    internal static unsafe uint UIntVectorMaxSize(std.fp* p)
+    {
+        uint s = avg((std.ga*)((nint)p + 16));
+        return s;
+    }
+
+    internal static unsafe void UIntVectorDestroy(std.fp* p, uint* _First, uint* _Last)
+    {
+        axg(_First, _Last, (std.ga*)((nint)p + 16));
+    }
+
+    /// <summary>
+    /// Grows by half the current capacity, or to `_Count` if that is larger. Example: capacity 10
+    /// with `_Count` 11 gives 15. Capacity 0 gives `_Count`.
+    /// </summary>
+    internal static unsafe uint UIntVectorGrowTo(std.fp* p, uint _Count)
+    {
+        uint capacity = UIntVectorCapacity(p);
+        uint grown;
+        // If 1.5 × capacity would pass the max size, the grown value is 0, so `_Count` wins.
+        if (UIntVectorMaxSize(p) - capacity / 2U < capacity)
+            grown = 0U;
+        else
+            grown = capacity + capacity / 2U;
+        if (grown < _Count)
+            grown = _Count;
+        return grown;
+    }
+
+    internal static unsafe void UIntAllocatorDeallocate(std.ga* p, uint* _Ptr, uint __unnamed001)
+    {
+        delete((void*)_Ptr);
+    }
+
+    internal static unsafe uint* UIntAllocatorAllocate(std.ga* p, uint _Count)
+    {
+        uint* num = axh(_Count, 0);
+        return num;
+    }
+
+    internal static unsafe uint IntVectorCapacity(std.fq* p)
+    {
+        uint s = (uint)(*(int*)((nint)p + 12) - *(int*)((nint)p + 4) >> 2);
+        return s;
+    }
+
+    internal static unsafe uint IntVectorMaxSize(std.fq* p)
+    {
+        uint s = avi((std.gf*)((nint)p + 16));
+        return s;
+    }
+
+    internal static unsafe void IntVectorDestroy(std.fq* p, int* _First, int* _Last)
+    {
+        axj(_First, _Last, (std.gf*)((nint)p + 16));
+    }
+
+    internal static unsafe uint IntVectorGrowTo(std.fq* p, uint _Count)
+    {
+        uint capacity = IntVectorCapacity(p);
+        uint grown;
+        if (IntVectorMaxSize(p) - capacity / 2U < capacity)
+            grown = 0U;
+        else
+            grown = capacity + capacity / 2U;
+        if (grown < _Count)
+            grown = _Count;
+        return grown;
+    }
+
+    internal static unsafe void IntAllocatorDeallocate(std.gf* p, int* _Ptr, uint __unnamed001)
+    {
+        delete((void*)_Ptr);
+    }
+}
