@@ -6,7 +6,7 @@ partial class Module1
 		*(int*)((byte*)p + 64) = _State;
 		if (_Count != 0 && (*(int*)((byte*)p + 64) & 6) != 6)
 		{
-			sbyte* s = ara((std.fs*)((byte*)p + 68), _Count);
+			sbyte* s = CharAllocatorAllocate((std.fs*)((byte*)p + 68), _Count);
 			alb(s, _Ptr, _Count);
 			*(int*)((byte*)p + 60) = (int)(s + _Count);
 			if ((*(int*)((byte*)p + 64) & 4) == 0)
@@ -180,7 +180,7 @@ partial class Module1
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool avb(std.ee* p, sbyte* _Ptr)
 	{
-		return _Ptr != null && (nuint)_Ptr >= (nuint)bvo(p) && (nuint)(bvo(p) + *(int*)((byte*)p + 20)) > (nuint)_Ptr;
+		return _Ptr != null && (nuint)_Ptr >= (nuint)StringConstPtr(p) && (nuint)(StringConstPtr(p) + *(int*)((byte*)p + 20)) > (nuint)_Ptr;
 	}
 	internal unsafe static uint avd(std.ep* p)
 	{
@@ -312,7 +312,7 @@ partial class Module1
 	}
 	internal unsafe static void awg(std.ga* _Alval, uint* _Pdest, uint* _Src)
 	{
-		bvr(_Alval, _Pdest, awf(_Src));
+		axq(_Alval, _Pdest, awf(_Src));
 	}
 	internal unsafe static uint* awh(uint* _Val)
 	{
@@ -321,7 +321,7 @@ partial class Module1
 	}
 	internal unsafe static void awi(std.ga* _Alval, uint* _Pdest, uint* _Src)
 	{
-		axx(_Alval, _Pdest, axw(_Src));
+		axq(_Alval, _Pdest, axw(_Src));
 	}
 	internal unsafe static void awj(std.ga* _Alval, uint* _Pdest, uint* _Src)
 	{
@@ -339,7 +339,7 @@ partial class Module1
 	}
 	internal unsafe static void awm(std.gf* _Alval, int* _Pdest, int* _Src)
 	{
-		bvs(_Alval, _Pdest, awl(_Src));
+		axr(_Alval, _Pdest, awl(_Src));
 	}
 	internal unsafe static int* awn(int* _Val)
 	{
@@ -348,7 +348,7 @@ partial class Module1
 	}
 	internal unsafe static void awo(std.gf* _Alval, int* _Pdest, int* _Src)
 	{
-		aya(_Alval, _Pdest, axz(_Src));
+		axr(_Alval, _Pdest, axz(_Src));
 	}
 	internal unsafe static void awp(std.gf* _Alval, int* _Pdest, int* _Src)
 	{

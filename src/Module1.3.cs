@@ -1074,7 +1074,7 @@ return pair;
 internal static unsafe std.le* CopySocketListenerPair(std.le* pair, std.le* _Right)
 {
 // The pair holds the PacketListener at offset 0 and the UdpSocket at offset 4.
-blk((std.lz*)pair, bln((PacketListener**)_Right), blo((UdpSocket**)((nint)_Right + 4)));
+blm((std.lz*)pair, ForwardPacketListener((PacketListener**)_Right), ForwardUdpSocket((UdpSocket**)((nint)_Right + 4)));
 return pair;
 }
 internal static unsafe std.le* FindSocketListener(std.le* _First, std.le* _Last, std.le* _Val)
@@ -1111,7 +1111,7 @@ internal static unsafe std.kt* CopyTimerQueueEntry(std.kt* entry, std.kt* _Right
 {
 // A timer-queue entry holds its due time (double) at offset 0 and the AttachedTimerListener from
 // offset 8.
-blg((std.ly*)entry, ForwardTime((double*)_Right), ForwardTimerListener((AttachedTimerListener*)((nint)_Right + 8)));
+bls((std.ly*)entry, ForwardTime((double*)_Right), ForwardTimerListener((AttachedTimerListener*)((nint)_Right + 8)));
 return entry;
 }
 internal static unsafe std._Nonscalar_ptr_iterator_tag SocketListenerPointerCategory(std.le* _First, std.le* _Last)

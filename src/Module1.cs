@@ -140,16 +140,16 @@ unsafe partial class Module1
             uint num = (uint)(int)((nint)awe(_Val) - *(int*)((nint)p + 4) >> 2);
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 UIntVectorReserve(p, 1U);
-            arp(p, *(int*)((nint)p + 8), *(int*)((nint)p + 8));
-            awg((std.ga*)((nint)p + 16), *(int*)((nint)p + 8), awf(*(int*)((nint)p + 4) + (int)(num * 4U)));
+            arp(p, (uint*)*(int*)((nint)p + 8), (uint*)*(int*)((nint)p + 8));
+            awg((std.ga*)((nint)p + 16), (uint*)*(int*)((nint)p + 8), awf((uint*)(*(int*)((nint)p + 4) + (int)(num * 4U))));
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
         else
         {
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 UIntVectorReserve(p, 1U);
-            arp(p, *(int*)((nint)p + 8), *(int*)((nint)p + 8));
-            awg((std.ga*)((nint)p + 16), *(int*)((nint)p + 8), awf(_Val));
+            arp(p, (uint*)*(int*)((nint)p + 8), (uint*)*(int*)((nint)p + 8));
+            awg((std.ga*)((nint)p + 16), (uint*)*(int*)((nint)p + 8), awf(_Val));
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
     }
@@ -164,16 +164,16 @@ unsafe partial class Module1
             uint num = (uint)(int)((nint)awh(_Val) - *(int*)((nint)p + 4) >> 2);
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 UIntVectorReserve(p, 1U);
-            arp(p, *(int*)((nint)p + 8), *(int*)((nint)p + 8));
-            awi((std.ga*)((nint)p + 16), *(int*)((nint)p + 8), *(int*)((nint)p + 4) + (int)(num * 4U));
+            arp(p, (uint*)*(int*)((nint)p + 8), (uint*)*(int*)((nint)p + 8));
+            awi((std.ga*)((nint)p + 16), (uint*)*(int*)((nint)p + 8), (uint*)(*(int*)((nint)p + 4) + (int)(num * 4U)));
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
         else
         {
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 UIntVectorReserve(p, 1U);
-            arp(p, *(int*)((nint)p + 8), *(int*)((nint)p + 8));
-            awj((std.ga*)((nint)p + 16), *(int*)((nint)p + 8), _Val);
+            arp(p, (uint*)*(int*)((nint)p + 8), (uint*)*(int*)((nint)p + 8));
+            awj((std.ga*)((nint)p + 16), (uint*)*(int*)((nint)p + 8), _Val);
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
     }
@@ -188,16 +188,16 @@ unsafe partial class Module1
             uint num = (uint)(int)((nint)awk(_Val) - *(int*)((nint)p + 4) >> 2);
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 IntVectorReserve(p, 1U);
-            asa(p, *(int*)((nint)p + 8), *(int*)((nint)p + 8));
-            awm((std.gf*)((nint)p + 16), *(int*)((nint)p + 8), awl(*(int*)((nint)p + 4) + (int)(num * 4U)));
+            asa(p, (int*)*(int*)((nint)p + 8), (int*)*(int*)((nint)p + 8));
+            awm((std.gf*)((nint)p + 16), (int*)*(int*)((nint)p + 8), awl((int*)(*(int*)((nint)p + 4) + (int)(num * 4U))));
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
         else
         {
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 IntVectorReserve(p, 1U);
-            asa(p, *(int*)((nint)p + 8), *(int*)((nint)p + 8));
-            awm((std.gf*)((nint)p + 16), *(int*)((nint)p + 8), awl(_Val));
+            asa(p, (int*)*(int*)((nint)p + 8), (int*)*(int*)((nint)p + 8));
+            awm((std.gf*)((nint)p + 16), (int*)*(int*)((nint)p + 8), awl(_Val));
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
     }
@@ -209,16 +209,16 @@ unsafe partial class Module1
             uint num = (uint)(int)((nint)awn(_Val) - *(int*)((nint)p + 4) >> 2);
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 IntVectorReserve(p, 1U);
-            asa(p, *(int*)((nint)p + 8), *(int*)((nint)p + 8));
-            awo((std.gf*)((nint)p + 16), *(int*)((nint)p + 8), *(int*)((nint)p + 4) + (int)(num * 4U));
+            asa(p, (int*)*(int*)((nint)p + 8), (int*)*(int*)((nint)p + 8));
+            awo((std.gf*)((nint)p + 16), (int*)*(int*)((nint)p + 8), (int*)(*(int*)((nint)p + 4) + (int)(num * 4U)));
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
         else
         {
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 IntVectorReserve(p, 1U);
-            asa(p, *(int*)((nint)p + 8), *(int*)((nint)p + 8));
-            awp((std.gf*)((nint)p + 16), *(int*)((nint)p + 8), _Val);
+            asa(p, (int*)*(int*)((nint)p + 8), (int*)*(int*)((nint)p + 8));
+            awp((std.gf*)((nint)p + 16), (int*)*(int*)((nint)p + 8), _Val);
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
     }
@@ -253,7 +253,7 @@ unsafe partial class Module1
             // become readable.
             if (!((uint)(*(int*)((nint)p + 60)) >= (nuint)(nint)bth((std.ex*)p)))
                 *(int*)((nint)p + 60) = (int)bth((std.ex*)p);
-            btk((std.ex*)p, bte((std.ex*)p), btf((std.ex*)p), *(int*)((nint)p + 60));
+            btk((std.ex*)p, bte((std.ex*)p), btf((std.ex*)p), (sbyte*)*(int*)((nint)p + 60));
             result = alg(btf((std.ex*)p));
         }
         return result;
@@ -269,16 +269,16 @@ unsafe partial class Module1
             uint num = (uint)(int)((nint)awq(_Val) - *(int*)((nint)p + 4) >> 2);
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 ApiVectorReserve(p, 1U);
-            asn(p, *(int*)((nint)p + 8), *(int*)((nint)p + 8));
-            aws((std.gk*)((nint)p + 16), *(int*)((nint)p + 8), awr(*(int*)((nint)p + 4) + (int)(num * 4U)));
+            asn(p, (RtAudio.Api*)*(int*)((nint)p + 8), (RtAudio.Api*)*(int*)((nint)p + 8));
+            aws((std.gk*)((nint)p + 16), (RtAudio.Api*)*(int*)((nint)p + 8), awr((RtAudio.Api*)(*(int*)((nint)p + 4) + (int)(num * 4U))));
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
         else
         {
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 ApiVectorReserve(p, 1U);
-            asn(p, *(int*)((nint)p + 8), *(int*)((nint)p + 8));
-            aws((std.gk*)((nint)p + 16), *(int*)((nint)p + 8), awr(_Val));
+            asn(p, (RtAudio.Api*)*(int*)((nint)p + 8), (RtAudio.Api*)*(int*)((nint)p + 8));
+            aws((std.gk*)((nint)p + 16), (RtAudio.Api*)*(int*)((nint)p + 8), awr(_Val));
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
     }
@@ -727,8 +727,8 @@ unsafe partial class Module1
                 end = bti((std.ex*)p);
             CharAllocatorDeallocate((std.fs*)((nint)p + 68), bte((std.ex*)p), (uint)(int)((nint)end - (nint)bte((std.ex*)p)));
         }
-        btk((std.ex*)p, 0, 0, 0);
-        btn((std.ex*)p, 0, 0);
+        btk((std.ex*)p, null, null, null);
+        btn((std.ex*)p, null, null);
         *(int*)((nint)p + 60) = 0;
         *(int*)((nint)p + 64) = *(int*)((nint)p + 64) & -2;
     }
@@ -767,8 +767,8 @@ unsafe partial class Module1
         if (*(int*)((nint)p + 4) != 0)
         {
             bsr((std._Container_base12*)p);
-            aui(p, *(int*)((nint)p + 4), *(int*)((nint)p + 8));
-            aul((std.gk*)((nint)p + 16), *(int*)((nint)p + 4), (uint)(*(int*)((nint)p + 12) - *(int*)((nint)p + 4) >> 2));
+            aui(p, (RtAudio.Api*)*(int*)((nint)p + 4), (RtAudio.Api*)*(int*)((nint)p + 8));
+            aul((std.gk*)((nint)p + 16), (RtAudio.Api*)*(int*)((nint)p + 4), (uint)(*(int*)((nint)p + 12) - *(int*)((nint)p + 4) >> 2));
         }
         *(int*)((nint)p + 4) = 0;
         *(int*)((nint)p + 8) = 0;

@@ -1,0 +1,299 @@
+using System.Runtime.InteropServices;
+
+// Narrow and wide strings, their char helpers, the string buffer's get and put areas, and the
+// constructs and destroys of the string, wide string, string buffer and string stream.
+unsafe partial class Module1
+{
+    internal static unsafe sbyte* alb(sbyte* _First1, sbyte* _First2, uint _Count)
+    {
+        memmove(_First1, _First2, _Count);
+        return _First1;
+    }
+
+    internal static unsafe sbyte* alc(sbyte* _First1, sbyte* _First2, uint _Count)
+    {
+        memmove(_First1, _First2, _Count);
+        return _First1;
+    }
+
+    internal static unsafe char* akx(char* _First1, char* _First2, uint _Count)
+    {
+        memmove(_First1, _First2, _Count * 2U);
+        return _First1;
+    }
+
+    internal static unsafe char* aky(char* _First1, char* _First2, uint _Count)
+    {
+        memmove(_First1, _First2, _Count * 2U);
+        return _First1;
+    }
+
+    internal static unsafe int alg(sbyte* _Ch)
+    {
+        return *(byte*)_Ch;
+    }
+
+    internal static int alj()
+    {
+        return -1;
+    }
+
+    internal static unsafe void atc(std.ee* p, uint _Newsize)
+    {
+        *(int*)((nint)p + 20) = (int)_Newsize;
+        *(sbyte*)((nint)StringPtr(p) + (int)_Newsize) = 0;
+    }
+
+    internal static unsafe void ath(std.ep* p, uint _Newsize)
+    {
+        *(int*)((nint)p + 20) = (int)_Newsize;
+        *(char*)((nint)WideStringPtr(p) + (int)(_Newsize * 2U)) = '\0';
+    }
+
+    internal static unsafe void atf(std.ee* p)
+    {
+        throw new SEHException("invalid string position");
+    }
+
+    internal static unsafe void atj(std.ep* p)
+    {
+        throw new SEHException("invalid string position");
+    }
+
+    internal static unsafe void avc(std.ee* p)
+    {
+        throw new SEHException("string too long");
+    }
+
+    internal static unsafe void avf(std.ep* p)
+    {
+        throw new SEHException("string too long");
+    }
+
+    internal static unsafe void auz(std.ee* p, uint _Off, uint _Count, sbyte _Ch)
+    {
+        memset((void*)((nint)StringPtr(p) + (int)_Off), (byte)_Ch, _Count);
+    }
+
+    /// <summary>
+    /// Moves the first `_Oldlen` chars into a new heap block of capacity `_Newsize | 15`, or 1.5x
+    /// the old capacity when larger, at most `auy`. The old block is freed after the copy.
+    /// </summary>
+    internal static unsafe void ava(std.ee* p, uint _Newsize, uint _Oldlen)
+    {
+        uint max = auy(p);
+        uint old = (uint)(*(int*)((nint)p + 24));
+        uint cap = _Newsize | 15U;
+        uint grown = max - old / 2U < old ? max : old + old / 2U;
+        if (cap < grown)
+            cap = grown;
+        if (max < cap)
+            cap = max;
+        sbyte* ptr = CharAllocatorAllocate((std.fs*)((nint)p + 28), cap + 1U);
+        if (0U < _Oldlen)
+            alb(ptr, StringPtr(p), _Oldlen);
+        StringTidy(p, true, 0U);
+        *(int*)((nint)p + 4) = (int)ptr;
+        *(int*)((nint)p + 24) = (int)cap;
+        atc(p, _Oldlen);
+    }
+
+    internal static unsafe void ave(std.ep* p, uint _Newsize, uint _Oldlen)
+    {
+        uint max = avd(p);
+        uint old = (uint)(*(int*)((nint)p + 24));
+        uint cap = _Newsize | 7U;
+        uint grown = max - old / 2U < old ? max : old + old / 2U;
+        if (cap < grown)
+            cap = grown;
+        if (max < cap)
+            cap = max;
+        char* ptr = avu((std.fx*)((nint)p + 28), cap + 1U);
+        if (0U < _Oldlen)
+            akx(ptr, WideStringPtr(p), _Oldlen);
+        WideStringTidy(p, true, 0U);
+        *(int*)((nint)p + 4) = (int)ptr;
+        *(int*)((nint)p + 24) = (int)cap;
+        ath(p, _Oldlen);
+    }
+
+    /// <summary>
+    /// Move-assignment: takes `_Right`'s chars or heap block and leaves `_Right` empty. Copies
+    /// instead when the allocators differ.
+    /// </summary>
+    internal static unsafe std.ee* aqr(std.ee* p, std.ee* _Right)
+    {
+        if (p != _Right)
+        {
+            std.fs left, right;
+            if (awt(StringGetAllocator(p, &left), StringGetAllocator(_Right, &right)))
+            {
+                StringAssignFrom(p, _Right);
+            }
+            else
+            {
+                StringTidy(p, true, 0U);
+                if ((uint)(*(int*)((nint)_Right + 24)) < 16U)
+                    alb((sbyte*)((nint)p + 4), (sbyte*)((nint)_Right + 4), (uint)(*(int*)((nint)_Right + 20) + 1));
+                else
+                    *(int*)((nint)p + 4) = *(int*)((nint)_Right + 4);
+                *(int*)((nint)p + 20) = *(int*)((nint)_Right + 20);
+                *(int*)((nint)p + 24) = *(int*)((nint)_Right + 24);
+                StringTidy(_Right, false, 0U);
+            }
+        }
+        return p;
+    }
+
+    /// <summary>
+    /// Assigns a C string. Text that lies inside this string is assigned as a substring of it.
+    /// </summary>
+    internal static unsafe std.ee* aqr(std.ee* p, sbyte* _Ptr)
+    {
+        uint count = 0U;
+        while (_Ptr[count] != 0)
+            count++;
+        if (avb(p, _Ptr))
+            return StringAssignRange(p, p, (uint)(_Ptr - StringConstPtr(p)), count);
+        if (StringGrow(p, count, false))
+        {
+            alb(StringPtr(p), _Ptr, count);
+            atc(p, count);
+        }
+        return p;
+    }
+
+    internal static unsafe sbyte* awx(uint _Count, int __unnamed001)
+    {
+        return (sbyte*)@new(_Count);
+    }
+
+    internal static unsafe char* axp(uint _Count, void* __unnamed001)
+    {
+        return (char*)@new(_Count * 2U);
+    }
+
+    // Stream buffer areas: +4 get first, +8 get next, +12 get end, +16 put first, +20 put next,
+    // +24 put end.
+    internal static unsafe sbyte* bte(std.ex* p)
+    {
+        return (sbyte*)*(int*)((nint)p + 4);
+    }
+
+    internal static unsafe sbyte* btf(std.ex* p)
+    {
+        return (sbyte*)*(int*)((nint)p + 8);
+    }
+
+    internal static unsafe sbyte* bti(std.ex* p)
+    {
+        return (sbyte*)*(int*)((nint)p + 12);
+    }
+
+    internal static unsafe sbyte* bth(std.ex* p)
+    {
+        return (sbyte*)*(int*)((nint)p + 20);
+    }
+
+    internal static unsafe sbyte* btl(std.ex* p)
+    {
+        return (sbyte*)*(int*)((nint)p + 24);
+    }
+
+    internal static unsafe void btk(std.ex* p, sbyte* _First, sbyte* _Next, sbyte* _Last)
+    {
+        *(int*)((nint)p + 4) = (int)_First;
+        *(int*)((nint)p + 8) = (int)_Next;
+        *(int*)((nint)p + 12) = (int)_Last;
+    }
+
+    internal static unsafe void btn(std.ex* p, sbyte* _First, sbyte* _Last)
+    {
+        btn(p, _First, _First, _Last);
+    }
+
+    internal static unsafe void btn(std.ex* p, sbyte* _First, sbyte* _Next, sbyte* _Last)
+    {
+        *(int*)((nint)p + 16) = (int)_First;
+        *(int*)((nint)p + 20) = (int)_Next;
+        *(int*)((nint)p + 24) = (int)_Last;
+    }
+
+    /// <summary>
+    /// Builds an empty string: a container proxy {container = p, no iterator} at +0, inline buffer.
+    /// </summary>
+    internal static unsafe void ConstructString(std.ee* p)
+    {
+        std.gy al;
+        awu(&al, (std.fs*)((nint)p + 28));
+        std._Container_proxy* proxy = aux(&al, 1U);
+        std._Container_proxy value;
+        *(int*)&value = (int)p;
+        *(int*)((nint)(&value) + 4) = 0;
+        awv(&al, proxy, &value);
+        *(int*)p = (int)proxy;
+        StringTidy(p, false, 0U);
+    }
+
+    internal static unsafe void DestroyString(std.ee* p)
+    {
+        StringTidy(p, true, 0U);
+        bsr((std._Container_base12*)p);
+        std.gy al;
+        awu(&al, (std.fs*)((nint)p + 28));
+        std._Container_proxy* proxy = *(std._Container_proxy**)p;
+        aww(&al, proxy);
+        auw(&al, proxy, 1U);
+        *(int*)p = 0;
+    }
+
+    internal static unsafe void ConstructWideString(std.ep* p)
+    {
+        std.gy al;
+        awy(&al, (std.fx*)((nint)p + 28));
+        std._Container_proxy* proxy = aux(&al, 1U);
+        std._Container_proxy value;
+        *(int*)&value = (int)p;
+        *(int*)((nint)(&value) + 4) = 0;
+        awv(&al, proxy, &value);
+        *(int*)p = (int)proxy;
+        WideStringTidy(p, false, 0U);
+    }
+
+    internal static unsafe void DestroyWideString(std.ep* p)
+    {
+        WideStringTidy(p, true, 0U);
+        bsr((std._Container_base12*)p);
+        std.gy al;
+        awy(&al, (std.fx*)((nint)p + 28));
+        std._Container_proxy* proxy = *(std._Container_proxy**)p;
+        aww(&al, proxy);
+        auw(&al, proxy, 1U);
+        *(int*)p = 0;
+    }
+
+    /// <summary>
+    /// `_Mode` is ios openmode bits: 1 in, 2 out, 4 ate, 8 app.
+    /// </summary>
+    internal static unsafe void ConstructStringBuf(std.fr* p, std.ee* _Str, int _Mode)
+    {
+        memset(p, 0, 72U);
+        auc(p, StringCStr(_Str), StringSize(_Str), aud(p, _Mode));
+    }
+
+    internal static unsafe void DestroyStringBuf(std.fr* p)
+    {
+        StringBufTidy(p);
+    }
+
+    internal static unsafe void ConstructStringStream(std.eu* p, std.ee* _Str, int _Mode)
+    {
+        *(int*)p = 0;
+        ConstructStringBuf((std.fr*)((nint)p + 4), _Str, _Mode);
+    }
+
+    internal static unsafe void DestroyStringStream(std.eu* p)
+    {
+        DestroyStringBuf((std.fr*)((nint)p + 4));
+    }
+}

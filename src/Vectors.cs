@@ -1,0 +1,383 @@
+using System.Runtime.InteropServices;
+
+// Vectors of uint, int and Api, and the iterator machinery: an iterator base is +0 proxy, +4 next
+// iterator; a container base is +0 proxy; a proxy is +0 container, +4 first iterator.
+unsafe partial class Module1
+{
+    internal static unsafe void all(std._Iterator_base12* p)
+    {
+        *(int*)p = 0;
+        *(int*)((nint)p + 4) = 0;
+    }
+
+    /// <summary>
+    /// Takes `_Right`'s container: released when `_Right` has none, else moved to the head of the
+    /// list of `_Right`'s proxy unless it is already on it.
+    /// </summary>
+    internal static unsafe void all(std._Iterator_base12* p, std._Iterator_base12* _Right)
+    {
+        int proxy = *(int*)_Right;
+        if (proxy == 0)
+        {
+            aln(p);
+        }
+        else if (*(int*)p != proxy)
+        {
+            aln(p);
+            *(int*)((nint)p + 4) = *(int*)((nint)proxy + 4);
+            *(int*)((nint)proxy + 4) = (int)p;
+            *(int*)p = proxy;
+        }
+    }
+
+    /// <summary>
+    /// Unlinks the iterator from its proxy's list, if it has a proxy, and clears the proxy.
+    /// </summary>
+    internal static unsafe void aln(std._Iterator_base12* p)
+    {
+        int proxy = *(int*)p;
+        if (proxy != 0)
+        {
+            int* next = (int*)((nint)proxy + 4);
+            while (*next != 0 && *next != (int)p)
+                next = (int*)((nint)(*next) + 4);
+            if (*next != 0)
+                *next = *(int*)((nint)p + 4);
+            *(int*)p = 0;
+        }
+    }
+
+    internal static unsafe void bsr(std._Container_base12* p)
+    {
+        int proxy = *(int*)p;
+        if (proxy != 0)
+        {
+            for (int it = *(int*)((nint)proxy + 4); it != 0; it = *(int*)((nint)it + 4))
+                *(int*)it = 0;
+            *(int*)((nint)proxy + 4) = 0;
+        }
+    }
+
+    // The const_iterators from (element, container): `all` reads only +0, where a container base
+    // holds its proxy as an iterator base does, so the container is passed to it as the source.
+    internal static unsafe void apw(std.fw* p, sbyte* _Parg, std._Container_base12* _Pstring)
+    {
+        aqj((std.gp*)p);
+        all((std._Iterator_base12*)p, (std._Iterator_base12*)_Pstring);
+        *(int*)((nint)p + 8) = (int)_Parg;
+    }
+
+    internal static unsafe void aqa(std.gd* p, uint* _Parg, std._Container_base12* _Pvector)
+    {
+        aqm((std.gq*)p);
+        all((std._Iterator_base12*)p, (std._Iterator_base12*)_Pvector);
+        *(int*)((nint)p + 8) = (int)_Parg;
+    }
+
+    internal static unsafe void aqc(std.gj* p, int* _Parg, std._Container_base12* _Pvector)
+    {
+        aqn((std.gr*)p);
+        all((std._Iterator_base12*)p, (std._Iterator_base12*)_Pvector);
+        *(int*)((nint)p + 8) = (int)_Parg;
+    }
+
+    internal static unsafe void aqh(std.go* p, RtAudio.Api* _Parg, std._Container_base12* _Pvector)
+    {
+        aqp((std.gs*)p);
+        all((std._Iterator_base12*)p, (std._Iterator_base12*)_Pvector);
+        *(int*)((nint)p + 8) = (int)_Parg;
+    }
+
+    // The const_iterator assignments: the base takes `_Right`'s container, then the element pointer.
+    internal static unsafe void apw(std.fw* p, std.fw* _Right)
+    {
+        AssignStringIteratorBase((std.gp*)p, (std.gp*)_Right);
+        *(int*)((nint)p + 8) = *(int*)((nint)_Right + 8);
+    }
+
+    internal static unsafe void aqa(std.gd* p, std.gd* _Right)
+    {
+        AssignVectorIteratorBaseA((std.gq*)p, (std.gq*)_Right);
+        *(int*)((nint)p + 8) = *(int*)((nint)_Right + 8);
+    }
+
+    internal static unsafe void aqc(std.gj* p, std.gj* _Right)
+    {
+        AssignVectorIteratorBaseB((std.gr*)p, (std.gr*)_Right);
+        *(int*)((nint)p + 8) = *(int*)((nint)_Right + 8);
+    }
+
+    internal static unsafe void aqh(std.go* p, std.go* _Right)
+    {
+        AssignVectorIteratorBaseC((std.gs*)p, (std.gs*)_Right);
+        *(int*)((nint)p + 8) = *(int*)((nint)_Right + 8);
+    }
+
+    /// <summary>
+    /// Two iterators are compatible when they are on the same proxy.
+    /// </summary>
+    internal static unsafe void avo(std.gd* p, std.gd* _Right)
+    {
+        if (*(int*)p != *(int*)_Right)
+            throw new SEHException("vector iterators incompatible");
+    }
+
+    internal static unsafe void avq(std.gj* p, std.gj* _Right)
+    {
+        avo((std.gd*)p, (std.gd*)_Right);
+    }
+
+    internal static unsafe void avs(std.go* p, std.go* _Right)
+    {
+        avo((std.gd*)p, (std.gd*)_Right);
+    }
+
+    internal static unsafe void avx(std.fw* p, std.fw* _Right)
+    {
+        if (*(int*)p != *(int*)_Right)
+            throw new SEHException("string iterators incompatible");
+    }
+
+    internal static unsafe void avw(std.fw* p, int _Off)
+    {
+        *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + _Off;
+    }
+
+    /// <summary>
+    /// Orphans the vector's iterators whose element pointer lies in [`_First`, `_Last`].
+    /// </summary>
+    internal static unsafe void arp(std.fp* p, uint* _First, uint* _Last)
+    {
+        int* next = (int*)(*(int*)p + 4);
+        while (*next != 0)
+        {
+            int it = *next;
+            uint* ptr = (uint*)*(int*)((nint)it + 8);
+            if (ptr < _First || _Last < ptr)
+            {
+                next = (int*)((nint)it + 4);
+            }
+            else
+            {
+                *(int*)it = 0;
+                *next = *(int*)((nint)it + 4);
+            }
+        }
+    }
+
+    internal static unsafe void asa(std.fq* p, int* _First, int* _Last)
+    {
+        arp((std.fp*)p, (uint*)_First, (uint*)_Last);
+    }
+
+    internal static unsafe void asn(std.et* p, RtAudio.Api* _First, RtAudio.Api* _Last)
+    {
+        arp((std.fp*)p, (uint*)_First, (uint*)_Last);
+    }
+
+    /// <summary>
+    /// Moves the elements into a new block of `_Count`, frees the old block and orphans every
+    /// iterator.
+    /// </summary>
+    internal static unsafe void atl(std.fp* p, uint _Count)
+    {
+        uint* ptr = UIntAllocatorAllocate((std.ga*)((nint)p + 16), _Count);
+        axf(p, (uint*)*(int*)((nint)p + 4), (uint*)*(int*)((nint)p + 8), ptr);
+        uint size = UIntVectorSize(p);
+        if (*(int*)((nint)p + 4) != 0)
+        {
+            UIntVectorDestroy(p, (uint*)*(int*)((nint)p + 4), (uint*)*(int*)((nint)p + 8));
+            UIntAllocatorDeallocate((std.ga*)((nint)p + 16), (uint*)*(int*)((nint)p + 4), UIntVectorCapacity(p));
+        }
+        bsr((std._Container_base12*)p);
+        *(int*)((nint)p + 12) = (int)(ptr + _Count);
+        *(int*)((nint)p + 8) = (int)(ptr + size);
+        *(int*)((nint)p + 4) = (int)ptr;
+    }
+
+    internal static unsafe void atu(std.fq* p, uint _Count)
+    {
+        int* ptr = avh((std.gf*)((nint)p + 16), _Count);
+        axi(p, (int*)*(int*)((nint)p + 4), (int*)*(int*)((nint)p + 8), ptr);
+        uint size = IntVectorSize(p);
+        if (*(int*)((nint)p + 4) != 0)
+        {
+            IntVectorDestroy(p, (int*)*(int*)((nint)p + 4), (int*)*(int*)((nint)p + 8));
+            IntAllocatorDeallocate((std.gf*)((nint)p + 16), (int*)*(int*)((nint)p + 4), IntVectorCapacity(p));
+        }
+        bsr((std._Container_base12*)p);
+        *(int*)((nint)p + 12) = (int)(ptr + _Count);
+        *(int*)((nint)p + 8) = (int)(ptr + size);
+        *(int*)((nint)p + 4) = (int)ptr;
+    }
+
+    internal static unsafe void aue(std.et* p, uint _Count)
+    {
+        RtAudio.Api* ptr = avj((std.gk*)((nint)p + 16), _Count);
+        axk(p, (RtAudio.Api*)*(int*)((nint)p + 4), (RtAudio.Api*)*(int*)((nint)p + 8), ptr);
+        uint size = ApiVectorSize(p);
+        if (*(int*)((nint)p + 4) != 0)
+        {
+            aui(p, (RtAudio.Api*)*(int*)((nint)p + 4), (RtAudio.Api*)*(int*)((nint)p + 8));
+            aul((std.gk*)((nint)p + 16), (RtAudio.Api*)*(int*)((nint)p + 4), auf(p));
+        }
+        bsr((std._Container_base12*)p);
+        *(int*)((nint)p + 12) = (int)(ptr + _Count);
+        *(int*)((nint)p + 8) = (int)(ptr + size);
+        *(int*)((nint)p + 4) = (int)ptr;
+    }
+
+    internal static unsafe void atr(std.fp* p)
+    {
+        throw new SEHException("vector<T> too long");
+    }
+
+    internal static unsafe void aua(std.fq* p)
+    {
+        throw new SEHException("vector<T> too long");
+    }
+
+    internal static unsafe void auk(std.et* p)
+    {
+        throw new SEHException("vector<T> too long");
+    }
+
+    internal static unsafe uint* axh(uint _Count, int __unnamed001)
+    {
+        return (uint*)@new(_Count * 4U);
+    }
+
+    internal static unsafe std._Container_proxy* axm(uint _Count, void* __unnamed001)
+    {
+        return (std._Container_proxy*)@new(_Count * 8U);
+    }
+
+    internal static unsafe int* axn(uint _Count, void* __unnamed001)
+    {
+        return (int*)@new(_Count * 4U);
+    }
+
+    internal static unsafe RtAudio.Api* axo(uint _Count, void* __unnamed001)
+    {
+        return (RtAudio.Api*)@new(_Count * 4U);
+    }
+
+    internal static unsafe void axs(std.gk* p, RtAudio.Api* _Ptr, RtAudio.Api* _Val)
+    {
+        *_Ptr = *_Val;
+    }
+
+    internal static unsafe void axt(std.gy* p, std._Container_proxy* _Ptr, std._Container_proxy* _Val)
+    {
+        *(int*)_Ptr = *(int*)_Val;
+        *(int*)((nint)_Ptr + 4) = *(int*)((nint)_Val + 4);
+    }
+
+    internal static unsafe void ayk(uint* _Ptr, uint* _Val)
+    {
+        *_Ptr = *_Val;
+    }
+
+    internal static unsafe void ayl(int* _Ptr, int* _Val)
+    {
+        *_Ptr = *_Val;
+    }
+
+    internal static unsafe uint* ayq(uint* _First, uint* _Last, uint* _Dest, std.ga* _Al, uint* __unnamed001, std._Scalar_ptr_iterator_tag __unnamed002)
+    {
+        return awz(_First, _Last, _Dest);
+    }
+
+    internal static unsafe int* ays(int* _First, int* _Last, int* _Dest, std.gf* _Al, int* __unnamed001, std._Scalar_ptr_iterator_tag __unnamed002)
+    {
+        return axb(_First, _Last, _Dest);
+    }
+
+    internal static unsafe RtAudio.Api* ayu(RtAudio.Api* _First, RtAudio.Api* _Last, RtAudio.Api* _Dest, std.gk* _Al, RtAudio.Api* __unnamed001, std._Scalar_ptr_iterator_tag __unnamed002)
+    {
+        return axd(_First, _Last, _Dest);
+    }
+
+    // Construct: a proxy {container = p, no iterators} at +0, no storage. Destroy: tidy, orphan,
+    // free the proxy.
+    internal static unsafe void ConstructUIntVector(std.fp* p)
+    {
+        std.gy al;
+        axa(&al, (std.ga*)((nint)p + 16));
+        std._Container_proxy* proxy = aux(&al, 1U);
+        std._Container_proxy value;
+        *(int*)&value = (int)p;
+        *(int*)((nint)(&value) + 4) = 0;
+        awv(&al, proxy, &value);
+        *(int*)p = (int)proxy;
+        *(int*)((nint)p + 4) = 0;
+        *(int*)((nint)p + 8) = 0;
+        *(int*)((nint)p + 12) = 0;
+    }
+
+    internal static unsafe void DestroyUIntVector(std.fp* p)
+    {
+        UIntVectorTidy(p);
+        bsr((std._Container_base12*)p);
+        std.gy al;
+        axa(&al, (std.ga*)((nint)p + 16));
+        std._Container_proxy* proxy = (std._Container_proxy*)*(int*)p;
+        aww(&al, proxy);
+        auw(&al, proxy, 1U);
+        *(int*)p = 0;
+    }
+
+    internal static unsafe void ConstructIntVector(std.fq* p)
+    {
+        std.gy al;
+        axc(&al, (std.gf*)((nint)p + 16));
+        std._Container_proxy* proxy = aux(&al, 1U);
+        std._Container_proxy value;
+        *(int*)&value = (int)p;
+        *(int*)((nint)(&value) + 4) = 0;
+        awv(&al, proxy, &value);
+        *(int*)p = (int)proxy;
+        *(int*)((nint)p + 4) = 0;
+        *(int*)((nint)p + 8) = 0;
+        *(int*)((nint)p + 12) = 0;
+    }
+
+    internal static unsafe void DestroyIntVector(std.fq* p)
+    {
+        IntVectorTidy(p);
+        bsr((std._Container_base12*)p);
+        std.gy al;
+        axc(&al, (std.gf*)((nint)p + 16));
+        std._Container_proxy* proxy = (std._Container_proxy*)*(int*)p;
+        aww(&al, proxy);
+        auw(&al, proxy, 1U);
+        *(int*)p = 0;
+    }
+
+    internal static unsafe void ConstructApiVector(std.et* p)
+    {
+        std.gy al;
+        axe(&al, (std.gk*)((nint)p + 16));
+        std._Container_proxy* proxy = aux(&al, 1U);
+        std._Container_proxy value;
+        *(int*)&value = (int)p;
+        *(int*)((nint)(&value) + 4) = 0;
+        awv(&al, proxy, &value);
+        *(int*)p = (int)proxy;
+        *(int*)((nint)p + 4) = 0;
+        *(int*)((nint)p + 8) = 0;
+        *(int*)((nint)p + 12) = 0;
+    }
+
+    internal static unsafe void DestroyApiVector(std.et* p)
+    {
+        ApiVectorTidy(p);
+        bsr((std._Container_base12*)p);
+        std.gy al;
+        axe(&al, (std.gk*)((nint)p + 16));
+        std._Container_proxy* proxy = (std._Container_proxy*)*(int*)p;
+        aww(&al, proxy);
+        auw(&al, proxy, 1U);
+        *(int*)p = 0;
+    }
+}

@@ -1,0 +1,159 @@
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Runtime.InteropServices;
+using System.Threading;
+using Xunit;
+
+public unsafe class MultiplexerTests
+{
+    const uint Loopback = 0x7F000001;
+    [DllImport("libc")] static extern int raise(int sig);
+
+    static SocketReceiveMultiplexer* mux;
+    static readonly List<string> log = new List<string>();
+    static int stopAt;
+
+    // A listener: +0 points at its one-slot vtable (+4), +8 an id for the log.
+    static void* Listener(int id, nint slot0)
+    {
+        nint* p = (nint*)Module1.@new(12);
+        p[0] = (nint)(p + 1);
+        p[1] = slot0;
+        p[2] = id;
+        return p;
+    }
+
+    static PacketListener* Packets(int id) => (PacketListener*)Listener(id, (nint)(delegate*<PacketListener*, sbyte*, int, IpEndpointName*, void>)&ProcessPacket);
+    static TimerListener* Timer(int id) => (TimerListener*)Listener(id, (nint)(delegate*<TimerListener*, void>)&TimerExpired);
+
+    static void ProcessPacket(PacketListener* self, sbyte* data, int size, IpEndpointName* from)
+    {
+        Log($"{*(int*)((nint)self + 8)}:{new string(data, 0, size)}:{*(int*)((nint)from + 4)}");
+    }
+
+    // Id 0 is the safety timer (logs and breaks); id 9 raises SIGINT.
+    static void TimerExpired(TimerListener* self)
+    {
+        int id = *(int*)((nint)self + 8);
+        if (id == 9)
+            raise(2);
+        Log(id.ToString());
+        if (id == 0)
+            Module1.Break(mux);
+    }
+
+    static void Log(string entry)
+    {
+        log.Add(entry);
+        if (log.Count == stopAt)
+            Module1.Break(mux);
+    }
+
+    static SocketReceiveMultiplexer* NewMultiplexer(int stopAfter)
+    {
+        log.Clear();
+        stopAt = stopAfter;
+        mux = (SocketReceiveMultiplexer*)Module1.@new(4);
+        Module1.ConstructMultiplexer(mux);
+        Module1.AttachPeriodicTimerListener(mux, 3000, Timer(0));
+        return mux;
+    }
+
+    static UdpSocket* Bound(out int port)
+    {
+        var s = (UdpSocket*)Module1.@new(8);
+        var e = stackalloc int[2];
+        var r = stackalloc int[2];
+        Module1.ConstructUdpSocket(s);
+        Module1.bcu(s, Module1.bbz((IpEndpointName*)e, Loopback, 0));
+        Module1.bcq(s, (IpEndpointName*)r, Module1.bbz((IpEndpointName*)e, Loopback, 9));
+        port = r[1];
+        return s;
+    }
+
+    static void Close(params nint[] sockets)
+    {
+        foreach (nint s in sockets)
+            Module1.DestroyUdpSocket((UdpSocket*)s);
+    }
+
+    static void Send(UdpSocket* from, int port, string text)
+    {
+        var e = stackalloc byte[8];
+        fixed (byte* d = System.Text.Encoding.ASCII.GetBytes(text))
+            Module1.bct(from, Module1.bbz((IpEndpointName*)e, Loopback, port), (sbyte*)d, text.Length);
+    }
+
+    [Fact]
+    public void RunHandsEachSocketsPacketsToItsListenerUntilThatPairIsDetached()
+    {
+        int pa, pb, pc, ps;
+        UdpSocket* a = Bound(out pa), b = Bound(out pb), c = Bound(out pc), s = Bound(out ps);
+        PacketListener* l1 = Packets(1), l2 = Packets(2);
+        var m = NewMultiplexer(2);
+        Module1.AttachSocketListener(m, a, l1);
+        Module1.AttachSocketListener(m, b, l2);
+        Module1.AttachSocketListener(m, c, Packets(3));
+        Module1.DetachSocketListener(m, b, l1);
+        Module1.DetachSocketListener(m, b, l2);
+        Send(s, pa, "apple");
+        Send(s, pb, "b");
+        Send(s, pc, "cherry");
+        Module1.Run(m);
+        Assert.Equal(new[] { $"1:apple:{ps}", $"3:cherry:{ps}" }, log);
+
+        // Break inside a listener ends Run after that call; the other packet waits for the next Run.
+        Send(s, pc, "c2");
+        Send(s, pa, "a2");
+        stopAt = 3;
+        Module1.Run(m);
+        Assert.Equal($"1:a2:{ps}", log[2]);
+        Assert.Equal(3, log.Count);
+        stopAt = 4;
+        Module1.Run(m);
+        Assert.Equal(new[] { $"1:apple:{ps}", $"3:cherry:{ps}", $"1:a2:{ps}", $"3:c2:{ps}" }, log);
+        Module1.DestroyMultiplexer(m);
+        Close((nint)a, (nint)b, (nint)c, (nint)s);
+    }
+
+    [Fact]
+    public void TimersFireInDueOrderEveryPeriodUntilBreakAndDetachedOnesNever()
+    {
+        var m = NewMultiplexer(6);
+        TimerListener* detached = Timer(3);
+        Module1.AttachPeriodicTimerListener(m, 30, Timer(1));
+        Module1.AttachPeriodicTimerListener(m, 5, 20, detached);
+        Module1.AttachPeriodicTimerListener(m, 10, 45, Timer(2));
+        Module1.DetachPeriodicTimerListener(m, detached);
+        var clock = Stopwatch.StartNew();
+        Module1.Run(m);
+        // Due at 10, 30, 55, 60, 90, 100; the 6th call breaks, so nothing fires after it.
+        Assert.Equal(new[] { "2", "1", "2", "1", "1", "2" }, log);
+        Assert.InRange(clock.ElapsedMilliseconds, 95, 2500);
+        Module1.DestroyMultiplexer(m);
+    }
+
+    [Fact]
+    public void AsynchronousBreakEndsAWaitingRunAndSigIntEndsRunUntilSigInt()
+    {
+        int pa;
+        UdpSocket* a = Bound(out pa);
+        var m = NewMultiplexer(0);
+        Module1.AttachSocketListener(m, a, Packets(1));
+        var breaker = new Thread(() => { Thread.Sleep(50); Module1.AsynchronousBreak(m); });
+        breaker.Start();
+        var clock = Stopwatch.StartNew();
+        Module1.Run(m);
+        breaker.Join();
+        Assert.Empty(log);
+        Assert.InRange(clock.ElapsedMilliseconds, 40, 2500);
+
+        Module1.AttachPeriodicTimerListener(m, 20, 1000, Timer(9));
+        Module1.RunUntilSigInt(m);
+        Assert.Equal(new[] { "9" }, log);
+        Assert.True(Module1.multiplexerInstanceToAbortWithSigInt_ == null);
+        Assert.Equal((nint)0, Module1.signal(2, 0));
+        Module1.DestroyMultiplexer(m);
+        Close((nint)a);
+    }
+}
