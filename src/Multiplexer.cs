@@ -590,8 +590,6 @@ unsafe partial class Module1
                         processPacket(listener, data, size, remote);
                     }
                 }
-                if (*(int*)((nint)p + 40) != 0)
-                    break;
 
                 // At most one firing per queued entry a round, so a zero period cannot spin here.
                 now = GetCurrentTimeMilliseconds(p);

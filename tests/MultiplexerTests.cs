@@ -31,10 +31,12 @@ public unsafe class MultiplexerTests
         Log($"{*(int*)((nint)self + 8)}:{new string(data, 0, size)}:{*(int*)((nint)from + 4)}");
     }
 
-    // Id 0 is the safety timer (logs and breaks); id 9 raises SIGINT.
+    // Id 0 is the safety timer (logs and breaks); id 4 detaches itself; id 9 raises SIGINT.
     static void TimerExpired(TimerListener* self)
     {
         int id = *(int*)((nint)self + 8);
+        if (id == 4)
+            Module1.DetachPeriodicTimerListener(mux, self);
         if (id == 9)
             raise(2);
         Log(id.ToString());
@@ -119,22 +121,23 @@ public unsafe class MultiplexerTests
     [Fact]
     public void TimersFireInDueOrderEveryPeriodUntilBreakAndDetachedOnesNever()
     {
-        var m = NewMultiplexer(6);
+        var m = NewMultiplexer(7);
         TimerListener* detached = Timer(3);
         Module1.AttachPeriodicTimerListener(m, 30, Timer(1));
         Module1.AttachPeriodicTimerListener(m, 5, 20, detached);
         Module1.AttachPeriodicTimerListener(m, 10, 45, Timer(2));
+        Module1.AttachPeriodicTimerListener(m, 40, 10, Timer(4));
         Module1.DetachPeriodicTimerListener(m, detached);
         var clock = Stopwatch.StartNew();
         Module1.Run(m);
-        // Due at 10, 30, 55, 60, 90, 100; the 6th call breaks, so nothing fires after it.
-        Assert.Equal(new[] { "2", "1", "2", "1", "1", "2" }, log);
+        // Due at 10, 30, 40, 55, 60, 90, 100; the 7th call breaks, so nothing fires after it.
+        Assert.Equal(new[] { "2", "1", "4", "2", "1", "1", "2" }, log);
         Assert.InRange(clock.ElapsedMilliseconds, 95, 2500);
         Module1.DestroyMultiplexer(m);
     }
 
     [Fact]
-    public void AsynchronousBreakEndsAWaitingRunAndSigIntEndsRunUntilSigInt()
+    public void AsynchronousBreakOrSigIntEndsRunUntilSigIntWhichRestoresTheDefault()
     {
         int pa;
         UdpSocket* a = Bound(out pa);
@@ -143,10 +146,11 @@ public unsafe class MultiplexerTests
         var breaker = new Thread(() => { Thread.Sleep(50); Module1.AsynchronousBreak(m); });
         breaker.Start();
         var clock = Stopwatch.StartNew();
-        Module1.Run(m);
+        Module1.RunUntilSigInt(m);
         breaker.Join();
         Assert.Empty(log);
         Assert.InRange(clock.ElapsedMilliseconds, 40, 2500);
+        Assert.Equal((nint)0, Module1.signal(2, 0));
 
         Module1.AttachPeriodicTimerListener(m, 20, 1000, Timer(9));
         Module1.RunUntilSigInt(m);
