@@ -327,79 +327,56 @@ unsafe partial class Module1
         return *(int*)_Left == *(int*)_Right && *(int*)((nint)_Left + 4) == *(int*)((nint)_Right + 4);
     }
 
-    // Construct: a proxy {container, no iterators} at +0, no storage. Destroy: tidy, free the proxy.
-    static unsafe void ConstructVectorProxy(std._Container_base12* p, std.gy* al)
-    {
-        std._Container_proxy* proxy = aux(al, 1U);
-        int* value = stackalloc int[2];
-        value[0] = (int)p;
-        value[1] = 0;
-        awv(al, proxy, (std._Container_proxy*)value);
-        *(int*)p = (int)proxy;
-        *(int*)((nint)p + 4) = 0;
-        *(int*)((nint)p + 8) = 0;
-        *(int*)((nint)p + 12) = 0;
-    }
-
-    static unsafe void DestroyVectorProxy(std._Container_base12* p, std.gy* al)
-    {
-        bsr(p);
-        std._Container_proxy* proxy = (std._Container_proxy*)*(int*)p;
-        aww(al, proxy);
-        auw(al, proxy, 1U);
-        *(int*)p = 0;
-    }
-
     internal static unsafe void ConstructSocketListenerVector(std.ld* p)
     {
         std.gy al;
-        ConstructVectorProxy((std._Container_base12*)p, WrapSocketListenerAllocator(&al, (std.li*)((nint)p + 16)));
+        ConstructContainer((std._Container_base12*)p, WrapSocketListenerAllocator(&al, (std.li*)((nint)p + 16)));
     }
 
     internal static unsafe void DestroySocketListenerVector(std.ld* p)
     {
         TidySocketListeners(p);
         std.gy al;
-        DestroyVectorProxy((std._Container_base12*)p, WrapSocketListenerAllocator(&al, (std.li*)((nint)p + 16)));
+        DestroyContainer((std._Container_base12*)p, WrapSocketListenerAllocator(&al, (std.li*)((nint)p + 16)));
     }
 
     internal static unsafe void ConstructTimerListenerVector(std.lf* p)
     {
         std.gy al;
-        ConstructVectorProxy((std._Container_base12*)p, WrapTimerListenerAllocator(&al, (std.ll*)((nint)p + 16)));
+        ConstructContainer((std._Container_base12*)p, WrapTimerListenerAllocator(&al, (std.ll*)((nint)p + 16)));
     }
 
     internal static unsafe void DestroyTimerListenerVector(std.lf* p)
     {
         TidyTimerListeners(p);
         std.gy al;
-        DestroyVectorProxy((std._Container_base12*)p, WrapTimerListenerAllocator(&al, (std.ll*)((nint)p + 16)));
+        DestroyContainer((std._Container_base12*)p, WrapTimerListenerAllocator(&al, (std.ll*)((nint)p + 16)));
     }
 
     internal static unsafe void ConstructPointerVector(std.lg* p)
     {
         std.gy al;
-        ConstructVectorProxy((std._Container_base12*)p, WrapPointerAllocator(&al, (std.lo*)((nint)p + 16)));
+        ConstructContainer((std._Container_base12*)p, WrapPointerAllocator(&al, (std.lo*)((nint)p + 16)));
     }
 
     internal static unsafe void DestroyPointerVector(std.lg* p)
     {
         TidyPointerVector(p);
         std.gy al;
-        DestroyVectorProxy((std._Container_base12*)p, WrapPointerAllocator(&al, (std.lo*)((nint)p + 16)));
+        DestroyContainer((std._Container_base12*)p, WrapPointerAllocator(&al, (std.lo*)((nint)p + 16)));
     }
 
     internal static unsafe void ConstructTimerQueue(std.lh* p)
     {
         std.gy al;
-        ConstructVectorProxy((std._Container_base12*)p, WrapTimerQueueAllocator(&al, (std.lr*)((nint)p + 16)));
+        ConstructContainer((std._Container_base12*)p, WrapTimerQueueAllocator(&al, (std.lr*)((nint)p + 16)));
     }
 
     internal static unsafe void DestroyTimerQueue(std.lh* p)
     {
         TidyTimerQueue(p);
         std.gy al;
-        DestroyVectorProxy((std._Container_base12*)p, WrapTimerQueueAllocator(&al, (std.lr*)((nint)p + 16)));
+        DestroyContainer((std._Container_base12*)p, WrapTimerQueueAllocator(&al, (std.lr*)((nint)p + 16)));
     }
 
     /// <summary>

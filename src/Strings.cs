@@ -219,57 +219,32 @@ unsafe partial class Module1
         *(int*)((nint)p + 24) = (int)_Last;
     }
 
-    /// <summary>
-    /// Builds an empty string: a container proxy {container = p, no iterator} at +0, inline buffer.
-    /// </summary>
     internal static unsafe void ConstructString(std.ee* p)
     {
         std.gy al;
-        awu(&al, (std.fs*)((nint)p + 28));
-        std._Container_proxy* proxy = aux(&al, 1U);
-        std._Container_proxy value;
-        *(int*)&value = (int)p;
-        *(int*)((nint)(&value) + 4) = 0;
-        awv(&al, proxy, &value);
-        *(int*)p = (int)proxy;
+        ConstructContainer((std._Container_base12*)p, awu(&al, (std.fs*)((nint)p + 28)));
         StringTidy(p, false, 0U);
     }
 
     internal static unsafe void DestroyString(std.ee* p)
     {
         StringTidy(p, true, 0U);
-        bsr((std._Container_base12*)p);
         std.gy al;
-        awu(&al, (std.fs*)((nint)p + 28));
-        std._Container_proxy* proxy = *(std._Container_proxy**)p;
-        aww(&al, proxy);
-        auw(&al, proxy, 1U);
-        *(int*)p = 0;
+        DestroyContainer((std._Container_base12*)p, awu(&al, (std.fs*)((nint)p + 28)));
     }
 
     internal static unsafe void ConstructWideString(std.ep* p)
     {
         std.gy al;
-        awy(&al, (std.fx*)((nint)p + 28));
-        std._Container_proxy* proxy = aux(&al, 1U);
-        std._Container_proxy value;
-        *(int*)&value = (int)p;
-        *(int*)((nint)(&value) + 4) = 0;
-        awv(&al, proxy, &value);
-        *(int*)p = (int)proxy;
+        ConstructContainer((std._Container_base12*)p, awy(&al, (std.fx*)((nint)p + 28)));
         WideStringTidy(p, false, 0U);
     }
 
     internal static unsafe void DestroyWideString(std.ep* p)
     {
         WideStringTidy(p, true, 0U);
-        bsr((std._Container_base12*)p);
         std.gy al;
-        awy(&al, (std.fx*)((nint)p + 28));
-        std._Container_proxy* proxy = *(std._Container_proxy**)p;
-        aww(&al, proxy);
-        auw(&al, proxy, 1U);
-        *(int*)p = 0;
+        DestroyContainer((std._Container_base12*)p, awy(&al, (std.fx*)((nint)p + 28)));
     }
 
     /// <summary>

@@ -298,86 +298,66 @@ unsafe partial class Module1
         return axd(_First, _Last, _Dest);
     }
 
-    // Construct: a proxy {container = p, no iterators} at +0, no storage. Destroy: tidy, orphan,
-    // free the proxy.
-    internal static unsafe void ConstructUIntVector(std.fp* p)
+    // An empty container: a proxy {container = p, no iterator} at +0, and +4, +8, +12 null (a vector
+    // with no storage). Its destroy orphans the iterators and frees the proxy.
+    internal static unsafe void ConstructContainer(std._Container_base12* p, std.gy* al)
     {
-        std.gy al;
-        axa(&al, (std.ga*)((nint)p + 16));
-        std._Container_proxy* proxy = aux(&al, 1U);
-        std._Container_proxy value;
-        *(int*)&value = (int)p;
-        *(int*)((nint)(&value) + 4) = 0;
-        awv(&al, proxy, &value);
+        std._Container_proxy* proxy = aux(al, 1U);
+        int* value = stackalloc int[2];
+        value[0] = (int)p;
+        value[1] = 0;
+        awv(al, proxy, (std._Container_proxy*)value);
         *(int*)p = (int)proxy;
         *(int*)((nint)p + 4) = 0;
         *(int*)((nint)p + 8) = 0;
         *(int*)((nint)p + 12) = 0;
+    }
+
+    internal static unsafe void DestroyContainer(std._Container_base12* p, std.gy* al)
+    {
+        bsr(p);
+        std._Container_proxy* proxy = (std._Container_proxy*)*(int*)p;
+        aww(al, proxy);
+        auw(al, proxy, 1U);
+        *(int*)p = 0;
+    }
+
+    internal static unsafe void ConstructUIntVector(std.fp* p)
+    {
+        std.gy al;
+        ConstructContainer((std._Container_base12*)p, axa(&al, (std.ga*)((nint)p + 16)));
     }
 
     internal static unsafe void DestroyUIntVector(std.fp* p)
     {
         UIntVectorTidy(p);
-        bsr((std._Container_base12*)p);
         std.gy al;
-        axa(&al, (std.ga*)((nint)p + 16));
-        std._Container_proxy* proxy = (std._Container_proxy*)*(int*)p;
-        aww(&al, proxy);
-        auw(&al, proxy, 1U);
-        *(int*)p = 0;
+        DestroyContainer((std._Container_base12*)p, axa(&al, (std.ga*)((nint)p + 16)));
     }
 
     internal static unsafe void ConstructIntVector(std.fq* p)
     {
         std.gy al;
-        axc(&al, (std.gf*)((nint)p + 16));
-        std._Container_proxy* proxy = aux(&al, 1U);
-        std._Container_proxy value;
-        *(int*)&value = (int)p;
-        *(int*)((nint)(&value) + 4) = 0;
-        awv(&al, proxy, &value);
-        *(int*)p = (int)proxy;
-        *(int*)((nint)p + 4) = 0;
-        *(int*)((nint)p + 8) = 0;
-        *(int*)((nint)p + 12) = 0;
+        ConstructContainer((std._Container_base12*)p, axc(&al, (std.gf*)((nint)p + 16)));
     }
 
     internal static unsafe void DestroyIntVector(std.fq* p)
     {
         IntVectorTidy(p);
-        bsr((std._Container_base12*)p);
         std.gy al;
-        axc(&al, (std.gf*)((nint)p + 16));
-        std._Container_proxy* proxy = (std._Container_proxy*)*(int*)p;
-        aww(&al, proxy);
-        auw(&al, proxy, 1U);
-        *(int*)p = 0;
+        DestroyContainer((std._Container_base12*)p, axc(&al, (std.gf*)((nint)p + 16)));
     }
 
     internal static unsafe void ConstructApiVector(std.et* p)
     {
         std.gy al;
-        axe(&al, (std.gk*)((nint)p + 16));
-        std._Container_proxy* proxy = aux(&al, 1U);
-        std._Container_proxy value;
-        *(int*)&value = (int)p;
-        *(int*)((nint)(&value) + 4) = 0;
-        awv(&al, proxy, &value);
-        *(int*)p = (int)proxy;
-        *(int*)((nint)p + 4) = 0;
-        *(int*)((nint)p + 8) = 0;
-        *(int*)((nint)p + 12) = 0;
+        ConstructContainer((std._Container_base12*)p, axe(&al, (std.gk*)((nint)p + 16)));
     }
 
     internal static unsafe void DestroyApiVector(std.et* p)
     {
         ApiVectorTidy(p);
-        bsr((std._Container_base12*)p);
         std.gy al;
-        axe(&al, (std.gk*)((nint)p + 16));
-        std._Container_proxy* proxy = (std._Container_proxy*)*(int*)p;
-        aww(&al, proxy);
-        auw(&al, proxy, 1U);
-        *(int*)p = 0;
+        DestroyContainer((std._Container_base12*)p, axe(&al, (std.gk*)((nint)p + 16)));
     }
 }
