@@ -6,7 +6,6 @@ using Xunit;
 
 public unsafe class MultiplexerTests
 {
-    const uint Loopback = 0x7F000001;
     [DllImport("libc")] static extern int raise(int sig);
 
     static SocketReceiveMultiplexer* mux;
@@ -61,29 +60,18 @@ public unsafe class MultiplexerTests
         return mux;
     }
 
+    // A socket bound to loopback and a port of the system's choosing.
     static UdpSocket* Bound(out int port)
     {
-        var s = (UdpSocket*)Module1.@new(8);
-        var e = stackalloc int[2];
-        var r = stackalloc int[2];
-        Module1.ConstructUdpSocket(s);
-        Module1.bcu(s, Module1.bbz((IpEndpointName*)e, Loopback, 0));
-        Module1.bcq(s, (IpEndpointName*)r, Module1.bbz((IpEndpointName*)e, Loopback, 9));
-        port = r[1];
+        UdpSocket* s = UdpTests.Open();
+        port = UdpTests.Port(s);
         return s;
     }
 
     static void Close(params nint[] sockets)
     {
         foreach (nint s in sockets)
-            Module1.DestroyUdpSocket((UdpSocket*)s);
-    }
-
-    static void Send(UdpSocket* from, int port, string text)
-    {
-        var e = stackalloc byte[8];
-        fixed (byte* d = System.Text.Encoding.ASCII.GetBytes(text))
-            Module1.bct(from, Module1.bbz((IpEndpointName*)e, Loopback, port), (sbyte*)d, text.Length);
+            UdpTests.Close((UdpSocket*)s);
     }
 
     [Fact]
@@ -98,15 +86,15 @@ public unsafe class MultiplexerTests
         Module1.AttachSocketListener(m, c, Packets(3));
         Module1.DetachSocketListener(m, b, l1);
         Module1.DetachSocketListener(m, b, l2);
-        Send(s, pa, "apple");
-        Send(s, pb, "b");
-        Send(s, pc, "cherry");
+        UdpTests.SendTo(s, pa, "apple");
+        UdpTests.SendTo(s, pb, "b");
+        UdpTests.SendTo(s, pc, "cherry");
         Module1.Run(m);
         Assert.Equal(new[] { $"1:apple:{ps}", $"3:cherry:{ps}" }, log);
 
         // Break inside a listener ends Run after that call; the other packet waits for the next Run.
-        Send(s, pc, "c2");
-        Send(s, pa, "a2");
+        UdpTests.SendTo(s, pc, "c2");
+        UdpTests.SendTo(s, pa, "a2");
         stopAt = 3;
         Module1.Run(m);
         Assert.Equal($"1:a2:{ps}", log[2]);

@@ -5,7 +5,7 @@ public unsafe class UdpTests
 {
     const uint Loopback = 0x7F000001;
 
-    static UdpSocket* Open(uint address = Loopback)
+    internal static UdpSocket* Open(uint address = Loopback)
     {
         var s = (UdpSocket*)Module1.@new(8);
         Module1.ConstructUdpSocket(s);
@@ -18,14 +18,14 @@ public unsafe class UdpTests
         return s;
     }
 
-    static void Close(UdpSocket* s)
+    internal static void Close(UdpSocket* s)
     {
         Module1.DestroyUdpSocket(s);
         Module1.delete(s);
     }
 
     // The port a packet to loopback leaves from (LocalEndpointFor).
-    static int Port(UdpSocket* s, int[] address = null)
+    internal static int Port(UdpSocket* s, int[] address = null)
     {
         var r = stackalloc byte[8];
         var e = stackalloc byte[8];
@@ -43,7 +43,7 @@ public unsafe class UdpTests
         Assert.Equal(new[] { (int)Loopback, fromPort }, new[] { from[0], from[1] });
     }
 
-    static void SendTo(UdpSocket* s, int port, string text)
+    internal static void SendTo(UdpSocket* s, int port, string text)
     {
         var e = stackalloc byte[8];
         fixed (byte* d = System.Text.Encoding.ASCII.GetBytes(text))
