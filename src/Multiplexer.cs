@@ -218,21 +218,29 @@ unsafe partial class Module1
 
     internal static unsafe std.le* bjy(uint _Count, int __unnamed001)
     {
+        if (_Count > uint.MaxValue / 8U)
+            throw new SEHException("bad allocation");
         return (std.le*)@new(_Count * 8U);
     }
 
     internal static unsafe AttachedTimerListener* bjz(uint _Count, int __unnamed001)
     {
+        if (_Count > uint.MaxValue / 12U)
+            throw new SEHException("bad allocation");
         return (AttachedTimerListener*)@new(_Count * 12U);
     }
 
     internal static unsafe void** bka(uint _Count, int __unnamed001)
     {
+        if (_Count > uint.MaxValue / 4U)
+            throw new SEHException("bad allocation");
         return (void**)@new(_Count * 4U);
     }
 
     internal static unsafe std.kt* bkb(uint _Count, int __unnamed001)
     {
+        if (_Count > uint.MaxValue / 24U)
+            throw new SEHException("bad allocation");
         return (std.kt*)@new(_Count * 24U);
     }
 

@@ -119,11 +119,15 @@ unsafe partial class Module1
     [DllImport("libc", SetLastError = true)] internal static extern int sendto(uint s, sbyte* buf, int len, int flags, sockaddr* to, int tolen);
 
     /// <summary>
-    /// The C++ `new` and `delete`, on the C library's heap.
+    /// The C++ `new` and `delete`, on the C library's heap. `new` raises "bad allocation" when the
+    /// heap gives no block.
     /// </summary>
     internal static void* @new(uint size)
     {
-        return malloc(size);
+        void* ptr = malloc(size);
+        if (ptr == null)
+            throw new SEHException("bad allocation");
+        return ptr;
     }
 
     internal static void delete(void* ptr)

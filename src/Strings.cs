@@ -170,6 +170,8 @@ unsafe partial class Module1
 
     internal static unsafe char* axp(uint _Count, void* __unnamed001)
     {
+        if (_Count > uint.MaxValue / 2U)
+            throw new SEHException("bad allocation");
         return (char*)@new(_Count * 2U);
     }
 

@@ -244,21 +244,29 @@ unsafe partial class Module1
 
     internal static unsafe uint* axh(uint _Count, int __unnamed001)
     {
+        if (_Count > uint.MaxValue / 4U)
+            throw new SEHException("bad allocation");
         return (uint*)@new(_Count * 4U);
     }
 
     internal static unsafe std._Container_proxy* axm(uint _Count, void* __unnamed001)
     {
+        if (_Count > uint.MaxValue / 8U)
+            throw new SEHException("bad allocation");
         return (std._Container_proxy*)@new(_Count * 8U);
     }
 
     internal static unsafe int* axn(uint _Count, void* __unnamed001)
     {
+        if (_Count > uint.MaxValue / 4U)
+            throw new SEHException("bad allocation");
         return (int*)@new(_Count * 4U);
     }
 
     internal static unsafe RtAudio.Api* axo(uint _Count, void* __unnamed001)
     {
+        if (_Count > uint.MaxValue / 4U)
+            throw new SEHException("bad allocation");
         return (RtAudio.Api*)@new(_Count * 4U);
     }
 

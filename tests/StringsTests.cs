@@ -59,6 +59,23 @@ public unsafe class StringsTests
     }
 
     [Fact]
+    public void NewRaisesBadAllocationAndLeavesStringAndVectorUnchanged()
+    {
+        var p = Str("0123456789");
+        Throws("bad allocation", () => Module1.StringInsert(p, 0, 0xF0000000, (sbyte)'x'));
+        Assert.Equal("0123456789", Text(p));
+        Free(p);
+        std.fp _v; std.fp* v = &_v;
+        Module1.ConstructUIntVector(v);
+        uint one = 7;
+        Module1.UIntVectorPushBack(v, &one);
+        Throws("bad allocation", () => Module1.UIntVectorReserve(v, 0x7FFFFFFF));
+        Assert.Equal(1U, Module1.UIntVectorSize(v));
+        Assert.Equal(7U, **(uint**)((byte*)v + 4));
+        Module1.DestroyUIntVector(v);
+    }
+
+    [Fact]
     public void MoveAssignTakesTheTextAndLeavesTheSourceEmpty()
     {
         std.ee* p = Str("longer than fifteen chars"), q = Str("old");
