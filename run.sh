@@ -45,4 +45,8 @@ case "${1:-test}" in
         dotnet build example/Example.csproj -c Release -nologo -v q
         exec "${mono32[@]}" example/bin/Release/net48/Example.exe "$@"
         ;;
+    *)
+        echo "usage: bash run.sh test [xunit options] | bash run.sh example PORT [SECONDS]" >&2
+        exit 2
+        ;;
 esac

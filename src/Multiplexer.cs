@@ -563,12 +563,23 @@ unsafe partial class Module1
 
                 for (uint i = 0; i < count && *(int*)((nint)p + 40) == 0; i++)
                 {
-                    if ((*(short*)(fds + i * 8 + 6) & 1) == 0)
+                    // Readable, or an error (POLLERR 8) that only a read clears, or closed (POLLNVAL 0x20).
+                    if ((*(short*)(fds + i * 8 + 6) & 0x29) == 0)
                         continue;
                     std.le* pair = pairs + i;
-                    int size = bcw(*(UdpSocket**)((nint)pair + 4), remote, data, bufferSize);
                     std.le* last = *(std.le**)((nint)p + 8);
-                    if (size > 0 && FindSocketListener(*(std.le**)((nint)p + 4), last, pair) != last)
+                    // A detached pair's socket is waited on no more: its packets stay in it.
+                    if (FindSocketListener(*(std.le**)((nint)p + 4), last, pair) == last)
+                    {
+                        *(int*)(fds + i * 8) = -1;
+                        continue;
+                    }
+                    // One read a round from a socket attached more than once: a second would block.
+                    for (uint j = i + 1; j < count; j++)
+                        if (*(int*)(fds + j * 8) == *(int*)(fds + i * 8))
+                            *(short*)(fds + j * 8 + 6) = 0;
+                    int size = bcw(*(UdpSocket**)((nint)pair + 4), remote, data, bufferSize);
+                    if (size > 0)
                     {
                         PacketListener* listener = *(PacketListener**)pair;
                         var processPacket = (delegate*<PacketListener*, sbyte*, int, IpEndpointName*, void>)**(nint**)listener;

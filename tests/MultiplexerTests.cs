@@ -11,6 +11,7 @@ public unsafe class MultiplexerTests
     static SocketReceiveMultiplexer* mux;
     static readonly List<string> log = new List<string>();
     static int stopAt;
+    static UdpSocket* own;
 
     // A listener: +0 points at its one-slot vtable (+4), +8 an id for the log.
     static void* Listener(int id, nint slot0)
@@ -25,8 +26,11 @@ public unsafe class MultiplexerTests
     static PacketListener* Packets(int id) => (PacketListener*)Listener(id, (nint)(delegate*<PacketListener*, sbyte*, int, IpEndpointName*, void>)&ProcessPacket);
     static TimerListener* Timer(int id) => (TimerListener*)Listener(id, (nint)(delegate*<TimerListener*, void>)&TimerExpired);
 
+    // Id 5 detaches its own pair.
     static void ProcessPacket(PacketListener* self, sbyte* data, int size, IpEndpointName* from)
     {
+        if (*(int*)((nint)self + 8) == 5)
+            Module1.DetachSocketListener(mux, own, self);
         Log($"{*(int*)((nint)self + 8)}:{new string(data, 0, size)}:{*(int*)((nint)from + 4)}");
     }
 
@@ -104,6 +108,42 @@ public unsafe class MultiplexerTests
         Assert.Equal(new[] { $"1:apple:{ps}", $"3:cherry:{ps}", $"1:a2:{ps}", $"3:c2:{ps}" }, log);
         Module1.DestroyMultiplexer(m);
         Close((nint)a, (nint)b, (nint)c, (nint)s);
+    }
+
+    [Fact]
+    public void RunReadsASharedSocketOnceAndNeitherSpinsOnASocketErrorNorReadsADetachedSocket()
+    {
+        int pa, pd, pf, ps;
+        UdpSocket* a = Bound(out pa), s = Bound(out ps), e = Bound(out _), f = Bound(out pf);
+        own = Bound(out pd);
+        UdpTests.Close(f);
+        var to = stackalloc byte[8];
+        Module1.bcr(e, Module1.bbz((IpEndpointName*)to, 0x7F000001u, pf));
+        Module1.bcs(e, (sbyte*)to, 1);
+        var m = NewMultiplexer(0);
+        Module1.AttachPeriodicTimerListener(m, 200, Timer(0));
+        Module1.AttachSocketListener(m, a, Packets(1));
+        Module1.AttachSocketListener(m, a, Packets(2));
+        Module1.AttachSocketListener(m, own, Packets(5));
+        Module1.AttachSocketListener(m, e, Packets(6));
+        UdpTests.SendTo(s, pa, "x");
+        UdpTests.SendTo(s, pd, "d1");
+        UdpTests.SendTo(s, pd, "d2");
+        var late = new Thread(() => { Thread.Sleep(1000); UdpTests.SendTo(s, pa, "y"); });
+        late.Start();
+        Module1.Run(m);
+        late.Join();
+        Assert.Equal(new[] { $"1:x:{ps}", $"5:d1:{ps}", "0" }, log);
+
+        // The refused send's error was read off e, and d2 waits in the detached socket.
+        UdpSocket* g = UdpTests.Open(0);
+        Module1.bcu(g, Module1.bbz((IpEndpointName*)to, 0x7F000001u, pf));
+        UdpTests.SendTo(g, UdpTests.Port(e), "z");
+        UdpTests.SendTo(s, pd, "d3");
+        UdpTests.Receive(e, "z", pf);
+        UdpTests.Receive(own, "d2", ps);
+        Module1.DestroyMultiplexer(m);
+        Close((nint)a, (nint)s, (nint)e, (nint)g, (nint)own);
     }
 
     [Fact]

@@ -34,7 +34,7 @@ public unsafe class UdpTests
         return *(int*)(r + 4);
     }
 
-    static void Receive(UdpSocket* s, string text, int fromPort)
+    internal static void Receive(UdpSocket* s, string text, int fromPort)
     {
         var buffer = stackalloc sbyte[32];
         var from = stackalloc int[2];
