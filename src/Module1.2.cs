@@ -1,17 +1,17 @@
 partial class Module1
 {
-	internal unsafe static void auc(std.fr* p, sbyte* _Ptr, uint _Count, int _State)
+	internal unsafe static void auc(std.StringBuf* p, sbyte* _Ptr, uint _Count, int _State)
 	{
 		*(int*)((byte*)p + 60) = 0;
 		*(int*)((byte*)p + 64) = _State;
 		if (_Count != 0 && (*(int*)((byte*)p + 64) & 6) != 6)
 		{
-			sbyte* s = CharAllocatorAllocate((std.fs*)((byte*)p + 68), _Count);
+			sbyte* s = CharAllocatorAllocate((std.CharAllocator*)((byte*)p + 68), _Count);
 			alb(s, _Ptr, _Count);
 			*(int*)((byte*)p + 60) = (int)(s + _Count);
 			if ((*(int*)((byte*)p + 64) & 4) == 0)
 			{
-				btk((std.ex*)p, s, s, s + _Count);
+				btk((std.StreamBuf*)p, s, s, s + _Count);
 			}
 			if ((*(int*)((byte*)p + 64) & 2) == 0)
 			{
@@ -24,16 +24,16 @@ partial class Module1
 				{
 					t = s;
 				}
-				btn((std.ex*)p, s, t, s + _Count);
-				if (btf((std.ex*)p) == null)
+				btn((std.StreamBuf*)p, s, t, s + _Count);
+				if (btf((std.StreamBuf*)p) == null)
 				{
-					btk((std.ex*)p, s, null, s);
+					btk((std.StreamBuf*)p, s, null, s);
 				}
 			}
 			*(int*)((byte*)p + 64) |= 1;
 		}
 	}
-	internal unsafe static int aud(std.fr* p, int _Mode)
+	internal unsafe static int aud(std.StringBuf* p, int _Mode)
 	{
 		int result = 0;
 		if ((_Mode & 1) == 0)
@@ -55,21 +55,21 @@ partial class Module1
 		int num = result;
 		return num;
 	}
-	internal unsafe static uint auf(std.et* p)
+	internal unsafe static uint auf(std.ApiVector* p)
 	{
 		uint result = (uint)((*(int*)((byte*)p + 12) - *(int*)((byte*)p + 4)) >> 2);
 		return result;
 	}
-	internal unsafe static uint auh(std.et* p)
+	internal unsafe static uint auh(std.ApiVector* p)
 	{
-		uint result = avk((std.gk*)((byte*)p + 16));
+		uint result = avk((std.ApiAllocator*)((byte*)p + 16));
 		return result;
 	}
-	internal unsafe static void aui(std.et* p, RtAudio.Api* _First, RtAudio.Api* _Last)
+	internal unsafe static void aui(std.ApiVector* p, RtAudio.Api* _First, RtAudio.Api* _Last)
 	{
-		axl(_First, _Last, (std.gk*)((byte*)p + 16));
+		axl(_First, _Last, (std.ApiAllocator*)((byte*)p + 16));
 	}
-	internal unsafe static uint auj(std.et* p, uint _Count)
+	internal unsafe static uint auj(std.ApiVector* p, uint _Count)
 	{
 		uint num = auf(p);
 		int num2 = ((auh(p) - num / 2 >= num) ? ((int)(num + num / 2)) : 0);
@@ -81,159 +81,159 @@ partial class Module1
 		uint num3 = num;
 		return num3;
 	}
-	internal unsafe static void aul(std.gk* p, RtAudio.Api* _Ptr, uint __unnamed001)
+	internal unsafe static void aul(std.ApiAllocator* p, RtAudio.Api* _Ptr, uint __unnamed001)
 	{
 		delete((void*)_Ptr);
 	}
-	internal unsafe static std.fv* aum(std.fv* p, sbyte* _Parg, std._Container_base12* _Pstring)
+	internal unsafe static std.StringIterator* aum(std.StringIterator* p, sbyte* _Parg, std._Container_base12* _Pstring)
 	{
-		apw((std.fw*)p, _Parg, _Pstring);
+		apw((std.StringConstIterator*)p, _Parg, _Pstring);
 		return p;
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool auq(std.gd* p, std.gd* _Right)
+	internal unsafe static bool auq(std.UIntVectorConstIterator* p, std.UIntVectorConstIterator* _Right)
 	{
 		int num = (!avn(p, _Right) ? 1 : 0);
 		bool result = num != 0;
 		return result;
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool aur(std.gd* p, std.gd* _Right)
+	internal unsafe static bool aur(std.UIntVectorConstIterator* p, std.UIntVectorConstIterator* _Right)
 	{
 		avo(p, _Right);
 		int num = (((uint)(*(int*)((byte*)p + 8)) < (uint)(*(int*)((byte*)_Right + 8))) ? 1 : 0);
 		bool result = num != 0;
 		return result;
 	}
-	internal unsafe static std.ge* asw(std.ge* p, uint* _Parg, std._Container_base12* _Pvector)
+	internal unsafe static std.UIntVectorIterator* asw(std.UIntVectorIterator* p, uint* _Parg, std._Container_base12* _Pvector)
 	{
-		aqa((std.gd*)p, _Parg, _Pvector);
+		aqa((std.UIntVectorConstIterator*)p, _Parg, _Pvector);
 		return p;
 	}
-	internal unsafe static std.gi* asx(std.gi* p, int* _Parg, std._Container_base12* _Pvector)
+	internal unsafe static std.IntVectorIterator* asx(std.IntVectorIterator* p, int* _Parg, std._Container_base12* _Pvector)
 	{
-		aqc((std.gj*)p, _Parg, _Pvector);
+		aqc((std.IntVectorConstIterator*)p, _Parg, _Pvector);
 		return p;
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool aus(std.gj* p, std.gj* _Right)
+	internal unsafe static bool aus(std.IntVectorConstIterator* p, std.IntVectorConstIterator* _Right)
 	{
 		int num = (!avp(p, _Right) ? 1 : 0);
 		bool result = num != 0;
 		return result;
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool aut(std.gj* p, std.gj* _Right)
+	internal unsafe static bool aut(std.IntVectorConstIterator* p, std.IntVectorConstIterator* _Right)
 	{
 		avq(p, _Right);
 		int num = (((uint)(*(int*)((byte*)p + 8)) < (uint)(*(int*)((byte*)_Right + 8))) ? 1 : 0);
 		bool result = num != 0;
 		return result;
 	}
-	internal unsafe static std.gn* asy(std.gn* p, RtAudio.Api* _Parg, std._Container_base12* _Pvector)
+	internal unsafe static std.ApiVectorIterator* asy(std.ApiVectorIterator* p, RtAudio.Api* _Parg, std._Container_base12* _Pvector)
 	{
-		aqh((std.go*)p, _Parg, _Pvector);
+		aqh((std.ApiVectorConstIterator*)p, _Parg, _Pvector);
 		return p;
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool auu(std.go* p, std.go* _Right)
+	internal unsafe static bool auu(std.ApiVectorConstIterator* p, std.ApiVectorConstIterator* _Right)
 	{
 		int num = (!avr(p, _Right) ? 1 : 0);
 		bool result = num != 0;
 		return result;
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool auv(std.go* p, std.go* _Right)
+	internal unsafe static bool auv(std.ApiVectorConstIterator* p, std.ApiVectorConstIterator* _Right)
 	{
 		avs(p, _Right);
 		int num = (((uint)(*(int*)((byte*)p + 8)) < (uint)(*(int*)((byte*)_Right + 8))) ? 1 : 0);
 		bool result = num != 0;
 		return result;
 	}
-	internal unsafe static void auw(std.gy* p, std._Container_proxy* _Ptr, uint __unnamed001)
+	internal unsafe static void auw(std.ProxyAllocator* p, std._Container_proxy* _Ptr, uint __unnamed001)
 	{
 		delete((void*)_Ptr);
 	}
-	internal unsafe static std._Container_proxy* aux(std.gy* p, uint _Count)
+	internal unsafe static std._Container_proxy* aux(std.ProxyAllocator* p, uint _Count)
 	{
 		std._Container_proxy* result = axm(_Count, null);
 		return result;
 	}
 	[System.Runtime.CompilerServices.SpecialName]
-	internal unsafe static std.fv* aum(std.fv* p, std.fv* s)
+	internal unsafe static std.StringIterator* aum(std.StringIterator* p, std.StringIterator* s)
 	{
-		apw((std.fw*)p, (std.fw*)s);
+		apw((std.StringConstIterator*)p, (std.StringConstIterator*)s);
 		return p;
 	}
-	internal unsafe static std.gq* aqm(std.gq* p)
+	internal unsafe static std.UIntVectorIteratorBase* aqm(std.UIntVectorIteratorBase* p)
 	{
 		all((std._Iterator_base12*)p);
 		return p;
 	}
-	internal unsafe static uint auy(std.ee* p)
+	internal unsafe static uint auy(std.String* p)
 	{
-		uint num = avt((std.fs*)((byte*)p + 28));
+		uint num = avt((std.CharAllocator*)((byte*)p + 28));
 		int num2 = ((num <= 1) ? 1 : ((int)num - 1));
 		uint result = (uint)num2;
 		return result;
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool avb(std.ee* p, sbyte* _Ptr)
+	internal unsafe static bool avb(std.String* p, sbyte* _Ptr)
 	{
 		return _Ptr != null && (nuint)_Ptr >= (nuint)StringConstPtr(p) && (nuint)(StringConstPtr(p) + *(int*)((byte*)p + 20)) > (nuint)_Ptr;
 	}
-	internal unsafe static uint avd(std.ep* p)
+	internal unsafe static uint avd(std.WideString* p)
 	{
-		uint num = avv((std.fx*)((byte*)p + 28));
+		uint num = avv((std.WideCharAllocator*)((byte*)p + 28));
 		int num2 = ((num <= 1) ? 1 : ((int)num - 1));
 		uint result = (uint)num2;
 		return result;
 	}
-	internal unsafe static uint avg(std.ga* p)
+	internal unsafe static uint avg(std.UIntAllocator* p)
 	{
 		uint num = 1073741823u;
 		uint num2 = ((0 < num) ? num : 1u);
 		uint result = num2;
 		return result;
 	}
-	internal unsafe static int* avh(std.gf* p, uint _Count)
+	internal unsafe static int* avh(std.IntAllocator* p, uint _Count)
 	{
 		int* result = axn(_Count, null);
 		return result;
 	}
-	internal unsafe static uint avi(std.gf* p)
+	internal unsafe static uint avi(std.IntAllocator* p)
 	{
 		uint num = 1073741823u;
 		uint num2 = ((0 < num) ? num : 1u);
 		uint result = num2;
 		return result;
 	}
-	internal unsafe static RtAudio.Api* avj(std.gk* p, uint _Count)
+	internal unsafe static RtAudio.Api* avj(std.ApiAllocator* p, uint _Count)
 	{
 		RtAudio.Api* result = axo(_Count, null);
 		return result;
 	}
-	internal unsafe static uint avk(std.gk* p)
+	internal unsafe static uint avk(std.ApiAllocator* p)
 	{
 		uint num = 1073741823u;
 		uint num2 = ((0 < num) ? num : 1u);
 		uint result = num2;
 		return result;
 	}
-	internal unsafe static std.fv* avl(std.fv* p, int _Off)
+	internal unsafe static std.StringIterator* avl(std.StringIterator* p, int _Off)
 	{
-		avw((std.fw*)p, _Off);
-		std.fv* result = p;
+		avw((std.StringConstIterator*)p, _Off);
+		std.StringIterator* result = p;
 		return result;
 	}
-	internal unsafe static int avm(std.fw* p, std.fw* _Right)
+	internal unsafe static int avm(std.StringConstIterator* p, std.StringConstIterator* _Right)
 	{
 		avx(p, _Right);
 		int result = *(int*)((byte*)p + 8) - *(int*)((byte*)_Right + 8);
 		return result;
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool avn(std.gd* p, std.gd* _Right)
+	internal unsafe static bool avn(std.UIntVectorConstIterator* p, std.UIntVectorConstIterator* _Right)
 	{
 		avo(p, _Right);
 		int num = ((*(int*)((byte*)p + 8) == *(int*)((byte*)_Right + 8)) ? 1 : 0);
@@ -241,7 +241,7 @@ partial class Module1
 		return result;
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool avp(std.gj* p, std.gj* _Right)
+	internal unsafe static bool avp(std.IntVectorConstIterator* p, std.IntVectorConstIterator* _Right)
 	{
 		avq(p, _Right);
 		int num = ((*(int*)((byte*)p + 8) == *(int*)((byte*)_Right + 8)) ? 1 : 0);
@@ -249,55 +249,55 @@ partial class Module1
 		return result;
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool avr(std.go* p, std.go* _Right)
+	internal unsafe static bool avr(std.ApiVectorConstIterator* p, std.ApiVectorConstIterator* _Right)
 	{
 		avs(p, _Right);
 		int num = ((*(int*)((byte*)p + 8) == *(int*)((byte*)_Right + 8)) ? 1 : 0);
 		bool result = num != 0;
 		return result;
 	}
-	internal unsafe static std.gp* aqj(std.gp* p)
+	internal unsafe static std.StringIteratorBase* aqj(std.StringIteratorBase* p)
 	{
 		all((std._Iterator_base12*)p);
 		return p;
 	}
-	internal unsafe static std.gr* aqn(std.gr* p)
+	internal unsafe static std.IntVectorIteratorBase* aqn(std.IntVectorIteratorBase* p)
 	{
 		all((std._Iterator_base12*)p);
 		return p;
 	}
-	internal unsafe static std.gs* aqp(std.gs* p)
+	internal unsafe static std.ApiVectorIteratorBase* aqp(std.ApiVectorIteratorBase* p)
 	{
 		all((std._Iterator_base12*)p);
 		return p;
 	}
-	internal unsafe static uint avt(std.fs* p)
+	internal unsafe static uint avt(std.CharAllocator* p)
 	{
 		uint num = uint.MaxValue;
 		uint num2 = ((0 < num) ? num : 1u);
 		uint result = num2;
 		return result;
 	}
-	internal unsafe static char* avu(std.fx* p, uint _Count)
+	internal unsafe static char* avu(std.WideCharAllocator* p, uint _Count)
 	{
 		char* result = axp(_Count, null);
 		return result;
 	}
-	internal unsafe static uint avv(std.fx* p)
+	internal unsafe static uint avv(std.WideCharAllocator* p)
 	{
 		uint num = 2147483647u;
 		uint num2 = ((0 < num) ? num : 1u);
 		uint result = num2;
 		return result;
 	}
-	internal unsafe static std.fs* awa(std.fs* _Arg)
+	internal unsafe static std.CharAllocator* awa(std.CharAllocator* _Arg)
 	{
-		std.fs* result = _Arg;
+		std.CharAllocator* result = _Arg;
 		return result;
 	}
-	internal unsafe static std.ee* awb(std.ee* _Arg)
+	internal unsafe static std.String* awb(std.String* _Arg)
 	{
-		std.ee* result = _Arg;
+		std.String* result = _Arg;
 		return result;
 	}
 	internal unsafe static uint* awe(uint* _Val)
@@ -310,7 +310,7 @@ partial class Module1
 		uint* result = _Arg;
 		return result;
 	}
-	internal unsafe static void awg(std.ga* _Alval, uint* _Pdest, uint* _Src)
+	internal unsafe static void awg(std.UIntAllocator* _Alval, uint* _Pdest, uint* _Src)
 	{
 		axq(_Alval, _Pdest, awf(_Src));
 	}
@@ -319,11 +319,11 @@ partial class Module1
 		uint* result = _Val;
 		return result;
 	}
-	internal unsafe static void awi(std.ga* _Alval, uint* _Pdest, uint* _Src)
+	internal unsafe static void awi(std.UIntAllocator* _Alval, uint* _Pdest, uint* _Src)
 	{
 		axq(_Alval, _Pdest, axw(_Src));
 	}
-	internal unsafe static void awj(std.ga* _Alval, uint* _Pdest, uint* _Src)
+	internal unsafe static void awj(std.UIntAllocator* _Alval, uint* _Pdest, uint* _Src)
 	{
 		axq(_Alval, _Pdest, axy(_Src));
 	}
@@ -337,7 +337,7 @@ partial class Module1
 		int* result = _Arg;
 		return result;
 	}
-	internal unsafe static void awm(std.gf* _Alval, int* _Pdest, int* _Src)
+	internal unsafe static void awm(std.IntAllocator* _Alval, int* _Pdest, int* _Src)
 	{
 		axr(_Alval, _Pdest, awl(_Src));
 	}
@@ -346,11 +346,11 @@ partial class Module1
 		int* result = _Val;
 		return result;
 	}
-	internal unsafe static void awo(std.gf* _Alval, int* _Pdest, int* _Src)
+	internal unsafe static void awo(std.IntAllocator* _Alval, int* _Pdest, int* _Src)
 	{
 		axr(_Alval, _Pdest, axz(_Src));
 	}
-	internal unsafe static void awp(std.gf* _Alval, int* _Pdest, int* _Src)
+	internal unsafe static void awp(std.IntAllocator* _Alval, int* _Pdest, int* _Src)
 	{
 		axr(_Alval, _Pdest, ayb(_Src));
 	}
@@ -364,30 +364,30 @@ partial class Module1
 		RtAudio.Api* result = _Arg;
 		return result;
 	}
-	internal unsafe static void aws(std.gk* _Alval, RtAudio.Api* _Pdest, RtAudio.Api* _Src)
+	internal unsafe static void aws(std.ApiAllocator* _Alval, RtAudio.Api* _Pdest, RtAudio.Api* _Src)
 	{
 		axs(_Alval, _Pdest, awr(_Src));
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool awt(std.fs* _Left, std.fs* _Right)
+	internal unsafe static bool awt(std.CharAllocator* _Left, std.CharAllocator* _Right)
 	{
 		int num = (!ayc(_Left, _Right) ? 1 : 0);
 		bool result = num != 0;
 		return result;
 	}
-	internal unsafe static std.gy* awu(std.gy* p, std.fs* s)
+	internal unsafe static std.ProxyAllocator* awu(std.ProxyAllocator* p, std.CharAllocator* s)
 	{
 		return p;
 	}
-	internal unsafe static void awv(std.gy* _Alval, std._Container_proxy* _Pdest, std._Container_proxy* _Src)
+	internal unsafe static void awv(std.ProxyAllocator* _Alval, std._Container_proxy* _Pdest, std._Container_proxy* _Src)
 	{
 		axt(_Alval, _Pdest, ayd(_Src));
 	}
-	internal unsafe static void aww(std.gy* _Alval, std._Container_proxy* _Pdest)
+	internal unsafe static void aww(std.ProxyAllocator* _Alval, std._Container_proxy* _Pdest)
 	{
 		axu(_Alval, _Pdest);
 	}
-	internal unsafe static std.gy* awy(std.gy* p, std.fx* s)
+	internal unsafe static std.ProxyAllocator* awy(std.ProxyAllocator* p, std.WideCharAllocator* s)
 	{
 		return p;
 	}
@@ -396,7 +396,7 @@ partial class Module1
 		uint* result = awz(_First, _Last, _Dest, aye(_First, _Dest));
 		return result;
 	}
-	internal unsafe static std.gy* axa(std.gy* p, std.ga* s)
+	internal unsafe static std.ProxyAllocator* axa(std.ProxyAllocator* p, std.UIntAllocator* s)
 	{
 		return p;
 	}
@@ -405,7 +405,7 @@ partial class Module1
 		int* result = axb(_First, _Last, _Dest, ayf(_First, _Dest));
 		return result;
 	}
-	internal unsafe static std.gy* axc(std.gy* p, std.gf* s)
+	internal unsafe static std.ProxyAllocator* axc(std.ProxyAllocator* p, std.IntAllocator* s)
 	{
 		return p;
 	}
@@ -414,46 +414,46 @@ partial class Module1
 		RtAudio.Api* result = axd(_First, _Last, _Dest, ayg(_First, _Dest));
 		return result;
 	}
-	internal unsafe static std.gy* axe(std.gy* p, std.gk* s)
+	internal unsafe static std.ProxyAllocator* axe(std.ProxyAllocator* p, std.ApiAllocator* s)
 	{
 		return p;
 	}
-	internal unsafe static uint* axf(std.fp* p, uint* _First, uint* _Last, uint* _Ptr)
+	internal unsafe static uint* axf(std.UIntVector* p, uint* _First, uint* _Last, uint* _Ptr)
 	{
-		uint* result = ayh(_First, _Last, _Ptr, (std.ga*)((byte*)p + 16));
+		uint* result = ayh(_First, _Last, _Ptr, (std.UIntAllocator*)((byte*)p + 16));
 		return result;
 	}
-	internal unsafe static void axg(uint* _First, uint* _Last, std.ga* _Al)
+	internal unsafe static void axg(uint* _First, uint* _Last, std.UIntAllocator* _Al)
 	{
 		axg(_First, _Last, _Al, aye(_First, _Last));
 	}
-	internal unsafe static int* axi(std.fq* p, int* _First, int* _Last, int* _Ptr)
+	internal unsafe static int* axi(std.IntVector* p, int* _First, int* _Last, int* _Ptr)
 	{
-		int* result = ayi(_First, _Last, _Ptr, (std.gf*)((byte*)p + 16));
+		int* result = ayi(_First, _Last, _Ptr, (std.IntAllocator*)((byte*)p + 16));
 		return result;
 	}
-	internal unsafe static void axj(int* _First, int* _Last, std.gf* _Al)
+	internal unsafe static void axj(int* _First, int* _Last, std.IntAllocator* _Al)
 	{
 		axj(_First, _Last, _Al, ayf(_First, _Last));
 	}
-	internal unsafe static RtAudio.Api* axk(std.et* p, RtAudio.Api* _First, RtAudio.Api* _Last, RtAudio.Api* _Ptr)
+	internal unsafe static RtAudio.Api* axk(std.ApiVector* p, RtAudio.Api* _First, RtAudio.Api* _Last, RtAudio.Api* _Ptr)
 	{
-		RtAudio.Api* result = ayj(_First, _Last, _Ptr, (std.gk*)((byte*)p + 16));
+		RtAudio.Api* result = ayj(_First, _Last, _Ptr, (std.ApiAllocator*)((byte*)p + 16));
 		return result;
 	}
-	internal unsafe static void axl(RtAudio.Api* _First, RtAudio.Api* _Last, std.gk* _Al)
+	internal unsafe static void axl(RtAudio.Api* _First, RtAudio.Api* _Last, std.ApiAllocator* _Al)
 	{
 		axl(_First, _Last, _Al, ayg(_First, _Last));
 	}
-	internal unsafe static void axq(std.ga* p, uint* _Ptr, uint* _Val)
+	internal unsafe static void axq(std.UIntAllocator* p, uint* _Ptr, uint* _Val)
 	{
 		ayk(_Ptr, _Val);
 	}
-	internal unsafe static void axr(std.gf* p, int* _Ptr, int* _Val)
+	internal unsafe static void axr(std.IntAllocator* p, int* _Ptr, int* _Val)
 	{
 		ayl(_Ptr, _Val);
 	}
-	internal unsafe static void axu(std.gy* p, std._Container_proxy* _Ptr)
+	internal unsafe static void axu(std.ProxyAllocator* p, std._Container_proxy* _Ptr)
 	{
 		aym(_Ptr);
 	}
@@ -478,7 +478,7 @@ partial class Module1
 		return result;
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool ayc(std.fs* p, std.fs* s)
+	internal unsafe static bool ayc(std.CharAllocator* p, std.CharAllocator* s)
 	{
 		return true;
 	}
@@ -523,34 +523,34 @@ partial class Module1
 		RtAudio.Api* result = (RtAudio.Api*)((byte*)_Dest + count * 4);
 		return result;
 	}
-	internal unsafe static uint* ayh(uint* _First, uint* _Last, uint* _Dest, std.ga* _Al)
+	internal unsafe static uint* ayh(uint* _First, uint* _Last, uint* _Dest, std.UIntAllocator* _Al)
 	{
 		uint* result = ayq(_First, _Last, _Dest, _Al, ayp(_First), aye(_First, _Dest));
 		return result;
 	}
-	internal unsafe static void axg(uint* _First, uint* _Last, std.ga* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
+	internal unsafe static void axg(uint* _First, uint* _Last, std.UIntAllocator* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
 	{
 	}
-	internal unsafe static int* ayi(int* _First, int* _Last, int* _Dest, std.gf* _Al)
+	internal unsafe static int* ayi(int* _First, int* _Last, int* _Dest, std.IntAllocator* _Al)
 	{
 		int* result = ays(_First, _Last, _Dest, _Al, ayr(_First), ayf(_First, _Dest));
 		return result;
 	}
-	internal unsafe static void axj(int* _First, int* _Last, std.gf* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
+	internal unsafe static void axj(int* _First, int* _Last, std.IntAllocator* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
 	{
 	}
-	internal unsafe static RtAudio.Api* ayj(RtAudio.Api* _First, RtAudio.Api* _Last, RtAudio.Api* _Dest, std.gk* _Al)
+	internal unsafe static RtAudio.Api* ayj(RtAudio.Api* _First, RtAudio.Api* _Last, RtAudio.Api* _Dest, std.ApiAllocator* _Al)
 	{
 		RtAudio.Api* result = ayu(_First, _Last, _Dest, _Al, ayt(_First), ayg(_First, _Dest));
 		return result;
 	}
-	internal unsafe static void axl(RtAudio.Api* _First, RtAudio.Api* _Last, std.gk* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
+	internal unsafe static void axl(RtAudio.Api* _First, RtAudio.Api* _Last, std.ApiAllocator* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
 	{
 	}
 	internal unsafe static void aym(std._Container_proxy* _Ptr)
 	{
 	}
-	internal unsafe static std._Nonscalar_ptr_iterator_tag ayn(std.gd* p, uint** s)
+	internal unsafe static std._Nonscalar_ptr_iterator_tag ayn(std.UIntVectorConstIterator* p, uint** s)
 	{
 		std._Nonscalar_ptr_iterator_tag result = default(std._Nonscalar_ptr_iterator_tag);
 		return result;
@@ -570,18 +570,18 @@ partial class Module1
 		RtAudio.Api* result = null;
 		return result;
 	}
-	internal unsafe static void ayz(std.ga* _Alval, uint* _Pdest)
+	internal unsafe static void ayz(std.UIntAllocator* _Alval, uint* _Pdest)
 	{
 		azf(_Alval, _Pdest);
 	}
-	internal unsafe static void azf(std.ga* p, uint* _Ptr)
+	internal unsafe static void azf(std.UIntAllocator* p, uint* _Ptr)
 	{
 		azo(_Ptr);
 	}
 	internal unsafe static void azo(uint* _Ptr)
 	{
 	}
-	internal unsafe static void azp(std.gd* p, char* s, uint t)
+	internal unsafe static void azp(std.UIntVectorConstIterator* p, char* s, uint t)
 	{
 	}
 	internal unsafe static sbyte* azs(osc.Exception* p)

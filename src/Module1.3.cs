@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 internal unsafe partial class Module1
 {
     [return: MarshalAs(UnmanagedType.U1)]
-internal static unsafe bool TimerQueueEntryLess(std.kt* lhs, std.kt* rhs)
+internal static unsafe bool TimerQueueEntryLess(std.TimerQueueEntry* lhs, std.TimerQueueEntry* rhs)
 {
 int isEarlier;
 // Entries are ordered only by the double at offset 0, the due time; the listener is not compared.
@@ -35,63 +35,63 @@ internal static unsafe double GetCurrentTimeMilliseconds(SocketReceiveMultiplexe
 double milliseconds = timeGetTime();
 return milliseconds;
 }
-internal static unsafe void DestroySocketIterator(std.ku* iterator)
+internal static unsafe void DestroySocketIterator(std.SocketListenerIterator* iterator)
 {
-DestroySocketConstIterator((std.kv*)iterator);
+DestroySocketConstIterator((std.SocketListenerConstIterator*)iterator);
 }
-internal static unsafe void DestroySocketConstIterator(std.kv* iterator)
+internal static unsafe void DestroySocketConstIterator(std.SocketListenerConstIterator* iterator)
 {
-DestroySocketIteratorBase((std.kz*)iterator);
+DestroySocketIteratorBase((std.SocketListenerIteratorBase*)iterator);
 }
-internal static unsafe void DestroyTimerListenerIterator(std.kw* iterator)
+internal static unsafe void DestroyTimerListenerIterator(std.TimerListenerIterator* iterator)
 {
-DestroyTimerListenerConstIterator((std.kx*)iterator);
+DestroyTimerListenerConstIterator((std.TimerListenerConstIterator*)iterator);
 }
-internal static unsafe void DestroyTimerListenerConstIterator(std.kx* iterator)
+internal static unsafe void DestroyTimerListenerConstIterator(std.TimerListenerConstIterator* iterator)
 {
-DestroyTimerListenerIteratorBase((std.la*)iterator);
+DestroyTimerListenerIteratorBase((std.TimerListenerIteratorBase*)iterator);
 }
-internal static unsafe void DestroyTimerQueueIterator(std.ky* iterator)
+internal static unsafe void DestroyTimerQueueIterator(std.TimerQueueIterator* iterator)
 {
-DestroyTimerQueueConstIterator((std.lb*)iterator);
+DestroyTimerQueueConstIterator((std.TimerQueueConstIterator*)iterator);
 }
-internal static unsafe std.ku* AssignSocketIterator(std.ku* iterator, std.ku* source)
+internal static unsafe std.SocketListenerIterator* AssignSocketIterator(std.SocketListenerIterator* iterator, std.SocketListenerIterator* source)
 {
-bdk((std.kv*)iterator, (std.kv*)source);
+bdk((std.SocketListenerConstIterator*)iterator, (std.SocketListenerConstIterator*)source);
 return iterator;
 }
-internal static unsafe std.kz* AssignSocketIteratorBase(std.kz* iterator, std.kz* source)
+internal static unsafe std.SocketListenerIteratorBase* AssignSocketIteratorBase(std.SocketListenerIteratorBase* iterator, std.SocketListenerIteratorBase* source)
 {
 all((std._Iterator_base12*)iterator, (std._Iterator_base12*)source);
 return iterator;
 }
-internal static unsafe void DestroySocketIteratorBase(std.kz* iterator)
+internal static unsafe void DestroySocketIteratorBase(std.SocketListenerIteratorBase* iterator)
 {
 aln((std._Iterator_base12*)iterator);
 }
-internal static unsafe std.la* AssignTimerListenerIteratorBase(std.la* iterator, std.la* source)
+internal static unsafe std.TimerListenerIteratorBase* AssignTimerListenerIteratorBase(std.TimerListenerIteratorBase* iterator, std.TimerListenerIteratorBase* source)
 {
 all((std._Iterator_base12*)iterator, (std._Iterator_base12*)source);
 return iterator;
 }
-internal static unsafe void DestroyTimerListenerIteratorBase(std.la* iterator)
+internal static unsafe void DestroyTimerListenerIteratorBase(std.TimerListenerIteratorBase* iterator)
 {
 aln((std._Iterator_base12*)iterator);
 }
-internal static unsafe void DestroyTimerQueueConstIterator(std.lb* iterator)
+internal static unsafe void DestroyTimerQueueConstIterator(std.TimerQueueConstIterator* iterator)
 {
-DestroyTimerQueueIteratorBase((std.lc*)iterator);
+DestroyTimerQueueIteratorBase((std.TimerQueueIteratorBase*)iterator);
 }
-internal static unsafe std.ky* AssignTimerQueueIterator(std.ky* iterator, std.ky* source)
+internal static unsafe std.TimerQueueIterator* AssignTimerQueueIterator(std.TimerQueueIterator* iterator, std.TimerQueueIterator* source)
 {
-bdy((std.lb*)iterator, (std.lb*)source);
+bdy((std.TimerQueueConstIterator*)iterator, (std.TimerQueueConstIterator*)source);
 return iterator;
 }
-internal static unsafe void DestroyTimerQueueIteratorBase(std.lc* iterator)
+internal static unsafe void DestroyTimerQueueIteratorBase(std.TimerQueueIteratorBase* iterator)
 {
 aln((std._Iterator_base12*)iterator);
 }
-internal static unsafe std.lc* AssignTimerQueueIteratorBase(std.lc* iterator, std.lc* source)
+internal static unsafe std.TimerQueueIteratorBase* AssignTimerQueueIteratorBase(std.TimerQueueIteratorBase* iterator, std.TimerQueueIteratorBase* source)
 {
 all((std._Iterator_base12*)iterator, (std._Iterator_base12*)source);
 return iterator;
@@ -154,15 +154,15 @@ internal static unsafe void AsynchronousBreak(SocketReceiveMultiplexer* multiple
 {
 bdi(*(SocketReceiveMultiplexer.Implementation**)multiplexer);
 }
-internal static unsafe void PushBackSocketListener(std.ld* vector, std.le* _Val)
+internal static unsafe void PushBackSocketListener(std.SocketListenerVector* vector, std.SocketListenerPair* _Val)
 {
 // Layout of this vector: offset 4 is the first element, offset 8 one past the last element, offset
 // 12 one past the allocated storage, and offset 16 the allocator. The Tidy and iterator code cast
 // offset 0 to the container base.
-std.le** first = (std.le**)((nint)vector + 4);
-std.le** last = (std.le**)((nint)vector + 8);
-std.le** end = (std.le**)((nint)vector + 12);
-std.li* allocator = (std.li*)((nint)vector + 16);
+std.SocketListenerPair** first = (std.SocketListenerPair**)((nint)vector + 4);
+std.SocketListenerPair** last = (std.SocketListenerPair**)((nint)vector + 8);
+std.SocketListenerPair** end = (std.SocketListenerPair**)((nint)vector + 12);
+std.SocketListenerAllocator* allocator = (std.SocketListenerAllocator*)((nint)vector + 16);
 if (IsInsideSocketListeners(vector, AddressOfSocketListener(_Val)))
 {
 // _Val points into this vector's own storage, so its index is saved before any reserve. Growing
@@ -192,18 +192,18 @@ ConstructSocketListener(allocator, *last, ForwardSocketListener(_Val));
 *last = *last + 1;
 }
 }
-internal static unsafe uint SocketListenerCount(std.ld* vector)
+internal static unsafe uint SocketListenerCount(std.SocketListenerVector* vector)
 {
 // The pointer difference counts elements, not bytes.
-uint count = (uint)(*(std.le**)((nint)vector + 8) - *(std.le**)((nint)vector + 4));
+uint count = (uint)(*(std.SocketListenerPair**)((nint)vector + 8) - *(std.SocketListenerPair**)((nint)vector + 4));
 return count;
 }
-internal static unsafe void PushBackTimerListener(std.lf* vector, AttachedTimerListener* _Val)
+internal static unsafe void PushBackTimerListener(std.TimerListenerVector* vector, AttachedTimerListener* _Val)
 {
 AttachedTimerListener** first = (AttachedTimerListener**)((nint)vector + 4);
 AttachedTimerListener** last = (AttachedTimerListener**)((nint)vector + 8);
 AttachedTimerListener** end = (AttachedTimerListener**)((nint)vector + 12);
-std.ll* allocator = (std.ll*)((nint)vector + 16);
+std.TimerListenerAllocator* allocator = (std.TimerListenerAllocator*)((nint)vector + 16);
 if (IsInsideTimerListeners(vector, AddressOfTimerListener(_Val)))
 {
 // Same aliasing rule as the socket list: keep the index, not the pointer, because
@@ -228,19 +228,19 @@ ConstructTimerListener(allocator, *last, ForwardTimerListener(_Val));
 *last = *last + 1;
 }
 }
-internal static unsafe std.le* DereferenceSocketIterator(std.ku* iterator)
+internal static unsafe std.SocketListenerPair* DereferenceSocketIterator(std.SocketListenerIterator* iterator)
 {
-std.le* element = SocketIteratorPointer(iterator);
+std.SocketListenerPair* element = SocketIteratorPointer(iterator);
 return element;
 }
-internal static unsafe std.ku* IncrementSocketIterator(std.ku* iterator)
+internal static unsafe std.SocketListenerIterator* IncrementSocketIterator(std.SocketListenerIterator* iterator)
 {
-bgn((std.kv*)iterator);
-std.ku* result = iterator;
+bgn((std.SocketListenerConstIterator*)iterator);
+std.SocketListenerIterator* result = iterator;
 return result;
 }
 [return: MarshalAs(UnmanagedType.U1)]
-internal static unsafe bool SocketIteratorsEqual(std.kv* iterator, std.kv* _Right)
+internal static unsafe bool SocketIteratorsEqual(std.SocketListenerConstIterator* iterator, std.SocketListenerConstIterator* _Right)
 {
 bgo(iterator, _Right);
 int isEqual;
@@ -258,7 +258,7 @@ bool result = isEqual != 0;
 return result;
 }
 [return: MarshalAs(UnmanagedType.U1)]
-internal static unsafe bool SocketIteratorsDiffer(std.kv* iterator, std.kv* _Right)
+internal static unsafe bool SocketIteratorsDiffer(std.SocketListenerConstIterator* iterator, std.SocketListenerConstIterator* _Right)
 {
 int differs;
 if (!SocketIteratorsEqual(iterator, _Right))
@@ -272,24 +272,24 @@ differs = 0;
 bool result = differs != 0;
 return result;
 }
-internal static unsafe AttachedTimerListener* TimerListenerIteratorPointer(std.kw* iterator)
+internal static unsafe AttachedTimerListener* TimerListenerIteratorPointer(std.TimerListenerIterator* iterator)
 {
-AttachedTimerListener* element = bgq((std.kx*)iterator);
+AttachedTimerListener* element = bgq((std.TimerListenerConstIterator*)iterator);
 return element;
 }
-internal static unsafe AttachedTimerListener* DereferenceTimerListenerIterator(std.kw* iterator)
+internal static unsafe AttachedTimerListener* DereferenceTimerListenerIterator(std.TimerListenerIterator* iterator)
 {
 AttachedTimerListener* element = TimerListenerIteratorPointer(iterator);
 return element;
 }
-internal static unsafe std.kw* IncrementTimerListenerIterator(std.kw* iterator)
+internal static unsafe std.TimerListenerIterator* IncrementTimerListenerIterator(std.TimerListenerIterator* iterator)
 {
-bgr((std.kx*)iterator);
-std.kw* result = iterator;
+bgr((std.TimerListenerConstIterator*)iterator);
+std.TimerListenerIterator* result = iterator;
 return result;
 }
 [return: MarshalAs(UnmanagedType.U1)]
-internal static unsafe bool TimerListenerIteratorsDiffer(std.kx* iterator, std.kx* _Right)
+internal static unsafe bool TimerListenerIteratorsDiffer(std.TimerListenerConstIterator* iterator, std.TimerListenerConstIterator* _Right)
 {
 int differs;
 if (!TimerListenerIteratorsEqual(iterator, _Right))
@@ -303,12 +303,12 @@ differs = 0;
 bool result = differs != 0;
 return result;
 }
-internal static unsafe void PushBackTimerQueueEntry(std.lh* vector, std.kt* _Val)
+internal static unsafe void PushBackTimerQueueEntry(std.TimerQueue* vector, std.TimerQueueEntry* _Val)
 {
-std.kt** first = (std.kt**)((nint)vector + 4);
-std.kt** last = (std.kt**)((nint)vector + 8);
-std.kt** end = (std.kt**)((nint)vector + 12);
-std.lr* allocator = (std.lr*)((nint)vector + 16);
+std.TimerQueueEntry** first = (std.TimerQueueEntry**)((nint)vector + 4);
+std.TimerQueueEntry** last = (std.TimerQueueEntry**)((nint)vector + 8);
+std.TimerQueueEntry** end = (std.TimerQueueEntry**)((nint)vector + 12);
+std.TimerQueueAllocator* allocator = (std.TimerQueueAllocator*)((nint)vector + 16);
 if (IsInsideTimerQueue(vector, AddressOfTimerQueueEntry(_Val)))
 {
 // Same aliasing rule: an entry taken from this queue is found again by index after
@@ -334,11 +334,11 @@ ConstructTimerQueueEntryAt(allocator, *last, ForwardTimerQueueEntry(_Val));
 }
 }
 [return: MarshalAs(UnmanagedType.U1)]
-internal static unsafe bool IsTimerQueueEmpty(std.lh* vector)
+internal static unsafe bool IsTimerQueueEmpty(std.TimerQueue* vector)
 {
 int isEmpty;
 // The queue is empty exactly when first equals last, including when both are null.
-if (*(std.kt**)((nint)vector + 4) == *(std.kt**)((nint)vector + 8))
+if (*(std.TimerQueueEntry**)((nint)vector + 4) == *(std.TimerQueueEntry**)((nint)vector + 8))
 {
 isEmpty = 1;
 }
@@ -349,19 +349,19 @@ isEmpty = 0;
 bool result = isEmpty != 0;
 return result;
 }
-internal static unsafe std.kt* DereferenceTimerQueueIterator(std.ky* iterator)
+internal static unsafe std.TimerQueueEntry* DereferenceTimerQueueIterator(std.TimerQueueIterator* iterator)
 {
-std.kt* element = TimerQueueIteratorPointer(iterator);
+std.TimerQueueEntry* element = TimerQueueIteratorPointer(iterator);
 return element;
 }
-internal static unsafe std.ky* IncrementTimerQueueIterator(std.ky* iterator)
+internal static unsafe std.TimerQueueIterator* IncrementTimerQueueIterator(std.TimerQueueIterator* iterator)
 {
-bhh((std.lb*)iterator);
-std.ky* result = iterator;
+bhh((std.TimerQueueConstIterator*)iterator);
+std.TimerQueueIterator* result = iterator;
 return result;
 }
 [return: MarshalAs(UnmanagedType.U1)]
-internal static unsafe bool TimerQueueIteratorsDiffer(std.lb* iterator, std.lb* _Right)
+internal static unsafe bool TimerQueueIteratorsDiffer(std.TimerQueueConstIterator* iterator, std.TimerQueueConstIterator* _Right)
 {
 int differs;
 if (!TimerQueueIteratorsEqual(iterator, _Right))
@@ -375,15 +375,15 @@ differs = 0;
 bool result = differs != 0;
 return result;
 }
-internal static unsafe void DestroySocketListenerRange(std.ld* vector, std.le* _First, std.le* _Last)
+internal static unsafe void DestroySocketListenerRange(std.SocketListenerVector* vector, std.SocketListenerPair* _First, std.SocketListenerPair* _Last)
 {
-DestroySocketListenerElements(_First, _Last, (std.li*)((nint)vector + 16));
+DestroySocketListenerElements(_First, _Last, (std.SocketListenerAllocator*)((nint)vector + 16));
 }
 [return: MarshalAs(UnmanagedType.U1)]
-internal static unsafe bool IsInsideSocketListeners(std.ld* vector, std.le* _Ptr)
+internal static unsafe bool IsInsideSocketListeners(std.SocketListenerVector* vector, std.SocketListenerPair* _Ptr)
 {
-std.le* first = *(std.le**)((nint)vector + 4);
-std.le* last = *(std.le**)((nint)vector + 8);
+std.SocketListenerPair* first = *(std.SocketListenerPair**)((nint)vector + 4);
+std.SocketListenerPair* last = *(std.SocketListenerPair**)((nint)vector + 8);
 int isInside;
 // The range is half-open, [first, last). A pointer equal to last, or any pointer when the vector
 // is empty, counts as outside.
@@ -398,7 +398,7 @@ isInside = 0;
 bool result = isInside != 0;
 return result;
 }
-internal static unsafe void ReserveSocketListeners(std.ld* vector, uint _Count)
+internal static unsafe void ReserveSocketListeners(std.SocketListenerVector* vector, uint _Count)
 {
 uint size = SocketListenerCount(vector);
 // The check is written as max - count < size, so size + count is never computed when it would pass
@@ -417,11 +417,11 @@ bhj(vector, GrowSocketListenerCapacity(vector, size));
 }
 }
 }
-internal static unsafe void TidySocketListeners(std.ld* vector)
+internal static unsafe void TidySocketListeners(std.SocketListenerVector* vector)
 {
-std.le** first = (std.le**)((nint)vector + 4);
-std.le** last = (std.le**)((nint)vector + 8);
-std.le** end = (std.le**)((nint)vector + 12);
+std.SocketListenerPair** first = (std.SocketListenerPair**)((nint)vector + 4);
+std.SocketListenerPair** last = (std.SocketListenerPair**)((nint)vector + 8);
+std.SocketListenerPair** end = (std.SocketListenerPair**)((nint)vector + 12);
 // A null first pointer means storage was never allocated, so only the three pointers are reset.
 if (*first != null)
 {
@@ -429,27 +429,27 @@ bsr((std._Container_base12*)vector);
 // Elements are destroyed before their storage is released. The pointers are cleared afterwards
 // whether or not anything was freed, so tidying twice is harmless.
 DestroySocketListenerRange(vector, *first, *last);
-DeallocateSocketListeners((std.li*)((nint)vector + 16), *first, (uint)(*end - *first));
+DeallocateSocketListeners((std.SocketListenerAllocator*)((nint)vector + 16), *first, (uint)(*end - *first));
 }
 *first = null;
 *last = null;
 *end = null;
 }
-internal static unsafe std.li* ConstructSocketListenerAllocator(std.li* allocator)
+internal static unsafe std.SocketListenerAllocator* ConstructSocketListenerAllocator(std.SocketListenerAllocator* allocator)
 {
 // The allocator holds no state, so constructing or copying it only returns the same address.
 return allocator;
 }
-internal static unsafe std.li* CopySocketListenerAllocator(std.li* allocator, std.li* source)
+internal static unsafe std.SocketListenerAllocator* CopySocketListenerAllocator(std.SocketListenerAllocator* allocator, std.SocketListenerAllocator* source)
 {
 return allocator;
 }
-internal static unsafe void DestroyTimerListenerRange(std.lf* vector, AttachedTimerListener* _First, AttachedTimerListener* _Last)
+internal static unsafe void DestroyTimerListenerRange(std.TimerListenerVector* vector, AttachedTimerListener* _First, AttachedTimerListener* _Last)
 {
-DestroyTimerListenerElements(_First, _Last, (std.ll*)((nint)vector + 16));
+DestroyTimerListenerElements(_First, _Last, (std.TimerListenerAllocator*)((nint)vector + 16));
 }
 [return: MarshalAs(UnmanagedType.U1)]
-internal static unsafe bool IsInsideTimerListeners(std.lf* vector, AttachedTimerListener* _Ptr)
+internal static unsafe bool IsInsideTimerListeners(std.TimerListenerVector* vector, AttachedTimerListener* _Ptr)
 {
 AttachedTimerListener* first = *(AttachedTimerListener**)((nint)vector + 4);
 AttachedTimerListener* last = *(AttachedTimerListener**)((nint)vector + 8);
@@ -465,7 +465,7 @@ isInside = 0;
 bool result = isInside != 0;
 return result;
 }
-internal static unsafe void ReserveTimerListeners(std.lf* vector, uint _Count)
+internal static unsafe void ReserveTimerListeners(std.TimerListenerVector* vector, uint _Count)
 {
 uint size = TimerListenerCount(vector);
 if (TimerListenerMaxSize(vector) - _Count < size)
@@ -481,7 +481,7 @@ bhp(vector, GrowTimerListenerCapacity(vector, size));
 }
 }
 }
-internal static unsafe void TidyTimerListeners(std.lf* vector)
+internal static unsafe void TidyTimerListeners(std.TimerListenerVector* vector)
 {
 AttachedTimerListener** first = (AttachedTimerListener**)((nint)vector + 4);
 AttachedTimerListener** last = (AttachedTimerListener**)((nint)vector + 8);
@@ -490,37 +490,37 @@ if (*first != null)
 {
 bsr((std._Container_base12*)vector);
 DestroyTimerListenerRange(vector, *first, *last);
-DeallocateTimerListeners((std.ll*)((nint)vector + 16), *first, (uint)(*end - *first));
+DeallocateTimerListeners((std.TimerListenerAllocator*)((nint)vector + 16), *first, (uint)(*end - *first));
 }
 *first = null;
 *last = null;
 *end = null;
 }
-internal static unsafe std.ll* ConstructTimerListenerAllocator(std.ll* allocator)
+internal static unsafe std.TimerListenerAllocator* ConstructTimerListenerAllocator(std.TimerListenerAllocator* allocator)
 {
 return allocator;
 }
-internal static unsafe std.ll* CopyTimerListenerAllocator(std.ll* allocator, std.ll* source)
+internal static unsafe std.TimerListenerAllocator* CopyTimerListenerAllocator(std.TimerListenerAllocator* allocator, std.TimerListenerAllocator* source)
 {
 return allocator;
 }
-internal static unsafe std.ku* ConstructSocketIterator(std.ku* iterator, std.le* _Parg, std._Container_base12* _Pvector)
+internal static unsafe std.SocketListenerIterator* ConstructSocketIterator(std.SocketListenerIterator* iterator, std.SocketListenerPair* _Parg, std._Container_base12* _Pvector)
 {
-bdk((std.kv*)iterator, _Parg, _Pvector);
+bdk((std.SocketListenerConstIterator*)iterator, _Parg, _Pvector);
 return iterator;
 }
-internal static unsafe std.le* SocketIteratorPointer(std.ku* iterator)
+internal static unsafe std.SocketListenerPair* SocketIteratorPointer(std.SocketListenerIterator* iterator)
 {
-std.le* element = bhw((std.kv*)iterator);
+std.SocketListenerPair* element = bhw((std.SocketListenerConstIterator*)iterator);
 return element;
 }
-internal static unsafe std.kw* ConstructTimerListenerIterator(std.kw* iterator, AttachedTimerListener* _Parg, std._Container_base12* _Pvector)
+internal static unsafe std.TimerListenerIterator* ConstructTimerListenerIterator(std.TimerListenerIterator* iterator, AttachedTimerListener* _Parg, std._Container_base12* _Pvector)
 {
-bdn((std.kx*)iterator, _Parg, _Pvector);
+bdn((std.TimerListenerConstIterator*)iterator, _Parg, _Pvector);
 return iterator;
 }
 [return: MarshalAs(UnmanagedType.U1)]
-internal static unsafe bool TimerListenerIteratorsEqual(std.kx* iterator, std.kx* _Right)
+internal static unsafe bool TimerListenerIteratorsEqual(std.TimerListenerConstIterator* iterator, std.TimerListenerConstIterator* _Right)
 {
 bhx(iterator, _Right);
 int isEqual;
@@ -536,12 +536,12 @@ isEqual = 0;
 bool result = isEqual != 0;
 return result;
 }
-internal static unsafe uint PointerVectorCount(std.lg* vector)
+internal static unsafe uint PointerVectorCount(std.PointerVector* vector)
 {
 uint count = (uint)(*(void***)((nint)vector + 8) - *(void***)((nint)vector + 4));
 return count;
 }
-internal static unsafe void TidyPointerVector(std.lg* vector)
+internal static unsafe void TidyPointerVector(std.PointerVector* vector)
 {
 void*** first = (void***)((nint)vector + 4);
 void*** last = (void***)((nint)vector + 8);
@@ -550,25 +550,25 @@ if (*first != null)
 {
 bsr((std._Container_base12*)vector);
 DestroyPointerVectorRange(vector, *first, *last);
-DeallocatePointers((std.lo*)((nint)vector + 16), *first, (uint)(*end - *first));
+DeallocatePointers((std.PointerAllocator*)((nint)vector + 16), *first, (uint)(*end - *first));
 }
 *first = null;
 *last = null;
 *end = null;
 }
-internal static unsafe std.lo* ConstructPointerAllocator(std.lo* allocator)
+internal static unsafe std.PointerAllocator* ConstructPointerAllocator(std.PointerAllocator* allocator)
 {
 return allocator;
 }
-internal static unsafe std.lo* CopyPointerAllocator(std.lo* allocator, std.lo* source)
+internal static unsafe std.PointerAllocator* CopyPointerAllocator(std.PointerAllocator* allocator, std.PointerAllocator* source)
 {
 return allocator;
 }
 [return: MarshalAs(UnmanagedType.U1)]
-internal static unsafe bool IsInsideTimerQueue(std.lh* vector, std.kt* _Ptr)
+internal static unsafe bool IsInsideTimerQueue(std.TimerQueue* vector, std.TimerQueueEntry* _Ptr)
 {
-std.kt* first = *(std.kt**)((nint)vector + 4);
-std.kt* last = *(std.kt**)((nint)vector + 8);
+std.TimerQueueEntry* first = *(std.TimerQueueEntry**)((nint)vector + 4);
+std.TimerQueueEntry* last = *(std.TimerQueueEntry**)((nint)vector + 8);
 int isInside;
 if (!(_Ptr >= last) && !(first > _Ptr))
 {
@@ -581,7 +581,7 @@ isInside = 0;
 bool result = isInside != 0;
 return result;
 }
-internal static unsafe void ReserveTimerQueue(std.lh* vector, uint _Count)
+internal static unsafe void ReserveTimerQueue(std.TimerQueue* vector, uint _Count)
 {
 uint size = TimerQueueCount(vector);
 if (TimerQueueMaxSize(vector) - _Count < size)
@@ -597,41 +597,41 @@ bic(vector, GrowTimerQueueCapacity(vector, size));
 }
 }
 }
-internal static unsafe void TidyTimerQueue(std.lh* vector)
+internal static unsafe void TidyTimerQueue(std.TimerQueue* vector)
 {
-std.kt** first = (std.kt**)((nint)vector + 4);
-std.kt** last = (std.kt**)((nint)vector + 8);
-std.kt** end = (std.kt**)((nint)vector + 12);
+std.TimerQueueEntry** first = (std.TimerQueueEntry**)((nint)vector + 4);
+std.TimerQueueEntry** last = (std.TimerQueueEntry**)((nint)vector + 8);
+std.TimerQueueEntry** end = (std.TimerQueueEntry**)((nint)vector + 12);
 if (*first != null)
 {
 bsr((std._Container_base12*)vector);
 DestroyTimerQueueRange(vector, *first, *last);
-DeallocateTimerQueueEntries((std.lr*)((nint)vector + 16), *first, (uint)(*end - *first));
+DeallocateTimerQueueEntries((std.TimerQueueAllocator*)((nint)vector + 16), *first, (uint)(*end - *first));
 }
 *first = null;
 *last = null;
 *end = null;
 }
-internal static unsafe std.lr* ConstructTimerQueueAllocator(std.lr* allocator)
+internal static unsafe std.TimerQueueAllocator* ConstructTimerQueueAllocator(std.TimerQueueAllocator* allocator)
 {
 return allocator;
 }
-internal static unsafe std.lr* CopyTimerQueueAllocator(std.lr* allocator, std.lr* source)
+internal static unsafe std.TimerQueueAllocator* CopyTimerQueueAllocator(std.TimerQueueAllocator* allocator, std.TimerQueueAllocator* source)
 {
 return allocator;
 }
-internal static unsafe std.ky* ConstructTimerQueueIterator(std.ky* iterator, std.kt* _Parg, std._Container_base12* _Pvector)
+internal static unsafe std.TimerQueueIterator* ConstructTimerQueueIterator(std.TimerQueueIterator* iterator, std.TimerQueueEntry* _Parg, std._Container_base12* _Pvector)
 {
-bdy((std.lb*)iterator, _Parg, _Pvector);
+bdy((std.TimerQueueConstIterator*)iterator, _Parg, _Pvector);
 return iterator;
 }
-internal static unsafe std.kt* TimerQueueIteratorPointer(std.ky* iterator)
+internal static unsafe std.TimerQueueEntry* TimerQueueIteratorPointer(std.TimerQueueIterator* iterator)
 {
-std.kt* element = bik((std.lb*)iterator);
+std.TimerQueueEntry* element = bik((std.TimerQueueConstIterator*)iterator);
 return element;
 }
 [return: MarshalAs(UnmanagedType.U1)]
-internal static unsafe bool TimerQueueIteratorsEqual(std.lb* iterator, std.lb* _Right)
+internal static unsafe bool TimerQueueIteratorsEqual(std.TimerQueueConstIterator* iterator, std.TimerQueueConstIterator* _Right)
 {
 bil(iterator, _Right);
 int isEqual;
@@ -647,17 +647,17 @@ isEqual = 0;
 bool result = isEqual != 0;
 return result;
 }
-internal static unsafe uint SocketListenerCapacity(std.ld* vector)
+internal static unsafe uint SocketListenerCapacity(std.SocketListenerVector* vector)
 {
-uint capacity = (uint)(*(std.le**)((nint)vector + 12) - *(std.le**)((nint)vector + 4));
+uint capacity = (uint)(*(std.SocketListenerPair**)((nint)vector + 12) - *(std.SocketListenerPair**)((nint)vector + 4));
 return capacity;
 }
-internal static unsafe uint SocketListenerMaxSize(std.ld* vector)
+internal static unsafe uint SocketListenerMaxSize(std.SocketListenerVector* vector)
 {
-uint maxSize = SocketListenerAllocatorMaxSize((std.li*)((nint)vector + 16));
+uint maxSize = SocketListenerAllocatorMaxSize((std.SocketListenerAllocator*)((nint)vector + 16));
 return maxSize;
 }
-internal static unsafe uint GrowSocketListenerCapacity(std.ld* vector, uint _Count)
+internal static unsafe uint GrowSocketListenerCapacity(std.SocketListenerVector* vector, uint _Count)
 {
 uint capacity = SocketListenerCapacity(vector);
 int grown;
@@ -681,27 +681,27 @@ capacity = _Count;
 uint result = capacity;
 return result;
 }
-internal static unsafe void DeallocateSocketListeners(std.li* allocator, std.le* _Ptr, uint count)
+internal static unsafe void DeallocateSocketListeners(std.SocketListenerAllocator* allocator, std.SocketListenerPair* _Ptr, uint count)
 {
 // The count is not needed here: the whole block is released with delete.
 delete((void*)_Ptr);
 }
-internal static unsafe uint TimerListenerCapacity(std.lf* vector)
+internal static unsafe uint TimerListenerCapacity(std.TimerListenerVector* vector)
 {
 uint capacity = (uint)(*(AttachedTimerListener**)((nint)vector + 12) - *(AttachedTimerListener**)((nint)vector + 4));
 return capacity;
 }
-internal static unsafe uint TimerListenerCount(std.lf* vector)
+internal static unsafe uint TimerListenerCount(std.TimerListenerVector* vector)
 {
 uint count = (uint)(*(AttachedTimerListener**)((nint)vector + 8) - *(AttachedTimerListener**)((nint)vector + 4));
 return count;
 }
-internal static unsafe uint TimerListenerMaxSize(std.lf* vector)
+internal static unsafe uint TimerListenerMaxSize(std.TimerListenerVector* vector)
 {
-uint maxSize = TimerListenerAllocatorMaxSize((std.ll*)((nint)vector + 16));
+uint maxSize = TimerListenerAllocatorMaxSize((std.TimerListenerAllocator*)((nint)vector + 16));
 return maxSize;
 }
-internal static unsafe uint GrowTimerListenerCapacity(std.lf* vector, uint _Count)
+internal static unsafe uint GrowTimerListenerCapacity(std.TimerListenerVector* vector, uint _Count)
 {
 uint capacity = TimerListenerCapacity(vector);
 int grown;
@@ -723,12 +723,12 @@ capacity = _Count;
 uint result = capacity;
 return result;
 }
-internal static unsafe void DeallocateTimerListeners(std.ll* allocator, AttachedTimerListener* _Ptr, uint count)
+internal static unsafe void DeallocateTimerListeners(std.TimerListenerAllocator* allocator, AttachedTimerListener* _Ptr, uint count)
 {
 delete((void*)_Ptr);
 }
 [return: MarshalAs(UnmanagedType.U1)]
-internal static unsafe bool BuyPointerVector(std.lg* vector, uint _Capacity)
+internal static unsafe bool BuyPointerVector(std.PointerVector* vector, uint _Capacity)
 {
 void*** first = (void***)((nint)vector + 4);
 void*** last = (void***)((nint)vector + 8);
@@ -750,7 +750,7 @@ bir(vector);
 }
 else
 {
-*first = AllocatePointers((std.lo*)((nint)vector + 16), _Capacity);
+*first = AllocatePointers((std.PointerAllocator*)((nint)vector + 16), _Capacity);
 *last = *first;
 *end = *first + _Capacity;
 }
@@ -758,41 +758,41 @@ result = true;
 }
 return result;
 }
-internal static unsafe void DestroyPointerVectorRange(std.lg* vector, void** _First, void** _Last)
+internal static unsafe void DestroyPointerVectorRange(std.PointerVector* vector, void** _First, void** _Last)
 {
-DestroyPointerElements(_First, _Last, (std.lo*)((nint)vector + 16));
+DestroyPointerElements(_First, _Last, (std.PointerAllocator*)((nint)vector + 16));
 }
-internal static unsafe void** FillPointerVector(std.lg* vector, void** _Ptr, uint _Count, void** _Pval)
+internal static unsafe void** FillPointerVector(std.PointerVector* vector, void** _Ptr, uint _Count, void** _Pval)
 {
-UninitializedFillPointers(_Ptr, _Count, _Pval, (std.lo*)((nint)vector + 16));
+UninitializedFillPointers(_Ptr, _Count, _Pval, (std.PointerAllocator*)((nint)vector + 16));
 // Returns one past the last filled slot. Example: _Ptr + 3 after filling 3 pointers.
 void** result = _Ptr + _Count;
 return result;
 }
-internal static unsafe void DeallocatePointers(std.lo* allocator, void** _Ptr, uint count)
+internal static unsafe void DeallocatePointers(std.PointerAllocator* allocator, void** _Ptr, uint count)
 {
 delete((void*)_Ptr);
 }
-internal static unsafe uint TimerQueueCapacity(std.lh* vector)
+internal static unsafe uint TimerQueueCapacity(std.TimerQueue* vector)
 {
-uint capacity = (uint)(*(std.kt**)((nint)vector + 12) - *(std.kt**)((nint)vector + 4));
+uint capacity = (uint)(*(std.TimerQueueEntry**)((nint)vector + 12) - *(std.TimerQueueEntry**)((nint)vector + 4));
 return capacity;
 }
-internal static unsafe uint TimerQueueCount(std.lh* vector)
+internal static unsafe uint TimerQueueCount(std.TimerQueue* vector)
 {
-uint count = (uint)(*(std.kt**)((nint)vector + 8) - *(std.kt**)((nint)vector + 4));
+uint count = (uint)(*(std.TimerQueueEntry**)((nint)vector + 8) - *(std.TimerQueueEntry**)((nint)vector + 4));
 return count;
 }
-internal static unsafe uint TimerQueueMaxSize(std.lh* vector)
+internal static unsafe uint TimerQueueMaxSize(std.TimerQueue* vector)
 {
-uint maxSize = TimerQueueAllocatorMaxSize((std.lr*)((nint)vector + 16));
+uint maxSize = TimerQueueAllocatorMaxSize((std.TimerQueueAllocator*)((nint)vector + 16));
 return maxSize;
 }
-internal static unsafe void DestroyTimerQueueRange(std.lh* vector, std.kt* _First, std.kt* _Last)
+internal static unsafe void DestroyTimerQueueRange(std.TimerQueue* vector, std.TimerQueueEntry* _First, std.TimerQueueEntry* _Last)
 {
-DestroyTimerQueueElements(_First, _Last, (std.lr*)((nint)vector + 16));
+DestroyTimerQueueElements(_First, _Last, (std.TimerQueueAllocator*)((nint)vector + 16));
 }
-internal static unsafe uint GrowTimerQueueCapacity(std.lh* vector, uint _Count)
+internal static unsafe uint GrowTimerQueueCapacity(std.TimerQueue* vector, uint _Count)
 {
 uint capacity = TimerQueueCapacity(vector);
 int grown;
@@ -814,31 +814,31 @@ capacity = _Count;
 uint result = capacity;
 return result;
 }
-internal static unsafe void DeallocateTimerQueueEntries(std.lr* allocator, std.kt* _Ptr, uint count)
+internal static unsafe void DeallocateTimerQueueEntries(std.TimerQueueAllocator* allocator, std.TimerQueueEntry* _Ptr, uint count)
 {
 delete((void*)_Ptr);
 }
-internal static unsafe std.kz* ConstructSocketIteratorBase(std.kz* iterator)
+internal static unsafe std.SocketListenerIteratorBase* ConstructSocketIteratorBase(std.SocketListenerIteratorBase* iterator)
 {
 all((std._Iterator_base12*)iterator);
 return iterator;
 }
-internal static unsafe std.la* ConstructTimerListenerIteratorBase(std.la* iterator)
+internal static unsafe std.TimerListenerIteratorBase* ConstructTimerListenerIteratorBase(std.TimerListenerIteratorBase* iterator)
 {
 all((std._Iterator_base12*)iterator);
 return iterator;
 }
-internal static unsafe std.lc* ConstructTimerQueueIteratorBase(std.lc* iterator)
+internal static unsafe std.TimerQueueIteratorBase* ConstructTimerQueueIteratorBase(std.TimerQueueIteratorBase* iterator)
 {
 all((std._Iterator_base12*)iterator);
 return iterator;
 }
-internal static unsafe std.le* AllocateSocketListeners(std.li* allocator, uint _Count)
+internal static unsafe std.SocketListenerPair* AllocateSocketListeners(std.SocketListenerAllocator* allocator, uint _Count)
 {
-std.le* memory = bjy(_Count, 0);
+std.SocketListenerPair* memory = bjy(_Count, 0);
 return memory;
 }
-internal static unsafe uint SocketListenerAllocatorMaxSize(std.li* allocator)
+internal static unsafe uint SocketListenerAllocatorMaxSize(std.SocketListenerAllocator* allocator)
 {
 // 0xFFFFFFFF / 8 rounded down, which matches an 8-byte socket-listener pair (listener at offset 0,
 // socket at offset 4). The 0 < count test keeps the result at least 1.
@@ -854,12 +854,12 @@ result = 1u;
 }
 return result;
 }
-internal static unsafe AttachedTimerListener* AllocateTimerListeners(std.ll* allocator, uint _Count)
+internal static unsafe AttachedTimerListener* AllocateTimerListeners(std.TimerListenerAllocator* allocator, uint _Count)
 {
 AttachedTimerListener* memory = bjz(_Count, 0);
 return memory;
 }
-internal static unsafe uint TimerListenerAllocatorMaxSize(std.ll* allocator)
+internal static unsafe uint TimerListenerAllocatorMaxSize(std.TimerListenerAllocator* allocator)
 {
 // 0xFFFFFFFF / 12 rounded down, so a count at or below this still fits in 32 bits of bytes.
 uint count = 357913941u;
@@ -874,22 +874,22 @@ result = 1u;
 }
 return result;
 }
-internal static unsafe uint PointerVectorMaxSize(std.lg* vector)
+internal static unsafe uint PointerVectorMaxSize(std.PointerVector* vector)
 {
-uint maxSize = PointerAllocatorMaxSize((std.lo*)((nint)vector + 16));
+uint maxSize = PointerAllocatorMaxSize((std.PointerAllocator*)((nint)vector + 16));
 return maxSize;
 }
-internal static unsafe void** AllocatePointers(std.lo* allocator, uint _Count)
+internal static unsafe void** AllocatePointers(std.PointerAllocator* allocator, uint _Count)
 {
 void** memory = bka(_Count, 0);
 return memory;
 }
-internal static unsafe std.kt* AllocateTimerQueueEntries(std.lr* allocator, uint _Count)
+internal static unsafe std.TimerQueueEntry* AllocateTimerQueueEntries(std.TimerQueueAllocator* allocator, uint _Count)
 {
-std.kt* memory = bkb(_Count, 0);
+std.TimerQueueEntry* memory = bkb(_Count, 0);
 return memory;
 }
-internal static unsafe uint TimerQueueAllocatorMaxSize(std.lr* allocator)
+internal static unsafe uint TimerQueueAllocatorMaxSize(std.TimerQueueAllocator* allocator)
 {
 // 0xFFFFFFFF / 24 rounded down, which matches a timer-queue entry with a double at offset 0 and
 // the listener starting at offset 8.
@@ -905,7 +905,7 @@ result = 1u;
 }
 return result;
 }
-internal static unsafe uint PointerAllocatorMaxSize(std.lo* allocator)
+internal static unsafe uint PointerAllocatorMaxSize(std.PointerAllocator* allocator)
 {
 // 0xFFFFFFFF / 4 rounded down, for 4-byte pointer elements.
 uint count = 1073741823u;
@@ -920,29 +920,29 @@ result = 1u;
 }
 return result;
 }
-internal static unsafe std.le* ConstructSocketListenerPair(std.le* pair, PacketListener** _Val1, UdpSocket** _Val2)
+internal static unsafe std.SocketListenerPair* ConstructSocketListenerPair(std.SocketListenerPair* pair, PacketListener** _Val1, UdpSocket** _Val2)
 {
 InitializeSocketListenerPair(pair, ForwardPacketListener(_Val1), ForwardUdpSocket(_Val2));
-std.le* result = pair;
+std.SocketListenerPair* result = pair;
 return result;
 }
-internal static unsafe std.le* AddressOfSocketListener(std.le* _Val)
+internal static unsafe std.SocketListenerPair* AddressOfSocketListener(std.SocketListenerPair* _Val)
 {
-std.le* address = _Val;
+std.SocketListenerPair* address = _Val;
 return address;
 }
-internal static unsafe std.le* ForwardSocketListener(std.le* _Arg)
+internal static unsafe std.SocketListenerPair* ForwardSocketListener(std.SocketListenerPair* _Arg)
 {
-std.le* forwarded = _Arg;
+std.SocketListenerPair* forwarded = _Arg;
 return forwarded;
 }
-internal static unsafe void ConstructSocketListener(std.li* _Alval, std.le* _Pdest, std.le* _Src)
+internal static unsafe void ConstructSocketListener(std.SocketListenerAllocator* _Alval, std.SocketListenerPair* _Pdest, std.SocketListenerPair* _Src)
 {
 bkc(_Alval, _Pdest, ForwardSocketListener(_Src));
 }
-internal static unsafe std.le* CopySocketListenerRange(std.le* _First, std.le* _Last, std.le* _Dest)
+internal static unsafe std.SocketListenerPair* CopySocketListenerRange(std.SocketListenerPair* _First, std.SocketListenerPair* _Last, std.SocketListenerPair* _Dest)
 {
-std.le* result;
+std.SocketListenerPair* result;
 std._Nonscalar_ptr_iterator_tag category = SocketListenerPointerCategory(_First, _Dest);
 result = bjd(_First, _Last, _Dest, category);
 return result;
@@ -957,7 +957,7 @@ internal static unsafe AttachedTimerListener* ForwardTimerListener(AttachedTimer
 AttachedTimerListener* forwarded = _Arg;
 return forwarded;
 }
-internal static unsafe void ConstructTimerListener(std.ll* _Alval, AttachedTimerListener* _Pdest, AttachedTimerListener* _Src)
+internal static unsafe void ConstructTimerListener(std.TimerListenerAllocator* _Alval, AttachedTimerListener* _Pdest, AttachedTimerListener* _Src)
 {
 bkd(_Alval, _Pdest, ForwardTimerListener(_Src));
 }
@@ -973,87 +973,87 @@ internal static unsafe void** ForwardPointer(void** _Val)
 void** forwarded = _Val;
 return forwarded;
 }
-internal static unsafe std.kt* AddressOfTimerQueueEntry(std.kt* _Val)
+internal static unsafe std.TimerQueueEntry* AddressOfTimerQueueEntry(std.TimerQueueEntry* _Val)
 {
-std.kt* address = _Val;
+std.TimerQueueEntry* address = _Val;
 return address;
 }
-internal static unsafe std.kt* ForwardTimerQueueEntry(std.kt* _Arg)
+internal static unsafe std.TimerQueueEntry* ForwardTimerQueueEntry(std.TimerQueueEntry* _Arg)
 {
-std.kt* forwarded = _Arg;
+std.TimerQueueEntry* forwarded = _Arg;
 return forwarded;
 }
-internal static unsafe void ConstructTimerQueueEntryAt(std.lr* _Alval, std.kt* _Pdest, std.kt* _Src)
+internal static unsafe void ConstructTimerQueueEntryAt(std.TimerQueueAllocator* _Alval, std.TimerQueueEntry* _Pdest, std.TimerQueueEntry* _Src)
 {
 bke(_Alval, _Pdest, ForwardTimerQueueEntry(_Src));
 }
-internal static unsafe void DestroySocketListenerElements(std.le* _First, std.le* _Last, std.li* _Al)
+internal static unsafe void DestroySocketListenerElements(std.SocketListenerPair* _First, std.SocketListenerPair* _Last, std.SocketListenerAllocator* _Al)
 {
 std._Nonscalar_ptr_iterator_tag category = SocketListenerPointerCategory(_First, _Last);
 bjm(_First, _Last, _Al, category);
 }
-internal static unsafe std.gy* WrapSocketListenerAllocator(std.gy* wrapper, std.li* allocator)
+internal static unsafe std.ProxyAllocator* WrapSocketListenerAllocator(std.ProxyAllocator* wrapper, std.SocketListenerAllocator* allocator)
 {
 return wrapper;
 }
-internal static unsafe void DestroyTimerListenerElements(AttachedTimerListener* _First, AttachedTimerListener* _Last, std.ll* _Al)
+internal static unsafe void DestroyTimerListenerElements(AttachedTimerListener* _First, AttachedTimerListener* _Last, std.TimerListenerAllocator* _Al)
 {
 std._Nonscalar_ptr_iterator_tag category = bky(_First, _Last);
 bjo(_First, _Last, _Al, category);
 }
-internal static unsafe std.gy* WrapTimerListenerAllocator(std.gy* wrapper, std.ll* allocator)
+internal static unsafe std.ProxyAllocator* WrapTimerListenerAllocator(std.ProxyAllocator* wrapper, std.TimerListenerAllocator* allocator)
 {
 return wrapper;
 }
-internal static unsafe std.gy* WrapPointerAllocator(std.gy* wrapper, std.lo* allocator)
+internal static unsafe std.ProxyAllocator* WrapPointerAllocator(std.ProxyAllocator* wrapper, std.PointerAllocator* allocator)
 {
 return wrapper;
 }
-internal static unsafe std.gy* WrapTimerQueueAllocator(std.gy* wrapper, std.lr* allocator)
+internal static unsafe std.ProxyAllocator* WrapTimerQueueAllocator(std.ProxyAllocator* wrapper, std.TimerQueueAllocator* allocator)
 {
 return wrapper;
 }
-internal static unsafe std.le* UninitializedMoveSocketListeners(std.ld* vector, std.le* _First, std.le* _Last, std.le* _Ptr)
+internal static unsafe std.SocketListenerPair* UninitializedMoveSocketListeners(std.SocketListenerVector* vector, std.SocketListenerPair* _First, std.SocketListenerPair* _Last, std.SocketListenerPair* _Ptr)
 {
-std.le* result = bkz(_First, _Last, _Ptr, (std.li*)((nint)vector + 16));
+std.SocketListenerPair* result = bkz(_First, _Last, _Ptr, (std.SocketListenerAllocator*)((nint)vector + 16));
 return result;
 }
-internal static unsafe AttachedTimerListener* UninitializedMoveTimerListeners(std.lf* vector, AttachedTimerListener* _First, AttachedTimerListener* _Last, AttachedTimerListener* _Ptr)
+internal static unsafe AttachedTimerListener* UninitializedMoveTimerListeners(std.TimerListenerVector* vector, AttachedTimerListener* _First, AttachedTimerListener* _Last, AttachedTimerListener* _Ptr)
 {
-AttachedTimerListener* result = bla(_First, _Last, _Ptr, (std.ll*)((nint)vector + 16));
+AttachedTimerListener* result = bla(_First, _Last, _Ptr, (std.TimerListenerAllocator*)((nint)vector + 16));
 return result;
 }
-internal static unsafe void DestroyPointerElements(void** _First, void** _Last, std.lo* _Al)
+internal static unsafe void DestroyPointerElements(void** _First, void** _Last, std.PointerAllocator* _Al)
 {
 std._Scalar_ptr_iterator_tag category = blb(_First, _Last);
 bju(_First, _Last, _Al, category);
 }
-internal static unsafe void UninitializedFillPointers(void** _First, uint _Count, void** _Pval, std.lo* _Al)
+internal static unsafe void UninitializedFillPointers(void** _First, uint _Count, void** _Pval, std.PointerAllocator* _Al)
 {
 std._Scalar_ptr_iterator_tag category = blb(_First, _First);
 bld(_First, _Count, _Pval, _Al, blc(_First), category);
 }
-internal static unsafe std.kt* UninitializedMoveTimerQueueEntries(std.lh* vector, std.kt* _First, std.kt* _Last, std.kt* _Ptr)
+internal static unsafe std.TimerQueueEntry* UninitializedMoveTimerQueueEntries(std.TimerQueue* vector, std.TimerQueueEntry* _First, std.TimerQueueEntry* _Last, std.TimerQueueEntry* _Ptr)
 {
-std.kt* result = ble(_First, _Last, _Ptr, (std.lr*)((nint)vector + 16));
+std.TimerQueueEntry* result = ble(_First, _Last, _Ptr, (std.TimerQueueAllocator*)((nint)vector + 16));
 return result;
 }
-internal static unsafe void DestroyTimerQueueElements(std.kt* _First, std.kt* _Last, std.lr* _Al)
+internal static unsafe void DestroyTimerQueueElements(std.TimerQueueEntry* _First, std.TimerQueueEntry* _Last, std.TimerQueueAllocator* _Al)
 {
 std._Nonscalar_ptr_iterator_tag category = blf(_First, _Last);
 bjx(_First, _Last, _Al, category);
 }
-internal static unsafe int TimerQueueIteratorDistance(std.ky* iterator, std.lb* _Right)
+internal static unsafe int TimerQueueIteratorDistance(std.TimerQueueIterator* iterator, std.TimerQueueConstIterator* _Right)
 {
-int distance = TimerQueueConstIteratorDistance((std.lb*)iterator, _Right);
+int distance = TimerQueueConstIteratorDistance((std.TimerQueueConstIterator*)iterator, _Right);
 return distance;
 }
-internal static unsafe int TimerQueueConstIteratorDistance(std.lb* iterator, std.lb* _Right)
+internal static unsafe int TimerQueueConstIteratorDistance(std.TimerQueueConstIterator* iterator, std.TimerQueueConstIterator* _Right)
 {
 bil(iterator, _Right);
 // Signed count of elements between the two positions. It is negative when iterator comes before
 // _Right, for example -2 for two entries earlier.
-int distance = (int)(*(std.kt**)((nint)iterator + 8) - *(std.kt**)((nint)_Right + 8));
+int distance = (int)(*(std.TimerQueueEntry**)((nint)iterator + 8) - *(std.TimerQueueEntry**)((nint)_Right + 8));
 return distance;
 }
 internal static unsafe PacketListener** ForwardPacketListener(PacketListener** _Arg)
@@ -1066,30 +1066,30 @@ internal static unsafe UdpSocket** ForwardUdpSocket(UdpSocket** _Arg)
 UdpSocket** forwarded = _Arg;
 return forwarded;
 }
-internal static unsafe std.le* InitializeSocketListenerPair(std.le* pair, PacketListener** _Val1, UdpSocket** _Val2)
+internal static unsafe std.SocketListenerPair* InitializeSocketListenerPair(std.SocketListenerPair* pair, PacketListener** _Val1, UdpSocket** _Val2)
 {
-blm((std.lz*)pair, ForwardPacketListener(_Val1), ForwardUdpSocket(_Val2));
+blm((std.SocketListenerPairBase*)pair, ForwardPacketListener(_Val1), ForwardUdpSocket(_Val2));
 return pair;
 }
-internal static unsafe std.le* CopySocketListenerPair(std.le* pair, std.le* _Right)
+internal static unsafe std.SocketListenerPair* CopySocketListenerPair(std.SocketListenerPair* pair, std.SocketListenerPair* _Right)
 {
 // The pair holds the PacketListener at offset 0 and the UdpSocket at offset 4.
-blm((std.lz*)pair, ForwardPacketListener((PacketListener**)_Right), ForwardUdpSocket((UdpSocket**)((nint)_Right + 4)));
+blm((std.SocketListenerPairBase*)pair, ForwardPacketListener((PacketListener**)_Right), ForwardUdpSocket((UdpSocket**)((nint)_Right + 4)));
 return pair;
 }
-internal static unsafe std.le* FindSocketListener(std.le* _First, std.le* _Last, std.le* _Val)
+internal static unsafe std.SocketListenerPair* FindSocketListener(std.SocketListenerPair* _First, std.SocketListenerPair* _Last, std.SocketListenerPair* _Val)
 {
 // Linear search from _First. It returns _Last when no element matches _Val.
 while (_First != _Last && !blr(_First, _Val))
 {
 _First = _First + 1;
 }
-std.le* found = _First;
+std.SocketListenerPair* found = _First;
 return found;
 }
-internal static unsafe std.ku* RewrapSocketIterator(std.ku* _Iter, std.le* _Right)
+internal static unsafe std.SocketListenerIterator* RewrapSocketIterator(std.SocketListenerIterator* _Iter, std.SocketListenerPair* _Right)
 {
-std.ku* result = blh(_Iter, _Right);
+std.SocketListenerIterator* result = blh(_Iter, _Right);
 return result;
 }
 internal static unsafe double* ForwardTime(double* _Arg)
@@ -1102,19 +1102,19 @@ internal static unsafe AttachedTimerListener* ForwardTimerListenerValue(Attached
 AttachedTimerListener* forwarded = _Arg;
 return forwarded;
 }
-internal static unsafe std.kt* ConstructTimerQueueEntry(std.kt* entry, double* _Val1, AttachedTimerListener* _Val2)
+internal static unsafe std.TimerQueueEntry* ConstructTimerQueueEntry(std.TimerQueueEntry* entry, double* _Val1, AttachedTimerListener* _Val2)
 {
-bls((std.ly*)entry, ForwardTime(_Val1), ForwardTimerListenerValue(_Val2));
+bls((std.TimerQueueEntryBase*)entry, ForwardTime(_Val1), ForwardTimerListenerValue(_Val2));
 return entry;
 }
-internal static unsafe std.kt* CopyTimerQueueEntry(std.kt* entry, std.kt* _Right)
+internal static unsafe std.TimerQueueEntry* CopyTimerQueueEntry(std.TimerQueueEntry* entry, std.TimerQueueEntry* _Right)
 {
 // A timer-queue entry holds its due time (double) at offset 0 and the AttachedTimerListener from
 // offset 8.
-bls((std.ly*)entry, ForwardTime((double*)_Right), ForwardTimerListener((AttachedTimerListener*)((nint)_Right + 8)));
+bls((std.TimerQueueEntryBase*)entry, ForwardTime((double*)_Right), ForwardTimerListener((AttachedTimerListener*)((nint)_Right + 8)));
 return entry;
 }
-internal static unsafe std._Nonscalar_ptr_iterator_tag SocketListenerPointerCategory(std.le* _First, std.le* _Last)
+internal static unsafe std._Nonscalar_ptr_iterator_tag SocketListenerPointerCategory(std.SocketListenerPair* _First, std.SocketListenerPair* _Last)
 {
 // Only the tag type matters; it selects the non-scalar overload in the called helpers.
 std._Nonscalar_ptr_iterator_tag category = default(std._Nonscalar_ptr_iterator_tag);

@@ -78,38 +78,38 @@ unsafe partial class Module1
             }
     }
 
-    internal static unsafe std.ee* StringAssign(std.ee* p, std.ee* _Right)
+    internal static unsafe std.String* StringAssign(std.String* p, std.String* _Right)
     {
-        std.ee* s = aqr(p, awb(_Right));
+        std.String* s = aqr(p, awb(_Right));
         return s;
     }
 
-    internal static unsafe std.ee* StringCopyAssign(std.ee* p, std.ee* _Right)
+    internal static unsafe std.String* StringCopyAssign(std.String* p, std.String* _Right)
     {
-        std.ee* s = StringAssignFrom(p, _Right);
+        std.String* s = StringAssignFrom(p, _Right);
         return s;
     }
 
-    internal static unsafe std.ee* StringAssign(std.ee* p, sbyte* _Ptr)
+    internal static unsafe std.String* StringAssign(std.String* p, sbyte* _Ptr)
     {
-        std.ee* s = aqr(p, _Ptr);
+        std.String* s = aqr(p, _Ptr);
         return s;
     }
 
-    internal static unsafe sbyte* StringCStr(std.ee* p)
+    internal static unsafe sbyte* StringCStr(std.String* p)
     {
         sbyte* s = StringConstPtr(p);
         return s;
     }
 
-    internal static unsafe uint StringSize(std.ee* p)
+    internal static unsafe uint StringSize(std.String* p)
     {
         uint s = (uint)(*(int*)((nint)p + 20));
         return s;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool StringEmpty(std.ee* p)
+    internal static unsafe bool StringEmpty(std.String* p)
     {
         int s;
         if (*(int*)((nint)p + 20) == 0)
@@ -120,7 +120,7 @@ unsafe partial class Module1
         return t;
     }
 
-    internal static unsafe uint WideStringSize(std.ep* p)
+    internal static unsafe uint WideStringSize(std.WideString* p)
     {
         uint s = (uint)(*(int*)((nint)p + 20));
         return s;
@@ -130,7 +130,7 @@ unsafe partial class Module1
     /// Offsets: +4 first, +8 last, +12 end of storage, +16 allocator, each a 32-bit pointer. Byte
     /// differences are shifted right by 2 for 4-byte elements.
     /// </summary>
-    internal static unsafe void UIntVectorPushBack(std.fp* p, uint* _Val)
+    internal static unsafe void UIntVectorPushBack(std.UIntVector* p, uint* _Val)
     {
         // `_Val` may point into this vector's own storage. Reserving can reallocate, so its index
         // is saved first and the element is reread from the new buffer.
@@ -141,7 +141,7 @@ unsafe partial class Module1
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 UIntVectorReserve(p, 1U);
             arp(p, (uint*)*(int*)((nint)p + 8), (uint*)*(int*)((nint)p + 8));
-            awg((std.ga*)((nint)p + 16), (uint*)*(int*)((nint)p + 8), awf((uint*)(*(int*)((nint)p + 4) + (int)(num * 4U))));
+            awg((std.UIntAllocator*)((nint)p + 16), (uint*)*(int*)((nint)p + 8), awf((uint*)(*(int*)((nint)p + 4) + (int)(num * 4U))));
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
         else
@@ -149,7 +149,7 @@ unsafe partial class Module1
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 UIntVectorReserve(p, 1U);
             arp(p, (uint*)*(int*)((nint)p + 8), (uint*)*(int*)((nint)p + 8));
-            awg((std.ga*)((nint)p + 16), (uint*)*(int*)((nint)p + 8), awf(_Val));
+            awg((std.UIntAllocator*)((nint)p + 16), (uint*)*(int*)((nint)p + 8), awf(_Val));
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
     }
@@ -157,7 +157,7 @@ unsafe partial class Module1
     /// <summary>
     /// Same order as `UIntVectorPushBack`, with the element passed on through `awi`/`awj`.
     /// </summary>
-    internal static unsafe void UIntVectorPushBackMove(std.fp* p, uint* _Val)
+    internal static unsafe void UIntVectorPushBackMove(std.UIntVector* p, uint* _Val)
     {
         if (UIntVectorInside(p, awh(_Val)))
         {
@@ -165,7 +165,7 @@ unsafe partial class Module1
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 UIntVectorReserve(p, 1U);
             arp(p, (uint*)*(int*)((nint)p + 8), (uint*)*(int*)((nint)p + 8));
-            awi((std.ga*)((nint)p + 16), (uint*)*(int*)((nint)p + 8), (uint*)(*(int*)((nint)p + 4) + (int)(num * 4U)));
+            awi((std.UIntAllocator*)((nint)p + 16), (uint*)*(int*)((nint)p + 8), (uint*)(*(int*)((nint)p + 4) + (int)(num * 4U)));
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
         else
@@ -173,7 +173,7 @@ unsafe partial class Module1
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 UIntVectorReserve(p, 1U);
             arp(p, (uint*)*(int*)((nint)p + 8), (uint*)*(int*)((nint)p + 8));
-            awj((std.ga*)((nint)p + 16), (uint*)*(int*)((nint)p + 8), _Val);
+            awj((std.UIntAllocator*)((nint)p + 16), (uint*)*(int*)((nint)p + 8), _Val);
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
     }
@@ -181,7 +181,7 @@ unsafe partial class Module1
     /// <summary>
     /// Same aliasing rule as `UIntVectorPushBack`, for int elements.
     /// </summary>
-    internal static unsafe void IntVectorPushBack(std.fq* p, int* _Val)
+    internal static unsafe void IntVectorPushBack(std.IntVector* p, int* _Val)
     {
         if (IntVectorInside(p, awk(_Val)))
         {
@@ -189,7 +189,7 @@ unsafe partial class Module1
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 IntVectorReserve(p, 1U);
             asa(p, (int*)*(int*)((nint)p + 8), (int*)*(int*)((nint)p + 8));
-            awm((std.gf*)((nint)p + 16), (int*)*(int*)((nint)p + 8), awl((int*)(*(int*)((nint)p + 4) + (int)(num * 4U))));
+            awm((std.IntAllocator*)((nint)p + 16), (int*)*(int*)((nint)p + 8), awl((int*)(*(int*)((nint)p + 4) + (int)(num * 4U))));
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
         else
@@ -197,12 +197,12 @@ unsafe partial class Module1
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 IntVectorReserve(p, 1U);
             asa(p, (int*)*(int*)((nint)p + 8), (int*)*(int*)((nint)p + 8));
-            awm((std.gf*)((nint)p + 16), (int*)*(int*)((nint)p + 8), awl(_Val));
+            awm((std.IntAllocator*)((nint)p + 16), (int*)*(int*)((nint)p + 8), awl(_Val));
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
     }
 
-    internal static unsafe void IntVectorPushBackMove(std.fq* p, int* _Val)
+    internal static unsafe void IntVectorPushBackMove(std.IntVector* p, int* _Val)
     {
         if (IntVectorInside(p, awn(_Val)))
         {
@@ -210,7 +210,7 @@ unsafe partial class Module1
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 IntVectorReserve(p, 1U);
             asa(p, (int*)*(int*)((nint)p + 8), (int*)*(int*)((nint)p + 8));
-            awo((std.gf*)((nint)p + 16), (int*)*(int*)((nint)p + 8), (int*)(*(int*)((nint)p + 4) + (int)(num * 4U)));
+            awo((std.IntAllocator*)((nint)p + 16), (int*)*(int*)((nint)p + 8), (int*)(*(int*)((nint)p + 4) + (int)(num * 4U)));
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
         else
@@ -218,32 +218,32 @@ unsafe partial class Module1
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 IntVectorReserve(p, 1U);
             asa(p, (int*)*(int*)((nint)p + 8), (int*)*(int*)((nint)p + 8));
-            awp((std.gf*)((nint)p + 16), (int*)*(int*)((nint)p + 8), _Val);
+            awp((std.IntAllocator*)((nint)p + 16), (int*)*(int*)((nint)p + 8), _Val);
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
     }
 
-    internal static unsafe void StringStreamSetString(std.eu* p, std.ee* _Newstr)
+    internal static unsafe void StringStreamSetString(std.StringStream* p, std.String* _Newstr)
     {
-        StringBufSetString((std.fr*)((nint)p + 4), _Newstr);
+        StringBufSetString((std.StringBuf*)((nint)p + 4), _Newstr);
     }
 
     /// <summary>
     /// Returns the char at the read position if one is buffered. Otherwise it extends the read end
     /// up to the high-water mark at +60.
     /// </summary>
-    internal static unsafe int StringBufUnderflow(std.fr* p)
+    internal static unsafe int StringBufUnderflow(std.StringBuf* p)
     {
         int result;
-        if (btf((std.ex*)p) == null)
+        if (btf((std.StreamBuf*)p) == null)
         {
             result = alj();
         }
-        else if ((nuint)(nint)btf((std.ex*)p) < (nuint)(nint)bti((std.ex*)p))
+        else if ((nuint)(nint)btf((std.StreamBuf*)p) < (nuint)(nint)bti((std.StreamBuf*)p))
         {
-            result = alg(btf((std.ex*)p));
+            result = alg(btf((std.StreamBuf*)p));
         }
-        else if ((*(int*)((nint)p + 64) & 4) != 0 || bth((std.ex*)p) == null || (nuint)(nint)bth((std.ex*)p) <= (nuint)(nint)btf((std.ex*)p) && !((uint)(*(int*)((nint)p + 60)) > (nuint)(nint)btf((std.ex*)p)))
+        else if ((*(int*)((nint)p + 64) & 4) != 0 || bth((std.StreamBuf*)p) == null || (nuint)(nint)bth((std.StreamBuf*)p) <= (nuint)(nint)btf((std.StreamBuf*)p) && !((uint)(*(int*)((nint)p + 60)) > (nuint)(nint)btf((std.StreamBuf*)p)))
         {
             result = alj();
         }
@@ -251,10 +251,10 @@ unsafe partial class Module1
         {
             // The high-water mark is raised to `bth` first, so chars written since the last call
             // become readable.
-            if (!((uint)(*(int*)((nint)p + 60)) >= (nuint)(nint)bth((std.ex*)p)))
-                *(int*)((nint)p + 60) = (int)bth((std.ex*)p);
-            btk((std.ex*)p, bte((std.ex*)p), btf((std.ex*)p), (sbyte*)*(int*)((nint)p + 60));
-            result = alg(btf((std.ex*)p));
+            if (!((uint)(*(int*)((nint)p + 60)) >= (nuint)(nint)bth((std.StreamBuf*)p)))
+                *(int*)((nint)p + 60) = (int)bth((std.StreamBuf*)p);
+            btk((std.StreamBuf*)p, bte((std.StreamBuf*)p), btf((std.StreamBuf*)p), (sbyte*)*(int*)((nint)p + 60));
+            result = alg(btf((std.StreamBuf*)p));
         }
         return result;
     }
@@ -262,7 +262,7 @@ unsafe partial class Module1
     /// <summary>
     /// Same aliasing rule as `UIntVectorPushBack`, for 4-byte `Api` elements.
     /// </summary>
-    internal static unsafe void ApiVectorPushBack(std.et* p, RtAudio.Api* _Val)
+    internal static unsafe void ApiVectorPushBack(std.ApiVector* p, RtAudio.Api* _Val)
     {
         if (ApiVectorInside(p, awq(_Val)))
         {
@@ -270,7 +270,7 @@ unsafe partial class Module1
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 ApiVectorReserve(p, 1U);
             asn(p, (RtAudio.Api*)*(int*)((nint)p + 8), (RtAudio.Api*)*(int*)((nint)p + 8));
-            aws((std.gk*)((nint)p + 16), (RtAudio.Api*)*(int*)((nint)p + 8), awr((RtAudio.Api*)(*(int*)((nint)p + 4) + (int)(num * 4U))));
+            aws((std.ApiAllocator*)((nint)p + 16), (RtAudio.Api*)*(int*)((nint)p + 8), awr((RtAudio.Api*)(*(int*)((nint)p + 4) + (int)(num * 4U))));
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
         else
@@ -278,12 +278,12 @@ unsafe partial class Module1
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 ApiVectorReserve(p, 1U);
             asn(p, (RtAudio.Api*)*(int*)((nint)p + 8), (RtAudio.Api*)*(int*)((nint)p + 8));
-            aws((std.gk*)((nint)p + 16), (RtAudio.Api*)*(int*)((nint)p + 8), awr(_Val));
+            aws((std.ApiAllocator*)((nint)p + 16), (RtAudio.Api*)*(int*)((nint)p + 8), awr(_Val));
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
     }
 
-    internal static unsafe uint ApiVectorSize(std.et* p)
+    internal static unsafe uint ApiVectorSize(std.ApiVector* p)
     {
         uint s = (uint)(*(int*)((nint)p + 8) - *(int*)((nint)p + 4) >> 2);
         return s;
@@ -292,44 +292,44 @@ unsafe partial class Module1
     /// <summary>
     /// Each iterator destroy walks down to its base, which `aln` releases.
     /// </summary>
-    internal static unsafe void DestroyStringIterator(std.fv* p)
+    internal static unsafe void DestroyStringIterator(std.StringIterator* p)
     {
-        DestroyStringConstIterator((std.fw*)p);
+        DestroyStringConstIterator((std.StringConstIterator*)p);
     }
 
-    internal static unsafe void DestroyStringConstIterator(std.fw* p)
+    internal static unsafe void DestroyStringConstIterator(std.StringConstIterator* p)
     {
-        DestroyStringIteratorBase((std.gp*)p);
+        DestroyStringIteratorBase((std.StringIteratorBase*)p);
     }
 
-    internal static unsafe void DestroyVectorConstIteratorA(std.gd* p)
+    internal static unsafe void DestroyVectorConstIteratorA(std.UIntVectorConstIterator* p)
     {
-        DestroyVectorIteratorBaseA((std.gq*)p);
+        DestroyVectorIteratorBaseA((std.UIntVectorIteratorBase*)p);
     }
 
-    internal static unsafe void DestroyVectorIteratorA(std.ge* p)
+    internal static unsafe void DestroyVectorIteratorA(std.UIntVectorIterator* p)
     {
-        DestroyVectorConstIteratorA((std.gd*)p);
+        DestroyVectorConstIteratorA((std.UIntVectorConstIterator*)p);
     }
 
-    internal static unsafe void DestroyVectorIteratorB(std.gi* p)
+    internal static unsafe void DestroyVectorIteratorB(std.IntVectorIterator* p)
     {
-        DestroyVectorConstIteratorB((std.gj*)p);
+        DestroyVectorConstIteratorB((std.IntVectorConstIterator*)p);
     }
 
-    internal static unsafe void DestroyVectorConstIteratorB(std.gj* p)
+    internal static unsafe void DestroyVectorConstIteratorB(std.IntVectorConstIterator* p)
     {
-        DestroyVectorIteratorBaseB((std.gr*)p);
+        DestroyVectorIteratorBaseB((std.IntVectorIteratorBase*)p);
     }
 
-    internal static unsafe void DestroyVectorIteratorC(std.gn* p)
+    internal static unsafe void DestroyVectorIteratorC(std.ApiVectorIterator* p)
     {
-        DestroyVectorConstIteratorC((std.go*)p);
+        DestroyVectorConstIteratorC((std.ApiVectorConstIterator*)p);
     }
 
-    internal static unsafe void DestroyVectorConstIteratorC(std.go* p)
+    internal static unsafe void DestroyVectorConstIteratorC(std.ApiVectorConstIterator* p)
     {
-        DestroyVectorIteratorBaseC((std.gs*)p);
+        DestroyVectorIteratorBaseC((std.ApiVectorIteratorBase*)p);
     }
 
     /// <summary>
@@ -337,57 +337,57 @@ unsafe partial class Module1
     /// does.
     /// </summary>
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.gp* AssignStringIteratorBase(std.gp* p, std.gp* _Right)
+    internal static unsafe std.StringIteratorBase* AssignStringIteratorBase(std.StringIteratorBase* p, std.StringIteratorBase* _Right)
     {
         all((std._Iterator_base12*)p, (std._Iterator_base12*)_Right);
         return p;
     }
 
-    internal static unsafe void DestroyStringIteratorBase(std.gp* p)
+    internal static unsafe void DestroyStringIteratorBase(std.StringIteratorBase* p)
     {
         aln((std._Iterator_base12*)p);
     }
 
-    internal static unsafe void DestroyVectorIteratorBaseA(std.gq* p)
-    {
-        aln((std._Iterator_base12*)p);
-    }
-
-    [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.gq* AssignVectorIteratorBaseA(std.gq* p, std.gq* _Right)
-    {
-        all((std._Iterator_base12*)p, (std._Iterator_base12*)_Right);
-        return p;
-    }
-
-    [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.gr* AssignVectorIteratorBaseB(std.gr* p, std.gr* _Right)
-    {
-        all((std._Iterator_base12*)p, (std._Iterator_base12*)_Right);
-        return p;
-    }
-
-    internal static unsafe void DestroyVectorIteratorBaseB(std.gr* p)
+    internal static unsafe void DestroyVectorIteratorBaseA(std.UIntVectorIteratorBase* p)
     {
         aln((std._Iterator_base12*)p);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.gs* AssignVectorIteratorBaseC(std.gs* p, std.gs* _Right)
+    internal static unsafe std.UIntVectorIteratorBase* AssignVectorIteratorBaseA(std.UIntVectorIteratorBase* p, std.UIntVectorIteratorBase* _Right)
     {
         all((std._Iterator_base12*)p, (std._Iterator_base12*)_Right);
         return p;
     }
 
-    internal static unsafe void DestroyVectorIteratorBaseC(std.gs* p)
+    [System.Runtime.CompilerServices.SpecialName]
+    internal static unsafe std.IntVectorIteratorBase* AssignVectorIteratorBaseB(std.IntVectorIteratorBase* p, std.IntVectorIteratorBase* _Right)
+    {
+        all((std._Iterator_base12*)p, (std._Iterator_base12*)_Right);
+        return p;
+    }
+
+    internal static unsafe void DestroyVectorIteratorBaseB(std.IntVectorIteratorBase* p)
     {
         aln((std._Iterator_base12*)p);
     }
 
-    internal static unsafe std.ee* StringAssignFrom(std.ee* p, std.ee* _Right)
+    [System.Runtime.CompilerServices.SpecialName]
+    internal static unsafe std.ApiVectorIteratorBase* AssignVectorIteratorBaseC(std.ApiVectorIteratorBase* p, std.ApiVectorIteratorBase* _Right)
     {
-        // `yv` as the count is clamped below to everything from offset 0 to the end of `_Right`.
-        std.ee* s = StringAssignRange(p, _Right, 0U, yv);
+        all((std._Iterator_base12*)p, (std._Iterator_base12*)_Right);
+        return p;
+    }
+
+    internal static unsafe void DestroyVectorIteratorBaseC(std.ApiVectorIteratorBase* p)
+    {
+        aln((std._Iterator_base12*)p);
+    }
+
+    internal static unsafe std.String* StringAssignFrom(std.String* p, std.String* _Right)
+    {
+        // `StringNpos` as the count is clamped below to everything from offset 0 to the end of `_Right`.
+        std.String* s = StringAssignRange(p, _Right, 0U, StringNpos);
         return s;
     }
 
@@ -395,7 +395,7 @@ unsafe partial class Module1
     /// Copies at most `_Count` chars of `_Right`, starting at `_Roff`. `_Roff` past the end goes to
     /// `atf`. If `atf` returns, the subtraction below wraps.
     /// </summary>
-    internal static unsafe std.ee* StringAssignRange(std.ee* p, std.ee* _Right, uint _Roff, uint _Count)
+    internal static unsafe std.String* StringAssignRange(std.String* p, std.String* _Right, uint _Roff, uint _Count)
     {
         if (StringSize(_Right) < _Roff)
         {
@@ -411,7 +411,7 @@ unsafe partial class Module1
         // chars.
         if (p == _Right)
         {
-            StringErase(p, _Roff + num, yv);
+            StringErase(p, _Roff + num, StringNpos);
             StringErase(p, 0U, _Roff);
         }
         else if (StringGrow(p, num, false))
@@ -427,7 +427,7 @@ unsafe partial class Module1
     /// Layout used throughout: +4 is a 16-byte inline buffer or a heap pointer, +20 is the length
     /// and +24 is the capacity. A capacity of 16 or more means the data is on the heap.
     /// </summary>
-    internal static unsafe void StringTidy(std.ee* p, [MarshalAs(UnmanagedType.U1)] bool _Built, uint _Newsize)
+    internal static unsafe void StringTidy(std.String* p, [MarshalAs(UnmanagedType.U1)] bool _Built, uint _Newsize)
     {
         if (_Built && 16U <= (uint)(*(int*)((nint)p + 24)))
         {
@@ -437,13 +437,13 @@ unsafe partial class Module1
             if (0U < _Newsize)
                 alb((sbyte*)((nint)p + 4), ptr, _Newsize);
             // The block size is capacity + 1 to count the terminator slot.
-            CharAllocatorDeallocate((std.fs*)((nint)p + 28), ptr, (uint)(*(int*)((nint)p + 24) + 1));
+            CharAllocatorDeallocate((std.CharAllocator*)((nint)p + 28), ptr, (uint)(*(int*)((nint)p + 24) + 1));
         }
         *(int*)((nint)p + 24) = 15;
         atc(p, _Newsize);
     }
 
-    internal static unsafe sbyte* StringConstPtr(std.ee* p)
+    internal static unsafe sbyte* StringConstPtr(std.String* p)
     {
         nint num;
         // Must match the test in `StringPtr` and `StringTidy`, or the inline bytes would be read
@@ -456,13 +456,13 @@ unsafe partial class Module1
         return ptr;
     }
 
-    internal static unsafe std.fs* CharAllocatorConstruct(std.fs* p)
+    internal static unsafe std.CharAllocator* CharAllocatorConstruct(std.CharAllocator* p)
     {
         return p;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.fs* CharAllocatorConstruct(std.fs* p, std.fs* _Right)
+    internal static unsafe std.CharAllocator* CharAllocatorConstruct(std.CharAllocator* p, std.CharAllocator* _Right)
     {
         return p;
     }
@@ -471,12 +471,12 @@ unsafe partial class Module1
     /// The size argument is ignored. The block is released with `delete`, so it must come from
     /// `CharAllocatorAllocate`.
     /// </summary>
-    internal static unsafe void CharAllocatorDeallocate(std.fs* p, sbyte* _Ptr, uint __unnamed001)
+    internal static unsafe void CharAllocatorDeallocate(std.CharAllocator* p, sbyte* _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }
 
-    internal static unsafe sbyte* CharAllocatorAllocate(std.fs* p, uint _Count)
+    internal static unsafe sbyte* CharAllocatorAllocate(std.CharAllocator* p, uint _Count)
     {
         sbyte* num = awx(_Count, 0);
         return num;
@@ -486,7 +486,7 @@ unsafe partial class Module1
     /// Same rules as `StringAssignRange`, with 2-byte chars: `_Roff` is scaled by 2 to get a byte
     /// offset.
     /// </summary>
-    internal static unsafe std.ep* WideStringAssignRange(std.ep* p, std.ep* _Right, uint _Roff, uint _Count)
+    internal static unsafe std.WideString* WideStringAssignRange(std.WideString* p, std.WideString* _Right, uint _Roff, uint _Count)
     {
         if (WideStringSize(_Right) < _Roff)
         {
@@ -499,7 +499,7 @@ unsafe partial class Module1
         }
         if (p == _Right)
         {
-            WideStringErase(p, _Roff + num, yx);
+            WideStringErase(p, _Roff + num, WideStringNpos);
             WideStringErase(p, 0U, _Roff);
         }
         else if (WideStringGrow(p, num, false))
@@ -514,20 +514,20 @@ unsafe partial class Module1
     /// The wide inline buffer holds 8 chars (16 bytes), so the heap threshold is 8 and the inline
     /// capacity is 7.
     /// </summary>
-    internal static unsafe void WideStringTidy(std.ep* p, [MarshalAs(UnmanagedType.U1)] bool _Built, uint _Newsize)
+    internal static unsafe void WideStringTidy(std.WideString* p, [MarshalAs(UnmanagedType.U1)] bool _Built, uint _Newsize)
     {
         if (_Built && 8U <= (uint)(*(int*)((nint)p + 24)))
         {
             char* ptr = (char*)*(int*)((nint)p + 4);
             if (0U < _Newsize)
                 akx((char*)((nint)p + 4), ptr, _Newsize);
-            WideCharAllocatorDeallocate((std.fx*)((nint)p + 28), ptr, (uint)(*(int*)((nint)p + 24) + 1));
+            WideCharAllocatorDeallocate((std.WideCharAllocator*)((nint)p + 28), ptr, (uint)(*(int*)((nint)p + 24) + 1));
         }
         *(int*)((nint)p + 24) = 7;
         ath(p, _Newsize);
     }
 
-    internal static unsafe char* WideStringConstPtr(std.ep* p)
+    internal static unsafe char* WideStringConstPtr(std.WideString* p)
     {
         nint num;
         if (8U <= (uint)(*(int*)((nint)p + 24)))
@@ -539,12 +539,12 @@ unsafe partial class Module1
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.fx* WideCharAllocatorConstruct(std.fx* p, std.fx* _Right)
+    internal static unsafe std.WideCharAllocator* WideCharAllocatorConstruct(std.WideCharAllocator* p, std.WideCharAllocator* _Right)
     {
         return p;
     }
 
-    internal static unsafe uint UIntVectorSize(std.fp* p)
+    internal static unsafe uint UIntVectorSize(std.UIntVector* p)
     {
         uint s = (uint)(*(int*)((nint)p + 8) - *(int*)((nint)p + 4) >> 2);
         return s;
@@ -555,7 +555,7 @@ unsafe partial class Module1
     /// false. A capacity above the max size goes to `atr`.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool UIntVectorBuy(std.fp* p, uint _Capacity)
+    internal static unsafe bool UIntVectorBuy(std.UIntVector* p, uint _Capacity)
     {
         *(int*)((nint)p + 4) = 0;
         *(int*)((nint)p + 8) = 0;
@@ -573,7 +573,7 @@ unsafe partial class Module1
             }
             else
             {
-                *(int*)((nint)p + 4) = (int)UIntAllocatorAllocate((std.ga*)((nint)p + 16), _Capacity);
+                *(int*)((nint)p + 4) = (int)UIntAllocatorAllocate((std.UIntAllocator*)((nint)p + 16), _Capacity);
                 *(int*)((nint)p + 8) = *(int*)((nint)p + 4);
                 *(int*)((nint)p + 12) = *(int*)((nint)p + 4) + (int)_Capacity * 4;
             }
@@ -583,7 +583,7 @@ unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool UIntVectorInside(std.fp* p, uint* _Ptr)
+    internal static unsafe bool UIntVectorInside(std.UIntVector* p, uint* _Ptr)
     {
         int num;
         // True only for first <= `_Ptr` < last. Pointers into spare capacity count as outside.
@@ -599,7 +599,7 @@ unsafe partial class Module1
     /// `_Count` is the number of extra elements beyond the current size. Testing `max - _Count &lt;
     /// size` rejects a size + `_Count` that would exceed the max without overflowing the sum.
     /// </summary>
-    internal static unsafe void UIntVectorReserve(std.fp* p, uint _Count)
+    internal static unsafe void UIntVectorReserve(std.UIntVector* p, uint _Count)
     {
         uint num = UIntVectorSize(p);
         if (UIntVectorMaxSize(p) - _Count < num)
@@ -617,7 +617,7 @@ unsafe partial class Module1
         }
     }
 
-    internal static unsafe void UIntVectorTidy(std.fp* p)
+    internal static unsafe void UIntVectorTidy(std.UIntVector* p)
     {
         if (*(int*)((nint)p + 4) != 0)
         {
@@ -626,32 +626,32 @@ unsafe partial class Module1
             UIntVectorDestroy(p, (uint*)*(int*)((nint)p + 4), (uint*)*(int*)((nint)p + 8));
             // Elements are destroyed before the block is freed, and the pointers are nulled after,
             // so a second tidy does nothing.
-            UIntAllocatorDeallocate((std.ga*)((nint)p + 16), (uint*)*(int*)((nint)p + 4), (uint)(*(int*)((nint)p + 12) - *(int*)((nint)p + 4) >> 2));
+            UIntAllocatorDeallocate((std.UIntAllocator*)((nint)p + 16), (uint*)*(int*)((nint)p + 4), (uint)(*(int*)((nint)p + 12) - *(int*)((nint)p + 4) >> 2));
         }
         *(int*)((nint)p + 4) = 0;
         *(int*)((nint)p + 8) = 0;
         *(int*)((nint)p + 12) = 0;
     }
 
-    internal static unsafe std.ga* UIntAllocatorConstruct(std.ga* p)
+    internal static unsafe std.UIntAllocator* UIntAllocatorConstruct(std.UIntAllocator* p)
     {
         return p;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.ga* UIntAllocatorConstruct(std.ga* p, std.ga* _Right)
+    internal static unsafe std.UIntAllocator* UIntAllocatorConstruct(std.UIntAllocator* p, std.UIntAllocator* _Right)
     {
         return p;
     }
 
-    internal static unsafe uint IntVectorSize(std.fq* p)
+    internal static unsafe uint IntVectorSize(std.IntVector* p)
     {
         uint s = (uint)(*(int*)((nint)p + 8) - *(int*)((nint)p + 4) >> 2);
         return s;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool IntVectorInside(std.fq* p, int* _Ptr)
+    internal static unsafe bool IntVectorInside(std.IntVector* p, int* _Ptr)
     {
         int num;
         if (!((nuint)(nint)_Ptr >= (uint)(*(int*)((nint)p + 8))) && !((uint)(*(int*)((nint)p + 4)) > (nuint)(nint)_Ptr))
@@ -662,7 +662,7 @@ unsafe partial class Module1
         return result;
     }
 
-    internal static unsafe void IntVectorReserve(std.fq* p, uint _Count)
+    internal static unsafe void IntVectorReserve(std.IntVector* p, uint _Count)
     {
         uint num = IntVectorSize(p);
         if (IntVectorMaxSize(p) - _Count < num)
@@ -679,26 +679,26 @@ unsafe partial class Module1
         }
     }
 
-    internal static unsafe void IntVectorTidy(std.fq* p)
+    internal static unsafe void IntVectorTidy(std.IntVector* p)
     {
         if (*(int*)((nint)p + 4) != 0)
         {
             bsr((std._Container_base12*)p);
             IntVectorDestroy(p, (int*)*(int*)((nint)p + 4), (int*)*(int*)((nint)p + 8));
-            IntAllocatorDeallocate((std.gf*)((nint)p + 16), (int*)*(int*)((nint)p + 4), (uint)(*(int*)((nint)p + 12) - *(int*)((nint)p + 4) >> 2));
+            IntAllocatorDeallocate((std.IntAllocator*)((nint)p + 16), (int*)*(int*)((nint)p + 4), (uint)(*(int*)((nint)p + 12) - *(int*)((nint)p + 4) >> 2));
         }
         *(int*)((nint)p + 4) = 0;
         *(int*)((nint)p + 8) = 0;
         *(int*)((nint)p + 12) = 0;
     }
 
-    internal static unsafe std.gf* IntAllocatorConstruct(std.gf* p)
+    internal static unsafe std.IntAllocator* IntAllocatorConstruct(std.IntAllocator* p)
     {
         return p;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.gf* IntAllocatorConstruct(std.gf* p, std.gf* _Right)
+    internal static unsafe std.IntAllocator* IntAllocatorConstruct(std.IntAllocator* p, std.IntAllocator* _Right)
     {
         return p;
     }
@@ -707,13 +707,13 @@ unsafe partial class Module1
     /// The old buffer is released before `auc` builds the new one from `_Newstr` with the current
     /// mode word.
     /// </summary>
-    internal static unsafe void StringBufSetString(std.fr* p, std.ee* _Newstr)
+    internal static unsafe void StringBufSetString(std.StringBuf* p, std.String* _Newstr)
     {
         StringBufTidy(p);
         auc(p, StringCStr(_Newstr), StringSize(_Newstr), *(int*)((nint)p + 64));
     }
 
-    internal static unsafe void StringBufTidy(std.fr* p)
+    internal static unsafe void StringBufTidy(std.StringBuf* p)
     {
         // Bit 1 of the mode word at +64 marks a buffer this object allocated. Only then is it
         // freed.
@@ -721,20 +721,20 @@ unsafe partial class Module1
         {
             sbyte* end;
             // Frees up to `btl` when `bth` is set, otherwise up to `bti`.
-            if (bth((std.ex*)p) != null)
-                end = btl((std.ex*)p);
+            if (bth((std.StreamBuf*)p) != null)
+                end = btl((std.StreamBuf*)p);
             else
-                end = bti((std.ex*)p);
-            CharAllocatorDeallocate((std.fs*)((nint)p + 68), bte((std.ex*)p), (uint)(int)((nint)end - (nint)bte((std.ex*)p)));
+                end = bti((std.StreamBuf*)p);
+            CharAllocatorDeallocate((std.CharAllocator*)((nint)p + 68), bte((std.StreamBuf*)p), (uint)(int)((nint)end - (nint)bte((std.StreamBuf*)p)));
         }
-        btk((std.ex*)p, null, null, null);
-        btn((std.ex*)p, null, null);
+        btk((std.StreamBuf*)p, null, null, null);
+        btn((std.StreamBuf*)p, null, null);
         *(int*)((nint)p + 60) = 0;
         *(int*)((nint)p + 64) = *(int*)((nint)p + 64) & -2;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ApiVectorInside(std.et* p, RtAudio.Api* _Ptr)
+    internal static unsafe bool ApiVectorInside(std.ApiVector* p, RtAudio.Api* _Ptr)
     {
         int num;
         if (!((nuint)(nint)_Ptr >= (uint)(*(int*)((nint)p + 8))) && !((uint)(*(int*)((nint)p + 4)) > (nuint)(nint)_Ptr))
@@ -745,7 +745,7 @@ unsafe partial class Module1
         return result;
     }
 
-    internal static unsafe void ApiVectorReserve(std.et* p, uint _Count)
+    internal static unsafe void ApiVectorReserve(std.ApiVector* p, uint _Count)
     {
         uint num = ApiVectorSize(p);
         if (auh(p) - _Count < num)
@@ -762,42 +762,42 @@ unsafe partial class Module1
         }
     }
 
-    internal static unsafe void ApiVectorTidy(std.et* p)
+    internal static unsafe void ApiVectorTidy(std.ApiVector* p)
     {
         if (*(int*)((nint)p + 4) != 0)
         {
             bsr((std._Container_base12*)p);
             aui(p, (RtAudio.Api*)*(int*)((nint)p + 4), (RtAudio.Api*)*(int*)((nint)p + 8));
-            aul((std.gk*)((nint)p + 16), (RtAudio.Api*)*(int*)((nint)p + 4), (uint)(*(int*)((nint)p + 12) - *(int*)((nint)p + 4) >> 2));
+            aul((std.ApiAllocator*)((nint)p + 16), (RtAudio.Api*)*(int*)((nint)p + 4), (uint)(*(int*)((nint)p + 12) - *(int*)((nint)p + 4) >> 2));
         }
         *(int*)((nint)p + 4) = 0;
         *(int*)((nint)p + 8) = 0;
         *(int*)((nint)p + 12) = 0;
     }
 
-    internal static unsafe std.gk* ApiAllocatorConstruct(std.gk* p)
+    internal static unsafe std.ApiAllocator* ApiAllocatorConstruct(std.ApiAllocator* p)
     {
         return p;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.gk* ApiAllocatorConstruct(std.gk* p, std.gk* _Right)
+    internal static unsafe std.ApiAllocator* ApiAllocatorConstruct(std.ApiAllocator* p, std.ApiAllocator* _Right)
     {
         return p;
     }
 
     /// <summary>
-    /// Stores the offset and clears the second 64-bit field. The state word at +16 gets `yt`.
+    /// Stores the offset and clears the second 64-bit field. The state word at +16 gets `InitialConversionState`.
     /// </summary>
-    internal static unsafe std.fn* StreamPositionInit(std.fn* p, long _Off)
+    internal static unsafe std.StreamPosition* StreamPositionInit(std.StreamPosition* p, long _Off)
     {
         *(long*)p = _Off;
         *(long*)((nint)p + 8) = 0L;
-        *(int*)((nint)p + 16) = yt;
+        *(int*)((nint)p + 16) = InitialConversionState;
         return p;
     }
 
-    internal static unsafe long StreamPositionOffset(std.fn* p)
+    internal static unsafe long StreamPositionOffset(std.StreamPosition* p)
     {
         // Only the low 32 bits of the second field are added to the offset.
         long s = *(long*)p + (int)(*(long*)((nint)p + 8));
@@ -805,23 +805,23 @@ unsafe partial class Module1
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.ge* AssignVectorIteratorA(std.ge* p, std.ge* _Right)
+    internal static unsafe std.UIntVectorIterator* AssignVectorIteratorA(std.UIntVectorIterator* p, std.UIntVectorIterator* _Right)
     {
-        aqa((std.gd*)p, (std.gd*)_Right);
+        aqa((std.UIntVectorConstIterator*)p, (std.UIntVectorConstIterator*)_Right);
         return p;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.gi* AssignVectorIteratorB(std.gi* p, std.gi* _Right)
+    internal static unsafe std.IntVectorIterator* AssignVectorIteratorB(std.IntVectorIterator* p, std.IntVectorIterator* _Right)
     {
-        aqc((std.gj*)p, (std.gj*)_Right);
+        aqc((std.IntVectorConstIterator*)p, (std.IntVectorConstIterator*)_Right);
         return p;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.gn* AssignVectorIteratorC(std.gn* p, std.gn* _Right)
+    internal static unsafe std.ApiVectorIterator* AssignVectorIteratorC(std.ApiVectorIterator* p, std.ApiVectorIterator* _Right)
     {
-        aqh((std.go*)p, (std.go*)_Right);
+        aqh((std.ApiVectorConstIterator*)p, (std.ApiVectorConstIterator*)_Right);
         return p;
     }
 
@@ -829,15 +829,15 @@ unsafe partial class Module1
     /// Inserts `_Count` copies of `_Ch` at `_Off`. Example: "abc" with `_Off` 1, `_Count` 2 and 'x'
     /// becomes "axxbc".
     /// </summary>
-    internal static unsafe std.ee* StringInsert(std.ee* p, uint _Off, uint _Count, sbyte _Ch)
+    internal static unsafe std.String* StringInsert(std.String* p, uint _Off, uint _Count, sbyte _Ch)
     {
         uint size = (uint)(*(int*)((nint)p + 20));
         if (size < _Off)
         {
             atf(p);
         }
-        // Sends a length of `yv` or more to `avc`, checked before adding to the size.
-        if ((uint)((int)yv - *(int*)((nint)p + 20)) <= _Count)
+        // Sends a length of `StringNpos` or more to `avc`, checked before adding to the size.
+        if ((uint)((int)StringNpos - *(int*)((nint)p + 20)) <= _Count)
         {
             avc(p);
         }
@@ -861,7 +861,7 @@ unsafe partial class Module1
     /// `_Count` is clamped to the chars after `_Off`. Example: size 10, `_Off` 7 and `_Count` 5
     /// removes 3.
     /// </summary>
-    internal static unsafe std.ee* StringErase(std.ee* p, uint _Off, uint _Count)
+    internal static unsafe std.String* StringErase(std.String* p, uint _Off, uint _Count)
     {
         uint size = (uint)(*(int*)((nint)p + 20));
         if (size < _Off)
@@ -882,14 +882,14 @@ unsafe partial class Module1
         return p;
     }
 
-    internal static unsafe std.fs* StringGetAllocator(std.ee* p, std.fs* _Result)
+    internal static unsafe std.CharAllocator* StringGetAllocator(std.String* p, std.CharAllocator* _Result)
     {
-        CharAllocatorConstruct(_Result, (std.fs*)((nint)p + 28));
+        CharAllocatorConstruct(_Result, (std.CharAllocator*)((nint)p + 28));
         return _Result;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool StringGrow(std.ee* p, uint _Newsize, [MarshalAs(UnmanagedType.U1)] bool _Trim)
+    internal static unsafe bool StringGrow(std.String* p, uint _Newsize, [MarshalAs(UnmanagedType.U1)] bool _Trim)
     {
         if (auy(p) < _Newsize)
         {
@@ -911,7 +911,7 @@ unsafe partial class Module1
         return 0U < _Newsize;
     }
 
-    internal static unsafe sbyte* StringPtr(std.ee* p)
+    internal static unsafe sbyte* StringPtr(std.String* p)
     {
         nint num;
         if (16U <= (uint)(*(int*)((nint)p + 24)))
@@ -922,7 +922,7 @@ unsafe partial class Module1
         return ptr;
     }
 
-    internal static unsafe std.ep* WideStringErase(std.ep* p, uint _Off, uint _Count)
+    internal static unsafe std.WideString* WideStringErase(std.WideString* p, uint _Off, uint _Count)
     {
         uint size = (uint)(*(int*)((nint)p + 20));
         if (size < _Off)
@@ -943,7 +943,7 @@ unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool WideStringGrow(std.ep* p, uint _Newsize, [MarshalAs(UnmanagedType.U1)] bool _Trim)
+    internal static unsafe bool WideStringGrow(std.WideString* p, uint _Newsize, [MarshalAs(UnmanagedType.U1)] bool _Trim)
     {
         if (avd(p) < _Newsize)
         {
@@ -965,7 +965,7 @@ unsafe partial class Module1
         return 0U < _Newsize;
     }
 
-    internal static unsafe char* WideStringPtr(std.ep* p)
+    internal static unsafe char* WideStringPtr(std.WideString* p)
     {
         nint num;
         if (8U <= (uint)(*(int*)((nint)p + 24)))
@@ -976,33 +976,33 @@ unsafe partial class Module1
         return ptr;
     }
 
-    internal static unsafe void WideCharAllocatorDeallocate(std.fx* p, char* _Ptr, uint __unnamed001)
+    internal static unsafe void WideCharAllocatorDeallocate(std.WideCharAllocator* p, char* _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }
 
-    internal static unsafe uint UIntVectorCapacity(std.fp* p)
+    internal static unsafe uint UIntVectorCapacity(std.UIntVector* p)
     {
         uint s = (uint)(*(int*)((nint)p + 12) - *(int*)((nint)p + 4) >> 2);
         return s;
     }
 
-    internal static unsafe uint UIntVectorMaxSize(std.fp* p)
+    internal static unsafe uint UIntVectorMaxSize(std.UIntVector* p)
     {
-        uint s = avg((std.ga*)((nint)p + 16));
+        uint s = avg((std.UIntAllocator*)((nint)p + 16));
         return s;
     }
 
-    internal static unsafe void UIntVectorDestroy(std.fp* p, uint* _First, uint* _Last)
+    internal static unsafe void UIntVectorDestroy(std.UIntVector* p, uint* _First, uint* _Last)
     {
-        axg(_First, _Last, (std.ga*)((nint)p + 16));
+        axg(_First, _Last, (std.UIntAllocator*)((nint)p + 16));
     }
 
     /// <summary>
     /// Grows by half the current capacity, or to `_Count` if that is larger. Example: capacity 10
     /// with `_Count` 11 gives 15. Capacity 0 gives `_Count`.
     /// </summary>
-    internal static unsafe uint UIntVectorGrowTo(std.fp* p, uint _Count)
+    internal static unsafe uint UIntVectorGrowTo(std.UIntVector* p, uint _Count)
     {
         uint capacity = UIntVectorCapacity(p);
         uint grown;
@@ -1016,35 +1016,35 @@ unsafe partial class Module1
         return grown;
     }
 
-    internal static unsafe void UIntAllocatorDeallocate(std.ga* p, uint* _Ptr, uint __unnamed001)
+    internal static unsafe void UIntAllocatorDeallocate(std.UIntAllocator* p, uint* _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }
 
-    internal static unsafe uint* UIntAllocatorAllocate(std.ga* p, uint _Count)
+    internal static unsafe uint* UIntAllocatorAllocate(std.UIntAllocator* p, uint _Count)
     {
         uint* num = axh(_Count, 0);
         return num;
     }
 
-    internal static unsafe uint IntVectorCapacity(std.fq* p)
+    internal static unsafe uint IntVectorCapacity(std.IntVector* p)
     {
         uint s = (uint)(*(int*)((nint)p + 12) - *(int*)((nint)p + 4) >> 2);
         return s;
     }
 
-    internal static unsafe uint IntVectorMaxSize(std.fq* p)
+    internal static unsafe uint IntVectorMaxSize(std.IntVector* p)
     {
-        uint s = avi((std.gf*)((nint)p + 16));
+        uint s = avi((std.IntAllocator*)((nint)p + 16));
         return s;
     }
 
-    internal static unsafe void IntVectorDestroy(std.fq* p, int* _First, int* _Last)
+    internal static unsafe void IntVectorDestroy(std.IntVector* p, int* _First, int* _Last)
     {
-        axj(_First, _Last, (std.gf*)((nint)p + 16));
+        axj(_First, _Last, (std.IntAllocator*)((nint)p + 16));
     }
 
-    internal static unsafe uint IntVectorGrowTo(std.fq* p, uint _Count)
+    internal static unsafe uint IntVectorGrowTo(std.IntVector* p, uint _Count)
     {
         uint capacity = IntVectorCapacity(p);
         uint grown;
@@ -1057,7 +1057,7 @@ unsafe partial class Module1
         return grown;
     }
 
-    internal static unsafe void IntAllocatorDeallocate(std.gf* p, int* _Ptr, uint __unnamed001)
+    internal static unsafe void IntAllocatorDeallocate(std.IntAllocator* p, int* _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }

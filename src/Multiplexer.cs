@@ -1,7 +1,7 @@
 using System.Runtime.InteropServices;
 
-// The socket receive multiplexer and its containers: std.ld socket-listener pairs, std.lf
-// AttachedTimerListeners, and in Run a std.lh timer queue and a std.lg of the handles waited on.
+// The socket receive multiplexer and its containers: std.SocketListenerVector, std.TimerListenerVector,
+// and in Run a std.TimerQueue and a std.PointerVector of the handles waited on.
 // Listener vtables, slot 0: PacketListener ProcessPacket delegate*<PacketListener*, sbyte*, int, IpEndpointName*, void>; TimerListener TimerExpired delegate*<TimerListener*, void>.
 unsafe partial class Module1
 {
@@ -17,111 +17,111 @@ unsafe partial class Module1
     static readonly SignalHandler interruptSignalHandler = InterruptSignalHandler;
 
     // The const_iterators from (element, container) or copied from another.
-    internal static unsafe void bdk(std.kv* p, std.le* _Parg, std._Container_base12* _Pvector)
+    internal static unsafe void bdk(std.SocketListenerConstIterator* p, std.SocketListenerPair* _Parg, std._Container_base12* _Pvector)
     {
-        ConstructSocketIteratorBase((std.kz*)p);
+        ConstructSocketIteratorBase((std.SocketListenerIteratorBase*)p);
         all((std._Iterator_base12*)p, (std._Iterator_base12*)_Pvector);
         *(int*)((nint)p + 8) = (int)_Parg;
     }
 
-    internal static unsafe void bdk(std.kv* p, std.kv* _Right)
+    internal static unsafe void bdk(std.SocketListenerConstIterator* p, std.SocketListenerConstIterator* _Right)
     {
-        AssignSocketIteratorBase((std.kz*)p, (std.kz*)_Right);
+        AssignSocketIteratorBase((std.SocketListenerIteratorBase*)p, (std.SocketListenerIteratorBase*)_Right);
         *(int*)((nint)p + 8) = *(int*)((nint)_Right + 8);
     }
 
-    internal static unsafe void bdn(std.kx* p, AttachedTimerListener* _Parg, std._Container_base12* _Pvector)
+    internal static unsafe void bdn(std.TimerListenerConstIterator* p, AttachedTimerListener* _Parg, std._Container_base12* _Pvector)
     {
-        ConstructTimerListenerIteratorBase((std.la*)p);
+        ConstructTimerListenerIteratorBase((std.TimerListenerIteratorBase*)p);
         all((std._Iterator_base12*)p, (std._Iterator_base12*)_Pvector);
         *(int*)((nint)p + 8) = (int)_Parg;
     }
 
-    internal static unsafe void bdy(std.lb* p, std.kt* _Parg, std._Container_base12* _Pvector)
+    internal static unsafe void bdy(std.TimerQueueConstIterator* p, std.TimerQueueEntry* _Parg, std._Container_base12* _Pvector)
     {
-        ConstructTimerQueueIteratorBase((std.lc*)p);
+        ConstructTimerQueueIteratorBase((std.TimerQueueIteratorBase*)p);
         all((std._Iterator_base12*)p, (std._Iterator_base12*)_Pvector);
         *(int*)((nint)p + 8) = (int)_Parg;
     }
 
-    internal static unsafe void bdy(std.lb* p, std.lb* _Right)
+    internal static unsafe void bdy(std.TimerQueueConstIterator* p, std.TimerQueueConstIterator* _Right)
     {
-        AssignTimerQueueIteratorBase((std.lc*)p, (std.lc*)_Right);
+        AssignTimerQueueIteratorBase((std.TimerQueueIteratorBase*)p, (std.TimerQueueIteratorBase*)_Right);
         *(int*)((nint)p + 8) = *(int*)((nint)_Right + 8);
     }
 
     // Orphan the iterators whose element lies in [_First, _Last].
-    internal static unsafe void bfz(std.ld* p, std.le* _First, std.le* _Last)
+    internal static unsafe void bfz(std.SocketListenerVector* p, std.SocketListenerPair* _First, std.SocketListenerPair* _Last)
     {
-        arp((std.fp*)p, (uint*)_First, (uint*)_Last);
+        arp((std.UIntVector*)p, (uint*)_First, (uint*)_Last);
     }
 
-    internal static unsafe void bgi(std.lf* p, AttachedTimerListener* _First, AttachedTimerListener* _Last)
+    internal static unsafe void bgi(std.TimerListenerVector* p, AttachedTimerListener* _First, AttachedTimerListener* _Last)
     {
-        arp((std.fp*)p, (uint*)_First, (uint*)_Last);
+        arp((std.UIntVector*)p, (uint*)_First, (uint*)_Last);
     }
 
-    internal static unsafe void bhc(std.lh* p, std.kt* _First, std.kt* _Last)
+    internal static unsafe void bhc(std.TimerQueue* p, std.TimerQueueEntry* _First, std.TimerQueueEntry* _Last)
     {
-        arp((std.fp*)p, (uint*)_First, (uint*)_Last);
+        arp((std.UIntVector*)p, (uint*)_First, (uint*)_Last);
     }
 
-    internal static unsafe void bgn(std.kv* p)
+    internal static unsafe void bgn(std.SocketListenerConstIterator* p)
     {
         *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 8;
     }
 
-    internal static unsafe void bgr(std.kx* p)
+    internal static unsafe void bgr(std.TimerListenerConstIterator* p)
     {
         *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 12;
     }
 
-    internal static unsafe void bhh(std.lb* p)
+    internal static unsafe void bhh(std.TimerQueueConstIterator* p)
     {
         *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 24;
     }
 
     // Two iterators must be on the same container.
-    internal static unsafe void bgo(std.kv* p, std.kv* _Right)
+    internal static unsafe void bgo(std.SocketListenerConstIterator* p, std.SocketListenerConstIterator* _Right)
     {
-        avo((std.gd*)p, (std.gd*)_Right);
+        avo((std.UIntVectorConstIterator*)p, (std.UIntVectorConstIterator*)_Right);
     }
 
-    internal static unsafe void bhx(std.kx* p, std.kx* _Right)
+    internal static unsafe void bhx(std.TimerListenerConstIterator* p, std.TimerListenerConstIterator* _Right)
     {
-        avo((std.gd*)p, (std.gd*)_Right);
+        avo((std.UIntVectorConstIterator*)p, (std.UIntVectorConstIterator*)_Right);
     }
 
-    internal static unsafe void bil(std.lb* p, std.lb* _Right)
+    internal static unsafe void bil(std.TimerQueueConstIterator* p, std.TimerQueueConstIterator* _Right)
     {
-        avo((std.gd*)p, (std.gd*)_Right);
+        avo((std.UIntVectorConstIterator*)p, (std.UIntVectorConstIterator*)_Right);
     }
 
-    internal static unsafe AttachedTimerListener* bgq(std.kx* p)
+    internal static unsafe AttachedTimerListener* bgq(std.TimerListenerConstIterator* p)
     {
         return *(AttachedTimerListener**)((nint)p + 8);
     }
 
-    internal static unsafe std.le* bhw(std.kv* p)
+    internal static unsafe std.SocketListenerPair* bhw(std.SocketListenerConstIterator* p)
     {
-        return *(std.le**)((nint)p + 8);
+        return *(std.SocketListenerPair**)((nint)p + 8);
     }
 
-    internal static unsafe std.kt* bik(std.lb* p)
+    internal static unsafe std.TimerQueueEntry* bik(std.TimerQueueConstIterator* p)
     {
-        return *(std.kt**)((nint)p + 8);
+        return *(std.TimerQueueEntry**)((nint)p + 8);
     }
 
     // Reallocate to _Count elements: move them over, free the old block, orphan every iterator.
-    internal static unsafe void bhj(std.ld* p, uint _Count)
+    internal static unsafe void bhj(std.SocketListenerVector* p, uint _Count)
     {
-        std.le* ptr = AllocateSocketListeners((std.li*)((nint)p + 16), _Count);
-        UninitializedMoveSocketListeners(p, *(std.le**)((nint)p + 4), *(std.le**)((nint)p + 8), ptr);
+        std.SocketListenerPair* ptr = AllocateSocketListeners((std.SocketListenerAllocator*)((nint)p + 16), _Count);
+        UninitializedMoveSocketListeners(p, *(std.SocketListenerPair**)((nint)p + 4), *(std.SocketListenerPair**)((nint)p + 8), ptr);
         uint size = SocketListenerCount(p);
         if (*(int*)((nint)p + 4) != 0)
         {
-            DestroySocketListenerRange(p, *(std.le**)((nint)p + 4), *(std.le**)((nint)p + 8));
-            DeallocateSocketListeners((std.li*)((nint)p + 16), *(std.le**)((nint)p + 4), SocketListenerCapacity(p));
+            DestroySocketListenerRange(p, *(std.SocketListenerPair**)((nint)p + 4), *(std.SocketListenerPair**)((nint)p + 8));
+            DeallocateSocketListeners((std.SocketListenerAllocator*)((nint)p + 16), *(std.SocketListenerPair**)((nint)p + 4), SocketListenerCapacity(p));
         }
         bsr((std._Container_base12*)p);
         *(int*)((nint)p + 12) = (int)(ptr + _Count);
@@ -129,15 +129,15 @@ unsafe partial class Module1
         *(int*)((nint)p + 4) = (int)ptr;
     }
 
-    internal static unsafe void bhp(std.lf* p, uint _Count)
+    internal static unsafe void bhp(std.TimerListenerVector* p, uint _Count)
     {
-        AttachedTimerListener* ptr = AllocateTimerListeners((std.ll*)((nint)p + 16), _Count);
+        AttachedTimerListener* ptr = AllocateTimerListeners((std.TimerListenerAllocator*)((nint)p + 16), _Count);
         UninitializedMoveTimerListeners(p, *(AttachedTimerListener**)((nint)p + 4), *(AttachedTimerListener**)((nint)p + 8), ptr);
         uint size = TimerListenerCount(p);
         if (*(int*)((nint)p + 4) != 0)
         {
             DestroyTimerListenerRange(p, *(AttachedTimerListener**)((nint)p + 4), *(AttachedTimerListener**)((nint)p + 8));
-            DeallocateTimerListeners((std.ll*)((nint)p + 16), *(AttachedTimerListener**)((nint)p + 4), TimerListenerCapacity(p));
+            DeallocateTimerListeners((std.TimerListenerAllocator*)((nint)p + 16), *(AttachedTimerListener**)((nint)p + 4), TimerListenerCapacity(p));
         }
         bsr((std._Container_base12*)p);
         *(int*)((nint)p + 12) = (int)(ptr + _Count);
@@ -145,15 +145,15 @@ unsafe partial class Module1
         *(int*)((nint)p + 4) = (int)ptr;
     }
 
-    internal static unsafe void bic(std.lh* p, uint _Count)
+    internal static unsafe void bic(std.TimerQueue* p, uint _Count)
     {
-        std.kt* ptr = AllocateTimerQueueEntries((std.lr*)((nint)p + 16), _Count);
-        UninitializedMoveTimerQueueEntries(p, *(std.kt**)((nint)p + 4), *(std.kt**)((nint)p + 8), ptr);
+        std.TimerQueueEntry* ptr = AllocateTimerQueueEntries((std.TimerQueueAllocator*)((nint)p + 16), _Count);
+        UninitializedMoveTimerQueueEntries(p, *(std.TimerQueueEntry**)((nint)p + 4), *(std.TimerQueueEntry**)((nint)p + 8), ptr);
         uint size = TimerQueueCount(p);
         if (*(int*)((nint)p + 4) != 0)
         {
-            DestroyTimerQueueRange(p, *(std.kt**)((nint)p + 4), *(std.kt**)((nint)p + 8));
-            DeallocateTimerQueueEntries((std.lr*)((nint)p + 16), *(std.kt**)((nint)p + 4), TimerQueueCapacity(p));
+            DestroyTimerQueueRange(p, *(std.TimerQueueEntry**)((nint)p + 4), *(std.TimerQueueEntry**)((nint)p + 8));
+            DeallocateTimerQueueEntries((std.TimerQueueAllocator*)((nint)p + 16), *(std.TimerQueueEntry**)((nint)p + 4), TimerQueueCapacity(p));
         }
         bsr((std._Container_base12*)p);
         *(int*)((nint)p + 12) = (int)(ptr + _Count);
@@ -161,28 +161,28 @@ unsafe partial class Module1
         *(int*)((nint)p + 4) = (int)ptr;
     }
 
-    internal static unsafe void bhn(std.ld* p)
+    internal static unsafe void bhn(std.SocketListenerVector* p)
     {
         throw new SEHException("vector<T> too long");
     }
 
-    internal static unsafe void bhu(std.lf* p)
+    internal static unsafe void bhu(std.TimerListenerVector* p)
     {
         throw new SEHException("vector<T> too long");
     }
 
-    internal static unsafe void bii(std.lh* p)
+    internal static unsafe void bii(std.TimerQueue* p)
     {
         throw new SEHException("vector<T> too long");
     }
 
-    internal static unsafe void bir(std.lg* p)
+    internal static unsafe void bir(std.PointerVector* p)
     {
         throw new SEHException("vector<T> too long");
     }
 
     // Copy [_First, _Last) to _Dest front to back; return the end of the copy.
-    internal static unsafe std.le* bjd(std.le* _First, std.le* _Last, std.le* _Dest, std._Nonscalar_ptr_iterator_tag __unnamed003)
+    internal static unsafe std.SocketListenerPair* bjd(std.SocketListenerPair* _First, std.SocketListenerPair* _Last, std.SocketListenerPair* _Dest, std._Nonscalar_ptr_iterator_tag __unnamed003)
     {
         for (; _First != _Last; _First++, _Dest++)
         {
@@ -200,27 +200,27 @@ unsafe partial class Module1
     }
 
     // Destroying these elements releases nothing.
-    internal static unsafe void bjm(std.le* _First, std.le* _Last, std.li* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
+    internal static unsafe void bjm(std.SocketListenerPair* _First, std.SocketListenerPair* _Last, std.SocketListenerAllocator* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
     {
     }
 
-    internal static unsafe void bjo(AttachedTimerListener* _First, AttachedTimerListener* _Last, std.ll* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
+    internal static unsafe void bjo(AttachedTimerListener* _First, AttachedTimerListener* _Last, std.TimerListenerAllocator* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
     {
     }
 
-    internal static unsafe void bju(void** _First, void** _Last, std.lo* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
+    internal static unsafe void bju(void** _First, void** _Last, std.PointerAllocator* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
     {
     }
 
-    internal static unsafe void bjx(std.kt* _First, std.kt* _Last, std.lr* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
+    internal static unsafe void bjx(std.TimerQueueEntry* _First, std.TimerQueueEntry* _Last, std.TimerQueueAllocator* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
     {
     }
 
-    internal static unsafe std.le* bjy(uint _Count, int __unnamed001)
+    internal static unsafe std.SocketListenerPair* bjy(uint _Count, int __unnamed001)
     {
         if (_Count > uint.MaxValue / 8U)
             throw new SEHException("bad allocation");
-        return (std.le*)@new(_Count * 8U);
+        return (std.SocketListenerPair*)@new(_Count * 8U);
     }
 
     internal static unsafe AttachedTimerListener* bjz(uint _Count, int __unnamed001)
@@ -237,26 +237,26 @@ unsafe partial class Module1
         return (void**)@new(_Count * 4U);
     }
 
-    internal static unsafe std.kt* bkb(uint _Count, int __unnamed001)
+    internal static unsafe std.TimerQueueEntry* bkb(uint _Count, int __unnamed001)
     {
         if (_Count > uint.MaxValue / 24U)
             throw new SEHException("bad allocation");
-        return (std.kt*)@new(_Count * 24U);
+        return (std.TimerQueueEntry*)@new(_Count * 24U);
     }
 
-    internal static unsafe void bkc(std.li* p, std.le* _Ptr, std.le* _Val)
+    internal static unsafe void bkc(std.SocketListenerAllocator* p, std.SocketListenerPair* _Ptr, std.SocketListenerPair* _Val)
     {
         CopySocketListenerPair(_Ptr, _Val);
     }
 
-    internal static unsafe void bkd(std.ll* p, AttachedTimerListener* _Ptr, AttachedTimerListener* _Val)
+    internal static unsafe void bkd(std.TimerListenerAllocator* p, AttachedTimerListener* _Ptr, AttachedTimerListener* _Val)
     {
         *(int*)_Ptr = *(int*)_Val;
         *(int*)((nint)_Ptr + 4) = *(int*)((nint)_Val + 4);
         *(int*)((nint)_Ptr + 8) = *(int*)((nint)_Val + 8);
     }
 
-    internal static unsafe void bke(std.lr* p, std.kt* _Ptr, std.kt* _Val)
+    internal static unsafe void bke(std.TimerQueueAllocator* p, std.TimerQueueEntry* _Ptr, std.TimerQueueEntry* _Val)
     {
         CopyTimerQueueEntry(_Ptr, _Val);
     }
@@ -266,7 +266,7 @@ unsafe partial class Module1
         return default(std._Nonscalar_ptr_iterator_tag);
     }
 
-    internal static unsafe std._Nonscalar_ptr_iterator_tag blf(std.kt* p, std.kt* s)
+    internal static unsafe std._Nonscalar_ptr_iterator_tag blf(std.TimerQueueEntry* p, std.TimerQueueEntry* s)
     {
         return default(std._Nonscalar_ptr_iterator_tag);
     }
@@ -281,28 +281,28 @@ unsafe partial class Module1
         return null;
     }
 
-    internal static unsafe void bld(void** _First, uint _Count, void** _Pval, std.lo* _Al, void** __unnamed001, std._Scalar_ptr_iterator_tag __unnamed002)
+    internal static unsafe void bld(void** _First, uint _Count, void** _Pval, std.PointerAllocator* _Al, void** __unnamed001, std._Scalar_ptr_iterator_tag __unnamed002)
     {
         for (uint i = 0; i < _Count; i++)
             _First[i] = *_Pval;
     }
 
     // Move [_First, _Last) into raw storage at _Dest; return the end.
-    internal static unsafe std.le* bkz(std.le* _First, std.le* _Last, std.le* _Dest, std.li* _Al)
+    internal static unsafe std.SocketListenerPair* bkz(std.SocketListenerPair* _First, std.SocketListenerPair* _Last, std.SocketListenerPair* _Dest, std.SocketListenerAllocator* _Al)
     {
         for (; _First != _Last; _First++, _Dest++)
             ConstructSocketListener(_Al, _Dest, _First);
         return _Dest;
     }
 
-    internal static unsafe AttachedTimerListener* bla(AttachedTimerListener* _First, AttachedTimerListener* _Last, AttachedTimerListener* _Dest, std.ll* _Al)
+    internal static unsafe AttachedTimerListener* bla(AttachedTimerListener* _First, AttachedTimerListener* _Last, AttachedTimerListener* _Dest, std.TimerListenerAllocator* _Al)
     {
         for (; _First != _Last; _First++, _Dest++)
             ConstructTimerListener(_Al, _Dest, _First);
         return _Dest;
     }
 
-    internal static unsafe std.kt* ble(std.kt* _First, std.kt* _Last, std.kt* _Dest, std.lr* _Al)
+    internal static unsafe std.TimerQueueEntry* ble(std.TimerQueueEntry* _First, std.TimerQueueEntry* _Last, std.TimerQueueEntry* _Dest, std.TimerQueueAllocator* _Al)
     {
         for (; _First != _Last; _First++, _Dest++)
             ConstructTimerQueueEntryAt(_Al, _Dest, _First);
@@ -310,92 +310,92 @@ unsafe partial class Module1
     }
 
     // A timer-queue entry's due time (+0) and AttachedTimerListener (+8).
-    internal static unsafe void bls(std.ly* p, double* _Val1, AttachedTimerListener* _Val2)
+    internal static unsafe void bls(std.TimerQueueEntryBase* p, double* _Val1, AttachedTimerListener* _Val2)
     {
         *(double*)p = *_Val1;
         bkd(null, (AttachedTimerListener*)((nint)p + 8), _Val2);
     }
 
     // A socket-listener pair's listener (+0) and socket (+4).
-    internal static unsafe void blm(std.lz* p, PacketListener** _Val1, UdpSocket** _Val2)
+    internal static unsafe void blm(std.SocketListenerPairBase* p, PacketListener** _Val1, UdpSocket** _Val2)
     {
         *(int*)p = (int)*_Val1;
         *(int*)((nint)p + 4) = (int)*_Val2;
     }
 
-    internal static unsafe std.ku* blh(std.ku* p, std.le* _Ptr)
+    internal static unsafe std.SocketListenerIterator* blh(std.SocketListenerIterator* p, std.SocketListenerPair* _Ptr)
     {
         *(int*)((nint)p + 8) = (int)_Ptr;
         return p;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool blr(std.le* _Left, std.le* _Right)
+    internal static unsafe bool blr(std.SocketListenerPair* _Left, std.SocketListenerPair* _Right)
     {
         return *(int*)_Left == *(int*)_Right && *(int*)((nint)_Left + 4) == *(int*)((nint)_Right + 4);
     }
 
-    internal static unsafe void ConstructSocketListenerVector(std.ld* p)
+    internal static unsafe void ConstructSocketListenerVector(std.SocketListenerVector* p)
     {
-        std.gy al;
-        ConstructContainer((std._Container_base12*)p, WrapSocketListenerAllocator(&al, (std.li*)((nint)p + 16)));
+        std.ProxyAllocator al;
+        ConstructContainer((std._Container_base12*)p, WrapSocketListenerAllocator(&al, (std.SocketListenerAllocator*)((nint)p + 16)));
     }
 
-    internal static unsafe void DestroySocketListenerVector(std.ld* p)
+    internal static unsafe void DestroySocketListenerVector(std.SocketListenerVector* p)
     {
         TidySocketListeners(p);
-        std.gy al;
-        DestroyContainer((std._Container_base12*)p, WrapSocketListenerAllocator(&al, (std.li*)((nint)p + 16)));
+        std.ProxyAllocator al;
+        DestroyContainer((std._Container_base12*)p, WrapSocketListenerAllocator(&al, (std.SocketListenerAllocator*)((nint)p + 16)));
     }
 
-    internal static unsafe void ConstructTimerListenerVector(std.lf* p)
+    internal static unsafe void ConstructTimerListenerVector(std.TimerListenerVector* p)
     {
-        std.gy al;
-        ConstructContainer((std._Container_base12*)p, WrapTimerListenerAllocator(&al, (std.ll*)((nint)p + 16)));
+        std.ProxyAllocator al;
+        ConstructContainer((std._Container_base12*)p, WrapTimerListenerAllocator(&al, (std.TimerListenerAllocator*)((nint)p + 16)));
     }
 
-    internal static unsafe void DestroyTimerListenerVector(std.lf* p)
+    internal static unsafe void DestroyTimerListenerVector(std.TimerListenerVector* p)
     {
         TidyTimerListeners(p);
-        std.gy al;
-        DestroyContainer((std._Container_base12*)p, WrapTimerListenerAllocator(&al, (std.ll*)((nint)p + 16)));
+        std.ProxyAllocator al;
+        DestroyContainer((std._Container_base12*)p, WrapTimerListenerAllocator(&al, (std.TimerListenerAllocator*)((nint)p + 16)));
     }
 
-    internal static unsafe void ConstructPointerVector(std.lg* p)
+    internal static unsafe void ConstructPointerVector(std.PointerVector* p)
     {
-        std.gy al;
-        ConstructContainer((std._Container_base12*)p, WrapPointerAllocator(&al, (std.lo*)((nint)p + 16)));
+        std.ProxyAllocator al;
+        ConstructContainer((std._Container_base12*)p, WrapPointerAllocator(&al, (std.PointerAllocator*)((nint)p + 16)));
     }
 
-    internal static unsafe void DestroyPointerVector(std.lg* p)
+    internal static unsafe void DestroyPointerVector(std.PointerVector* p)
     {
         TidyPointerVector(p);
-        std.gy al;
-        DestroyContainer((std._Container_base12*)p, WrapPointerAllocator(&al, (std.lo*)((nint)p + 16)));
+        std.ProxyAllocator al;
+        DestroyContainer((std._Container_base12*)p, WrapPointerAllocator(&al, (std.PointerAllocator*)((nint)p + 16)));
     }
 
-    internal static unsafe void ConstructTimerQueue(std.lh* p)
+    internal static unsafe void ConstructTimerQueue(std.TimerQueue* p)
     {
-        std.gy al;
-        ConstructContainer((std._Container_base12*)p, WrapTimerQueueAllocator(&al, (std.lr*)((nint)p + 16)));
+        std.ProxyAllocator al;
+        ConstructContainer((std._Container_base12*)p, WrapTimerQueueAllocator(&al, (std.TimerQueueAllocator*)((nint)p + 16)));
     }
 
-    internal static unsafe void DestroyTimerQueue(std.lh* p)
+    internal static unsafe void DestroyTimerQueue(std.TimerQueue* p)
     {
         TidyTimerQueue(p);
-        std.gy al;
-        DestroyContainer((std._Container_base12*)p, WrapTimerQueueAllocator(&al, (std.lr*)((nint)p + 16)));
+        std.ProxyAllocator al;
+        DestroyContainer((std._Container_base12*)p, WrapTimerQueueAllocator(&al, (std.TimerQueueAllocator*)((nint)p + 16)));
     }
 
     /// <summary>
-    /// Implementation (52 bytes): +0 std.ld socket listeners, +20 std.lf timer listeners, +40 break
-    /// flag, +44 / +48 read / write end of the pipe that wakes a waiting Run.
+    /// Implementation (52 bytes): +0 std.SocketListenerVector, +20 std.TimerListenerVector, +40 break flag,
+    /// +44 / +48 read / write end of the pipe that wakes a waiting Run.
     /// </summary>
     internal static unsafe void ConstructMultiplexer(SocketReceiveMultiplexer* multiplexer)
     {
         SocketReceiveMultiplexer.Implementation* p = (SocketReceiveMultiplexer.Implementation*)@new(52);
-        ConstructSocketListenerVector((std.ld*)p);
-        ConstructTimerListenerVector((std.lf*)((nint)p + 20));
+        ConstructSocketListenerVector((std.SocketListenerVector*)p);
+        ConstructTimerListenerVector((std.TimerListenerVector*)((nint)p + 20));
         *(int*)((nint)p + 40) = 0;
         pipe((int*)((nint)p + 44));
         *(SocketReceiveMultiplexer.Implementation**)multiplexer = p;
@@ -403,8 +403,8 @@ unsafe partial class Module1
 
     internal static unsafe void bdb(SocketReceiveMultiplexer.Implementation* p)
     {
-        DestroySocketListenerVector((std.ld*)p);
-        DestroyTimerListenerVector((std.lf*)((nint)p + 20));
+        DestroySocketListenerVector((std.SocketListenerVector*)p);
+        DestroyTimerListenerVector((std.TimerListenerVector*)((nint)p + 20));
         close(*(uint*)((nint)p + 44));
         close(*(uint*)((nint)p + 48));
     }
@@ -412,25 +412,25 @@ unsafe partial class Module1
     internal static unsafe void bdc(SocketReceiveMultiplexer.Implementation* p, UdpSocket* socket, PacketListener* listener)
     {
         byte* pairBytes = stackalloc byte[8];
-        std.le* pair = (std.le*)pairBytes;
+        std.SocketListenerPair* pair = (std.SocketListenerPair*)pairBytes;
         ConstructSocketListenerPair(pair, &listener, &socket);
-        PushBackSocketListener((std.ld*)p, pair);
+        PushBackSocketListener((std.SocketListenerVector*)p, pair);
     }
 
     // Erase that pair: shift the tail down over it and destroy the last element.
     internal static unsafe void bdd(SocketReceiveMultiplexer.Implementation* p, UdpSocket* socket, PacketListener* listener)
     {
         byte* pairBytes = stackalloc byte[8];
-        std.le* pair = (std.le*)pairBytes;
+        std.SocketListenerPair* pair = (std.SocketListenerPair*)pairBytes;
         ConstructSocketListenerPair(pair, &listener, &socket);
-        std.le* last = *(std.le**)((nint)p + 8);
-        std.le* found = FindSocketListener(*(std.le**)((nint)p + 4), last, pair);
+        std.SocketListenerPair* last = *(std.SocketListenerPair**)((nint)p + 8);
+        std.SocketListenerPair* found = FindSocketListener(*(std.SocketListenerPair**)((nint)p + 4), last, pair);
         if (found != last)
         {
-            bfz((std.ld*)p, found, last);
-            std.le* end = CopySocketListenerRange(found + 1, last, found);
-            DestroySocketListenerRange((std.ld*)p, end, last);
-            *(std.le**)((nint)p + 8) = end;
+            bfz((std.SocketListenerVector*)p, found, last);
+            std.SocketListenerPair* end = CopySocketListenerRange(found + 1, last, found);
+            DestroySocketListenerRange((std.SocketListenerVector*)p, end, last);
+            *(std.SocketListenerPair**)((nint)p + 8) = end;
         }
     }
 
@@ -444,12 +444,12 @@ unsafe partial class Module1
         byte* attachedBytes = stackalloc byte[12];
         AttachedTimerListener* attached = (AttachedTimerListener*)attachedBytes;
         bcx(attached, initialDelayMilliseconds, periodMilliseconds, listener);
-        PushBackTimerListener((std.lf*)((nint)p + 20), attached);
+        PushBackTimerListener((std.TimerListenerVector*)((nint)p + 20), attached);
     }
 
     internal static unsafe void bdf(SocketReceiveMultiplexer.Implementation* p, TimerListener* listener)
     {
-        std.lf* timers = (std.lf*)((nint)p + 20);
+        std.TimerListenerVector* timers = (std.TimerListenerVector*)((nint)p + 20);
         AttachedTimerListener* last = *(AttachedTimerListener**)((nint)timers + 8);
         AttachedTimerListener* found = FindTimerListener(timers, listener);
         if (found != last)
@@ -462,7 +462,7 @@ unsafe partial class Module1
     }
 
     // The first AttachedTimerListener of `listener`, or last.
-    static unsafe AttachedTimerListener* FindTimerListener(std.lf* timers, TimerListener* listener)
+    static unsafe AttachedTimerListener* FindTimerListener(std.TimerListenerVector* timers, TimerListener* listener)
     {
         AttachedTimerListener* it = *(AttachedTimerListener**)((nint)timers + 4);
         AttachedTimerListener* last = *(AttachedTimerListener**)((nint)timers + 8);
@@ -472,11 +472,11 @@ unsafe partial class Module1
     }
 
     // Move the queue's last entry back past every later-due one (equal times keep their order).
-    static unsafe void OrderLastTimerQueueEntry(std.lh* queue)
+    static unsafe void OrderLastTimerQueueEntry(std.TimerQueue* queue)
     {
-        std.kt* first = *(std.kt**)((nint)queue + 4);
-        long* e = (long*)(*(std.kt**)((nint)queue + 8) - 1);
-        while (e != (long*)first && TimerQueueEntryLess((std.kt*)e, (std.kt*)(e - 3)))
+        std.TimerQueueEntry* first = *(std.TimerQueueEntry**)((nint)queue + 4);
+        long* e = (long*)(*(std.TimerQueueEntry**)((nint)queue + 8) - 1);
+        while (e != (long*)first && TimerQueueEntryLess((std.TimerQueueEntry*)e, (std.TimerQueueEntry*)(e - 3)))
         {
             for (int i = 0; i < 3; i++)
             {
@@ -497,14 +497,14 @@ unsafe partial class Module1
     internal static unsafe void bdg(SocketReceiveMultiplexer.Implementation* p)
     {
         *(int*)((nint)p + 40) = 0;
-        std.ld* sockets = (std.ld*)p;
-        std.lf* timers = (std.lf*)((nint)p + 20);
+        std.SocketListenerVector* sockets = (std.SocketListenerVector*)p;
+        std.TimerListenerVector* timers = (std.TimerListenerVector*)((nint)p + 20);
         byte* queueBytes = stackalloc byte[20];
-        std.lh* queue = (std.lh*)queueBytes;
+        std.TimerQueue* queue = (std.TimerQueue*)queueBytes;
         byte* handlesBytes = stackalloc byte[20];
-        std.lg* handles = (std.lg*)handlesBytes;
+        std.PointerVector* handles = (std.PointerVector*)handlesBytes;
         byte* entryBytes = stackalloc byte[24];
-        std.kt* entry = (std.kt*)entryBytes;
+        std.TimerQueueEntry* entry = (std.TimerQueueEntry*)entryBytes;
         byte* remoteBytes = stackalloc byte[8];
         IpEndpointName* remote = (IpEndpointName*)remoteBytes;
         const int bufferSize = 65536;
@@ -513,7 +513,7 @@ unsafe partial class Module1
         ConstructTimerQueue(queue);
         ConstructPointerVector(handles);
         sbyte* data = (sbyte*)@new(bufferSize);
-        std.le* pairs = (std.le*)@new(count * 8);
+        std.SocketListenerPair* pairs = (std.SocketListenerPair*)@new(count * 8);
         byte* fds = (byte*)@new(n * 8);
         try
         {
@@ -526,7 +526,7 @@ unsafe partial class Module1
                 OrderLastTimerQueueEntry(queue);
             }
 
-            CopySocketListenerRange(*(std.le**)((nint)p + 4), *(std.le**)((nint)p + 8), pairs);
+            CopySocketListenerRange(*(std.SocketListenerPair**)((nint)p + 4), *(std.SocketListenerPair**)((nint)p + 8), pairs);
             void* none = null;
             BuyPointerVector(handles, n);
             void** h = *(void***)((nint)handles + 4);
@@ -549,7 +549,7 @@ unsafe partial class Module1
                 int timeout = -1;
                 if (!IsTimerQueueEmpty(queue))
                 {
-                    double wait = *(double*)*(std.kt**)((nint)queue + 4) - GetCurrentTimeMilliseconds(p);
+                    double wait = *(double*)*(std.TimerQueueEntry**)((nint)queue + 4) - GetCurrentTimeMilliseconds(p);
                     timeout = wait > 0 ? (int)wait : 0;
                 }
                 if (poll(fds, n, timeout) < 0)
@@ -566,10 +566,10 @@ unsafe partial class Module1
                     // Readable, or an error (POLLERR 8) that only a read clears, or closed (POLLNVAL 0x20).
                     if ((*(short*)(fds + i * 8 + 6) & 0x29) == 0)
                         continue;
-                    std.le* pair = pairs + i;
-                    std.le* last = *(std.le**)((nint)p + 8);
+                    std.SocketListenerPair* pair = pairs + i;
+                    std.SocketListenerPair* last = *(std.SocketListenerPair**)((nint)p + 8);
                     // A detached pair's socket is waited on no more: its packets stay in it.
-                    if (FindSocketListener(*(std.le**)((nint)p + 4), last, pair) == last)
+                    if (FindSocketListener(*(std.SocketListenerPair**)((nint)p + 4), last, pair) == last)
                     {
                         *(int*)(fds + i * 8) = -1;
                         continue;
@@ -591,14 +591,14 @@ unsafe partial class Module1
                 now = GetCurrentTimeMilliseconds(p);
                 for (uint k = TimerQueueCount(queue); k > 0 && *(int*)((nint)p + 40) == 0; k--)
                 {
-                    std.kt* first = *(std.kt**)((nint)queue + 4);
-                    std.kt* last = *(std.kt**)((nint)queue + 8);
+                    std.TimerQueueEntry* first = *(std.TimerQueueEntry**)((nint)queue + 4);
+                    std.TimerQueueEntry* last = *(std.TimerQueueEntry**)((nint)queue + 8);
                     if (*(double*)first > now)
                         break;
                     CopyTimerQueueEntry(entry, first);
                     bhc(queue, first, last);
                     memmove(first, first + 1, (uint)((last - first - 1) * 24));
-                    *(std.kt**)((nint)queue + 8) = last - 1;
+                    *(std.TimerQueueEntry**)((nint)queue + 8) = last - 1;
                     TimerListener* listener = *(TimerListener**)((nint)entry + 16);
                     if (FindTimerListener(timers, listener) == *(AttachedTimerListener**)((nint)timers + 8))
                         continue;

@@ -3,54 +3,54 @@ using System.Runtime.InteropServices;
 // The native types of the 32-bit C++ build: opaque blocks of the sizes its offsets use.
 namespace std
 {
-    [StructLayout(LayoutKind.Sequential, Size = 32)] internal struct ee { }
-    [StructLayout(LayoutKind.Sequential, Size = 32)] internal struct ep { }
-    [StructLayout(LayoutKind.Sequential, Size = 20)] internal struct et { }
-    [StructLayout(LayoutKind.Sequential, Size = 76)] internal struct eu { }
-    [StructLayout(LayoutKind.Sequential, Size = 60)] internal struct ex { }
-    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct fn { }
-    [StructLayout(LayoutKind.Sequential, Size = 20)] internal struct fp { }
-    [StructLayout(LayoutKind.Sequential, Size = 20)] internal struct fq { }
-    [StructLayout(LayoutKind.Sequential, Size = 72)] internal struct fr { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct fs { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct fv { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct fw { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct fx { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct ga { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct gd { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct ge { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct gf { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct gi { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct gj { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct gk { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct gn { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct go { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct gp { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct gq { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct gr { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct gs { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct gy { }
-    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct kt { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct ku { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct kv { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct kw { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct kx { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct ky { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct kz { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct la { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct lb { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct lc { }
-    [StructLayout(LayoutKind.Sequential, Size = 20)] internal struct ld { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct le { }
-    [StructLayout(LayoutKind.Sequential, Size = 20)] internal struct lf { }
-    [StructLayout(LayoutKind.Sequential, Size = 20)] internal struct lg { }
-    [StructLayout(LayoutKind.Sequential, Size = 20)] internal struct lh { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct li { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct ll { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct lo { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct lr { }
-    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct ly { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct lz { }
+    [StructLayout(LayoutKind.Sequential, Size = 32)] internal struct String { }
+    [StructLayout(LayoutKind.Sequential, Size = 32)] internal struct WideString { }
+    [StructLayout(LayoutKind.Sequential, Size = 20)] internal struct ApiVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 76)] internal struct StringStream { }
+    [StructLayout(LayoutKind.Sequential, Size = 60)] internal struct StreamBuf { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct StreamPosition { }
+    [StructLayout(LayoutKind.Sequential, Size = 20)] internal struct UIntVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 20)] internal struct IntVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 72)] internal struct StringBuf { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct CharAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct StringIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct StringConstIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct WideCharAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct UIntAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct UIntVectorConstIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct UIntVectorIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct IntAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct IntVectorIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct IntVectorConstIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct ApiAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct ApiVectorIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct ApiVectorConstIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct StringIteratorBase { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct UIntVectorIteratorBase { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct IntVectorIteratorBase { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ApiVectorIteratorBase { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct ProxyAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct TimerQueueEntry { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct SocketListenerIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct SocketListenerConstIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct TimerListenerIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct TimerListenerConstIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct TimerQueueIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct SocketListenerIteratorBase { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct TimerListenerIteratorBase { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct TimerQueueConstIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct TimerQueueIteratorBase { }
+    [StructLayout(LayoutKind.Sequential, Size = 20)] internal struct SocketListenerVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct SocketListenerPair { }
+    [StructLayout(LayoutKind.Sequential, Size = 20)] internal struct TimerListenerVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 20)] internal struct PointerVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 20)] internal struct TimerQueue { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct SocketListenerAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TimerListenerAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct PointerAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] internal struct TimerQueueAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct TimerQueueEntryBase { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct SocketListenerPairBase { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct _Container_base12 { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct _Container_proxy { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct _Iterator_base12 { }
@@ -102,9 +102,9 @@ internal struct SocketReceiveMultiplexer
 
 unsafe partial class Module1
 {
-    internal static uint yv = uint.MaxValue;
-    internal static uint yx = uint.MaxValue;
-    internal static int yt;
+    internal static uint StringNpos = uint.MaxValue;
+    internal static uint WideStringNpos = uint.MaxValue;
+    internal static int InitialConversionState;
     internal static SocketReceiveMultiplexer* multiplexerInstanceToAbortWithSigInt_;
 
     [DllImport("libc")] internal static extern void* malloc(uint size);

@@ -38,39 +38,39 @@ unsafe partial class Module1
         return -1;
     }
 
-    internal static unsafe void atc(std.ee* p, uint _Newsize)
+    internal static unsafe void atc(std.String* p, uint _Newsize)
     {
         *(int*)((nint)p + 20) = (int)_Newsize;
         *(sbyte*)((nint)StringPtr(p) + (int)_Newsize) = 0;
     }
 
-    internal static unsafe void ath(std.ep* p, uint _Newsize)
+    internal static unsafe void ath(std.WideString* p, uint _Newsize)
     {
         *(int*)((nint)p + 20) = (int)_Newsize;
         *(char*)((nint)WideStringPtr(p) + (int)(_Newsize * 2U)) = '\0';
     }
 
-    internal static unsafe void atf(std.ee* p)
+    internal static unsafe void atf(std.String* p)
     {
         throw new SEHException("invalid string position");
     }
 
-    internal static unsafe void atj(std.ep* p)
+    internal static unsafe void atj(std.WideString* p)
     {
         throw new SEHException("invalid string position");
     }
 
-    internal static unsafe void avc(std.ee* p)
+    internal static unsafe void avc(std.String* p)
     {
         throw new SEHException("string too long");
     }
 
-    internal static unsafe void avf(std.ep* p)
+    internal static unsafe void avf(std.WideString* p)
     {
         throw new SEHException("string too long");
     }
 
-    internal static unsafe void auz(std.ee* p, uint _Off, uint _Count, sbyte _Ch)
+    internal static unsafe void auz(std.String* p, uint _Off, uint _Count, sbyte _Ch)
     {
         memset((void*)((nint)StringPtr(p) + (int)_Off), (byte)_Ch, _Count);
     }
@@ -79,7 +79,7 @@ unsafe partial class Module1
     /// Moves the first `_Oldlen` chars into a new heap block of capacity `_Newsize | 15`, or 1.5x
     /// the old capacity when larger, at most `auy`. The old block is freed after the copy.
     /// </summary>
-    internal static unsafe void ava(std.ee* p, uint _Newsize, uint _Oldlen)
+    internal static unsafe void ava(std.String* p, uint _Newsize, uint _Oldlen)
     {
         uint max = auy(p);
         uint old = (uint)(*(int*)((nint)p + 24));
@@ -89,7 +89,7 @@ unsafe partial class Module1
             cap = grown;
         if (max < cap)
             cap = max;
-        sbyte* ptr = CharAllocatorAllocate((std.fs*)((nint)p + 28), cap + 1U);
+        sbyte* ptr = CharAllocatorAllocate((std.CharAllocator*)((nint)p + 28), cap + 1U);
         if (0U < _Oldlen)
             alb(ptr, StringPtr(p), _Oldlen);
         StringTidy(p, true, 0U);
@@ -98,7 +98,7 @@ unsafe partial class Module1
         atc(p, _Oldlen);
     }
 
-    internal static unsafe void ave(std.ep* p, uint _Newsize, uint _Oldlen)
+    internal static unsafe void ave(std.WideString* p, uint _Newsize, uint _Oldlen)
     {
         uint max = avd(p);
         uint old = (uint)(*(int*)((nint)p + 24));
@@ -108,7 +108,7 @@ unsafe partial class Module1
             cap = grown;
         if (max < cap)
             cap = max;
-        char* ptr = avu((std.fx*)((nint)p + 28), cap + 1U);
+        char* ptr = avu((std.WideCharAllocator*)((nint)p + 28), cap + 1U);
         if (0U < _Oldlen)
             akx(ptr, WideStringPtr(p), _Oldlen);
         WideStringTidy(p, true, 0U);
@@ -121,11 +121,11 @@ unsafe partial class Module1
     /// Move-assignment: takes `_Right`'s chars or heap block and leaves `_Right` empty. Copies
     /// instead when the allocators differ.
     /// </summary>
-    internal static unsafe std.ee* aqr(std.ee* p, std.ee* _Right)
+    internal static unsafe std.String* aqr(std.String* p, std.String* _Right)
     {
         if (p != _Right)
         {
-            std.fs left, right;
+            std.CharAllocator left, right;
             if (awt(StringGetAllocator(p, &left), StringGetAllocator(_Right, &right)))
             {
                 StringAssignFrom(p, _Right);
@@ -148,7 +148,7 @@ unsafe partial class Module1
     /// <summary>
     /// Assigns a C string. Text that lies inside this string is assigned as a substring of it.
     /// </summary>
-    internal static unsafe std.ee* aqr(std.ee* p, sbyte* _Ptr)
+    internal static unsafe std.String* aqr(std.String* p, sbyte* _Ptr)
     {
         uint count = 0U;
         while (_Ptr[count] != 0)
@@ -177,100 +177,100 @@ unsafe partial class Module1
 
     // Stream buffer areas: +4 get first, +8 get next, +12 get end, +16 put first, +20 put next,
     // +24 put end.
-    internal static unsafe sbyte* bte(std.ex* p)
+    internal static unsafe sbyte* bte(std.StreamBuf* p)
     {
         return (sbyte*)*(int*)((nint)p + 4);
     }
 
-    internal static unsafe sbyte* btf(std.ex* p)
+    internal static unsafe sbyte* btf(std.StreamBuf* p)
     {
         return (sbyte*)*(int*)((nint)p + 8);
     }
 
-    internal static unsafe sbyte* bti(std.ex* p)
+    internal static unsafe sbyte* bti(std.StreamBuf* p)
     {
         return (sbyte*)*(int*)((nint)p + 12);
     }
 
-    internal static unsafe sbyte* bth(std.ex* p)
+    internal static unsafe sbyte* bth(std.StreamBuf* p)
     {
         return (sbyte*)*(int*)((nint)p + 20);
     }
 
-    internal static unsafe sbyte* btl(std.ex* p)
+    internal static unsafe sbyte* btl(std.StreamBuf* p)
     {
         return (sbyte*)*(int*)((nint)p + 24);
     }
 
-    internal static unsafe void btk(std.ex* p, sbyte* _First, sbyte* _Next, sbyte* _Last)
+    internal static unsafe void btk(std.StreamBuf* p, sbyte* _First, sbyte* _Next, sbyte* _Last)
     {
         *(int*)((nint)p + 4) = (int)_First;
         *(int*)((nint)p + 8) = (int)_Next;
         *(int*)((nint)p + 12) = (int)_Last;
     }
 
-    internal static unsafe void btn(std.ex* p, sbyte* _First, sbyte* _Last)
+    internal static unsafe void btn(std.StreamBuf* p, sbyte* _First, sbyte* _Last)
     {
         btn(p, _First, _First, _Last);
     }
 
-    internal static unsafe void btn(std.ex* p, sbyte* _First, sbyte* _Next, sbyte* _Last)
+    internal static unsafe void btn(std.StreamBuf* p, sbyte* _First, sbyte* _Next, sbyte* _Last)
     {
         *(int*)((nint)p + 16) = (int)_First;
         *(int*)((nint)p + 20) = (int)_Next;
         *(int*)((nint)p + 24) = (int)_Last;
     }
 
-    internal static unsafe void ConstructString(std.ee* p)
+    internal static unsafe void ConstructString(std.String* p)
     {
-        std.gy al;
-        ConstructContainer((std._Container_base12*)p, awu(&al, (std.fs*)((nint)p + 28)));
+        std.ProxyAllocator al;
+        ConstructContainer((std._Container_base12*)p, awu(&al, (std.CharAllocator*)((nint)p + 28)));
         StringTidy(p, false, 0U);
     }
 
-    internal static unsafe void DestroyString(std.ee* p)
+    internal static unsafe void DestroyString(std.String* p)
     {
         StringTidy(p, true, 0U);
-        std.gy al;
-        DestroyContainer((std._Container_base12*)p, awu(&al, (std.fs*)((nint)p + 28)));
+        std.ProxyAllocator al;
+        DestroyContainer((std._Container_base12*)p, awu(&al, (std.CharAllocator*)((nint)p + 28)));
     }
 
-    internal static unsafe void ConstructWideString(std.ep* p)
+    internal static unsafe void ConstructWideString(std.WideString* p)
     {
-        std.gy al;
-        ConstructContainer((std._Container_base12*)p, awy(&al, (std.fx*)((nint)p + 28)));
+        std.ProxyAllocator al;
+        ConstructContainer((std._Container_base12*)p, awy(&al, (std.WideCharAllocator*)((nint)p + 28)));
         WideStringTidy(p, false, 0U);
     }
 
-    internal static unsafe void DestroyWideString(std.ep* p)
+    internal static unsafe void DestroyWideString(std.WideString* p)
     {
         WideStringTidy(p, true, 0U);
-        std.gy al;
-        DestroyContainer((std._Container_base12*)p, awy(&al, (std.fx*)((nint)p + 28)));
+        std.ProxyAllocator al;
+        DestroyContainer((std._Container_base12*)p, awy(&al, (std.WideCharAllocator*)((nint)p + 28)));
     }
 
     /// <summary>
     /// `_Mode` is ios openmode bits: 1 in, 2 out, 4 ate, 8 app.
     /// </summary>
-    internal static unsafe void ConstructStringBuf(std.fr* p, std.ee* _Str, int _Mode)
+    internal static unsafe void ConstructStringBuf(std.StringBuf* p, std.String* _Str, int _Mode)
     {
         memset(p, 0, 72U);
         auc(p, StringCStr(_Str), StringSize(_Str), aud(p, _Mode));
     }
 
-    internal static unsafe void DestroyStringBuf(std.fr* p)
+    internal static unsafe void DestroyStringBuf(std.StringBuf* p)
     {
         StringBufTidy(p);
     }
 
-    internal static unsafe void ConstructStringStream(std.eu* p, std.ee* _Str, int _Mode)
+    internal static unsafe void ConstructStringStream(std.StringStream* p, std.String* _Str, int _Mode)
     {
         *(int*)p = 0;
-        ConstructStringBuf((std.fr*)((nint)p + 4), _Str, _Mode);
+        ConstructStringBuf((std.StringBuf*)((nint)p + 4), _Str, _Mode);
     }
 
-    internal static unsafe void DestroyStringStream(std.eu* p)
+    internal static unsafe void DestroyStringStream(std.StringStream* p)
     {
-        DestroyStringBuf((std.fr*)((nint)p + 4));
+        DestroyStringBuf((std.StringBuf*)((nint)p + 4));
     }
 }

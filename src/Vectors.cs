@@ -60,85 +60,85 @@ unsafe partial class Module1
 
     // The const_iterators from (element, container): `all` reads only +0, where a container base
     // holds its proxy as an iterator base does, so the container is passed to it as the source.
-    internal static unsafe void apw(std.fw* p, sbyte* _Parg, std._Container_base12* _Pstring)
+    internal static unsafe void apw(std.StringConstIterator* p, sbyte* _Parg, std._Container_base12* _Pstring)
     {
-        aqj((std.gp*)p);
+        aqj((std.StringIteratorBase*)p);
         all((std._Iterator_base12*)p, (std._Iterator_base12*)_Pstring);
         *(int*)((nint)p + 8) = (int)_Parg;
     }
 
-    internal static unsafe void aqa(std.gd* p, uint* _Parg, std._Container_base12* _Pvector)
+    internal static unsafe void aqa(std.UIntVectorConstIterator* p, uint* _Parg, std._Container_base12* _Pvector)
     {
-        aqm((std.gq*)p);
+        aqm((std.UIntVectorIteratorBase*)p);
         all((std._Iterator_base12*)p, (std._Iterator_base12*)_Pvector);
         *(int*)((nint)p + 8) = (int)_Parg;
     }
 
-    internal static unsafe void aqc(std.gj* p, int* _Parg, std._Container_base12* _Pvector)
+    internal static unsafe void aqc(std.IntVectorConstIterator* p, int* _Parg, std._Container_base12* _Pvector)
     {
-        aqn((std.gr*)p);
+        aqn((std.IntVectorIteratorBase*)p);
         all((std._Iterator_base12*)p, (std._Iterator_base12*)_Pvector);
         *(int*)((nint)p + 8) = (int)_Parg;
     }
 
-    internal static unsafe void aqh(std.go* p, RtAudio.Api* _Parg, std._Container_base12* _Pvector)
+    internal static unsafe void aqh(std.ApiVectorConstIterator* p, RtAudio.Api* _Parg, std._Container_base12* _Pvector)
     {
-        aqp((std.gs*)p);
+        aqp((std.ApiVectorIteratorBase*)p);
         all((std._Iterator_base12*)p, (std._Iterator_base12*)_Pvector);
         *(int*)((nint)p + 8) = (int)_Parg;
     }
 
     // The const_iterator assignments: the base takes `_Right`'s container, then the element pointer.
-    internal static unsafe void apw(std.fw* p, std.fw* _Right)
+    internal static unsafe void apw(std.StringConstIterator* p, std.StringConstIterator* _Right)
     {
-        AssignStringIteratorBase((std.gp*)p, (std.gp*)_Right);
+        AssignStringIteratorBase((std.StringIteratorBase*)p, (std.StringIteratorBase*)_Right);
         *(int*)((nint)p + 8) = *(int*)((nint)_Right + 8);
     }
 
-    internal static unsafe void aqa(std.gd* p, std.gd* _Right)
+    internal static unsafe void aqa(std.UIntVectorConstIterator* p, std.UIntVectorConstIterator* _Right)
     {
-        AssignVectorIteratorBaseA((std.gq*)p, (std.gq*)_Right);
+        AssignVectorIteratorBaseA((std.UIntVectorIteratorBase*)p, (std.UIntVectorIteratorBase*)_Right);
         *(int*)((nint)p + 8) = *(int*)((nint)_Right + 8);
     }
 
-    internal static unsafe void aqc(std.gj* p, std.gj* _Right)
+    internal static unsafe void aqc(std.IntVectorConstIterator* p, std.IntVectorConstIterator* _Right)
     {
-        AssignVectorIteratorBaseB((std.gr*)p, (std.gr*)_Right);
+        AssignVectorIteratorBaseB((std.IntVectorIteratorBase*)p, (std.IntVectorIteratorBase*)_Right);
         *(int*)((nint)p + 8) = *(int*)((nint)_Right + 8);
     }
 
-    internal static unsafe void aqh(std.go* p, std.go* _Right)
+    internal static unsafe void aqh(std.ApiVectorConstIterator* p, std.ApiVectorConstIterator* _Right)
     {
-        AssignVectorIteratorBaseC((std.gs*)p, (std.gs*)_Right);
+        AssignVectorIteratorBaseC((std.ApiVectorIteratorBase*)p, (std.ApiVectorIteratorBase*)_Right);
         *(int*)((nint)p + 8) = *(int*)((nint)_Right + 8);
     }
 
     /// <summary>
     /// Two iterators are compatible when they are on the same proxy.
     /// </summary>
-    internal static unsafe void avo(std.gd* p, std.gd* _Right)
+    internal static unsafe void avo(std.UIntVectorConstIterator* p, std.UIntVectorConstIterator* _Right)
     {
         if (*(int*)p != *(int*)_Right)
             throw new SEHException("vector iterators incompatible");
     }
 
-    internal static unsafe void avq(std.gj* p, std.gj* _Right)
+    internal static unsafe void avq(std.IntVectorConstIterator* p, std.IntVectorConstIterator* _Right)
     {
-        avo((std.gd*)p, (std.gd*)_Right);
+        avo((std.UIntVectorConstIterator*)p, (std.UIntVectorConstIterator*)_Right);
     }
 
-    internal static unsafe void avs(std.go* p, std.go* _Right)
+    internal static unsafe void avs(std.ApiVectorConstIterator* p, std.ApiVectorConstIterator* _Right)
     {
-        avo((std.gd*)p, (std.gd*)_Right);
+        avo((std.UIntVectorConstIterator*)p, (std.UIntVectorConstIterator*)_Right);
     }
 
-    internal static unsafe void avx(std.fw* p, std.fw* _Right)
+    internal static unsafe void avx(std.StringConstIterator* p, std.StringConstIterator* _Right)
     {
         if (*(int*)p != *(int*)_Right)
             throw new SEHException("string iterators incompatible");
     }
 
-    internal static unsafe void avw(std.fw* p, int _Off)
+    internal static unsafe void avw(std.StringConstIterator* p, int _Off)
     {
         *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + _Off;
     }
@@ -146,7 +146,7 @@ unsafe partial class Module1
     /// <summary>
     /// Orphans the vector's iterators whose element pointer lies in [`_First`, `_Last`].
     /// </summary>
-    internal static unsafe void arp(std.fp* p, uint* _First, uint* _Last)
+    internal static unsafe void arp(std.UIntVector* p, uint* _First, uint* _Last)
     {
         int* next = (int*)(*(int*)p + 4);
         while (*next != 0)
@@ -165,29 +165,29 @@ unsafe partial class Module1
         }
     }
 
-    internal static unsafe void asa(std.fq* p, int* _First, int* _Last)
+    internal static unsafe void asa(std.IntVector* p, int* _First, int* _Last)
     {
-        arp((std.fp*)p, (uint*)_First, (uint*)_Last);
+        arp((std.UIntVector*)p, (uint*)_First, (uint*)_Last);
     }
 
-    internal static unsafe void asn(std.et* p, RtAudio.Api* _First, RtAudio.Api* _Last)
+    internal static unsafe void asn(std.ApiVector* p, RtAudio.Api* _First, RtAudio.Api* _Last)
     {
-        arp((std.fp*)p, (uint*)_First, (uint*)_Last);
+        arp((std.UIntVector*)p, (uint*)_First, (uint*)_Last);
     }
 
     /// <summary>
     /// Moves the elements into a new block of `_Count`, frees the old block and orphans every
     /// iterator.
     /// </summary>
-    internal static unsafe void atl(std.fp* p, uint _Count)
+    internal static unsafe void atl(std.UIntVector* p, uint _Count)
     {
-        uint* ptr = UIntAllocatorAllocate((std.ga*)((nint)p + 16), _Count);
+        uint* ptr = UIntAllocatorAllocate((std.UIntAllocator*)((nint)p + 16), _Count);
         axf(p, (uint*)*(int*)((nint)p + 4), (uint*)*(int*)((nint)p + 8), ptr);
         uint size = UIntVectorSize(p);
         if (*(int*)((nint)p + 4) != 0)
         {
             UIntVectorDestroy(p, (uint*)*(int*)((nint)p + 4), (uint*)*(int*)((nint)p + 8));
-            UIntAllocatorDeallocate((std.ga*)((nint)p + 16), (uint*)*(int*)((nint)p + 4), UIntVectorCapacity(p));
+            UIntAllocatorDeallocate((std.UIntAllocator*)((nint)p + 16), (uint*)*(int*)((nint)p + 4), UIntVectorCapacity(p));
         }
         bsr((std._Container_base12*)p);
         *(int*)((nint)p + 12) = (int)(ptr + _Count);
@@ -195,15 +195,15 @@ unsafe partial class Module1
         *(int*)((nint)p + 4) = (int)ptr;
     }
 
-    internal static unsafe void atu(std.fq* p, uint _Count)
+    internal static unsafe void atu(std.IntVector* p, uint _Count)
     {
-        int* ptr = avh((std.gf*)((nint)p + 16), _Count);
+        int* ptr = avh((std.IntAllocator*)((nint)p + 16), _Count);
         axi(p, (int*)*(int*)((nint)p + 4), (int*)*(int*)((nint)p + 8), ptr);
         uint size = IntVectorSize(p);
         if (*(int*)((nint)p + 4) != 0)
         {
             IntVectorDestroy(p, (int*)*(int*)((nint)p + 4), (int*)*(int*)((nint)p + 8));
-            IntAllocatorDeallocate((std.gf*)((nint)p + 16), (int*)*(int*)((nint)p + 4), IntVectorCapacity(p));
+            IntAllocatorDeallocate((std.IntAllocator*)((nint)p + 16), (int*)*(int*)((nint)p + 4), IntVectorCapacity(p));
         }
         bsr((std._Container_base12*)p);
         *(int*)((nint)p + 12) = (int)(ptr + _Count);
@@ -211,15 +211,15 @@ unsafe partial class Module1
         *(int*)((nint)p + 4) = (int)ptr;
     }
 
-    internal static unsafe void aue(std.et* p, uint _Count)
+    internal static unsafe void aue(std.ApiVector* p, uint _Count)
     {
-        RtAudio.Api* ptr = avj((std.gk*)((nint)p + 16), _Count);
+        RtAudio.Api* ptr = avj((std.ApiAllocator*)((nint)p + 16), _Count);
         axk(p, (RtAudio.Api*)*(int*)((nint)p + 4), (RtAudio.Api*)*(int*)((nint)p + 8), ptr);
         uint size = ApiVectorSize(p);
         if (*(int*)((nint)p + 4) != 0)
         {
             aui(p, (RtAudio.Api*)*(int*)((nint)p + 4), (RtAudio.Api*)*(int*)((nint)p + 8));
-            aul((std.gk*)((nint)p + 16), (RtAudio.Api*)*(int*)((nint)p + 4), auf(p));
+            aul((std.ApiAllocator*)((nint)p + 16), (RtAudio.Api*)*(int*)((nint)p + 4), auf(p));
         }
         bsr((std._Container_base12*)p);
         *(int*)((nint)p + 12) = (int)(ptr + _Count);
@@ -227,17 +227,17 @@ unsafe partial class Module1
         *(int*)((nint)p + 4) = (int)ptr;
     }
 
-    internal static unsafe void atr(std.fp* p)
+    internal static unsafe void atr(std.UIntVector* p)
     {
         throw new SEHException("vector<T> too long");
     }
 
-    internal static unsafe void aua(std.fq* p)
+    internal static unsafe void aua(std.IntVector* p)
     {
         throw new SEHException("vector<T> too long");
     }
 
-    internal static unsafe void auk(std.et* p)
+    internal static unsafe void auk(std.ApiVector* p)
     {
         throw new SEHException("vector<T> too long");
     }
@@ -270,12 +270,12 @@ unsafe partial class Module1
         return (RtAudio.Api*)@new(_Count * 4U);
     }
 
-    internal static unsafe void axs(std.gk* p, RtAudio.Api* _Ptr, RtAudio.Api* _Val)
+    internal static unsafe void axs(std.ApiAllocator* p, RtAudio.Api* _Ptr, RtAudio.Api* _Val)
     {
         *_Ptr = *_Val;
     }
 
-    internal static unsafe void axt(std.gy* p, std._Container_proxy* _Ptr, std._Container_proxy* _Val)
+    internal static unsafe void axt(std.ProxyAllocator* p, std._Container_proxy* _Ptr, std._Container_proxy* _Val)
     {
         *(int*)_Ptr = *(int*)_Val;
         *(int*)((nint)_Ptr + 4) = *(int*)((nint)_Val + 4);
@@ -291,24 +291,24 @@ unsafe partial class Module1
         *_Ptr = *_Val;
     }
 
-    internal static unsafe uint* ayq(uint* _First, uint* _Last, uint* _Dest, std.ga* _Al, uint* __unnamed001, std._Scalar_ptr_iterator_tag __unnamed002)
+    internal static unsafe uint* ayq(uint* _First, uint* _Last, uint* _Dest, std.UIntAllocator* _Al, uint* __unnamed001, std._Scalar_ptr_iterator_tag __unnamed002)
     {
         return awz(_First, _Last, _Dest);
     }
 
-    internal static unsafe int* ays(int* _First, int* _Last, int* _Dest, std.gf* _Al, int* __unnamed001, std._Scalar_ptr_iterator_tag __unnamed002)
+    internal static unsafe int* ays(int* _First, int* _Last, int* _Dest, std.IntAllocator* _Al, int* __unnamed001, std._Scalar_ptr_iterator_tag __unnamed002)
     {
         return axb(_First, _Last, _Dest);
     }
 
-    internal static unsafe RtAudio.Api* ayu(RtAudio.Api* _First, RtAudio.Api* _Last, RtAudio.Api* _Dest, std.gk* _Al, RtAudio.Api* __unnamed001, std._Scalar_ptr_iterator_tag __unnamed002)
+    internal static unsafe RtAudio.Api* ayu(RtAudio.Api* _First, RtAudio.Api* _Last, RtAudio.Api* _Dest, std.ApiAllocator* _Al, RtAudio.Api* __unnamed001, std._Scalar_ptr_iterator_tag __unnamed002)
     {
         return axd(_First, _Last, _Dest);
     }
 
     // An empty container: a proxy {container = p, no iterator} at +0, and +4, +8, +12 null (a vector
     // with no storage). Its destroy orphans the iterators and frees the proxy.
-    internal static unsafe void ConstructContainer(std._Container_base12* p, std.gy* al)
+    internal static unsafe void ConstructContainer(std._Container_base12* p, std.ProxyAllocator* al)
     {
         std._Container_proxy* proxy = aux(al, 1U);
         int* value = stackalloc int[2];
@@ -321,7 +321,7 @@ unsafe partial class Module1
         *(int*)((nint)p + 12) = 0;
     }
 
-    internal static unsafe void DestroyContainer(std._Container_base12* p, std.gy* al)
+    internal static unsafe void DestroyContainer(std._Container_base12* p, std.ProxyAllocator* al)
     {
         bsr(p);
         std._Container_proxy* proxy = (std._Container_proxy*)*(int*)p;
@@ -330,42 +330,42 @@ unsafe partial class Module1
         *(int*)p = 0;
     }
 
-    internal static unsafe void ConstructUIntVector(std.fp* p)
+    internal static unsafe void ConstructUIntVector(std.UIntVector* p)
     {
-        std.gy al;
-        ConstructContainer((std._Container_base12*)p, axa(&al, (std.ga*)((nint)p + 16)));
+        std.ProxyAllocator al;
+        ConstructContainer((std._Container_base12*)p, axa(&al, (std.UIntAllocator*)((nint)p + 16)));
     }
 
-    internal static unsafe void DestroyUIntVector(std.fp* p)
+    internal static unsafe void DestroyUIntVector(std.UIntVector* p)
     {
         UIntVectorTidy(p);
-        std.gy al;
-        DestroyContainer((std._Container_base12*)p, axa(&al, (std.ga*)((nint)p + 16)));
+        std.ProxyAllocator al;
+        DestroyContainer((std._Container_base12*)p, axa(&al, (std.UIntAllocator*)((nint)p + 16)));
     }
 
-    internal static unsafe void ConstructIntVector(std.fq* p)
+    internal static unsafe void ConstructIntVector(std.IntVector* p)
     {
-        std.gy al;
-        ConstructContainer((std._Container_base12*)p, axc(&al, (std.gf*)((nint)p + 16)));
+        std.ProxyAllocator al;
+        ConstructContainer((std._Container_base12*)p, axc(&al, (std.IntAllocator*)((nint)p + 16)));
     }
 
-    internal static unsafe void DestroyIntVector(std.fq* p)
+    internal static unsafe void DestroyIntVector(std.IntVector* p)
     {
         IntVectorTidy(p);
-        std.gy al;
-        DestroyContainer((std._Container_base12*)p, axc(&al, (std.gf*)((nint)p + 16)));
+        std.ProxyAllocator al;
+        DestroyContainer((std._Container_base12*)p, axc(&al, (std.IntAllocator*)((nint)p + 16)));
     }
 
-    internal static unsafe void ConstructApiVector(std.et* p)
+    internal static unsafe void ConstructApiVector(std.ApiVector* p)
     {
-        std.gy al;
-        ConstructContainer((std._Container_base12*)p, axe(&al, (std.gk*)((nint)p + 16)));
+        std.ProxyAllocator al;
+        ConstructContainer((std._Container_base12*)p, axe(&al, (std.ApiAllocator*)((nint)p + 16)));
     }
 
-    internal static unsafe void DestroyApiVector(std.et* p)
+    internal static unsafe void DestroyApiVector(std.ApiVector* p)
     {
         ApiVectorTidy(p);
-        std.gy al;
-        DestroyContainer((std._Container_base12*)p, axe(&al, (std.gk*)((nint)p + 16)));
+        std.ProxyAllocator al;
+        DestroyContainer((std._Container_base12*)p, axe(&al, (std.ApiAllocator*)((nint)p + 16)));
     }
 }

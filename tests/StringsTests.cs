@@ -4,24 +4,24 @@ using Xunit;
 
 public unsafe class StringsTests
 {
-    static std.ee* Str(string text = "")
+    static std.String* Str(string text = "")
     {
-        var p = (std.ee*)Module1.@new(32);
+        var p = (std.String*)Module1.@new(32);
         Module1.ConstructString(p);
         Set(p, text);
         return p;
     }
 
-    static void Set(std.ee* p, string text)
+    static void Set(std.String* p, string text)
     {
         fixed (byte* b = Array.ConvertAll((text + "\0").ToCharArray(), c => (byte)c))
             Module1.StringAssign(p, (sbyte*)b);
     }
 
-    static string Text(std.ee* p) => new string(Module1.StringCStr(p));
+    static string Text(std.String* p) => new string(Module1.StringCStr(p));
     static uint Cap(void* p) => *(uint*)((byte*)p + 24);
 
-    static void Free(std.ee* p)
+    static void Free(std.String* p)
     {
         Module1.DestroyString(p);
         Module1.delete(p);
@@ -32,7 +32,7 @@ public unsafe class StringsTests
     [Fact]
     public void NarrowStringAssignsInsertsAndErases()
     {
-        std.ee* p = Str("hello world"), q = Str();
+        std.String* p = Str("hello world"), q = Str();
         Assert.Equal(11u, Module1.StringSize(p));
         Assert.False(Module1.StringEmpty(p));
         Assert.True(Module1.StringEmpty(q));
@@ -65,7 +65,7 @@ public unsafe class StringsTests
         Throws("bad allocation", () => Module1.StringInsert(p, 0, 0xF0000000, (sbyte)'x'));
         Assert.Equal("0123456789", Text(p));
         Free(p);
-        std.fp _v; std.fp* v = &_v;
+        std.UIntVector _v; std.UIntVector* v = &_v;
         Module1.ConstructUIntVector(v);
         uint one = 7;
         Module1.UIntVectorPushBack(v, &one);
@@ -78,7 +78,7 @@ public unsafe class StringsTests
     [Fact]
     public void MoveAssignTakesTheTextAndLeavesTheSourceEmpty()
     {
-        std.ee* p = Str("longer than fifteen chars"), q = Str("old");
+        std.String* p = Str("longer than fifteen chars"), q = Str("old");
         sbyte* heap = Module1.StringCStr(p);
         Module1.StringAssign(q, p);
         Assert.Equal("longer than fifteen chars", Text(q));
@@ -122,25 +122,25 @@ public unsafe class StringsTests
     [Fact]
     public void StringIteratorsMoveAndSubtract()
     {
-        std.ee* p = Str("abcdef"), q = Str("x");
+        std.String* p = Str("abcdef"), q = Str("x");
         byte* a = stackalloc byte[12], b = stackalloc byte[12], c = stackalloc byte[12];
-        Module1.aum((std.fv*)a, Module1.StringCStr(p), (std._Container_base12*)p);
-        Module1.aum((std.fv*)b, Module1.StringCStr(p), (std._Container_base12*)p);
-        Module1.aum((std.fv*)c, Module1.StringCStr(q), (std._Container_base12*)q);
-        Module1.avl((std.fv*)b, 4);
-        Assert.Equal(4, Module1.avm((std.fw*)b, (std.fw*)a));
+        Module1.aum((std.StringIterator*)a, Module1.StringCStr(p), (std._Container_base12*)p);
+        Module1.aum((std.StringIterator*)b, Module1.StringCStr(p), (std._Container_base12*)p);
+        Module1.aum((std.StringIterator*)c, Module1.StringCStr(q), (std._Container_base12*)q);
+        Module1.avl((std.StringIterator*)b, 4);
+        Assert.Equal(4, Module1.avm((std.StringConstIterator*)b, (std.StringConstIterator*)a));
         Assert.Equal((sbyte)'e', **(sbyte**)(b + 8));
-        Assert.Throws<SEHException>(() => Module1.avm((std.fw*)c, (std.fw*)a));
-        Module1.DestroyStringIterator((std.fv*)a);
-        Module1.DestroyStringIterator((std.fv*)b);
-        Module1.DestroyStringIterator((std.fv*)c);
+        Assert.Throws<SEHException>(() => Module1.avm((std.StringConstIterator*)c, (std.StringConstIterator*)a));
+        Module1.DestroyStringIterator((std.StringIterator*)a);
+        Module1.DestroyStringIterator((std.StringIterator*)b);
+        Module1.DestroyStringIterator((std.StringIterator*)c);
         Free(p);
         Free(q);
     }
 
-    static std.ep* Wide(string text)
+    static std.WideString* Wide(string text)
     {
-        var p = (std.ep*)Module1.@new(32);
+        var p = (std.WideString*)Module1.@new(32);
         Module1.ConstructWideString(p);
         Module1.WideStringGrow(p, (uint)text.Length, false);
         for (int i = 0; i < text.Length; i++)
@@ -149,12 +149,12 @@ public unsafe class StringsTests
         return p;
     }
 
-    static string WText(std.ep* p) => new string(Module1.WideStringConstPtr(p), 0, (int)Module1.WideStringSize(p));
+    static string WText(std.WideString* p) => new string(Module1.WideStringConstPtr(p), 0, (int)Module1.WideStringSize(p));
 
     [Fact]
     public void WideStringAssignsRangesErasesAndGrows()
     {
-        std.ep* src = Wide("abcdefghij"), p = Wide("");
+        std.WideString* src = Wide("abcdefghij"), p = Wide("");
         Module1.WideStringAssignRange(p, src, 2, 5);
         Assert.Equal("cdefg", WText(p));
         Assert.Equal(5u, Module1.WideStringSize(p));
@@ -184,24 +184,24 @@ public unsafe class StringsTests
         }
     }
 
-    static std.eu* Stream(std.ee* text, int mode)
+    static std.StringStream* Stream(std.String* text, int mode)
     {
-        var s = (std.eu*)Module1.@new(76);
+        var s = (std.StringStream*)Module1.@new(76);
         Module1.ConstructStringStream(s, text, mode);
         return s;
     }
 
-    static int Next(std.eu* s) => Module1.StringBufUnderflow((std.fr*)((byte*)s + 4));
+    static int Next(std.StringStream* s) => Module1.StringBufUnderflow((std.StringBuf*)((byte*)s + 4));
 
     [Fact]
     public void StringStreamSetsItsTextAndUnderflowReadsIt()
     {
-        std.ee* abc = Str("abc"), xyz = Str("x\u00ffz"), none = Str();
-        std.eu* s = Stream(abc, 3), outOnly = Stream(abc, 2), empty = Stream(none, 3);
+        std.String* abc = Str("abc"), xyz = Str("x\u00ffz"), none = Str();
+        std.StringStream* s = Stream(abc, 3), outOnly = Stream(abc, 2), empty = Stream(none, 3);
         Assert.Equal('a', Next(s));
         Module1.StringStreamSetString(s, xyz);
         Assert.Equal('x', Next(s));
-        var ex = (std.ex*)((byte*)s + 4);
+        var ex = (std.StreamBuf*)((byte*)s + 4);
         sbyte* f = Module1.bte(ex);
         // Read to the end with nothing written past it.
         Module1.btk(ex, f, f + 3, f + 3);
@@ -218,8 +218,8 @@ public unsafe class StringsTests
         Assert.Equal(-1, Next(outOnly));
         Assert.Equal(-1, Next(empty));
         var pos = stackalloc long[3];
-        Module1.StreamPositionInit((std.fn*)pos, 0x100000005L);
-        Assert.Equal(0x100000005L, Module1.StreamPositionOffset((std.fn*)pos));
+        Module1.StreamPositionInit((std.StreamPosition*)pos, 0x100000005L);
+        Assert.Equal(0x100000005L, Module1.StreamPositionOffset((std.StreamPosition*)pos));
         foreach (var t in new[] { s, outOnly, empty })
         {
             Module1.DestroyStringStream(t);

@@ -12,7 +12,7 @@ public unsafe class VectorsTests
     [Fact]
     public void UIntPushBackGrowsByHalfRereadsOwnElementsAndTidies()
     {
-        std.fp _p; std.fp* p = &_p;
+        std.UIntVector _p; std.UIntVector* p = &_p;
         Module1.ConstructUIntVector(p);
         uint[] caps = new uint[8];
         for (uint i = 0; i < 8; i++)
@@ -46,7 +46,7 @@ public unsafe class VectorsTests
     [Fact]
     public void IntAndApiPushBackRereadOwnElementsAcrossGrowthAndRaiseTooLong()
     {
-        std.fq _q; std.fq* q = &_q;
+        std.IntVector _q; std.IntVector* q = &_q;
         Module1.ConstructIntVector(q);
         int a = -3, b = -4;
         Module1.IntVectorPushBack(q, &a);
@@ -59,7 +59,7 @@ public unsafe class VectorsTests
         Raises(TL, () => Module1.IntVectorReserve(q, 0x3FFFFFFF));
         Module1.DestroyIntVector(q);
 
-        std.et _e; std.et* e = &_e;
+        std.ApiVector _e; std.ApiVector* e = &_e;
         Module1.ConstructApiVector(e);
         RtAudio.Api x = (RtAudio.Api)2, y = (RtAudio.Api)5;
         Module1.ApiVectorPushBack(e, &x);
@@ -74,34 +74,34 @@ public unsafe class VectorsTests
     [Fact]
     public void UIntIteratorsCompareWithinOneVectorAndAreOrphanedByPushAndGrowth()
     {
-        std.fp _v, _w; std.fp* v = &_v, w = &_w;
+        std.UIntVector _v, _w; std.UIntVector* v = &_v, w = &_w;
         Module1.ConstructUIntVector(v); Module1.ConstructUIntVector(w);
         Module1.UIntVectorReserve(v, 4);
         uint n = 1;
         Module1.UIntVectorPushBack(v, &n); Module1.UIntVectorPushBack(v, &n); Module1.UIntVectorPushBack(w, &n);
-        std.ge _a, _b, _c; std.ge* a = &_a, b = &_b, c = &_c;
-        std.ge _d, _end; std.ge* d = &_d, end = &_end;
+        std.UIntVectorIterator _a, _b, _c; std.UIntVectorIterator* a = &_a, b = &_b, c = &_c;
+        std.UIntVectorIterator _d, _end; std.UIntVectorIterator* d = &_d, end = &_end;
         Module1.asw(a, First<uint>(v), C(v));
         Module1.asw(b, First<uint>(v) + 1, C(v));
         Module1.asw(end, First<uint>(v) + 2, C(v));
         Module1.asw(c, First<uint>(w), C(w));
-        Assert.True(Module1.auq((std.gd*)a, (std.gd*)b));
-        Assert.True(Module1.aur((std.gd*)a, (std.gd*)b));
+        Assert.True(Module1.auq((std.UIntVectorConstIterator*)a, (std.UIntVectorConstIterator*)b));
+        Assert.True(Module1.aur((std.UIntVectorConstIterator*)a, (std.UIntVectorConstIterator*)b));
         Module1.AssignVectorIteratorA(b, a);
-        Assert.False(Module1.auq((std.gd*)a, (std.gd*)b));
-        Raises(VI, () => Module1.aur((std.gd*)a, (std.gd*)c));
+        Assert.False(Module1.auq((std.UIntVectorConstIterator*)a, (std.UIntVectorConstIterator*)b));
+        Raises(VI, () => Module1.aur((std.UIntVectorConstIterator*)a, (std.UIntVectorConstIterator*)c));
         // A push without growth orphans only the iterator at the old end.
         Module1.UIntVectorPushBack(v, &n);
-        Assert.False(Module1.auq((std.gd*)a, (std.gd*)b));
-        Raises(VI, () => Module1.auq((std.gd*)end, (std.gd*)a));
+        Assert.False(Module1.auq((std.UIntVectorConstIterator*)a, (std.UIntVectorConstIterator*)b));
+        Raises(VI, () => Module1.auq((std.UIntVectorConstIterator*)end, (std.UIntVectorConstIterator*)a));
         // b moves to w, then is destroyed: orphaning v (growth) or w must not write into it.
         Module1.AssignVectorIteratorA(b, c);
-        Assert.False(Module1.auq((std.gd*)b, (std.gd*)c));
+        Assert.False(Module1.auq((std.UIntVectorConstIterator*)b, (std.UIntVectorConstIterator*)c));
         Module1.DestroyVectorIteratorA(b);
         *(int*)b = 0x55;
         Module1.UIntVectorPushBack(v, &n); Module1.UIntVectorPushBack(v, &n);
         Module1.asw(d, First<uint>(v), C(v));
-        Raises(VI, () => Module1.auq((std.gd*)a, (std.gd*)d));
+        Raises(VI, () => Module1.auq((std.UIntVectorConstIterator*)a, (std.UIntVectorConstIterator*)d));
         Module1.DestroyVectorIteratorA(a); Module1.DestroyVectorIteratorA(c);
         Module1.DestroyVectorIteratorA(d); Module1.DestroyVectorIteratorA(end);
         Module1.DestroyUIntVector(v); Module1.DestroyUIntVector(w);
@@ -111,33 +111,33 @@ public unsafe class VectorsTests
     [Fact]
     public void IntApiAndStringIteratorsOfTwoContainersRaiseUntilAssigned()
     {
-        std.fq _q, _r; std.fq* q = &_q, r = &_r;
-        std.et _e, _f; std.et* e = &_e, f = &_f;
-        std.ee _s, _t; std.ee* s = &_s, t = &_t;
+        std.IntVector _q, _r; std.IntVector* q = &_q, r = &_r;
+        std.ApiVector _e, _f; std.ApiVector* e = &_e, f = &_f;
+        std.String _s, _t; std.String* s = &_s, t = &_t;
         Module1.ConstructIntVector(q); Module1.ConstructIntVector(r); Module1.ConstructApiVector(e); Module1.ConstructApiVector(f);
         Module1.ConstructString(s); Module1.ConstructString(t);
-        std.gi _i1, _i2; std.gi* i1 = &_i1, i2 = &_i2;
-        std.gn _n1, _n2; std.gn* n1 = &_n1, n2 = &_n2;
-        std.fv _s1, _s2, _s3; std.fv* s1 = &_s1, s2 = &_s2, s3 = &_s3;
+        std.IntVectorIterator _i1, _i2; std.IntVectorIterator* i1 = &_i1, i2 = &_i2;
+        std.ApiVectorIterator _n1, _n2; std.ApiVectorIterator* n1 = &_n1, n2 = &_n2;
+        std.StringIterator _s1, _s2, _s3; std.StringIterator* s1 = &_s1, s2 = &_s2, s3 = &_s3;
         Module1.asx(i1, null, C(q));
         Module1.asx(i2, null, C(r));
-        Raises(VI, () => Module1.aut((std.gj*)i1, (std.gj*)i2));
+        Raises(VI, () => Module1.aut((std.IntVectorConstIterator*)i1, (std.IntVectorConstIterator*)i2));
         Module1.AssignVectorIteratorB(i1, i2);
-        Assert.False(Module1.aus((std.gj*)i1, (std.gj*)i2));
+        Assert.False(Module1.aus((std.IntVectorConstIterator*)i1, (std.IntVectorConstIterator*)i2));
         Module1.asy(n1, null, C(e));
         Module1.asy(n2, null, C(f));
-        Raises(VI, () => Module1.auv((std.go*)n1, (std.go*)n2));
+        Raises(VI, () => Module1.auv((std.ApiVectorConstIterator*)n1, (std.ApiVectorConstIterator*)n2));
         Module1.AssignVectorIteratorC(n1, n2);
-        Assert.False(Module1.auu((std.go*)n1, (std.go*)n2));
+        Assert.False(Module1.auu((std.ApiVectorConstIterator*)n1, (std.ApiVectorConstIterator*)n2));
         sbyte* chars = Module1.StringCStr(s);
         Module1.aum(s1, chars, C(s));
         Module1.aum(s2, chars, C(s));
         Module1.avl(s2, 3);
-        Assert.Equal(3, Module1.avm((std.fw*)s2, (std.fw*)s1));
+        Assert.Equal(3, Module1.avm((std.StringConstIterator*)s2, (std.StringConstIterator*)s1));
         Module1.aum(s3, Module1.StringCStr(t), C(t));
-        Raises("string iterators incompatible", () => Module1.avm((std.fw*)s1, (std.fw*)s3));
+        Raises("string iterators incompatible", () => Module1.avm((std.StringConstIterator*)s1, (std.StringConstIterator*)s3));
         Module1.aum(s3, s2);
-        Assert.Equal(3, Module1.avm((std.fw*)s3, (std.fw*)s1));
+        Assert.Equal(3, Module1.avm((std.StringConstIterator*)s3, (std.StringConstIterator*)s1));
         Module1.DestroyVectorIteratorB(i1); Module1.DestroyVectorIteratorB(i2);
         Module1.DestroyVectorIteratorC(n1); Module1.DestroyVectorIteratorC(n2);
         Module1.DestroyStringIterator(s1); Module1.DestroyStringIterator(s2); Module1.DestroyStringIterator(s3);
