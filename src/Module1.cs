@@ -302,34 +302,34 @@ unsafe partial class Module1
         DestroyStringIteratorBase((std.StringIteratorBase*)p);
     }
 
-    internal static unsafe void DestroyVectorConstIteratorA(std.UIntVectorConstIterator* p)
+    internal static unsafe void DestroyUIntVectorConstIterator(std.UIntVectorConstIterator* p)
     {
-        DestroyVectorIteratorBaseA((std.UIntVectorIteratorBase*)p);
+        DestroyUIntVectorIteratorBase((std.UIntVectorIteratorBase*)p);
     }
 
-    internal static unsafe void DestroyVectorIteratorA(std.UIntVectorIterator* p)
+    internal static unsafe void DestroyUIntVectorIterator(std.UIntVectorIterator* p)
     {
-        DestroyVectorConstIteratorA((std.UIntVectorConstIterator*)p);
+        DestroyUIntVectorConstIterator((std.UIntVectorConstIterator*)p);
     }
 
-    internal static unsafe void DestroyVectorIteratorB(std.IntVectorIterator* p)
+    internal static unsafe void DestroyIntVectorIterator(std.IntVectorIterator* p)
     {
-        DestroyVectorConstIteratorB((std.IntVectorConstIterator*)p);
+        DestroyIntVectorConstIterator((std.IntVectorConstIterator*)p);
     }
 
-    internal static unsafe void DestroyVectorConstIteratorB(std.IntVectorConstIterator* p)
+    internal static unsafe void DestroyIntVectorConstIterator(std.IntVectorConstIterator* p)
     {
-        DestroyVectorIteratorBaseB((std.IntVectorIteratorBase*)p);
+        DestroyIntVectorIteratorBase((std.IntVectorIteratorBase*)p);
     }
 
-    internal static unsafe void DestroyVectorIteratorC(std.ApiVectorIterator* p)
+    internal static unsafe void DestroyApiVectorIterator(std.ApiVectorIterator* p)
     {
-        DestroyVectorConstIteratorC((std.ApiVectorConstIterator*)p);
+        DestroyApiVectorConstIterator((std.ApiVectorConstIterator*)p);
     }
 
-    internal static unsafe void DestroyVectorConstIteratorC(std.ApiVectorConstIterator* p)
+    internal static unsafe void DestroyApiVectorConstIterator(std.ApiVectorConstIterator* p)
     {
-        DestroyVectorIteratorBaseC((std.ApiVectorIteratorBase*)p);
+        DestroyApiVectorIteratorBase((std.ApiVectorIteratorBase*)p);
     }
 
     /// <summary>
@@ -348,38 +348,38 @@ unsafe partial class Module1
         aln((std._Iterator_base12*)p);
     }
 
-    internal static unsafe void DestroyVectorIteratorBaseA(std.UIntVectorIteratorBase* p)
+    internal static unsafe void DestroyUIntVectorIteratorBase(std.UIntVectorIteratorBase* p)
     {
         aln((std._Iterator_base12*)p);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.UIntVectorIteratorBase* AssignVectorIteratorBaseA(std.UIntVectorIteratorBase* p, std.UIntVectorIteratorBase* _Right)
+    internal static unsafe std.UIntVectorIteratorBase* AssignUIntVectorIteratorBase(std.UIntVectorIteratorBase* p, std.UIntVectorIteratorBase* _Right)
     {
         all((std._Iterator_base12*)p, (std._Iterator_base12*)_Right);
         return p;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.IntVectorIteratorBase* AssignVectorIteratorBaseB(std.IntVectorIteratorBase* p, std.IntVectorIteratorBase* _Right)
+    internal static unsafe std.IntVectorIteratorBase* AssignIntVectorIteratorBase(std.IntVectorIteratorBase* p, std.IntVectorIteratorBase* _Right)
     {
         all((std._Iterator_base12*)p, (std._Iterator_base12*)_Right);
         return p;
     }
 
-    internal static unsafe void DestroyVectorIteratorBaseB(std.IntVectorIteratorBase* p)
+    internal static unsafe void DestroyIntVectorIteratorBase(std.IntVectorIteratorBase* p)
     {
         aln((std._Iterator_base12*)p);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.ApiVectorIteratorBase* AssignVectorIteratorBaseC(std.ApiVectorIteratorBase* p, std.ApiVectorIteratorBase* _Right)
+    internal static unsafe std.ApiVectorIteratorBase* AssignApiVectorIteratorBase(std.ApiVectorIteratorBase* p, std.ApiVectorIteratorBase* _Right)
     {
         all((std._Iterator_base12*)p, (std._Iterator_base12*)_Right);
         return p;
     }
 
-    internal static unsafe void DestroyVectorIteratorBaseC(std.ApiVectorIteratorBase* p)
+    internal static unsafe void DestroyApiVectorIteratorBase(std.ApiVectorIteratorBase* p)
     {
         aln((std._Iterator_base12*)p);
     }
@@ -805,21 +805,21 @@ unsafe partial class Module1
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.UIntVectorIterator* AssignVectorIteratorA(std.UIntVectorIterator* p, std.UIntVectorIterator* _Right)
+    internal static unsafe std.UIntVectorIterator* AssignUIntVectorIterator(std.UIntVectorIterator* p, std.UIntVectorIterator* _Right)
     {
         aqa((std.UIntVectorConstIterator*)p, (std.UIntVectorConstIterator*)_Right);
         return p;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.IntVectorIterator* AssignVectorIteratorB(std.IntVectorIterator* p, std.IntVectorIterator* _Right)
+    internal static unsafe std.IntVectorIterator* AssignIntVectorIterator(std.IntVectorIterator* p, std.IntVectorIterator* _Right)
     {
         aqc((std.IntVectorConstIterator*)p, (std.IntVectorConstIterator*)_Right);
         return p;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
-    internal static unsafe std.ApiVectorIterator* AssignVectorIteratorC(std.ApiVectorIterator* p, std.ApiVectorIterator* _Right)
+    internal static unsafe std.ApiVectorIterator* AssignApiVectorIterator(std.ApiVectorIterator* p, std.ApiVectorIterator* _Right)
     {
         aqh((std.ApiVectorConstIterator*)p, (std.ApiVectorConstIterator*)_Right);
         return p;

@@ -97,19 +97,19 @@ unsafe partial class Module1
 
     internal static unsafe void aqa(std.UIntVectorConstIterator* p, std.UIntVectorConstIterator* _Right)
     {
-        AssignVectorIteratorBaseA((std.UIntVectorIteratorBase*)p, (std.UIntVectorIteratorBase*)_Right);
+        AssignUIntVectorIteratorBase((std.UIntVectorIteratorBase*)p, (std.UIntVectorIteratorBase*)_Right);
         *(int*)((nint)p + 8) = *(int*)((nint)_Right + 8);
     }
 
     internal static unsafe void aqc(std.IntVectorConstIterator* p, std.IntVectorConstIterator* _Right)
     {
-        AssignVectorIteratorBaseB((std.IntVectorIteratorBase*)p, (std.IntVectorIteratorBase*)_Right);
+        AssignIntVectorIteratorBase((std.IntVectorIteratorBase*)p, (std.IntVectorIteratorBase*)_Right);
         *(int*)((nint)p + 8) = *(int*)((nint)_Right + 8);
     }
 
     internal static unsafe void aqh(std.ApiVectorConstIterator* p, std.ApiVectorConstIterator* _Right)
     {
-        AssignVectorIteratorBaseC((std.ApiVectorIteratorBase*)p, (std.ApiVectorIteratorBase*)_Right);
+        AssignApiVectorIteratorBase((std.ApiVectorIteratorBase*)p, (std.ApiVectorIteratorBase*)_Right);
         *(int*)((nint)p + 8) = *(int*)((nint)_Right + 8);
     }
 

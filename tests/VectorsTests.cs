@@ -87,7 +87,7 @@ public unsafe class VectorsTests
         Module1.asw(c, First<uint>(w), C(w));
         Assert.True(Module1.auq((std.UIntVectorConstIterator*)a, (std.UIntVectorConstIterator*)b));
         Assert.True(Module1.aur((std.UIntVectorConstIterator*)a, (std.UIntVectorConstIterator*)b));
-        Module1.AssignVectorIteratorA(b, a);
+        Module1.AssignUIntVectorIterator(b, a);
         Assert.False(Module1.auq((std.UIntVectorConstIterator*)a, (std.UIntVectorConstIterator*)b));
         Raises(VI, () => Module1.aur((std.UIntVectorConstIterator*)a, (std.UIntVectorConstIterator*)c));
         // A push without growth orphans only the iterator at the old end.
@@ -95,15 +95,15 @@ public unsafe class VectorsTests
         Assert.False(Module1.auq((std.UIntVectorConstIterator*)a, (std.UIntVectorConstIterator*)b));
         Raises(VI, () => Module1.auq((std.UIntVectorConstIterator*)end, (std.UIntVectorConstIterator*)a));
         // b moves to w, then is destroyed: orphaning v (growth) or w must not write into it.
-        Module1.AssignVectorIteratorA(b, c);
+        Module1.AssignUIntVectorIterator(b, c);
         Assert.False(Module1.auq((std.UIntVectorConstIterator*)b, (std.UIntVectorConstIterator*)c));
-        Module1.DestroyVectorIteratorA(b);
+        Module1.DestroyUIntVectorIterator(b);
         *(int*)b = 0x55;
         Module1.UIntVectorPushBack(v, &n); Module1.UIntVectorPushBack(v, &n);
         Module1.asw(d, First<uint>(v), C(v));
         Raises(VI, () => Module1.auq((std.UIntVectorConstIterator*)a, (std.UIntVectorConstIterator*)d));
-        Module1.DestroyVectorIteratorA(a); Module1.DestroyVectorIteratorA(c);
-        Module1.DestroyVectorIteratorA(d); Module1.DestroyVectorIteratorA(end);
+        Module1.DestroyUIntVectorIterator(a); Module1.DestroyUIntVectorIterator(c);
+        Module1.DestroyUIntVectorIterator(d); Module1.DestroyUIntVectorIterator(end);
         Module1.DestroyUIntVector(v); Module1.DestroyUIntVector(w);
         Assert.Equal(0x55, *(int*)b);
     }
@@ -122,12 +122,12 @@ public unsafe class VectorsTests
         Module1.asx(i1, null, C(q));
         Module1.asx(i2, null, C(r));
         Raises(VI, () => Module1.aut((std.IntVectorConstIterator*)i1, (std.IntVectorConstIterator*)i2));
-        Module1.AssignVectorIteratorB(i1, i2);
+        Module1.AssignIntVectorIterator(i1, i2);
         Assert.False(Module1.aus((std.IntVectorConstIterator*)i1, (std.IntVectorConstIterator*)i2));
         Module1.asy(n1, null, C(e));
         Module1.asy(n2, null, C(f));
         Raises(VI, () => Module1.auv((std.ApiVectorConstIterator*)n1, (std.ApiVectorConstIterator*)n2));
-        Module1.AssignVectorIteratorC(n1, n2);
+        Module1.AssignApiVectorIterator(n1, n2);
         Assert.False(Module1.auu((std.ApiVectorConstIterator*)n1, (std.ApiVectorConstIterator*)n2));
         sbyte* chars = Module1.StringCStr(s);
         Module1.aum(s1, chars, C(s));
@@ -138,8 +138,8 @@ public unsafe class VectorsTests
         Raises("string iterators incompatible", () => Module1.avm((std.StringConstIterator*)s1, (std.StringConstIterator*)s3));
         Module1.aum(s3, s2);
         Assert.Equal(3, Module1.avm((std.StringConstIterator*)s3, (std.StringConstIterator*)s1));
-        Module1.DestroyVectorIteratorB(i1); Module1.DestroyVectorIteratorB(i2);
-        Module1.DestroyVectorIteratorC(n1); Module1.DestroyVectorIteratorC(n2);
+        Module1.DestroyIntVectorIterator(i1); Module1.DestroyIntVectorIterator(i2);
+        Module1.DestroyApiVectorIterator(n1); Module1.DestroyApiVectorIterator(n2);
         Module1.DestroyStringIterator(s1); Module1.DestroyStringIterator(s2); Module1.DestroyStringIterator(s3);
         Module1.DestroyIntVector(q); Module1.DestroyIntVector(r);
         Module1.DestroyApiVector(e); Module1.DestroyApiVector(f);
