@@ -21,8 +21,8 @@ internal static unsafe class Example
         Module1.ConstructUdpSocket(&socket);
         try
         {
-            Module1.bbz(&local, 0x7F000001u, port);
-            Module1.bcu(&socket, &local);
+            Module1.ConstructIpEndpointName(&local, 0x7F000001u, port);
+            Module1.Bind(&socket, &local);
         }
         catch (SEHException e)
         {
@@ -85,16 +85,16 @@ internal static unsafe class Example
         *(int*)((byte*)&packet + 4) = size;
         try
         {
-            if (Module1.bas(&packet))
+            if (Module1.PacketIsBundle(&packet))
             {
                 osc.ReceivedBundle bundle = default;
-                Module1.bbw(&bundle, &packet);
+                Module1.ConstructReceivedBundle(&bundle, &packet);
                 PrintBundle(&bundle, data, "");
             }
             else
             {
                 osc.ReceivedMessage message = default;
-                Module1.bbs(&message, &packet);
+                Module1.ConstructReceivedMessage(&message, &packet);
                 Console.WriteLine("message " + new string(*(sbyte**)&message));
             }
         }
@@ -109,25 +109,25 @@ internal static unsafe class Example
     static void PrintBundle(osc.ReceivedBundle* bundle, sbyte* contents, string indent)
     {
         int count = *(int*)((nint)bundle + 8);
-        Console.WriteLine($"{indent}bundle time {Module1.bby(bundle)} elements {count}");
+        Console.WriteLine($"{indent}bundle time {Module1.BundleTimeTag(bundle)} elements {count}");
         sbyte* p = contents + 16;
         for (int i = 0; i < count; i++)
         {
             osc.ReceivedBundleElement element = default;
             *(sbyte**)&element = p;
-            if (Module1.bat(&element))
+            if (Module1.BundleElementIsBundle(&element))
             {
                 osc.ReceivedBundle inner = default;
-                Module1.bbw(&inner, &element);
-                PrintBundle(&inner, Module1.bak(&element), indent + "  ");
+                Module1.ConstructReceivedBundle(&inner, &element);
+                PrintBundle(&inner, Module1.BundleElementContents(&element), indent + "  ");
             }
             else
             {
                 osc.ReceivedMessage message = default;
-                Module1.bbs(&message, &element);
+                Module1.ConstructReceivedMessage(&message, &element);
                 Console.WriteLine($"{indent}  element " + new string(*(sbyte**)&message));
             }
-            p += 4 + Module1.bau(&element);
+            p += 4 + Module1.BundleElementSize(&element);
         }
     }
 }

@@ -1,17 +1,17 @@
 partial class Module1
 {
-	internal unsafe static void auc(std.StringBuf* p, sbyte* _Ptr, uint _Count, int _State)
+	internal unsafe static void StringBufInit(std.StringBuf* p, sbyte* _Ptr, uint _Count, int _State)
 	{
 		*(int*)((byte*)p + 60) = 0;
 		*(int*)((byte*)p + 64) = _State;
 		if (_Count != 0 && (*(int*)((byte*)p + 64) & 6) != 6)
 		{
 			sbyte* s = CharAllocatorAllocate((std.CharAllocator*)((byte*)p + 68), _Count);
-			alb(s, _Ptr, _Count);
+			CharTraitsCopy(s, _Ptr, _Count);
 			*(int*)((byte*)p + 60) = (int)(s + _Count);
 			if ((*(int*)((byte*)p + 64) & 4) == 0)
 			{
-				btk((std.StreamBuf*)p, s, s, s + _Count);
+				StreamBufSetGetArea((std.StreamBuf*)p, s, s, s + _Count);
 			}
 			if ((*(int*)((byte*)p + 64) & 2) == 0)
 			{
@@ -24,16 +24,16 @@ partial class Module1
 				{
 					t = s;
 				}
-				btn((std.StreamBuf*)p, s, t, s + _Count);
-				if (btf((std.StreamBuf*)p) == null)
+				StreamBufSetPutArea((std.StreamBuf*)p, s, t, s + _Count);
+				if (StreamBufGetNext((std.StreamBuf*)p) == null)
 				{
-					btk((std.StreamBuf*)p, s, null, s);
+					StreamBufSetGetArea((std.StreamBuf*)p, s, null, s);
 				}
 			}
 			*(int*)((byte*)p + 64) |= 1;
 		}
 	}
-	internal unsafe static int aud(std.StringBuf* p, int _Mode)
+	internal unsafe static int StringBufModeToState(std.StringBuf* p, int _Mode)
 	{
 		int result = 0;
 		if ((_Mode & 1) == 0)
@@ -55,24 +55,24 @@ partial class Module1
 		int num = result;
 		return num;
 	}
-	internal unsafe static uint auf(std.ApiVector* p)
+	internal unsafe static uint ApiVectorCapacity(std.ApiVector* p)
 	{
 		uint result = (uint)((*(int*)((byte*)p + 12) - *(int*)((byte*)p + 4)) >> 2);
 		return result;
 	}
-	internal unsafe static uint auh(std.ApiVector* p)
+	internal unsafe static uint ApiVectorMaxSize(std.ApiVector* p)
 	{
-		uint result = avk((std.ApiAllocator*)((byte*)p + 16));
+		uint result = ApiAllocatorMaxSize((std.ApiAllocator*)((byte*)p + 16));
 		return result;
 	}
-	internal unsafe static void aui(std.ApiVector* p, RtAudio.Api* _First, RtAudio.Api* _Last)
+	internal unsafe static void ApiVectorDestroy(std.ApiVector* p, RtAudio.Api* _First, RtAudio.Api* _Last)
 	{
-		axl(_First, _Last, (std.ApiAllocator*)((byte*)p + 16));
+		DestroyApiElements(_First, _Last, (std.ApiAllocator*)((byte*)p + 16));
 	}
-	internal unsafe static uint auj(std.ApiVector* p, uint _Count)
+	internal unsafe static uint ApiVectorGrowTo(std.ApiVector* p, uint _Count)
 	{
-		uint num = auf(p);
-		int num2 = ((auh(p) - num / 2 >= num) ? ((int)(num + num / 2)) : 0);
+		uint num = ApiVectorCapacity(p);
+		int num2 = ((ApiVectorMaxSize(p) - num / 2 >= num) ? ((int)(num + num / 2)) : 0);
 		num = (uint)num2;
 		if (num < _Count)
 		{
@@ -81,550 +81,504 @@ partial class Module1
 		uint num3 = num;
 		return num3;
 	}
-	internal unsafe static void aul(std.ApiAllocator* p, RtAudio.Api* _Ptr, uint __unnamed001)
+	internal unsafe static void ApiAllocatorDeallocate(std.ApiAllocator* p, RtAudio.Api* _Ptr, uint __unnamed001)
 	{
 		delete((void*)_Ptr);
 	}
-	internal unsafe static std.StringIterator* aum(std.StringIterator* p, sbyte* _Parg, std._Container_base12* _Pstring)
+	internal unsafe static std.StringIterator* ConstructStringIterator(std.StringIterator* p, sbyte* _Parg, std._Container_base12* _Pstring)
 	{
-		apw((std.StringConstIterator*)p, _Parg, _Pstring);
+		ConstructStringConstIterator((std.StringConstIterator*)p, _Parg, _Pstring);
 		return p;
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool auq(std.UIntVectorConstIterator* p, std.UIntVectorConstIterator* _Right)
+	internal unsafe static bool UIntVectorIteratorsDiffer(std.UIntVectorConstIterator* p, std.UIntVectorConstIterator* _Right)
 	{
-		int num = (!avn(p, _Right) ? 1 : 0);
+		int num = (!UIntVectorIteratorsEqual(p, _Right) ? 1 : 0);
 		bool result = num != 0;
 		return result;
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool aur(std.UIntVectorConstIterator* p, std.UIntVectorConstIterator* _Right)
+	internal unsafe static bool UIntVectorIteratorLess(std.UIntVectorConstIterator* p, std.UIntVectorConstIterator* _Right)
 	{
-		avo(p, _Right);
+		CheckUIntVectorIteratorsCompatible(p, _Right);
 		int num = (((uint)(*(int*)((byte*)p + 8)) < (uint)(*(int*)((byte*)_Right + 8))) ? 1 : 0);
 		bool result = num != 0;
 		return result;
 	}
-	internal unsafe static std.UIntVectorIterator* asw(std.UIntVectorIterator* p, uint* _Parg, std._Container_base12* _Pvector)
+	internal unsafe static std.UIntVectorIterator* ConstructUIntVectorIterator(std.UIntVectorIterator* p, uint* _Parg, std._Container_base12* _Pvector)
 	{
-		aqa((std.UIntVectorConstIterator*)p, _Parg, _Pvector);
+		ConstructUIntVectorConstIterator((std.UIntVectorConstIterator*)p, _Parg, _Pvector);
 		return p;
 	}
-	internal unsafe static std.IntVectorIterator* asx(std.IntVectorIterator* p, int* _Parg, std._Container_base12* _Pvector)
+	internal unsafe static std.IntVectorIterator* ConstructIntVectorIterator(std.IntVectorIterator* p, int* _Parg, std._Container_base12* _Pvector)
 	{
-		aqc((std.IntVectorConstIterator*)p, _Parg, _Pvector);
+		ConstructIntVectorConstIterator((std.IntVectorConstIterator*)p, _Parg, _Pvector);
 		return p;
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool aus(std.IntVectorConstIterator* p, std.IntVectorConstIterator* _Right)
+	internal unsafe static bool IntVectorIteratorsDiffer(std.IntVectorConstIterator* p, std.IntVectorConstIterator* _Right)
 	{
-		int num = (!avp(p, _Right) ? 1 : 0);
+		int num = (!IntVectorIteratorsEqual(p, _Right) ? 1 : 0);
 		bool result = num != 0;
 		return result;
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool aut(std.IntVectorConstIterator* p, std.IntVectorConstIterator* _Right)
+	internal unsafe static bool IntVectorIteratorLess(std.IntVectorConstIterator* p, std.IntVectorConstIterator* _Right)
 	{
-		avq(p, _Right);
+		CheckIntVectorIteratorsCompatible(p, _Right);
 		int num = (((uint)(*(int*)((byte*)p + 8)) < (uint)(*(int*)((byte*)_Right + 8))) ? 1 : 0);
 		bool result = num != 0;
 		return result;
 	}
-	internal unsafe static std.ApiVectorIterator* asy(std.ApiVectorIterator* p, RtAudio.Api* _Parg, std._Container_base12* _Pvector)
+	internal unsafe static std.ApiVectorIterator* ConstructApiVectorIterator(std.ApiVectorIterator* p, RtAudio.Api* _Parg, std._Container_base12* _Pvector)
 	{
-		aqh((std.ApiVectorConstIterator*)p, _Parg, _Pvector);
+		ConstructApiVectorConstIterator((std.ApiVectorConstIterator*)p, _Parg, _Pvector);
 		return p;
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool auu(std.ApiVectorConstIterator* p, std.ApiVectorConstIterator* _Right)
+	internal unsafe static bool ApiVectorIteratorsDiffer(std.ApiVectorConstIterator* p, std.ApiVectorConstIterator* _Right)
 	{
-		int num = (!avr(p, _Right) ? 1 : 0);
+		int num = (!ApiVectorIteratorsEqual(p, _Right) ? 1 : 0);
 		bool result = num != 0;
 		return result;
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool auv(std.ApiVectorConstIterator* p, std.ApiVectorConstIterator* _Right)
+	internal unsafe static bool ApiVectorIteratorLess(std.ApiVectorConstIterator* p, std.ApiVectorConstIterator* _Right)
 	{
-		avs(p, _Right);
+		CheckApiVectorIteratorsCompatible(p, _Right);
 		int num = (((uint)(*(int*)((byte*)p + 8)) < (uint)(*(int*)((byte*)_Right + 8))) ? 1 : 0);
 		bool result = num != 0;
 		return result;
 	}
-	internal unsafe static void auw(std.ProxyAllocator* p, std._Container_proxy* _Ptr, uint __unnamed001)
+	internal unsafe static void ProxyAllocatorDeallocate(std.ProxyAllocator* p, std._Container_proxy* _Ptr, uint __unnamed001)
 	{
 		delete((void*)_Ptr);
 	}
-	internal unsafe static std._Container_proxy* aux(std.ProxyAllocator* p, uint _Count)
+	internal unsafe static std._Container_proxy* ProxyAllocatorAllocate(std.ProxyAllocator* p, uint _Count)
 	{
-		std._Container_proxy* result = axm(_Count, null);
+		std._Container_proxy* result = NewProxies(_Count, null);
 		return result;
 	}
 	[System.Runtime.CompilerServices.SpecialName]
-	internal unsafe static std.StringIterator* aum(std.StringIterator* p, std.StringIterator* s)
+	internal unsafe static std.StringIterator* ConstructStringIterator(std.StringIterator* p, std.StringIterator* s)
 	{
-		apw((std.StringConstIterator*)p, (std.StringConstIterator*)s);
+		ConstructStringConstIterator((std.StringConstIterator*)p, (std.StringConstIterator*)s);
 		return p;
 	}
-	internal unsafe static std.UIntVectorIteratorBase* aqm(std.UIntVectorIteratorBase* p)
+	internal unsafe static std.UIntVectorIteratorBase* ConstructUIntVectorIteratorBase(std.UIntVectorIteratorBase* p)
 	{
-		all((std._Iterator_base12*)p);
+		SetIteratorBase((std._Iterator_base12*)p);
 		return p;
 	}
-	internal unsafe static uint auy(std.String* p)
+	internal unsafe static uint StringMaxSize(std.String* p)
 	{
-		uint num = avt((std.CharAllocator*)((byte*)p + 28));
+		uint num = CharAllocatorMaxSize((std.CharAllocator*)((byte*)p + 28));
 		int num2 = ((num <= 1) ? 1 : ((int)num - 1));
 		uint result = (uint)num2;
 		return result;
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool avb(std.String* p, sbyte* _Ptr)
+	internal unsafe static bool StringInside(std.String* p, sbyte* _Ptr)
 	{
 		return _Ptr != null && (nuint)_Ptr >= (nuint)StringConstPtr(p) && (nuint)(StringConstPtr(p) + *(int*)((byte*)p + 20)) > (nuint)_Ptr;
 	}
-	internal unsafe static uint avd(std.WideString* p)
+	internal unsafe static uint WideStringMaxSize(std.WideString* p)
 	{
-		uint num = avv((std.WideCharAllocator*)((byte*)p + 28));
+		uint num = WideCharAllocatorMaxSize((std.WideCharAllocator*)((byte*)p + 28));
 		int num2 = ((num <= 1) ? 1 : ((int)num - 1));
 		uint result = (uint)num2;
 		return result;
 	}
-	internal unsafe static uint avg(std.UIntAllocator* p)
+	internal unsafe static uint UIntAllocatorMaxSize(std.UIntAllocator* p)
 	{
 		uint num = 1073741823u;
 		uint num2 = ((0 < num) ? num : 1u);
 		uint result = num2;
 		return result;
 	}
-	internal unsafe static int* avh(std.IntAllocator* p, uint _Count)
+	internal unsafe static int* IntAllocatorAllocate(std.IntAllocator* p, uint _Count)
 	{
-		int* result = axn(_Count, null);
+		int* result = NewInts(_Count, null);
 		return result;
 	}
-	internal unsafe static uint avi(std.IntAllocator* p)
+	internal unsafe static uint IntAllocatorMaxSize(std.IntAllocator* p)
 	{
 		uint num = 1073741823u;
 		uint num2 = ((0 < num) ? num : 1u);
 		uint result = num2;
 		return result;
 	}
-	internal unsafe static RtAudio.Api* avj(std.ApiAllocator* p, uint _Count)
+	internal unsafe static RtAudio.Api* ApiAllocatorAllocate(std.ApiAllocator* p, uint _Count)
 	{
-		RtAudio.Api* result = axo(_Count, null);
+		RtAudio.Api* result = NewApis(_Count, null);
 		return result;
 	}
-	internal unsafe static uint avk(std.ApiAllocator* p)
+	internal unsafe static uint ApiAllocatorMaxSize(std.ApiAllocator* p)
 	{
 		uint num = 1073741823u;
 		uint num2 = ((0 < num) ? num : 1u);
 		uint result = num2;
 		return result;
 	}
-	internal unsafe static std.StringIterator* avl(std.StringIterator* p, int _Off)
+	internal unsafe static std.StringIterator* StringIteratorAdvance(std.StringIterator* p, int _Off)
 	{
-		avw((std.StringConstIterator*)p, _Off);
+		StringConstIteratorAdvance((std.StringConstIterator*)p, _Off);
 		std.StringIterator* result = p;
 		return result;
 	}
-	internal unsafe static int avm(std.StringConstIterator* p, std.StringConstIterator* _Right)
+	internal unsafe static int StringConstIteratorDistance(std.StringConstIterator* p, std.StringConstIterator* _Right)
 	{
-		avx(p, _Right);
+		CheckStringIteratorsCompatible(p, _Right);
 		int result = *(int*)((byte*)p + 8) - *(int*)((byte*)_Right + 8);
 		return result;
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool avn(std.UIntVectorConstIterator* p, std.UIntVectorConstIterator* _Right)
+	internal unsafe static bool UIntVectorIteratorsEqual(std.UIntVectorConstIterator* p, std.UIntVectorConstIterator* _Right)
 	{
-		avo(p, _Right);
+		CheckUIntVectorIteratorsCompatible(p, _Right);
 		int num = ((*(int*)((byte*)p + 8) == *(int*)((byte*)_Right + 8)) ? 1 : 0);
 		bool result = num != 0;
 		return result;
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool avp(std.IntVectorConstIterator* p, std.IntVectorConstIterator* _Right)
+	internal unsafe static bool IntVectorIteratorsEqual(std.IntVectorConstIterator* p, std.IntVectorConstIterator* _Right)
 	{
-		avq(p, _Right);
+		CheckIntVectorIteratorsCompatible(p, _Right);
 		int num = ((*(int*)((byte*)p + 8) == *(int*)((byte*)_Right + 8)) ? 1 : 0);
 		bool result = num != 0;
 		return result;
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool avr(std.ApiVectorConstIterator* p, std.ApiVectorConstIterator* _Right)
+	internal unsafe static bool ApiVectorIteratorsEqual(std.ApiVectorConstIterator* p, std.ApiVectorConstIterator* _Right)
 	{
-		avs(p, _Right);
+		CheckApiVectorIteratorsCompatible(p, _Right);
 		int num = ((*(int*)((byte*)p + 8) == *(int*)((byte*)_Right + 8)) ? 1 : 0);
 		bool result = num != 0;
 		return result;
 	}
-	internal unsafe static std.StringIteratorBase* aqj(std.StringIteratorBase* p)
+	internal unsafe static std.StringIteratorBase* ConstructStringIteratorBase(std.StringIteratorBase* p)
 	{
-		all((std._Iterator_base12*)p);
+		SetIteratorBase((std._Iterator_base12*)p);
 		return p;
 	}
-	internal unsafe static std.IntVectorIteratorBase* aqn(std.IntVectorIteratorBase* p)
+	internal unsafe static std.IntVectorIteratorBase* ConstructIntVectorIteratorBase(std.IntVectorIteratorBase* p)
 	{
-		all((std._Iterator_base12*)p);
+		SetIteratorBase((std._Iterator_base12*)p);
 		return p;
 	}
-	internal unsafe static std.ApiVectorIteratorBase* aqp(std.ApiVectorIteratorBase* p)
+	internal unsafe static std.ApiVectorIteratorBase* ConstructApiVectorIteratorBase(std.ApiVectorIteratorBase* p)
 	{
-		all((std._Iterator_base12*)p);
+		SetIteratorBase((std._Iterator_base12*)p);
 		return p;
 	}
-	internal unsafe static uint avt(std.CharAllocator* p)
+	internal unsafe static uint CharAllocatorMaxSize(std.CharAllocator* p)
 	{
 		uint num = uint.MaxValue;
 		uint num2 = ((0 < num) ? num : 1u);
 		uint result = num2;
 		return result;
 	}
-	internal unsafe static char* avu(std.WideCharAllocator* p, uint _Count)
+	internal unsafe static char* WideCharAllocatorAllocate(std.WideCharAllocator* p, uint _Count)
 	{
-		char* result = axp(_Count, null);
+		char* result = NewWideChars(_Count, null);
 		return result;
 	}
-	internal unsafe static uint avv(std.WideCharAllocator* p)
+	internal unsafe static uint WideCharAllocatorMaxSize(std.WideCharAllocator* p)
 	{
 		uint num = 2147483647u;
 		uint num2 = ((0 < num) ? num : 1u);
 		uint result = num2;
 		return result;
 	}
-	internal unsafe static std.CharAllocator* awa(std.CharAllocator* _Arg)
+	internal unsafe static std.CharAllocator* ForwardCharAllocator(std.CharAllocator* _Arg)
 	{
 		std.CharAllocator* result = _Arg;
 		return result;
 	}
-	internal unsafe static std.String* awb(std.String* _Arg)
+	internal unsafe static std.String* ForwardString(std.String* _Arg)
 	{
 		std.String* result = _Arg;
 		return result;
 	}
-	internal unsafe static uint* awe(uint* _Val)
+	internal unsafe static uint* AddressOfUInt(uint* _Val)
 	{
 		uint* result = _Val;
 		return result;
 	}
-	internal unsafe static uint* awf(uint* _Arg)
+	internal unsafe static uint* ForwardUInt(uint* _Arg)
 	{
 		uint* result = _Arg;
 		return result;
 	}
-	internal unsafe static void awg(std.UIntAllocator* _Alval, uint* _Pdest, uint* _Src)
+	internal unsafe static void ConstructUInt(std.UIntAllocator* _Alval, uint* _Pdest, uint* _Src)
 	{
-		axq(_Alval, _Pdest, awf(_Src));
+		AllocatorConstructUInt(_Alval, _Pdest, ForwardUInt(_Src));
 	}
-	internal unsafe static uint* awh(uint* _Val)
-	{
-		uint* result = _Val;
-		return result;
-	}
-	internal unsafe static void awi(std.UIntAllocator* _Alval, uint* _Pdest, uint* _Src)
-	{
-		axq(_Alval, _Pdest, axw(_Src));
-	}
-	internal unsafe static void awj(std.UIntAllocator* _Alval, uint* _Pdest, uint* _Src)
-	{
-		axq(_Alval, _Pdest, axy(_Src));
-	}
-	internal unsafe static int* awk(int* _Val)
+	internal unsafe static int* AddressOfInt(int* _Val)
 	{
 		int* result = _Val;
 		return result;
 	}
-	internal unsafe static int* awl(int* _Arg)
+	internal unsafe static int* ForwardInt(int* _Arg)
 	{
 		int* result = _Arg;
 		return result;
 	}
-	internal unsafe static void awm(std.IntAllocator* _Alval, int* _Pdest, int* _Src)
+	internal unsafe static void ConstructInt(std.IntAllocator* _Alval, int* _Pdest, int* _Src)
 	{
-		axr(_Alval, _Pdest, awl(_Src));
+		AllocatorConstructInt(_Alval, _Pdest, ForwardInt(_Src));
 	}
-	internal unsafe static int* awn(int* _Val)
-	{
-		int* result = _Val;
-		return result;
-	}
-	internal unsafe static void awo(std.IntAllocator* _Alval, int* _Pdest, int* _Src)
-	{
-		axr(_Alval, _Pdest, axz(_Src));
-	}
-	internal unsafe static void awp(std.IntAllocator* _Alval, int* _Pdest, int* _Src)
-	{
-		axr(_Alval, _Pdest, ayb(_Src));
-	}
-	internal unsafe static RtAudio.Api* awq(RtAudio.Api* _Val)
+	internal unsafe static RtAudio.Api* AddressOfApi(RtAudio.Api* _Val)
 	{
 		RtAudio.Api* result = _Val;
 		return result;
 	}
-	internal unsafe static RtAudio.Api* awr(RtAudio.Api* _Arg)
+	internal unsafe static RtAudio.Api* ForwardApi(RtAudio.Api* _Arg)
 	{
 		RtAudio.Api* result = _Arg;
 		return result;
 	}
-	internal unsafe static void aws(std.ApiAllocator* _Alval, RtAudio.Api* _Pdest, RtAudio.Api* _Src)
+	internal unsafe static void ConstructApi(std.ApiAllocator* _Alval, RtAudio.Api* _Pdest, RtAudio.Api* _Src)
 	{
-		axs(_Alval, _Pdest, awr(_Src));
+		AllocatorConstructApi(_Alval, _Pdest, ForwardApi(_Src));
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool awt(std.CharAllocator* _Left, std.CharAllocator* _Right)
+	internal unsafe static bool CharAllocatorsDiffer(std.CharAllocator* _Left, std.CharAllocator* _Right)
 	{
-		int num = (!ayc(_Left, _Right) ? 1 : 0);
+		int num = (!CharAllocatorsEqual(_Left, _Right) ? 1 : 0);
 		bool result = num != 0;
 		return result;
 	}
-	internal unsafe static std.ProxyAllocator* awu(std.ProxyAllocator* p, std.CharAllocator* s)
+	internal unsafe static std.ProxyAllocator* WrapCharAllocator(std.ProxyAllocator* p, std.CharAllocator* s)
 	{
 		return p;
 	}
-	internal unsafe static void awv(std.ProxyAllocator* _Alval, std._Container_proxy* _Pdest, std._Container_proxy* _Src)
+	internal unsafe static void ConstructProxy(std.ProxyAllocator* _Alval, std._Container_proxy* _Pdest, std._Container_proxy* _Src)
 	{
-		axt(_Alval, _Pdest, ayd(_Src));
+		AllocatorConstructProxy(_Alval, _Pdest, ForwardProxy(_Src));
 	}
-	internal unsafe static void aww(std.ProxyAllocator* _Alval, std._Container_proxy* _Pdest)
+	internal unsafe static void DestroyProxy(std.ProxyAllocator* _Alval, std._Container_proxy* _Pdest)
 	{
-		axu(_Alval, _Pdest);
+		AllocatorDestroyProxy(_Alval, _Pdest);
 	}
-	internal unsafe static std.ProxyAllocator* awy(std.ProxyAllocator* p, std.WideCharAllocator* s)
+	internal unsafe static std.ProxyAllocator* WrapWideCharAllocator(std.ProxyAllocator* p, std.WideCharAllocator* s)
 	{
 		return p;
 	}
-	internal unsafe static uint* awz(uint* _First, uint* _Last, uint* _Dest)
+	internal unsafe static uint* MoveUInts(uint* _First, uint* _Last, uint* _Dest)
 	{
-		uint* result = awz(_First, _Last, _Dest, aye(_First, _Dest));
+		uint* result = MoveUInts(_First, _Last, _Dest, UIntPointerCategory(_First, _Dest));
 		return result;
 	}
-	internal unsafe static std.ProxyAllocator* axa(std.ProxyAllocator* p, std.UIntAllocator* s)
+	internal unsafe static std.ProxyAllocator* WrapUIntAllocator(std.ProxyAllocator* p, std.UIntAllocator* s)
 	{
 		return p;
 	}
-	internal unsafe static int* axb(int* _First, int* _Last, int* _Dest)
+	internal unsafe static int* MoveInts(int* _First, int* _Last, int* _Dest)
 	{
-		int* result = axb(_First, _Last, _Dest, ayf(_First, _Dest));
+		int* result = MoveInts(_First, _Last, _Dest, IntPointerCategory(_First, _Dest));
 		return result;
 	}
-	internal unsafe static std.ProxyAllocator* axc(std.ProxyAllocator* p, std.IntAllocator* s)
+	internal unsafe static std.ProxyAllocator* WrapIntAllocator(std.ProxyAllocator* p, std.IntAllocator* s)
 	{
 		return p;
 	}
-	internal unsafe static RtAudio.Api* axd(RtAudio.Api* _First, RtAudio.Api* _Last, RtAudio.Api* _Dest)
+	internal unsafe static RtAudio.Api* MoveApis(RtAudio.Api* _First, RtAudio.Api* _Last, RtAudio.Api* _Dest)
 	{
-		RtAudio.Api* result = axd(_First, _Last, _Dest, ayg(_First, _Dest));
+		RtAudio.Api* result = MoveApis(_First, _Last, _Dest, ApiPointerCategory(_First, _Dest));
 		return result;
 	}
-	internal unsafe static std.ProxyAllocator* axe(std.ProxyAllocator* p, std.ApiAllocator* s)
+	internal unsafe static std.ProxyAllocator* WrapApiAllocator(std.ProxyAllocator* p, std.ApiAllocator* s)
 	{
 		return p;
 	}
-	internal unsafe static uint* axf(std.UIntVector* p, uint* _First, uint* _Last, uint* _Ptr)
+	internal unsafe static uint* UninitializedMoveUInts(std.UIntVector* p, uint* _First, uint* _Last, uint* _Ptr)
 	{
-		uint* result = ayh(_First, _Last, _Ptr, (std.UIntAllocator*)((byte*)p + 16));
+		uint* result = UninitializedMoveUInts(_First, _Last, _Ptr, (std.UIntAllocator*)((byte*)p + 16));
 		return result;
 	}
-	internal unsafe static void axg(uint* _First, uint* _Last, std.UIntAllocator* _Al)
+	internal unsafe static void DestroyUIntElements(uint* _First, uint* _Last, std.UIntAllocator* _Al)
 	{
-		axg(_First, _Last, _Al, aye(_First, _Last));
+		DestroyUIntElements(_First, _Last, _Al, UIntPointerCategory(_First, _Last));
 	}
-	internal unsafe static int* axi(std.IntVector* p, int* _First, int* _Last, int* _Ptr)
+	internal unsafe static int* UninitializedMoveInts(std.IntVector* p, int* _First, int* _Last, int* _Ptr)
 	{
-		int* result = ayi(_First, _Last, _Ptr, (std.IntAllocator*)((byte*)p + 16));
+		int* result = UninitializedMoveInts(_First, _Last, _Ptr, (std.IntAllocator*)((byte*)p + 16));
 		return result;
 	}
-	internal unsafe static void axj(int* _First, int* _Last, std.IntAllocator* _Al)
+	internal unsafe static void DestroyIntElements(int* _First, int* _Last, std.IntAllocator* _Al)
 	{
-		axj(_First, _Last, _Al, ayf(_First, _Last));
+		DestroyIntElements(_First, _Last, _Al, IntPointerCategory(_First, _Last));
 	}
-	internal unsafe static RtAudio.Api* axk(std.ApiVector* p, RtAudio.Api* _First, RtAudio.Api* _Last, RtAudio.Api* _Ptr)
+	internal unsafe static RtAudio.Api* UninitializedMoveApis(std.ApiVector* p, RtAudio.Api* _First, RtAudio.Api* _Last, RtAudio.Api* _Ptr)
 	{
-		RtAudio.Api* result = ayj(_First, _Last, _Ptr, (std.ApiAllocator*)((byte*)p + 16));
+		RtAudio.Api* result = UninitializedMoveApis(_First, _Last, _Ptr, (std.ApiAllocator*)((byte*)p + 16));
 		return result;
 	}
-	internal unsafe static void axl(RtAudio.Api* _First, RtAudio.Api* _Last, std.ApiAllocator* _Al)
+	internal unsafe static void DestroyApiElements(RtAudio.Api* _First, RtAudio.Api* _Last, std.ApiAllocator* _Al)
 	{
-		axl(_First, _Last, _Al, ayg(_First, _Last));
+		DestroyApiElements(_First, _Last, _Al, ApiPointerCategory(_First, _Last));
 	}
-	internal unsafe static void axq(std.UIntAllocator* p, uint* _Ptr, uint* _Val)
+	internal unsafe static void AllocatorConstructUInt(std.UIntAllocator* p, uint* _Ptr, uint* _Val)
 	{
-		ayk(_Ptr, _Val);
+		ConstructUIntObject(_Ptr, _Val);
 	}
-	internal unsafe static void axr(std.IntAllocator* p, int* _Ptr, int* _Val)
+	internal unsafe static void AllocatorConstructInt(std.IntAllocator* p, int* _Ptr, int* _Val)
 	{
-		ayl(_Ptr, _Val);
+		ConstructIntObject(_Ptr, _Val);
 	}
-	internal unsafe static void axu(std.ProxyAllocator* p, std._Container_proxy* _Ptr)
+	internal unsafe static void AllocatorDestroyProxy(std.ProxyAllocator* p, std._Container_proxy* _Ptr)
 	{
-		aym(_Ptr);
-	}
-	internal unsafe static uint* axw(uint* _Arg)
-	{
-		uint* result = _Arg;
-		return result;
-	}
-	internal unsafe static uint* axy(uint* _Arg)
-	{
-		uint* result = _Arg;
-		return result;
-	}
-	internal unsafe static int* axz(int* _Arg)
-	{
-		int* result = _Arg;
-		return result;
-	}
-	internal unsafe static int* ayb(int* _Arg)
-	{
-		int* result = _Arg;
-		return result;
+		DestroyProxyObject(_Ptr);
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool ayc(std.CharAllocator* p, std.CharAllocator* s)
+	internal unsafe static bool CharAllocatorsEqual(std.CharAllocator* p, std.CharAllocator* s)
 	{
 		return true;
 	}
-	internal unsafe static std._Container_proxy* ayd(std._Container_proxy* _Arg)
+	internal unsafe static std._Container_proxy* ForwardProxy(std._Container_proxy* _Arg)
 	{
 		std._Container_proxy* result = _Arg;
 		return result;
 	}
-	internal unsafe static std._Scalar_ptr_iterator_tag aye(uint* p, uint* s)
+	internal unsafe static std._Scalar_ptr_iterator_tag UIntPointerCategory(uint* p, uint* s)
 	{
 		std._Scalar_ptr_iterator_tag result = default(std._Scalar_ptr_iterator_tag);
 		return result;
 	}
-	internal unsafe static uint* awz(uint* _First, uint* _Last, uint* _Dest, std._Scalar_ptr_iterator_tag __unnamed003)
+	internal unsafe static uint* MoveUInts(uint* _First, uint* _Last, uint* _Dest, std._Scalar_ptr_iterator_tag __unnamed003)
 	{
 		int count = (int)(((nint)_Last - (nint)_First) >> 2);
 		memmove(_Dest, _First, (uint)(count * 4));
 		uint* result = (uint*)((byte*)_Dest + count * 4);
 		return result;
 	}
-	internal unsafe static std._Scalar_ptr_iterator_tag ayf(int* p, int* s)
+	internal unsafe static std._Scalar_ptr_iterator_tag IntPointerCategory(int* p, int* s)
 	{
 		std._Scalar_ptr_iterator_tag result = default(std._Scalar_ptr_iterator_tag);
 		return result;
 	}
-	internal unsafe static int* axb(int* _First, int* _Last, int* _Dest, std._Scalar_ptr_iterator_tag __unnamed003)
+	internal unsafe static int* MoveInts(int* _First, int* _Last, int* _Dest, std._Scalar_ptr_iterator_tag __unnamed003)
 	{
 		int count = (int)(((nint)_Last - (nint)_First) >> 2);
 		memmove(_Dest, _First, (uint)(count * 4));
 		int* result = (int*)((byte*)_Dest + count * 4);
 		return result;
 	}
-	internal unsafe static std._Scalar_ptr_iterator_tag ayg(RtAudio.Api* p, RtAudio.Api* s)
+	internal unsafe static std._Scalar_ptr_iterator_tag ApiPointerCategory(RtAudio.Api* p, RtAudio.Api* s)
 	{
 		std._Scalar_ptr_iterator_tag result = default(std._Scalar_ptr_iterator_tag);
 		return result;
 	}
-	internal unsafe static RtAudio.Api* axd(RtAudio.Api* _First, RtAudio.Api* _Last, RtAudio.Api* _Dest, std._Scalar_ptr_iterator_tag __unnamed003)
+	internal unsafe static RtAudio.Api* MoveApis(RtAudio.Api* _First, RtAudio.Api* _Last, RtAudio.Api* _Dest, std._Scalar_ptr_iterator_tag __unnamed003)
 	{
 		int count = (int)(((nint)_Last - (nint)_First) >> 2);
 		memmove(_Dest, _First, (uint)(count * 4));
 		RtAudio.Api* result = (RtAudio.Api*)((byte*)_Dest + count * 4);
 		return result;
 	}
-	internal unsafe static uint* ayh(uint* _First, uint* _Last, uint* _Dest, std.UIntAllocator* _Al)
+	internal unsafe static uint* UninitializedMoveUInts(uint* _First, uint* _Last, uint* _Dest, std.UIntAllocator* _Al)
 	{
-		uint* result = ayq(_First, _Last, _Dest, _Al, ayp(_First), aye(_First, _Dest));
+		uint* result = UninitializedMoveUInts(_First, _Last, _Dest, _Al, UIntValueType(_First), UIntPointerCategory(_First, _Dest));
 		return result;
 	}
-	internal unsafe static void axg(uint* _First, uint* _Last, std.UIntAllocator* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
+	internal unsafe static void DestroyUIntElements(uint* _First, uint* _Last, std.UIntAllocator* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
 	{
 	}
-	internal unsafe static int* ayi(int* _First, int* _Last, int* _Dest, std.IntAllocator* _Al)
+	internal unsafe static int* UninitializedMoveInts(int* _First, int* _Last, int* _Dest, std.IntAllocator* _Al)
 	{
-		int* result = ays(_First, _Last, _Dest, _Al, ayr(_First), ayf(_First, _Dest));
+		int* result = UninitializedMoveInts(_First, _Last, _Dest, _Al, IntValueType(_First), IntPointerCategory(_First, _Dest));
 		return result;
 	}
-	internal unsafe static void axj(int* _First, int* _Last, std.IntAllocator* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
+	internal unsafe static void DestroyIntElements(int* _First, int* _Last, std.IntAllocator* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
 	{
 	}
-	internal unsafe static RtAudio.Api* ayj(RtAudio.Api* _First, RtAudio.Api* _Last, RtAudio.Api* _Dest, std.ApiAllocator* _Al)
+	internal unsafe static RtAudio.Api* UninitializedMoveApis(RtAudio.Api* _First, RtAudio.Api* _Last, RtAudio.Api* _Dest, std.ApiAllocator* _Al)
 	{
-		RtAudio.Api* result = ayu(_First, _Last, _Dest, _Al, ayt(_First), ayg(_First, _Dest));
+		RtAudio.Api* result = UninitializedMoveApis(_First, _Last, _Dest, _Al, ApiValueType(_First), ApiPointerCategory(_First, _Dest));
 		return result;
 	}
-	internal unsafe static void axl(RtAudio.Api* _First, RtAudio.Api* _Last, std.ApiAllocator* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
+	internal unsafe static void DestroyApiElements(RtAudio.Api* _First, RtAudio.Api* _Last, std.ApiAllocator* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
 	{
 	}
-	internal unsafe static void aym(std._Container_proxy* _Ptr)
+	internal unsafe static void DestroyProxyObject(std._Container_proxy* _Ptr)
 	{
 	}
-	internal unsafe static std._Nonscalar_ptr_iterator_tag ayn(std.UIntVectorConstIterator* p, uint** s)
+	internal unsafe static std._Nonscalar_ptr_iterator_tag UIntIteratorPointerCategory(std.UIntVectorConstIterator* p, uint** s)
 	{
 		std._Nonscalar_ptr_iterator_tag result = default(std._Nonscalar_ptr_iterator_tag);
 		return result;
 	}
-	internal unsafe static uint* ayp(uint* p)
+	internal unsafe static uint* UIntValueType(uint* p)
 	{
 		uint* result = null;
 		return result;
 	}
-	internal unsafe static int* ayr(int* p)
+	internal unsafe static int* IntValueType(int* p)
 	{
 		int* result = null;
 		return result;
 	}
-	internal unsafe static RtAudio.Api* ayt(RtAudio.Api* p)
+	internal unsafe static RtAudio.Api* ApiValueType(RtAudio.Api* p)
 	{
 		RtAudio.Api* result = null;
 		return result;
 	}
-	internal unsafe static void ayz(std.UIntAllocator* _Alval, uint* _Pdest)
+	internal unsafe static void DestroyUInt(std.UIntAllocator* _Alval, uint* _Pdest)
 	{
-		azf(_Alval, _Pdest);
+		AllocatorDestroyUInt(_Alval, _Pdest);
 	}
-	internal unsafe static void azf(std.UIntAllocator* p, uint* _Ptr)
+	internal unsafe static void AllocatorDestroyUInt(std.UIntAllocator* p, uint* _Ptr)
 	{
-		azo(_Ptr);
+		DestroyUIntObject(_Ptr);
 	}
-	internal unsafe static void azo(uint* _Ptr)
+	internal unsafe static void DestroyUIntObject(uint* _Ptr)
 	{
 	}
 	internal unsafe static void azp(std.UIntVectorConstIterator* p, char* s, uint t)
 	{
 	}
-	internal unsafe static sbyte* azs(osc.Exception* p)
+	internal unsafe static sbyte* ExceptionWhat(osc.Exception* p)
 	{
 		sbyte* result = *(sbyte**)((byte*)p + 12);
 		return result;
 	}
-	internal unsafe static void azw(osc.MalformedMessageException* p)
+	internal unsafe static void DestroyMalformedMessageException(osc.MalformedMessageException* p)
 	{
-		azr((osc.Exception*)p);
+		DestroyException((osc.Exception*)p);
 	}
-	internal unsafe static void azz(osc.MalformedBundleException* p)
+	internal unsafe static void DestroyMalformedBundleException(osc.MalformedBundleException* p)
 	{
-		azr((osc.Exception*)p);
+		DestroyException((osc.Exception*)p);
 	}
-	internal unsafe static void bac(osc.WrongArgumentTypeException* p)
+	internal unsafe static void DestroyWrongArgumentTypeException(osc.WrongArgumentTypeException* p)
 	{
-		azr((osc.Exception*)p);
+		DestroyException((osc.Exception*)p);
 	}
-	internal unsafe static void baf(osc.MissingArgumentException* p)
+	internal unsafe static void DestroyMissingArgumentException(osc.MissingArgumentException* p)
 	{
-		azr((osc.Exception*)p);
+		DestroyException((osc.Exception*)p);
 	}
-	internal unsafe static void bah(osc.ExcessArgumentException* p)
+	internal unsafe static void DestroyExcessArgumentException(osc.ExcessArgumentException* p)
 	{
-		azr((osc.Exception*)p);
+		DestroyException((osc.Exception*)p);
 	}
-	internal unsafe static int bai(osc.ReceivedPacket* p)
+	internal unsafe static int PacketSize(osc.ReceivedPacket* p)
 	{
 		int result = *(int*)((byte*)p + 4);
 		return result;
 	}
-	internal unsafe static sbyte* baj(osc.ReceivedPacket* p)
+	internal unsafe static sbyte* PacketContents(osc.ReceivedPacket* p)
 	{
 		sbyte* result = *(sbyte**)p;
 		return result;
 	}
-	internal unsafe static sbyte* bak(osc.ReceivedBundleElement* p)
+	internal unsafe static sbyte* BundleElementContents(osc.ReceivedBundleElement* p)
 	{
 		sbyte* result = *(sbyte**)p + 4;
 		return result;
 	}
-	internal unsafe static sbyte* bam(sbyte* p)
+	internal unsafe static sbyte* PaddedStringEnd(sbyte* p)
 	{
 		sbyte* result;
 		if (*p == 0)
@@ -642,7 +596,7 @@ partial class Module1
 		}
 		return result;
 	}
-	internal unsafe static sbyte* bam(sbyte* p, sbyte* end)
+	internal unsafe static sbyte* PaddedStringEnd(sbyte* p, sbyte* end)
 	{
 		sbyte* result;
 		if (p >= end)
@@ -665,141 +619,141 @@ partial class Module1
 		}
 		return result;
 	}
-	internal static uint ban(uint x)
+	internal static uint RoundUpToMultipleOf4(uint x)
 	{
 		uint result = ((x % 4 == 0) ? x : (x + (4 - x % 4)));
 		return result;
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool bas(osc.ReceivedPacket* p)
+	internal unsafe static bool PacketIsBundle(osc.ReceivedPacket* p)
 	{
-		int num = ((bai(p) > 0 && *baj(p) == 35) ? 1 : 0);
+		int num = ((PacketSize(p) > 0 && *PacketContents(p) == 35) ? 1 : 0);
 		bool result = num != 0;
 		return result;
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool bat(osc.ReceivedBundleElement* p)
+	internal unsafe static bool BundleElementIsBundle(osc.ReceivedBundleElement* p)
 	{
-		int num = ((bau(p) > 0 && *bak(p) == 35) ? 1 : 0);
+		int num = ((BundleElementSize(p) > 0 && *BundleElementContents(p) == 35) ? 1 : 0);
 		bool result = num != 0;
 		return result;
 	}
-	internal unsafe static int bau(osc.ReceivedBundleElement* p)
+	internal unsafe static int BundleElementSize(osc.ReceivedBundleElement* p)
 	{
-		int result = (int)bap(*(sbyte**)p);
+		int result = (int)ReadUInt32(*(sbyte**)p);
 		return result;
 	}
-	internal unsafe static sbyte bbc(osc.ReceivedMessageArgument* p)
+	internal unsafe static sbyte ArgumentAsChar(osc.ReceivedMessageArgument* p)
 	{
-		sbyte result = (sbyte)bao(*(sbyte**)((byte*)p + 4));
+		sbyte result = (sbyte)ReadInt32(*(sbyte**)((byte*)p + 4));
 		return result;
 	}
-	internal unsafe static uint bbe(osc.ReceivedMessageArgument* p)
+	internal unsafe static uint ArgumentAsRgbaColor(osc.ReceivedMessageArgument* p)
 	{
-		uint result = bap(*(sbyte**)((byte*)p + 4));
+		uint result = ReadUInt32(*(sbyte**)((byte*)p + 4));
 		return result;
 	}
-	internal unsafe static uint bbg(osc.ReceivedMessageArgument* p)
+	internal unsafe static uint ArgumentAsMidiMessage(osc.ReceivedMessageArgument* p)
 	{
-		uint result = bap(*(sbyte**)((byte*)p + 4));
+		uint result = ReadUInt32(*(sbyte**)((byte*)p + 4));
 		return result;
 	}
-	internal unsafe static long bbi(osc.ReceivedMessageArgument* p)
+	internal unsafe static long ArgumentAsInt64(osc.ReceivedMessageArgument* p)
 	{
-		long result = baq(*(sbyte**)((byte*)p + 4));
+		long result = ReadInt64(*(sbyte**)((byte*)p + 4));
 		return result;
 	}
-	internal unsafe static ulong bbk(osc.ReceivedMessageArgument* p)
+	internal unsafe static ulong ArgumentAsTimeTag(osc.ReceivedMessageArgument* p)
 	{
-		ulong result = bar(*(sbyte**)((byte*)p + 4));
+		ulong result = ReadUInt64(*(sbyte**)((byte*)p + 4));
 		return result;
 	}
-	internal unsafe static void bbq(osc.ReceivedMessageArgument* p, void** data, uint* size)
+	internal unsafe static void ArgumentAsBlob(osc.ReceivedMessageArgument* p, void** data, uint* size)
 	{
-		*(int*)size = (int)bap(*(sbyte**)((byte*)p + 4));
+		*(int*)size = (int)ReadUInt32(*(sbyte**)((byte*)p + 4));
 		*(int*)data = *(int*)((byte*)p + 4) + 4;
 	}
-	internal unsafe static osc.ReceivedMessage* bbs(osc.ReceivedMessage* p, osc.ReceivedPacket* packet)
+	internal unsafe static osc.ReceivedMessage* ConstructReceivedMessage(osc.ReceivedMessage* p, osc.ReceivedPacket* packet)
 	{
-		*(sbyte**)p = baj(packet);
-		bbv(p, baj(packet), (uint)bai(packet));
+		*(sbyte**)p = PacketContents(packet);
+		ValidateMessage(p, PacketContents(packet), (uint)PacketSize(packet));
 		return p;
 	}
-	internal unsafe static osc.ReceivedMessage* bbs(osc.ReceivedMessage* p, osc.ReceivedBundleElement* bundleElement)
+	internal unsafe static osc.ReceivedMessage* ConstructReceivedMessage(osc.ReceivedMessage* p, osc.ReceivedBundleElement* bundleElement)
 	{
-		*(sbyte**)p = bak(bundleElement);
-		bbv(p, bak(bundleElement), (uint)bau(bundleElement));
+		*(sbyte**)p = BundleElementContents(bundleElement);
+		ValidateMessage(p, BundleElementContents(bundleElement), (uint)BundleElementSize(bundleElement));
 		return p;
 	}
-	internal unsafe static uint bbu(osc.ReceivedMessage* p)
+	internal unsafe static uint AddressPatternAsUInt32(osc.ReceivedMessage* p)
 	{
-		uint result = bap(*(sbyte**)p);
+		uint result = ReadUInt32(*(sbyte**)p);
 		return result;
 	}
-	internal unsafe static osc.ReceivedBundle* bbw(osc.ReceivedBundle* p, osc.ReceivedPacket* packet)
+	internal unsafe static osc.ReceivedBundle* ConstructReceivedBundle(osc.ReceivedBundle* p, osc.ReceivedPacket* packet)
 	{
 		*(int*)((byte*)p + 8) = 0;
-		bbx(p, baj(packet), (uint)bai(packet));
+		ValidateBundle(p, PacketContents(packet), (uint)PacketSize(packet));
 		return p;
 	}
-	internal unsafe static osc.ReceivedBundle* bbw(osc.ReceivedBundle* p, osc.ReceivedBundleElement* bundleElement)
+	internal unsafe static osc.ReceivedBundle* ConstructReceivedBundle(osc.ReceivedBundle* p, osc.ReceivedBundleElement* bundleElement)
 	{
 		*(int*)((byte*)p + 8) = 0;
-		bbx(p, bak(bundleElement), (uint)bau(bundleElement));
+		ValidateBundle(p, BundleElementContents(bundleElement), (uint)BundleElementSize(bundleElement));
 		return p;
 	}
-	internal unsafe static ulong bby(osc.ReceivedBundle* p)
+	internal unsafe static ulong BundleTimeTag(osc.ReceivedBundle* p)
 	{
-		ulong result = bar(*(sbyte**)p);
+		ulong result = ReadUInt64(*(sbyte**)p);
 		return result;
 	}
-	internal unsafe static IpEndpointName* bbz(IpEndpointName* p)
+	internal unsafe static IpEndpointName* ConstructIpEndpointName(IpEndpointName* p)
 	{
 		*(int*)p = -1;
 		*(int*)((byte*)p + 4) = -1;
 		return p;
 	}
-	internal unsafe static IpEndpointName* bbz(IpEndpointName* p, uint ipAddress_, int port_)
+	internal unsafe static IpEndpointName* ConstructIpEndpointName(IpEndpointName* p, uint ipAddress_, int port_)
 	{
 		*(int*)p = (int)ipAddress_;
 		*(int*)((byte*)p + 4) = port_;
 		return p;
 	}
-	internal unsafe static void bca(sockaddr_in* sockAddr, IpEndpointName* endpoint)
+	internal unsafe static void SockAddrFromEndpoint(sockaddr_in* sockAddr, IpEndpointName* endpoint)
 	{
 		memset(sockAddr, 0, 16u);
 		*(short*)sockAddr = 2;
 		*(uint*)((byte*)sockAddr + 4) = ((*(int*)endpoint == -1) ? 0u : htonl((uint)(*(int*)endpoint)));
 		*(short*)((byte*)sockAddr + 2) = (short)((*(int*)((byte*)endpoint + 4) == -1) ? 0 : htons((ushort)(*(int*)((byte*)endpoint + 4))));
 	}
-	internal unsafe static IpEndpointName* bcb(IpEndpointName* p, sockaddr_in* sockAddr)
+	internal unsafe static IpEndpointName* EndpointFromSockAddr(IpEndpointName* p, sockaddr_in* sockAddr)
 	{
 		uint ipAddress_ = ((*(int*)((byte*)sockAddr + 4) == 0) ? uint.MaxValue : ntohl((uint)(*(int*)((byte*)sockAddr + 4))));
 		int port_ = ((*(ushort*)((byte*)sockAddr + 2) != 0) ? ntohs(*(ushort*)((byte*)sockAddr + 2)) : (-1));
-		bbz(p, ipAddress_, port_);
+		ConstructIpEndpointName(p, ipAddress_, port_);
 		IpEndpointName* result = p;
 		return result;
 	}
-	internal unsafe static void bch(UdpSocket.Implementation* p, IpEndpointName* remoteEndpoint, sbyte* data, int size)
+	internal unsafe static void SendTo(UdpSocket.Implementation* p, IpEndpointName* remoteEndpoint, sbyte* data, int size)
 	{
 		*(uint*)((byte*)p + 28) = htonl((uint)(*(int*)remoteEndpoint));
 		*(ushort*)((byte*)p + 26) = htons((ushort)(*(int*)((byte*)remoteEndpoint + 4)));
 		sendto(*(uint*)((byte*)p + 4), data, size, 0, (sockaddr*)((byte*)p + 24), 16);
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool bcj(UdpSocket.Implementation* p)
+	internal unsafe static bool IsBound(UdpSocket.Implementation* p)
 	{
 		bool result = *(byte*)((byte*)p + 1) != 0;
 		return result;
 	}
-	internal unsafe static uint* bcl(UdpSocket.Implementation* p)
+	internal unsafe static uint* SocketHandle(UdpSocket.Implementation* p)
 	{
 		uint* result = (uint*)((byte*)p + 4);
 		return result;
 	}
-	internal unsafe static void* bcp(UdpSocket.Implementation* p, uint s)
+	internal unsafe static void* DeleteImplementation(UdpSocket.Implementation* p, uint s)
 	{
-		bcd(p);
+		DestroyUdpSocket(p);
 		if ((s & 1) != 0)
 		{
 			delete(p);
@@ -807,40 +761,40 @@ partial class Module1
 		void* result = p;
 		return result;
 	}
-	internal unsafe static IpEndpointName* bcq(UdpSocket* p, IpEndpointName* s, IpEndpointName* remoteEndpoint)
+	internal unsafe static IpEndpointName* LocalEndpointFor(UdpSocket* p, IpEndpointName* s, IpEndpointName* remoteEndpoint)
 	{
-		bce(*(UdpSocket.Implementation**)((byte*)p + 4), s, remoteEndpoint);
+		LocalEndpointFor(*(UdpSocket.Implementation**)((byte*)p + 4), s, remoteEndpoint);
 		IpEndpointName* result = s;
 		return result;
 	}
-	internal unsafe static void bcr(UdpSocket* p, IpEndpointName* remoteEndpoint)
+	internal unsafe static void Connect(UdpSocket* p, IpEndpointName* remoteEndpoint)
 	{
-		bcf(*(UdpSocket.Implementation**)((byte*)p + 4), remoteEndpoint);
+		Connect(*(UdpSocket.Implementation**)((byte*)p + 4), remoteEndpoint);
 	}
-	internal unsafe static void bcs(UdpSocket* p, sbyte* data, int size)
+	internal unsafe static void Send(UdpSocket* p, sbyte* data, int size)
 	{
-		bcg(*(UdpSocket.Implementation**)((byte*)p + 4), data, size);
+		Send(*(UdpSocket.Implementation**)((byte*)p + 4), data, size);
 	}
-	internal unsafe static void bct(UdpSocket* p, IpEndpointName* remoteEndpoint, sbyte* data, int size)
+	internal unsafe static void SendTo(UdpSocket* p, IpEndpointName* remoteEndpoint, sbyte* data, int size)
 	{
-		bch(*(UdpSocket.Implementation**)((byte*)p + 4), remoteEndpoint, data, size);
+		SendTo(*(UdpSocket.Implementation**)((byte*)p + 4), remoteEndpoint, data, size);
 	}
-	internal unsafe static void bcu(UdpSocket* p, IpEndpointName* localEndpoint)
+	internal unsafe static void Bind(UdpSocket* p, IpEndpointName* localEndpoint)
 	{
-		bci(*(UdpSocket.Implementation**)((byte*)p + 4), localEndpoint);
+		Bind(*(UdpSocket.Implementation**)((byte*)p + 4), localEndpoint);
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-	internal unsafe static bool bcv(UdpSocket* p)
+	internal unsafe static bool IsBound(UdpSocket* p)
 	{
-		bool result = bcj(*(UdpSocket.Implementation**)((byte*)p + 4));
+		bool result = IsBound(*(UdpSocket.Implementation**)((byte*)p + 4));
 		return result;
 	}
-	internal unsafe static int bcw(UdpSocket* p, IpEndpointName* remoteEndpoint, sbyte* data, int size)
+	internal unsafe static int ReceiveFrom(UdpSocket* p, IpEndpointName* remoteEndpoint, sbyte* data, int size)
 	{
-		int result = bck(*(UdpSocket.Implementation**)((byte*)p + 4), remoteEndpoint, data, size);
+		int result = ReceiveFrom(*(UdpSocket.Implementation**)((byte*)p + 4), remoteEndpoint, data, size);
 		return result;
 	}
-	internal unsafe static AttachedTimerListener* bcx(AttachedTimerListener* s, int id, int p, TimerListener* tl)
+	internal unsafe static AttachedTimerListener* ConstructAttachedTimerListener(AttachedTimerListener* s, int id, int p, TimerListener* tl)
 	{
 		*(int*)s = id;
 		*(int*)((byte*)s + 4) = p;

@@ -57,26 +57,26 @@ DestroyTimerQueueConstIterator((std.TimerQueueConstIterator*)iterator);
 }
 internal static unsafe std.SocketListenerIterator* AssignSocketIterator(std.SocketListenerIterator* iterator, std.SocketListenerIterator* source)
 {
-bdk((std.SocketListenerConstIterator*)iterator, (std.SocketListenerConstIterator*)source);
+ConstructSocketConstIterator((std.SocketListenerConstIterator*)iterator, (std.SocketListenerConstIterator*)source);
 return iterator;
 }
 internal static unsafe std.SocketListenerIteratorBase* AssignSocketIteratorBase(std.SocketListenerIteratorBase* iterator, std.SocketListenerIteratorBase* source)
 {
-all((std._Iterator_base12*)iterator, (std._Iterator_base12*)source);
+SetIteratorBase((std._Iterator_base12*)iterator, (std._Iterator_base12*)source);
 return iterator;
 }
 internal static unsafe void DestroySocketIteratorBase(std.SocketListenerIteratorBase* iterator)
 {
-aln((std._Iterator_base12*)iterator);
+ReleaseIteratorBase((std._Iterator_base12*)iterator);
 }
 internal static unsafe std.TimerListenerIteratorBase* AssignTimerListenerIteratorBase(std.TimerListenerIteratorBase* iterator, std.TimerListenerIteratorBase* source)
 {
-all((std._Iterator_base12*)iterator, (std._Iterator_base12*)source);
+SetIteratorBase((std._Iterator_base12*)iterator, (std._Iterator_base12*)source);
 return iterator;
 }
 internal static unsafe void DestroyTimerListenerIteratorBase(std.TimerListenerIteratorBase* iterator)
 {
-aln((std._Iterator_base12*)iterator);
+ReleaseIteratorBase((std._Iterator_base12*)iterator);
 }
 internal static unsafe void DestroyTimerQueueConstIterator(std.TimerQueueConstIterator* iterator)
 {
@@ -84,16 +84,16 @@ DestroyTimerQueueIteratorBase((std.TimerQueueIteratorBase*)iterator);
 }
 internal static unsafe std.TimerQueueIterator* AssignTimerQueueIterator(std.TimerQueueIterator* iterator, std.TimerQueueIterator* source)
 {
-bdy((std.TimerQueueConstIterator*)iterator, (std.TimerQueueConstIterator*)source);
+ConstructTimerQueueConstIterator((std.TimerQueueConstIterator*)iterator, (std.TimerQueueConstIterator*)source);
 return iterator;
 }
 internal static unsafe void DestroyTimerQueueIteratorBase(std.TimerQueueIteratorBase* iterator)
 {
-aln((std._Iterator_base12*)iterator);
+ReleaseIteratorBase((std._Iterator_base12*)iterator);
 }
 internal static unsafe std.TimerQueueIteratorBase* AssignTimerQueueIteratorBase(std.TimerQueueIteratorBase* iterator, std.TimerQueueIteratorBase* source)
 {
-all((std._Iterator_base12*)iterator, (std._Iterator_base12*)source);
+SetIteratorBase((std._Iterator_base12*)iterator, (std._Iterator_base12*)source);
 return iterator;
 }
 internal static unsafe void DestroyMultiplexer(SocketReceiveMultiplexer* multiplexer)
@@ -108,7 +108,7 @@ DeleteImplementation(implementation, 1u);
 }
 internal static unsafe void* DeleteImplementation(SocketReceiveMultiplexer.Implementation* implementation, uint flags)
 {
-bdb(implementation);
+DestroyMultiplexer(implementation);
 // Bit 0 of flags selects whether the memory is freed after the teardown call. Either way the
 // original address is returned.
 if ((flags & 1u) != 0u)
@@ -120,11 +120,11 @@ return result;
 }
 internal static unsafe void AttachSocketListener(SocketReceiveMultiplexer* multiplexer, UdpSocket* socket, PacketListener* listener)
 {
-bdc(*(SocketReceiveMultiplexer.Implementation**)multiplexer, socket, listener);
+AttachSocketListener(*(SocketReceiveMultiplexer.Implementation**)multiplexer, socket, listener);
 }
 internal static unsafe void DetachSocketListener(SocketReceiveMultiplexer* multiplexer, UdpSocket* socket, PacketListener* listener)
 {
-bdd(*(SocketReceiveMultiplexer.Implementation**)multiplexer, socket, listener);
+DetachSocketListener(*(SocketReceiveMultiplexer.Implementation**)multiplexer, socket, listener);
 }
 /// <summary>
 /// Two overloads: this one passes no initial delay, and the other takes the first delay separately
@@ -132,27 +132,27 @@ bdd(*(SocketReceiveMultiplexer.Implementation**)multiplexer, socket, listener);
 /// </summary>
 internal static unsafe void AttachPeriodicTimerListener(SocketReceiveMultiplexer* multiplexer, int periodMilliseconds, TimerListener* listener)
 {
-bde(*(SocketReceiveMultiplexer.Implementation**)multiplexer, periodMilliseconds, listener);
+AttachPeriodicTimerListener(*(SocketReceiveMultiplexer.Implementation**)multiplexer, periodMilliseconds, listener);
 }
 internal static unsafe void AttachPeriodicTimerListener(SocketReceiveMultiplexer* multiplexer, int initialDelayMilliseconds, int periodMilliseconds, TimerListener* listener)
 {
-bde(*(SocketReceiveMultiplexer.Implementation**)multiplexer, initialDelayMilliseconds, periodMilliseconds, listener);
+AttachPeriodicTimerListener(*(SocketReceiveMultiplexer.Implementation**)multiplexer, initialDelayMilliseconds, periodMilliseconds, listener);
 }
 internal static unsafe void DetachPeriodicTimerListener(SocketReceiveMultiplexer* multiplexer, TimerListener* listener)
 {
-bdf(*(SocketReceiveMultiplexer.Implementation**)multiplexer, listener);
+DetachPeriodicTimerListener(*(SocketReceiveMultiplexer.Implementation**)multiplexer, listener);
 }
 internal static unsafe void Run(SocketReceiveMultiplexer* multiplexer)
 {
-bdg(*(SocketReceiveMultiplexer.Implementation**)multiplexer);
+Run(*(SocketReceiveMultiplexer.Implementation**)multiplexer);
 }
 internal static unsafe void Break(SocketReceiveMultiplexer* multiplexer)
 {
-bdh(*(SocketReceiveMultiplexer.Implementation**)multiplexer);
+Break(*(SocketReceiveMultiplexer.Implementation**)multiplexer);
 }
 internal static unsafe void AsynchronousBreak(SocketReceiveMultiplexer* multiplexer)
 {
-bdi(*(SocketReceiveMultiplexer.Implementation**)multiplexer);
+AsynchronousBreak(*(SocketReceiveMultiplexer.Implementation**)multiplexer);
 }
 internal static unsafe void PushBackSocketListener(std.SocketListenerVector* vector, std.SocketListenerPair* _Val)
 {
@@ -175,7 +175,7 @@ if (*last == *end)
 {
 ReserveSocketListeners(vector, 1u);
 }
-bfz(vector, *last, *last);
+OrphanSocketListenerRange(vector, *last, *last);
 // The new element is built in place at last, and last is advanced only after construction.
 ConstructSocketListener(allocator, *last, ForwardSocketListener(*first + index));
 *last = *last + 1;
@@ -186,7 +186,7 @@ if (*last == *end)
 {
 ReserveSocketListeners(vector, 1u);
 }
-bfz(vector, *last, *last);
+OrphanSocketListenerRange(vector, *last, *last);
 // The source lies outside this vector, so it stays valid across the reserve and is used directly.
 ConstructSocketListener(allocator, *last, ForwardSocketListener(_Val));
 *last = *last + 1;
@@ -213,7 +213,7 @@ if (*last == *end)
 {
 ReserveTimerListeners(vector, 1u);
 }
-bgi(vector, *last, *last);
+OrphanTimerListenerRange(vector, *last, *last);
 ConstructTimerListener(allocator, *last, ForwardTimerListener(*first + index));
 *last = *last + 1;
 }
@@ -223,7 +223,7 @@ if (*last == *end)
 {
 ReserveTimerListeners(vector, 1u);
 }
-bgi(vector, *last, *last);
+OrphanTimerListenerRange(vector, *last, *last);
 ConstructTimerListener(allocator, *last, ForwardTimerListener(_Val));
 *last = *last + 1;
 }
@@ -235,14 +235,14 @@ return element;
 }
 internal static unsafe std.SocketListenerIterator* IncrementSocketIterator(std.SocketListenerIterator* iterator)
 {
-bgn((std.SocketListenerConstIterator*)iterator);
+IncrementSocketConstIterator((std.SocketListenerConstIterator*)iterator);
 std.SocketListenerIterator* result = iterator;
 return result;
 }
 [return: MarshalAs(UnmanagedType.U1)]
 internal static unsafe bool SocketIteratorsEqual(std.SocketListenerConstIterator* iterator, std.SocketListenerConstIterator* _Right)
 {
-bgo(iterator, _Right);
+CheckSocketIteratorsCompatible(iterator, _Right);
 int isEqual;
 // Equality depends only on the element pointer at offset 8. The call above runs on both iterators
 // first.
@@ -274,7 +274,7 @@ return result;
 }
 internal static unsafe AttachedTimerListener* TimerListenerIteratorPointer(std.TimerListenerIterator* iterator)
 {
-AttachedTimerListener* element = bgq((std.TimerListenerConstIterator*)iterator);
+AttachedTimerListener* element = TimerListenerConstIteratorPointer((std.TimerListenerConstIterator*)iterator);
 return element;
 }
 internal static unsafe AttachedTimerListener* DereferenceTimerListenerIterator(std.TimerListenerIterator* iterator)
@@ -284,7 +284,7 @@ return element;
 }
 internal static unsafe std.TimerListenerIterator* IncrementTimerListenerIterator(std.TimerListenerIterator* iterator)
 {
-bgr((std.TimerListenerConstIterator*)iterator);
+IncrementTimerListenerConstIterator((std.TimerListenerConstIterator*)iterator);
 std.TimerListenerIterator* result = iterator;
 return result;
 }
@@ -318,7 +318,7 @@ if (*last == *end)
 {
 ReserveTimerQueue(vector, 1u);
 }
-bhc(vector, *last, *last);
+OrphanTimerQueueRange(vector, *last, *last);
 ConstructTimerQueueEntryAt(allocator, *last, ForwardTimerQueueEntry(*first + index));
 *last = *last + 1;
 }
@@ -328,7 +328,7 @@ if (*last == *end)
 {
 ReserveTimerQueue(vector, 1u);
 }
-bhc(vector, *last, *last);
+OrphanTimerQueueRange(vector, *last, *last);
 ConstructTimerQueueEntryAt(allocator, *last, ForwardTimerQueueEntry(_Val));
 *last = *last + 1;
 }
@@ -356,7 +356,7 @@ return element;
 }
 internal static unsafe std.TimerQueueIterator* IncrementTimerQueueIterator(std.TimerQueueIterator* iterator)
 {
-bhh((std.TimerQueueConstIterator*)iterator);
+IncrementTimerQueueConstIterator((std.TimerQueueConstIterator*)iterator);
 std.TimerQueueIterator* result = iterator;
 return result;
 }
@@ -406,14 +406,14 @@ uint size = SocketListenerCount(vector);
 // size, so this branch is taken.
 if (SocketListenerMaxSize(vector) - _Count < size)
 {
-bhn(vector);
+ThrowSocketListenersTooLong(vector);
 }
 else
 {
 size = size + _Count;
 if (size > SocketListenerCapacity(vector))
 {
-bhj(vector, GrowSocketListenerCapacity(vector, size));
+ReallocateSocketListeners(vector, GrowSocketListenerCapacity(vector, size));
 }
 }
 }
@@ -425,7 +425,7 @@ std.SocketListenerPair** end = (std.SocketListenerPair**)((nint)vector + 12);
 // A null first pointer means storage was never allocated, so only the three pointers are reset.
 if (*first != null)
 {
-bsr((std._Container_base12*)vector);
+OrphanAll((std._Container_base12*)vector);
 // Elements are destroyed before their storage is released. The pointers are cleared afterwards
 // whether or not anything was freed, so tidying twice is harmless.
 DestroySocketListenerRange(vector, *first, *last);
@@ -470,14 +470,14 @@ internal static unsafe void ReserveTimerListeners(std.TimerListenerVector* vecto
 uint size = TimerListenerCount(vector);
 if (TimerListenerMaxSize(vector) - _Count < size)
 {
-bhu(vector);
+ThrowTimerListenersTooLong(vector);
 }
 else
 {
 size = size + _Count;
 if (size > TimerListenerCapacity(vector))
 {
-bhp(vector, GrowTimerListenerCapacity(vector, size));
+ReallocateTimerListeners(vector, GrowTimerListenerCapacity(vector, size));
 }
 }
 }
@@ -488,7 +488,7 @@ AttachedTimerListener** last = (AttachedTimerListener**)((nint)vector + 8);
 AttachedTimerListener** end = (AttachedTimerListener**)((nint)vector + 12);
 if (*first != null)
 {
-bsr((std._Container_base12*)vector);
+OrphanAll((std._Container_base12*)vector);
 DestroyTimerListenerRange(vector, *first, *last);
 DeallocateTimerListeners((std.TimerListenerAllocator*)((nint)vector + 16), *first, (uint)(*end - *first));
 }
@@ -506,23 +506,23 @@ return allocator;
 }
 internal static unsafe std.SocketListenerIterator* ConstructSocketIterator(std.SocketListenerIterator* iterator, std.SocketListenerPair* _Parg, std._Container_base12* _Pvector)
 {
-bdk((std.SocketListenerConstIterator*)iterator, _Parg, _Pvector);
+ConstructSocketConstIterator((std.SocketListenerConstIterator*)iterator, _Parg, _Pvector);
 return iterator;
 }
 internal static unsafe std.SocketListenerPair* SocketIteratorPointer(std.SocketListenerIterator* iterator)
 {
-std.SocketListenerPair* element = bhw((std.SocketListenerConstIterator*)iterator);
+std.SocketListenerPair* element = SocketConstIteratorPointer((std.SocketListenerConstIterator*)iterator);
 return element;
 }
 internal static unsafe std.TimerListenerIterator* ConstructTimerListenerIterator(std.TimerListenerIterator* iterator, AttachedTimerListener* _Parg, std._Container_base12* _Pvector)
 {
-bdn((std.TimerListenerConstIterator*)iterator, _Parg, _Pvector);
+ConstructTimerListenerConstIterator((std.TimerListenerConstIterator*)iterator, _Parg, _Pvector);
 return iterator;
 }
 [return: MarshalAs(UnmanagedType.U1)]
 internal static unsafe bool TimerListenerIteratorsEqual(std.TimerListenerConstIterator* iterator, std.TimerListenerConstIterator* _Right)
 {
-bhx(iterator, _Right);
+CheckTimerListenerIteratorsCompatible(iterator, _Right);
 int isEqual;
 // As with socket iterators, only the element pointer at offset 8 decides equality.
 if (*(void**)((nint)iterator + 8) == *(void**)((nint)_Right + 8))
@@ -548,7 +548,7 @@ void*** last = (void***)((nint)vector + 8);
 void*** end = (void***)((nint)vector + 12);
 if (*first != null)
 {
-bsr((std._Container_base12*)vector);
+OrphanAll((std._Container_base12*)vector);
 DestroyPointerVectorRange(vector, *first, *last);
 DeallocatePointers((std.PointerAllocator*)((nint)vector + 16), *first, (uint)(*end - *first));
 }
@@ -586,14 +586,14 @@ internal static unsafe void ReserveTimerQueue(std.TimerQueue* vector, uint _Coun
 uint size = TimerQueueCount(vector);
 if (TimerQueueMaxSize(vector) - _Count < size)
 {
-bii(vector);
+ThrowTimerQueueTooLong(vector);
 }
 else
 {
 size = size + _Count;
 if (size > TimerQueueCapacity(vector))
 {
-bic(vector, GrowTimerQueueCapacity(vector, size));
+ReallocateTimerQueue(vector, GrowTimerQueueCapacity(vector, size));
 }
 }
 }
@@ -604,7 +604,7 @@ std.TimerQueueEntry** last = (std.TimerQueueEntry**)((nint)vector + 8);
 std.TimerQueueEntry** end = (std.TimerQueueEntry**)((nint)vector + 12);
 if (*first != null)
 {
-bsr((std._Container_base12*)vector);
+OrphanAll((std._Container_base12*)vector);
 DestroyTimerQueueRange(vector, *first, *last);
 DeallocateTimerQueueEntries((std.TimerQueueAllocator*)((nint)vector + 16), *first, (uint)(*end - *first));
 }
@@ -622,18 +622,18 @@ return allocator;
 }
 internal static unsafe std.TimerQueueIterator* ConstructTimerQueueIterator(std.TimerQueueIterator* iterator, std.TimerQueueEntry* _Parg, std._Container_base12* _Pvector)
 {
-bdy((std.TimerQueueConstIterator*)iterator, _Parg, _Pvector);
+ConstructTimerQueueConstIterator((std.TimerQueueConstIterator*)iterator, _Parg, _Pvector);
 return iterator;
 }
 internal static unsafe std.TimerQueueEntry* TimerQueueIteratorPointer(std.TimerQueueIterator* iterator)
 {
-std.TimerQueueEntry* element = bik((std.TimerQueueConstIterator*)iterator);
+std.TimerQueueEntry* element = TimerQueueConstIteratorPointer((std.TimerQueueConstIterator*)iterator);
 return element;
 }
 [return: MarshalAs(UnmanagedType.U1)]
 internal static unsafe bool TimerQueueIteratorsEqual(std.TimerQueueConstIterator* iterator, std.TimerQueueConstIterator* _Right)
 {
-bil(iterator, _Right);
+CheckTimerQueueIteratorsCompatible(iterator, _Right);
 int isEqual;
 // Only the element pointer at offset 8 decides equality.
 if (*(void**)((nint)iterator + 8) == *(void**)((nint)_Right + 8))
@@ -746,7 +746,7 @@ else
 {
 if (PointerVectorMaxSize(vector) < _Capacity)
 {
-bir(vector);
+ThrowPointerVectorTooLong(vector);
 }
 else
 {
@@ -820,22 +820,22 @@ delete((void*)_Ptr);
 }
 internal static unsafe std.SocketListenerIteratorBase* ConstructSocketIteratorBase(std.SocketListenerIteratorBase* iterator)
 {
-all((std._Iterator_base12*)iterator);
+SetIteratorBase((std._Iterator_base12*)iterator);
 return iterator;
 }
 internal static unsafe std.TimerListenerIteratorBase* ConstructTimerListenerIteratorBase(std.TimerListenerIteratorBase* iterator)
 {
-all((std._Iterator_base12*)iterator);
+SetIteratorBase((std._Iterator_base12*)iterator);
 return iterator;
 }
 internal static unsafe std.TimerQueueIteratorBase* ConstructTimerQueueIteratorBase(std.TimerQueueIteratorBase* iterator)
 {
-all((std._Iterator_base12*)iterator);
+SetIteratorBase((std._Iterator_base12*)iterator);
 return iterator;
 }
 internal static unsafe std.SocketListenerPair* AllocateSocketListeners(std.SocketListenerAllocator* allocator, uint _Count)
 {
-std.SocketListenerPair* memory = bjy(_Count, 0);
+std.SocketListenerPair* memory = NewSocketListenerPairs(_Count, 0);
 return memory;
 }
 internal static unsafe uint SocketListenerAllocatorMaxSize(std.SocketListenerAllocator* allocator)
@@ -856,7 +856,7 @@ return result;
 }
 internal static unsafe AttachedTimerListener* AllocateTimerListeners(std.TimerListenerAllocator* allocator, uint _Count)
 {
-AttachedTimerListener* memory = bjz(_Count, 0);
+AttachedTimerListener* memory = NewAttachedTimerListeners(_Count, 0);
 return memory;
 }
 internal static unsafe uint TimerListenerAllocatorMaxSize(std.TimerListenerAllocator* allocator)
@@ -881,12 +881,12 @@ return maxSize;
 }
 internal static unsafe void** AllocatePointers(std.PointerAllocator* allocator, uint _Count)
 {
-void** memory = bka(_Count, 0);
+void** memory = NewPointers(_Count, 0);
 return memory;
 }
 internal static unsafe std.TimerQueueEntry* AllocateTimerQueueEntries(std.TimerQueueAllocator* allocator, uint _Count)
 {
-std.TimerQueueEntry* memory = bkb(_Count, 0);
+std.TimerQueueEntry* memory = NewTimerQueueEntries(_Count, 0);
 return memory;
 }
 internal static unsafe uint TimerQueueAllocatorMaxSize(std.TimerQueueAllocator* allocator)
@@ -938,13 +938,13 @@ return forwarded;
 }
 internal static unsafe void ConstructSocketListener(std.SocketListenerAllocator* _Alval, std.SocketListenerPair* _Pdest, std.SocketListenerPair* _Src)
 {
-bkc(_Alval, _Pdest, ForwardSocketListener(_Src));
+AllocatorConstructSocketListener(_Alval, _Pdest, ForwardSocketListener(_Src));
 }
 internal static unsafe std.SocketListenerPair* CopySocketListenerRange(std.SocketListenerPair* _First, std.SocketListenerPair* _Last, std.SocketListenerPair* _Dest)
 {
 std.SocketListenerPair* result;
 std._Nonscalar_ptr_iterator_tag category = SocketListenerPointerCategory(_First, _Dest);
-result = bjd(_First, _Last, _Dest, category);
+result = CopySocketListenerRange(_First, _Last, _Dest, category);
 return result;
 }
 internal static unsafe AttachedTimerListener* AddressOfTimerListener(AttachedTimerListener* _Val)
@@ -959,13 +959,13 @@ return forwarded;
 }
 internal static unsafe void ConstructTimerListener(std.TimerListenerAllocator* _Alval, AttachedTimerListener* _Pdest, AttachedTimerListener* _Src)
 {
-bkd(_Alval, _Pdest, ForwardTimerListener(_Src));
+AllocatorConstructTimerListener(_Alval, _Pdest, ForwardTimerListener(_Src));
 }
 internal static unsafe AttachedTimerListener* CopyTimerListenerRange(AttachedTimerListener* _First, AttachedTimerListener* _Last, AttachedTimerListener* _Dest)
 {
 AttachedTimerListener* result;
-std._Nonscalar_ptr_iterator_tag category = bky(_First, _Dest);
-result = bjh(_First, _Last, _Dest, category);
+std._Nonscalar_ptr_iterator_tag category = TimerListenerPointerCategory(_First, _Dest);
+result = CopyTimerListenerRange(_First, _Last, _Dest, category);
 return result;
 }
 internal static unsafe void** ForwardPointer(void** _Val)
@@ -985,12 +985,12 @@ return forwarded;
 }
 internal static unsafe void ConstructTimerQueueEntryAt(std.TimerQueueAllocator* _Alval, std.TimerQueueEntry* _Pdest, std.TimerQueueEntry* _Src)
 {
-bke(_Alval, _Pdest, ForwardTimerQueueEntry(_Src));
+AllocatorConstructTimerQueueEntry(_Alval, _Pdest, ForwardTimerQueueEntry(_Src));
 }
 internal static unsafe void DestroySocketListenerElements(std.SocketListenerPair* _First, std.SocketListenerPair* _Last, std.SocketListenerAllocator* _Al)
 {
 std._Nonscalar_ptr_iterator_tag category = SocketListenerPointerCategory(_First, _Last);
-bjm(_First, _Last, _Al, category);
+DestroySocketListenerElements(_First, _Last, _Al, category);
 }
 internal static unsafe std.ProxyAllocator* WrapSocketListenerAllocator(std.ProxyAllocator* wrapper, std.SocketListenerAllocator* allocator)
 {
@@ -998,8 +998,8 @@ return wrapper;
 }
 internal static unsafe void DestroyTimerListenerElements(AttachedTimerListener* _First, AttachedTimerListener* _Last, std.TimerListenerAllocator* _Al)
 {
-std._Nonscalar_ptr_iterator_tag category = bky(_First, _Last);
-bjo(_First, _Last, _Al, category);
+std._Nonscalar_ptr_iterator_tag category = TimerListenerPointerCategory(_First, _Last);
+DestroyTimerListenerElements(_First, _Last, _Al, category);
 }
 internal static unsafe std.ProxyAllocator* WrapTimerListenerAllocator(std.ProxyAllocator* wrapper, std.TimerListenerAllocator* allocator)
 {
@@ -1015,33 +1015,33 @@ return wrapper;
 }
 internal static unsafe std.SocketListenerPair* UninitializedMoveSocketListeners(std.SocketListenerVector* vector, std.SocketListenerPair* _First, std.SocketListenerPair* _Last, std.SocketListenerPair* _Ptr)
 {
-std.SocketListenerPair* result = bkz(_First, _Last, _Ptr, (std.SocketListenerAllocator*)((nint)vector + 16));
+std.SocketListenerPair* result = UninitializedMoveSocketListeners(_First, _Last, _Ptr, (std.SocketListenerAllocator*)((nint)vector + 16));
 return result;
 }
 internal static unsafe AttachedTimerListener* UninitializedMoveTimerListeners(std.TimerListenerVector* vector, AttachedTimerListener* _First, AttachedTimerListener* _Last, AttachedTimerListener* _Ptr)
 {
-AttachedTimerListener* result = bla(_First, _Last, _Ptr, (std.TimerListenerAllocator*)((nint)vector + 16));
+AttachedTimerListener* result = UninitializedMoveTimerListeners(_First, _Last, _Ptr, (std.TimerListenerAllocator*)((nint)vector + 16));
 return result;
 }
 internal static unsafe void DestroyPointerElements(void** _First, void** _Last, std.PointerAllocator* _Al)
 {
-std._Scalar_ptr_iterator_tag category = blb(_First, _Last);
-bju(_First, _Last, _Al, category);
+std._Scalar_ptr_iterator_tag category = PointerPointerCategory(_First, _Last);
+DestroyPointerElements(_First, _Last, _Al, category);
 }
 internal static unsafe void UninitializedFillPointers(void** _First, uint _Count, void** _Pval, std.PointerAllocator* _Al)
 {
-std._Scalar_ptr_iterator_tag category = blb(_First, _First);
-bld(_First, _Count, _Pval, _Al, blc(_First), category);
+std._Scalar_ptr_iterator_tag category = PointerPointerCategory(_First, _First);
+UninitializedFillPointers(_First, _Count, _Pval, _Al, PointerValueType(_First), category);
 }
 internal static unsafe std.TimerQueueEntry* UninitializedMoveTimerQueueEntries(std.TimerQueue* vector, std.TimerQueueEntry* _First, std.TimerQueueEntry* _Last, std.TimerQueueEntry* _Ptr)
 {
-std.TimerQueueEntry* result = ble(_First, _Last, _Ptr, (std.TimerQueueAllocator*)((nint)vector + 16));
+std.TimerQueueEntry* result = UninitializedMoveTimerQueueEntries(_First, _Last, _Ptr, (std.TimerQueueAllocator*)((nint)vector + 16));
 return result;
 }
 internal static unsafe void DestroyTimerQueueElements(std.TimerQueueEntry* _First, std.TimerQueueEntry* _Last, std.TimerQueueAllocator* _Al)
 {
-std._Nonscalar_ptr_iterator_tag category = blf(_First, _Last);
-bjx(_First, _Last, _Al, category);
+std._Nonscalar_ptr_iterator_tag category = TimerQueuePointerCategory(_First, _Last);
+DestroyTimerQueueElements(_First, _Last, _Al, category);
 }
 internal static unsafe int TimerQueueIteratorDistance(std.TimerQueueIterator* iterator, std.TimerQueueConstIterator* _Right)
 {
@@ -1050,7 +1050,7 @@ return distance;
 }
 internal static unsafe int TimerQueueConstIteratorDistance(std.TimerQueueConstIterator* iterator, std.TimerQueueConstIterator* _Right)
 {
-bil(iterator, _Right);
+CheckTimerQueueIteratorsCompatible(iterator, _Right);
 // Signed count of elements between the two positions. It is negative when iterator comes before
 // _Right, for example -2 for two entries earlier.
 int distance = (int)(*(std.TimerQueueEntry**)((nint)iterator + 8) - *(std.TimerQueueEntry**)((nint)_Right + 8));
@@ -1068,19 +1068,19 @@ return forwarded;
 }
 internal static unsafe std.SocketListenerPair* InitializeSocketListenerPair(std.SocketListenerPair* pair, PacketListener** _Val1, UdpSocket** _Val2)
 {
-blm((std.SocketListenerPairBase*)pair, ForwardPacketListener(_Val1), ForwardUdpSocket(_Val2));
+ConstructSocketListenerPairBase((std.SocketListenerPairBase*)pair, ForwardPacketListener(_Val1), ForwardUdpSocket(_Val2));
 return pair;
 }
 internal static unsafe std.SocketListenerPair* CopySocketListenerPair(std.SocketListenerPair* pair, std.SocketListenerPair* _Right)
 {
 // The pair holds the PacketListener at offset 0 and the UdpSocket at offset 4.
-blm((std.SocketListenerPairBase*)pair, ForwardPacketListener((PacketListener**)_Right), ForwardUdpSocket((UdpSocket**)((nint)_Right + 4)));
+ConstructSocketListenerPairBase((std.SocketListenerPairBase*)pair, ForwardPacketListener((PacketListener**)_Right), ForwardUdpSocket((UdpSocket**)((nint)_Right + 4)));
 return pair;
 }
 internal static unsafe std.SocketListenerPair* FindSocketListener(std.SocketListenerPair* _First, std.SocketListenerPair* _Last, std.SocketListenerPair* _Val)
 {
 // Linear search from _First. It returns _Last when no element matches _Val.
-while (_First != _Last && !blr(_First, _Val))
+while (_First != _Last && !SocketListenerPairsEqual(_First, _Val))
 {
 _First = _First + 1;
 }
@@ -1089,7 +1089,7 @@ return found;
 }
 internal static unsafe std.SocketListenerIterator* RewrapSocketIterator(std.SocketListenerIterator* _Iter, std.SocketListenerPair* _Right)
 {
-std.SocketListenerIterator* result = blh(_Iter, _Right);
+std.SocketListenerIterator* result = SetSocketIteratorPointer(_Iter, _Right);
 return result;
 }
 internal static unsafe double* ForwardTime(double* _Arg)
@@ -1104,14 +1104,14 @@ return forwarded;
 }
 internal static unsafe std.TimerQueueEntry* ConstructTimerQueueEntry(std.TimerQueueEntry* entry, double* _Val1, AttachedTimerListener* _Val2)
 {
-bls((std.TimerQueueEntryBase*)entry, ForwardTime(_Val1), ForwardTimerListenerValue(_Val2));
+ConstructTimerQueueEntryBase((std.TimerQueueEntryBase*)entry, ForwardTime(_Val1), ForwardTimerListenerValue(_Val2));
 return entry;
 }
 internal static unsafe std.TimerQueueEntry* CopyTimerQueueEntry(std.TimerQueueEntry* entry, std.TimerQueueEntry* _Right)
 {
 // A timer-queue entry holds its due time (double) at offset 0 and the AttachedTimerListener from
 // offset 8.
-bls((std.TimerQueueEntryBase*)entry, ForwardTime((double*)_Right), ForwardTimerListener((AttachedTimerListener*)((nint)_Right + 8)));
+ConstructTimerQueueEntryBase((std.TimerQueueEntryBase*)entry, ForwardTime((double*)_Right), ForwardTimerListener((AttachedTimerListener*)((nint)_Right + 8)));
 return entry;
 }
 internal static unsafe std._Nonscalar_ptr_iterator_tag SocketListenerPointerCategory(std.SocketListenerPair* _First, std.SocketListenerPair* _Last)

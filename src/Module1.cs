@@ -80,7 +80,7 @@ unsafe partial class Module1
 
     internal static unsafe std.String* StringAssign(std.String* p, std.String* _Right)
     {
-        std.String* s = aqr(p, awb(_Right));
+        std.String* s = StringAssignContents(p, ForwardString(_Right));
         return s;
     }
 
@@ -92,7 +92,7 @@ unsafe partial class Module1
 
     internal static unsafe std.String* StringAssign(std.String* p, sbyte* _Ptr)
     {
-        std.String* s = aqr(p, _Ptr);
+        std.String* s = StringAssignContents(p, _Ptr);
         return s;
     }
 
@@ -134,46 +134,46 @@ unsafe partial class Module1
     {
         // `_Val` may point into this vector's own storage. Reserving can reallocate, so its index
         // is saved first and the element is reread from the new buffer.
-        if (UIntVectorInside(p, awe(_Val)))
+        if (UIntVectorInside(p, AddressOfUInt(_Val)))
         {
             // Example: `_Val` at first + 12 gives index 3.
-            uint num = (uint)(int)((nint)awe(_Val) - *(int*)((nint)p + 4) >> 2);
+            uint num = (uint)(int)((nint)AddressOfUInt(_Val) - *(int*)((nint)p + 4) >> 2);
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 UIntVectorReserve(p, 1U);
-            arp(p, (uint*)*(int*)((nint)p + 8), (uint*)*(int*)((nint)p + 8));
-            awg((std.UIntAllocator*)((nint)p + 16), (uint*)*(int*)((nint)p + 8), awf((uint*)(*(int*)((nint)p + 4) + (int)(num * 4U))));
+            OrphanUIntRange(p, (uint*)*(int*)((nint)p + 8), (uint*)*(int*)((nint)p + 8));
+            ConstructUInt((std.UIntAllocator*)((nint)p + 16), (uint*)*(int*)((nint)p + 8), ForwardUInt((uint*)(*(int*)((nint)p + 4) + (int)(num * 4U))));
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
         else
         {
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 UIntVectorReserve(p, 1U);
-            arp(p, (uint*)*(int*)((nint)p + 8), (uint*)*(int*)((nint)p + 8));
-            awg((std.UIntAllocator*)((nint)p + 16), (uint*)*(int*)((nint)p + 8), awf(_Val));
+            OrphanUIntRange(p, (uint*)*(int*)((nint)p + 8), (uint*)*(int*)((nint)p + 8));
+            ConstructUInt((std.UIntAllocator*)((nint)p + 16), (uint*)*(int*)((nint)p + 8), ForwardUInt(_Val));
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
     }
 
     /// <summary>
-    /// Same order as `UIntVectorPushBack`, with the element passed on through `awi`/`awj`.
+    /// Same order as `UIntVectorPushBack`: the push_back that moves the element in.
     /// </summary>
     internal static unsafe void UIntVectorPushBackMove(std.UIntVector* p, uint* _Val)
     {
-        if (UIntVectorInside(p, awh(_Val)))
+        if (UIntVectorInside(p, AddressOfUInt(_Val)))
         {
-            uint num = (uint)(int)((nint)awh(_Val) - *(int*)((nint)p + 4) >> 2);
+            uint num = (uint)(int)((nint)AddressOfUInt(_Val) - *(int*)((nint)p + 4) >> 2);
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 UIntVectorReserve(p, 1U);
-            arp(p, (uint*)*(int*)((nint)p + 8), (uint*)*(int*)((nint)p + 8));
-            awi((std.UIntAllocator*)((nint)p + 16), (uint*)*(int*)((nint)p + 8), (uint*)(*(int*)((nint)p + 4) + (int)(num * 4U)));
+            OrphanUIntRange(p, (uint*)*(int*)((nint)p + 8), (uint*)*(int*)((nint)p + 8));
+            ConstructUInt((std.UIntAllocator*)((nint)p + 16), (uint*)*(int*)((nint)p + 8), (uint*)(*(int*)((nint)p + 4) + (int)(num * 4U)));
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
         else
         {
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 UIntVectorReserve(p, 1U);
-            arp(p, (uint*)*(int*)((nint)p + 8), (uint*)*(int*)((nint)p + 8));
-            awj((std.UIntAllocator*)((nint)p + 16), (uint*)*(int*)((nint)p + 8), _Val);
+            OrphanUIntRange(p, (uint*)*(int*)((nint)p + 8), (uint*)*(int*)((nint)p + 8));
+            ConstructUInt((std.UIntAllocator*)((nint)p + 16), (uint*)*(int*)((nint)p + 8), _Val);
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
     }
@@ -183,42 +183,42 @@ unsafe partial class Module1
     /// </summary>
     internal static unsafe void IntVectorPushBack(std.IntVector* p, int* _Val)
     {
-        if (IntVectorInside(p, awk(_Val)))
+        if (IntVectorInside(p, AddressOfInt(_Val)))
         {
-            uint num = (uint)(int)((nint)awk(_Val) - *(int*)((nint)p + 4) >> 2);
+            uint num = (uint)(int)((nint)AddressOfInt(_Val) - *(int*)((nint)p + 4) >> 2);
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 IntVectorReserve(p, 1U);
-            asa(p, (int*)*(int*)((nint)p + 8), (int*)*(int*)((nint)p + 8));
-            awm((std.IntAllocator*)((nint)p + 16), (int*)*(int*)((nint)p + 8), awl((int*)(*(int*)((nint)p + 4) + (int)(num * 4U))));
+            OrphanIntRange(p, (int*)*(int*)((nint)p + 8), (int*)*(int*)((nint)p + 8));
+            ConstructInt((std.IntAllocator*)((nint)p + 16), (int*)*(int*)((nint)p + 8), ForwardInt((int*)(*(int*)((nint)p + 4) + (int)(num * 4U))));
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
         else
         {
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 IntVectorReserve(p, 1U);
-            asa(p, (int*)*(int*)((nint)p + 8), (int*)*(int*)((nint)p + 8));
-            awm((std.IntAllocator*)((nint)p + 16), (int*)*(int*)((nint)p + 8), awl(_Val));
+            OrphanIntRange(p, (int*)*(int*)((nint)p + 8), (int*)*(int*)((nint)p + 8));
+            ConstructInt((std.IntAllocator*)((nint)p + 16), (int*)*(int*)((nint)p + 8), ForwardInt(_Val));
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
     }
 
     internal static unsafe void IntVectorPushBackMove(std.IntVector* p, int* _Val)
     {
-        if (IntVectorInside(p, awn(_Val)))
+        if (IntVectorInside(p, AddressOfInt(_Val)))
         {
-            uint num = (uint)(int)((nint)awn(_Val) - *(int*)((nint)p + 4) >> 2);
+            uint num = (uint)(int)((nint)AddressOfInt(_Val) - *(int*)((nint)p + 4) >> 2);
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 IntVectorReserve(p, 1U);
-            asa(p, (int*)*(int*)((nint)p + 8), (int*)*(int*)((nint)p + 8));
-            awo((std.IntAllocator*)((nint)p + 16), (int*)*(int*)((nint)p + 8), (int*)(*(int*)((nint)p + 4) + (int)(num * 4U)));
+            OrphanIntRange(p, (int*)*(int*)((nint)p + 8), (int*)*(int*)((nint)p + 8));
+            ConstructInt((std.IntAllocator*)((nint)p + 16), (int*)*(int*)((nint)p + 8), (int*)(*(int*)((nint)p + 4) + (int)(num * 4U)));
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
         else
         {
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 IntVectorReserve(p, 1U);
-            asa(p, (int*)*(int*)((nint)p + 8), (int*)*(int*)((nint)p + 8));
-            awp((std.IntAllocator*)((nint)p + 16), (int*)*(int*)((nint)p + 8), _Val);
+            OrphanIntRange(p, (int*)*(int*)((nint)p + 8), (int*)*(int*)((nint)p + 8));
+            ConstructInt((std.IntAllocator*)((nint)p + 16), (int*)*(int*)((nint)p + 8), _Val);
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
     }
@@ -235,26 +235,26 @@ unsafe partial class Module1
     internal static unsafe int StringBufUnderflow(std.StringBuf* p)
     {
         int result;
-        if (btf((std.StreamBuf*)p) == null)
+        if (StreamBufGetNext((std.StreamBuf*)p) == null)
         {
-            result = alj();
+            result = CharTraitsEof();
         }
-        else if ((nuint)(nint)btf((std.StreamBuf*)p) < (nuint)(nint)bti((std.StreamBuf*)p))
+        else if ((nuint)(nint)StreamBufGetNext((std.StreamBuf*)p) < (nuint)(nint)StreamBufGetEnd((std.StreamBuf*)p))
         {
-            result = alg(btf((std.StreamBuf*)p));
+            result = CharToInt(StreamBufGetNext((std.StreamBuf*)p));
         }
-        else if ((*(int*)((nint)p + 64) & 4) != 0 || bth((std.StreamBuf*)p) == null || (nuint)(nint)bth((std.StreamBuf*)p) <= (nuint)(nint)btf((std.StreamBuf*)p) && !((uint)(*(int*)((nint)p + 60)) > (nuint)(nint)btf((std.StreamBuf*)p)))
+        else if ((*(int*)((nint)p + 64) & 4) != 0 || StreamBufPutNext((std.StreamBuf*)p) == null || (nuint)(nint)StreamBufPutNext((std.StreamBuf*)p) <= (nuint)(nint)StreamBufGetNext((std.StreamBuf*)p) && !((uint)(*(int*)((nint)p + 60)) > (nuint)(nint)StreamBufGetNext((std.StreamBuf*)p)))
         {
-            result = alj();
+            result = CharTraitsEof();
         }
         else
         {
-            // The high-water mark is raised to `bth` first, so chars written since the last call
+            // The high-water mark is raised to `StreamBufPutNext` first, so chars written since the last call
             // become readable.
-            if (!((uint)(*(int*)((nint)p + 60)) >= (nuint)(nint)bth((std.StreamBuf*)p)))
-                *(int*)((nint)p + 60) = (int)bth((std.StreamBuf*)p);
-            btk((std.StreamBuf*)p, bte((std.StreamBuf*)p), btf((std.StreamBuf*)p), (sbyte*)*(int*)((nint)p + 60));
-            result = alg(btf((std.StreamBuf*)p));
+            if (!((uint)(*(int*)((nint)p + 60)) >= (nuint)(nint)StreamBufPutNext((std.StreamBuf*)p)))
+                *(int*)((nint)p + 60) = (int)StreamBufPutNext((std.StreamBuf*)p);
+            StreamBufSetGetArea((std.StreamBuf*)p, StreamBufGetFirst((std.StreamBuf*)p), StreamBufGetNext((std.StreamBuf*)p), (sbyte*)*(int*)((nint)p + 60));
+            result = CharToInt(StreamBufGetNext((std.StreamBuf*)p));
         }
         return result;
     }
@@ -264,21 +264,21 @@ unsafe partial class Module1
     /// </summary>
     internal static unsafe void ApiVectorPushBack(std.ApiVector* p, RtAudio.Api* _Val)
     {
-        if (ApiVectorInside(p, awq(_Val)))
+        if (ApiVectorInside(p, AddressOfApi(_Val)))
         {
-            uint num = (uint)(int)((nint)awq(_Val) - *(int*)((nint)p + 4) >> 2);
+            uint num = (uint)(int)((nint)AddressOfApi(_Val) - *(int*)((nint)p + 4) >> 2);
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 ApiVectorReserve(p, 1U);
-            asn(p, (RtAudio.Api*)*(int*)((nint)p + 8), (RtAudio.Api*)*(int*)((nint)p + 8));
-            aws((std.ApiAllocator*)((nint)p + 16), (RtAudio.Api*)*(int*)((nint)p + 8), awr((RtAudio.Api*)(*(int*)((nint)p + 4) + (int)(num * 4U))));
+            OrphanApiRange(p, (RtAudio.Api*)*(int*)((nint)p + 8), (RtAudio.Api*)*(int*)((nint)p + 8));
+            ConstructApi((std.ApiAllocator*)((nint)p + 16), (RtAudio.Api*)*(int*)((nint)p + 8), ForwardApi((RtAudio.Api*)(*(int*)((nint)p + 4) + (int)(num * 4U))));
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
         else
         {
             if (*(int*)((nint)p + 8) == *(int*)((nint)p + 12))
                 ApiVectorReserve(p, 1U);
-            asn(p, (RtAudio.Api*)*(int*)((nint)p + 8), (RtAudio.Api*)*(int*)((nint)p + 8));
-            aws((std.ApiAllocator*)((nint)p + 16), (RtAudio.Api*)*(int*)((nint)p + 8), awr(_Val));
+            OrphanApiRange(p, (RtAudio.Api*)*(int*)((nint)p + 8), (RtAudio.Api*)*(int*)((nint)p + 8));
+            ConstructApi((std.ApiAllocator*)((nint)p + 16), (RtAudio.Api*)*(int*)((nint)p + 8), ForwardApi(_Val));
             *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 4;
         }
     }
@@ -290,7 +290,7 @@ unsafe partial class Module1
     }
 
     /// <summary>
-    /// Each iterator destroy walks down to its base, which `aln` releases.
+    /// Each iterator destroy walks down to its base, which `ReleaseIteratorBase` releases.
     /// </summary>
     internal static unsafe void DestroyStringIterator(std.StringIterator* p)
     {
@@ -333,55 +333,55 @@ unsafe partial class Module1
     }
 
     /// <summary>
-    /// Copies through the shared iterator base via `all` and returns `p`, as an assignment operator
+    /// Copies through the shared iterator base via `SetIteratorBase` and returns `p`, as an assignment operator
     /// does.
     /// </summary>
     [System.Runtime.CompilerServices.SpecialName]
     internal static unsafe std.StringIteratorBase* AssignStringIteratorBase(std.StringIteratorBase* p, std.StringIteratorBase* _Right)
     {
-        all((std._Iterator_base12*)p, (std._Iterator_base12*)_Right);
+        SetIteratorBase((std._Iterator_base12*)p, (std._Iterator_base12*)_Right);
         return p;
     }
 
     internal static unsafe void DestroyStringIteratorBase(std.StringIteratorBase* p)
     {
-        aln((std._Iterator_base12*)p);
+        ReleaseIteratorBase((std._Iterator_base12*)p);
     }
 
     internal static unsafe void DestroyUIntVectorIteratorBase(std.UIntVectorIteratorBase* p)
     {
-        aln((std._Iterator_base12*)p);
+        ReleaseIteratorBase((std._Iterator_base12*)p);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     internal static unsafe std.UIntVectorIteratorBase* AssignUIntVectorIteratorBase(std.UIntVectorIteratorBase* p, std.UIntVectorIteratorBase* _Right)
     {
-        all((std._Iterator_base12*)p, (std._Iterator_base12*)_Right);
+        SetIteratorBase((std._Iterator_base12*)p, (std._Iterator_base12*)_Right);
         return p;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     internal static unsafe std.IntVectorIteratorBase* AssignIntVectorIteratorBase(std.IntVectorIteratorBase* p, std.IntVectorIteratorBase* _Right)
     {
-        all((std._Iterator_base12*)p, (std._Iterator_base12*)_Right);
+        SetIteratorBase((std._Iterator_base12*)p, (std._Iterator_base12*)_Right);
         return p;
     }
 
     internal static unsafe void DestroyIntVectorIteratorBase(std.IntVectorIteratorBase* p)
     {
-        aln((std._Iterator_base12*)p);
+        ReleaseIteratorBase((std._Iterator_base12*)p);
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     internal static unsafe std.ApiVectorIteratorBase* AssignApiVectorIteratorBase(std.ApiVectorIteratorBase* p, std.ApiVectorIteratorBase* _Right)
     {
-        all((std._Iterator_base12*)p, (std._Iterator_base12*)_Right);
+        SetIteratorBase((std._Iterator_base12*)p, (std._Iterator_base12*)_Right);
         return p;
     }
 
     internal static unsafe void DestroyApiVectorIteratorBase(std.ApiVectorIteratorBase* p)
     {
-        aln((std._Iterator_base12*)p);
+        ReleaseIteratorBase((std._Iterator_base12*)p);
     }
 
     internal static unsafe std.String* StringAssignFrom(std.String* p, std.String* _Right)
@@ -393,13 +393,13 @@ unsafe partial class Module1
 
     /// <summary>
     /// Copies at most `_Count` chars of `_Right`, starting at `_Roff`. `_Roff` past the end goes to
-    /// `atf`. If `atf` returns, the subtraction below wraps.
+    /// `StringThrowInvalidPosition`. If `StringThrowInvalidPosition` returns, the subtraction below wraps.
     /// </summary>
     internal static unsafe std.String* StringAssignRange(std.String* p, std.String* _Right, uint _Roff, uint _Count)
     {
         if (StringSize(_Right) < _Roff)
         {
-            atf(p);
+            StringThrowInvalidPosition(p);
         }
         uint num = StringSize(_Right) - _Roff;
         if (_Count < num)
@@ -417,8 +417,8 @@ unsafe partial class Module1
         else if (StringGrow(p, num, false))
         {
             // `_Right` is a different object here, so source and destination do not overlap.
-            alb(StringPtr(p), (sbyte*)((nint)StringConstPtr(_Right) + (int)_Roff), num);
-            atc(p, num);
+            CharTraitsCopy(StringPtr(p), (sbyte*)((nint)StringConstPtr(_Right) + (int)_Roff), num);
+            StringSetSize(p, num);
         }
         return p;
     }
@@ -435,12 +435,12 @@ unsafe partial class Module1
             // `_Newsize` must be at most 15 to fit.
             sbyte* ptr = (sbyte*)*(int*)((nint)p + 4);
             if (0U < _Newsize)
-                alb((sbyte*)((nint)p + 4), ptr, _Newsize);
+                CharTraitsCopy((sbyte*)((nint)p + 4), ptr, _Newsize);
             // The block size is capacity + 1 to count the terminator slot.
             CharAllocatorDeallocate((std.CharAllocator*)((nint)p + 28), ptr, (uint)(*(int*)((nint)p + 24) + 1));
         }
         *(int*)((nint)p + 24) = 15;
-        atc(p, _Newsize);
+        StringSetSize(p, _Newsize);
     }
 
     internal static unsafe sbyte* StringConstPtr(std.String* p)
@@ -478,7 +478,7 @@ unsafe partial class Module1
 
     internal static unsafe sbyte* CharAllocatorAllocate(std.CharAllocator* p, uint _Count)
     {
-        sbyte* num = awx(_Count, 0);
+        sbyte* num = NewChars(_Count, 0);
         return num;
     }
 
@@ -490,7 +490,7 @@ unsafe partial class Module1
     {
         if (WideStringSize(_Right) < _Roff)
         {
-            atj(p);
+            WideStringThrowInvalidPosition(p);
         }
         uint num = WideStringSize(_Right) - _Roff;
         if (_Count < num)
@@ -504,8 +504,8 @@ unsafe partial class Module1
         }
         else if (WideStringGrow(p, num, false))
         {
-            akx(WideStringPtr(p), (char*)((nint)WideStringConstPtr(_Right) + (int)(_Roff * 2U)), num);
-            ath(p, num);
+            WideCharTraitsCopy(WideStringPtr(p), (char*)((nint)WideStringConstPtr(_Right) + (int)(_Roff * 2U)), num);
+            WideStringSetSize(p, num);
         }
         return p;
     }
@@ -520,11 +520,11 @@ unsafe partial class Module1
         {
             char* ptr = (char*)*(int*)((nint)p + 4);
             if (0U < _Newsize)
-                akx((char*)((nint)p + 4), ptr, _Newsize);
+                WideCharTraitsCopy((char*)((nint)p + 4), ptr, _Newsize);
             WideCharAllocatorDeallocate((std.WideCharAllocator*)((nint)p + 28), ptr, (uint)(*(int*)((nint)p + 24) + 1));
         }
         *(int*)((nint)p + 24) = 7;
-        ath(p, _Newsize);
+        WideStringSetSize(p, _Newsize);
     }
 
     internal static unsafe char* WideStringConstPtr(std.WideString* p)
@@ -552,7 +552,7 @@ unsafe partial class Module1
 
     /// <summary>
     /// All three pointers are cleared first, so zero capacity leaves an empty vector and returns
-    /// false. A capacity above the max size goes to `atr`.
+    /// false. A capacity above the max size goes to `UIntVectorThrowTooLong`.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool UIntVectorBuy(std.UIntVector* p, uint _Capacity)
@@ -569,7 +569,7 @@ unsafe partial class Module1
         {
             if (UIntVectorMaxSize(p) < _Capacity)
             {
-                atr(p);
+                UIntVectorThrowTooLong(p);
             }
             else
             {
@@ -604,7 +604,7 @@ unsafe partial class Module1
         uint num = UIntVectorSize(p);
         if (UIntVectorMaxSize(p) - _Count < num)
         {
-            atr(p);
+            UIntVectorThrowTooLong(p);
         }
         else
         {
@@ -612,7 +612,7 @@ unsafe partial class Module1
             // Reallocates only when the room is short. An existing capacity is never reduced.
             if (num > UIntVectorCapacity(p))
             {
-                atl(p, UIntVectorGrowTo(p, num));
+                UIntVectorReallocate(p, UIntVectorGrowTo(p, num));
             }
         }
     }
@@ -621,8 +621,8 @@ unsafe partial class Module1
     {
         if (*(int*)((nint)p + 4) != 0)
         {
-            // `bsr` runs on the container base before the storage is destroyed and freed.
-            bsr((std._Container_base12*)p);
+            // `OrphanAll` runs on the container base before the storage is destroyed and freed.
+            OrphanAll((std._Container_base12*)p);
             UIntVectorDestroy(p, (uint*)*(int*)((nint)p + 4), (uint*)*(int*)((nint)p + 8));
             // Elements are destroyed before the block is freed, and the pointers are nulled after,
             // so a second tidy does nothing.
@@ -667,14 +667,14 @@ unsafe partial class Module1
         uint num = IntVectorSize(p);
         if (IntVectorMaxSize(p) - _Count < num)
         {
-            aua(p);
+            IntVectorThrowTooLong(p);
         }
         else
         {
             num = num + _Count;
             if (num > IntVectorCapacity(p))
             {
-                atu(p, IntVectorGrowTo(p, num));
+                IntVectorReallocate(p, IntVectorGrowTo(p, num));
             }
         }
     }
@@ -683,7 +683,7 @@ unsafe partial class Module1
     {
         if (*(int*)((nint)p + 4) != 0)
         {
-            bsr((std._Container_base12*)p);
+            OrphanAll((std._Container_base12*)p);
             IntVectorDestroy(p, (int*)*(int*)((nint)p + 4), (int*)*(int*)((nint)p + 8));
             IntAllocatorDeallocate((std.IntAllocator*)((nint)p + 16), (int*)*(int*)((nint)p + 4), (uint)(*(int*)((nint)p + 12) - *(int*)((nint)p + 4) >> 2));
         }
@@ -704,13 +704,13 @@ unsafe partial class Module1
     }
 
     /// <summary>
-    /// The old buffer is released before `auc` builds the new one from `_Newstr` with the current
+    /// The old buffer is released before `StringBufInit` builds the new one from `_Newstr` with the current
     /// mode word.
     /// </summary>
     internal static unsafe void StringBufSetString(std.StringBuf* p, std.String* _Newstr)
     {
         StringBufTidy(p);
-        auc(p, StringCStr(_Newstr), StringSize(_Newstr), *(int*)((nint)p + 64));
+        StringBufInit(p, StringCStr(_Newstr), StringSize(_Newstr), *(int*)((nint)p + 64));
     }
 
     internal static unsafe void StringBufTidy(std.StringBuf* p)
@@ -720,15 +720,15 @@ unsafe partial class Module1
         if ((*(int*)((nint)p + 64) & 1) != 0)
         {
             sbyte* end;
-            // Frees up to `btl` when `bth` is set, otherwise up to `bti`.
-            if (bth((std.StreamBuf*)p) != null)
-                end = btl((std.StreamBuf*)p);
+            // Frees up to `StreamBufPutEnd` when `StreamBufPutNext` is set, otherwise up to `StreamBufGetEnd`.
+            if (StreamBufPutNext((std.StreamBuf*)p) != null)
+                end = StreamBufPutEnd((std.StreamBuf*)p);
             else
-                end = bti((std.StreamBuf*)p);
-            CharAllocatorDeallocate((std.CharAllocator*)((nint)p + 68), bte((std.StreamBuf*)p), (uint)(int)((nint)end - (nint)bte((std.StreamBuf*)p)));
+                end = StreamBufGetEnd((std.StreamBuf*)p);
+            CharAllocatorDeallocate((std.CharAllocator*)((nint)p + 68), StreamBufGetFirst((std.StreamBuf*)p), (uint)(int)((nint)end - (nint)StreamBufGetFirst((std.StreamBuf*)p)));
         }
-        btk((std.StreamBuf*)p, null, null, null);
-        btn((std.StreamBuf*)p, null, null);
+        StreamBufSetGetArea((std.StreamBuf*)p, null, null, null);
+        StreamBufSetPutArea((std.StreamBuf*)p, null, null);
         *(int*)((nint)p + 60) = 0;
         *(int*)((nint)p + 64) = *(int*)((nint)p + 64) & -2;
     }
@@ -748,16 +748,16 @@ unsafe partial class Module1
     internal static unsafe void ApiVectorReserve(std.ApiVector* p, uint _Count)
     {
         uint num = ApiVectorSize(p);
-        if (auh(p) - _Count < num)
+        if (ApiVectorMaxSize(p) - _Count < num)
         {
-            auk(p);
+            ApiVectorThrowTooLong(p);
         }
         else
         {
             num = num + _Count;
-            if (num > auf(p))
+            if (num > ApiVectorCapacity(p))
             {
-                aue(p, auj(p, num));
+                ApiVectorReallocate(p, ApiVectorGrowTo(p, num));
             }
         }
     }
@@ -766,9 +766,9 @@ unsafe partial class Module1
     {
         if (*(int*)((nint)p + 4) != 0)
         {
-            bsr((std._Container_base12*)p);
-            aui(p, (RtAudio.Api*)*(int*)((nint)p + 4), (RtAudio.Api*)*(int*)((nint)p + 8));
-            aul((std.ApiAllocator*)((nint)p + 16), (RtAudio.Api*)*(int*)((nint)p + 4), (uint)(*(int*)((nint)p + 12) - *(int*)((nint)p + 4) >> 2));
+            OrphanAll((std._Container_base12*)p);
+            ApiVectorDestroy(p, (RtAudio.Api*)*(int*)((nint)p + 4), (RtAudio.Api*)*(int*)((nint)p + 8));
+            ApiAllocatorDeallocate((std.ApiAllocator*)((nint)p + 16), (RtAudio.Api*)*(int*)((nint)p + 4), (uint)(*(int*)((nint)p + 12) - *(int*)((nint)p + 4) >> 2));
         }
         *(int*)((nint)p + 4) = 0;
         *(int*)((nint)p + 8) = 0;
@@ -807,21 +807,21 @@ unsafe partial class Module1
     [System.Runtime.CompilerServices.SpecialName]
     internal static unsafe std.UIntVectorIterator* AssignUIntVectorIterator(std.UIntVectorIterator* p, std.UIntVectorIterator* _Right)
     {
-        aqa((std.UIntVectorConstIterator*)p, (std.UIntVectorConstIterator*)_Right);
+        ConstructUIntVectorConstIterator((std.UIntVectorConstIterator*)p, (std.UIntVectorConstIterator*)_Right);
         return p;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     internal static unsafe std.IntVectorIterator* AssignIntVectorIterator(std.IntVectorIterator* p, std.IntVectorIterator* _Right)
     {
-        aqc((std.IntVectorConstIterator*)p, (std.IntVectorConstIterator*)_Right);
+        ConstructIntVectorConstIterator((std.IntVectorConstIterator*)p, (std.IntVectorConstIterator*)_Right);
         return p;
     }
 
     [System.Runtime.CompilerServices.SpecialName]
     internal static unsafe std.ApiVectorIterator* AssignApiVectorIterator(std.ApiVectorIterator* p, std.ApiVectorIterator* _Right)
     {
-        aqh((std.ApiVectorConstIterator*)p, (std.ApiVectorConstIterator*)_Right);
+        ConstructApiVectorConstIterator((std.ApiVectorConstIterator*)p, (std.ApiVectorConstIterator*)_Right);
         return p;
     }
 
@@ -834,12 +834,12 @@ unsafe partial class Module1
         uint size = (uint)(*(int*)((nint)p + 20));
         if (size < _Off)
         {
-            atf(p);
+            StringThrowInvalidPosition(p);
         }
-        // Sends a length of `StringNpos` or more to `avc`, checked before adding to the size.
+        // Sends a length of `StringNpos` or more to `StringThrowTooLong`, checked before adding to the size.
         if ((uint)((int)StringNpos - *(int*)((nint)p + 20)) <= _Count)
         {
-            avc(p);
+            StringThrowTooLong(p);
         }
         if (0U < _Count)
         {
@@ -847,11 +847,11 @@ unsafe partial class Module1
             if (StringGrow(p, newSize, false))
             {
                 sbyte* start = (sbyte*)((nint)StringPtr(p) + (int)_Off);
-                // The tail is shifted right by `_Count` before the gap is filled. `alc` is used
+                // The tail is shifted right by `_Count` before the gap is filled. `CharTraitsMove` is used
                 // here on overlapping ranges.
-                alc((sbyte*)((nint)start + (int)_Count), start, (uint)(*(int*)((nint)p + 20)) - _Off);
-                auz(p, _Off, _Count, _Ch);
-                atc(p, newSize);
+                CharTraitsMove((sbyte*)((nint)start + (int)_Count), start, (uint)(*(int*)((nint)p + 20)) - _Off);
+                StringFill(p, _Off, _Count, _Ch);
+                StringSetSize(p, newSize);
             }
         }
         return p;
@@ -866,7 +866,7 @@ unsafe partial class Module1
         uint size = (uint)(*(int*)((nint)p + 20));
         if (size < _Off)
         {
-            atf(p);
+            StringThrowInvalidPosition(p);
         }
         if (size - _Off < _Count)
         {
@@ -876,8 +876,8 @@ unsafe partial class Module1
         {
             sbyte* start = (sbyte*)((nint)StringPtr(p) + (int)_Off);
             // The tail moves left over the erased chars, an overlapping move.
-            alc(start, (sbyte*)((nint)start + (int)_Count), size - _Off - _Count);
-            atc(p, size - _Count);
+            CharTraitsMove(start, (sbyte*)((nint)start + (int)_Count), size - _Off - _Count);
+            StringSetSize(p, size - _Count);
         }
         return p;
     }
@@ -891,14 +891,14 @@ unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool StringGrow(std.String* p, uint _Newsize, [MarshalAs(UnmanagedType.U1)] bool _Trim)
     {
-        if (auy(p) < _Newsize)
+        if (StringMaxSize(p) < _Newsize)
         {
-            avc(p);
+            StringThrowTooLong(p);
         }
         uint size = (uint)(*(int*)((nint)p + 20));
         if ((uint)(*(int*)((nint)p + 24)) < _Newsize)
         {
-            ava(p, _Newsize, size);
+            StringReallocate(p, _Newsize, size);
         }
         else if (_Trim && _Newsize < 16U)
         {
@@ -906,7 +906,7 @@ unsafe partial class Module1
         }
         else if (_Newsize == 0U)
         {
-            atc(p, 0U);
+            StringSetSize(p, 0U);
         }
         return 0U < _Newsize;
     }
@@ -927,7 +927,7 @@ unsafe partial class Module1
         uint size = (uint)(*(int*)((nint)p + 20));
         if (size < _Off)
         {
-            atj(p);
+            WideStringThrowInvalidPosition(p);
         }
         if (size - _Off < _Count)
         {
@@ -936,8 +936,8 @@ unsafe partial class Module1
         if (0U < _Count)
         {
             char* start = (char*)((nint)WideStringPtr(p) + (int)(_Off * 2U));
-            aky(start, (char*)((nint)start + (int)(_Count * 2U)), size - _Off - _Count);
-            ath(p, size - _Count);
+            WideCharTraitsMove(start, (char*)((nint)start + (int)(_Count * 2U)), size - _Off - _Count);
+            WideStringSetSize(p, size - _Count);
         }
         return p;
     }
@@ -945,14 +945,14 @@ unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool WideStringGrow(std.WideString* p, uint _Newsize, [MarshalAs(UnmanagedType.U1)] bool _Trim)
     {
-        if (avd(p) < _Newsize)
+        if (WideStringMaxSize(p) < _Newsize)
         {
-            avf(p);
+            WideStringThrowTooLong(p);
         }
         uint size = (uint)(*(int*)((nint)p + 20));
         if ((uint)(*(int*)((nint)p + 24)) < _Newsize)
         {
-            ave(p, _Newsize, size);
+            WideStringReallocate(p, _Newsize, size);
         }
         else if (_Trim && _Newsize < 8U)
         {
@@ -960,7 +960,7 @@ unsafe partial class Module1
         }
         else if (_Newsize == 0U)
         {
-            ath(p, 0U);
+            WideStringSetSize(p, 0U);
         }
         return 0U < _Newsize;
     }
@@ -989,13 +989,13 @@ unsafe partial class Module1
 
     internal static unsafe uint UIntVectorMaxSize(std.UIntVector* p)
     {
-        uint s = avg((std.UIntAllocator*)((nint)p + 16));
+        uint s = UIntAllocatorMaxSize((std.UIntAllocator*)((nint)p + 16));
         return s;
     }
 
     internal static unsafe void UIntVectorDestroy(std.UIntVector* p, uint* _First, uint* _Last)
     {
-        axg(_First, _Last, (std.UIntAllocator*)((nint)p + 16));
+        DestroyUIntElements(_First, _Last, (std.UIntAllocator*)((nint)p + 16));
     }
 
     /// <summary>
@@ -1023,7 +1023,7 @@ unsafe partial class Module1
 
     internal static unsafe uint* UIntAllocatorAllocate(std.UIntAllocator* p, uint _Count)
     {
-        uint* num = axh(_Count, 0);
+        uint* num = NewUInts(_Count, 0);
         return num;
     }
 
@@ -1035,13 +1035,13 @@ unsafe partial class Module1
 
     internal static unsafe uint IntVectorMaxSize(std.IntVector* p)
     {
-        uint s = avi((std.IntAllocator*)((nint)p + 16));
+        uint s = IntAllocatorMaxSize((std.IntAllocator*)((nint)p + 16));
         return s;
     }
 
     internal static unsafe void IntVectorDestroy(std.IntVector* p, int* _First, int* _Last)
     {
-        axj(_First, _Last, (std.IntAllocator*)((nint)p + 16));
+        DestroyIntElements(_First, _Last, (std.IntAllocator*)((nint)p + 16));
     }
 
     internal static unsafe uint IntVectorGrowTo(std.IntVector* p, uint _Count)

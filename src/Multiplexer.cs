@@ -17,103 +17,103 @@ unsafe partial class Module1
     static readonly SignalHandler interruptSignalHandler = InterruptSignalHandler;
 
     // The const_iterators from (element, container) or copied from another.
-    internal static unsafe void bdk(std.SocketListenerConstIterator* p, std.SocketListenerPair* _Parg, std._Container_base12* _Pvector)
+    internal static unsafe void ConstructSocketConstIterator(std.SocketListenerConstIterator* p, std.SocketListenerPair* _Parg, std._Container_base12* _Pvector)
     {
         ConstructSocketIteratorBase((std.SocketListenerIteratorBase*)p);
-        all((std._Iterator_base12*)p, (std._Iterator_base12*)_Pvector);
+        SetIteratorBase((std._Iterator_base12*)p, (std._Iterator_base12*)_Pvector);
         *(int*)((nint)p + 8) = (int)_Parg;
     }
 
-    internal static unsafe void bdk(std.SocketListenerConstIterator* p, std.SocketListenerConstIterator* _Right)
+    internal static unsafe void ConstructSocketConstIterator(std.SocketListenerConstIterator* p, std.SocketListenerConstIterator* _Right)
     {
         AssignSocketIteratorBase((std.SocketListenerIteratorBase*)p, (std.SocketListenerIteratorBase*)_Right);
         *(int*)((nint)p + 8) = *(int*)((nint)_Right + 8);
     }
 
-    internal static unsafe void bdn(std.TimerListenerConstIterator* p, AttachedTimerListener* _Parg, std._Container_base12* _Pvector)
+    internal static unsafe void ConstructTimerListenerConstIterator(std.TimerListenerConstIterator* p, AttachedTimerListener* _Parg, std._Container_base12* _Pvector)
     {
         ConstructTimerListenerIteratorBase((std.TimerListenerIteratorBase*)p);
-        all((std._Iterator_base12*)p, (std._Iterator_base12*)_Pvector);
+        SetIteratorBase((std._Iterator_base12*)p, (std._Iterator_base12*)_Pvector);
         *(int*)((nint)p + 8) = (int)_Parg;
     }
 
-    internal static unsafe void bdy(std.TimerQueueConstIterator* p, std.TimerQueueEntry* _Parg, std._Container_base12* _Pvector)
+    internal static unsafe void ConstructTimerQueueConstIterator(std.TimerQueueConstIterator* p, std.TimerQueueEntry* _Parg, std._Container_base12* _Pvector)
     {
         ConstructTimerQueueIteratorBase((std.TimerQueueIteratorBase*)p);
-        all((std._Iterator_base12*)p, (std._Iterator_base12*)_Pvector);
+        SetIteratorBase((std._Iterator_base12*)p, (std._Iterator_base12*)_Pvector);
         *(int*)((nint)p + 8) = (int)_Parg;
     }
 
-    internal static unsafe void bdy(std.TimerQueueConstIterator* p, std.TimerQueueConstIterator* _Right)
+    internal static unsafe void ConstructTimerQueueConstIterator(std.TimerQueueConstIterator* p, std.TimerQueueConstIterator* _Right)
     {
         AssignTimerQueueIteratorBase((std.TimerQueueIteratorBase*)p, (std.TimerQueueIteratorBase*)_Right);
         *(int*)((nint)p + 8) = *(int*)((nint)_Right + 8);
     }
 
     // Orphan the iterators whose element lies in [_First, _Last].
-    internal static unsafe void bfz(std.SocketListenerVector* p, std.SocketListenerPair* _First, std.SocketListenerPair* _Last)
+    internal static unsafe void OrphanSocketListenerRange(std.SocketListenerVector* p, std.SocketListenerPair* _First, std.SocketListenerPair* _Last)
     {
-        arp((std.UIntVector*)p, (uint*)_First, (uint*)_Last);
+        OrphanUIntRange((std.UIntVector*)p, (uint*)_First, (uint*)_Last);
     }
 
-    internal static unsafe void bgi(std.TimerListenerVector* p, AttachedTimerListener* _First, AttachedTimerListener* _Last)
+    internal static unsafe void OrphanTimerListenerRange(std.TimerListenerVector* p, AttachedTimerListener* _First, AttachedTimerListener* _Last)
     {
-        arp((std.UIntVector*)p, (uint*)_First, (uint*)_Last);
+        OrphanUIntRange((std.UIntVector*)p, (uint*)_First, (uint*)_Last);
     }
 
-    internal static unsafe void bhc(std.TimerQueue* p, std.TimerQueueEntry* _First, std.TimerQueueEntry* _Last)
+    internal static unsafe void OrphanTimerQueueRange(std.TimerQueue* p, std.TimerQueueEntry* _First, std.TimerQueueEntry* _Last)
     {
-        arp((std.UIntVector*)p, (uint*)_First, (uint*)_Last);
+        OrphanUIntRange((std.UIntVector*)p, (uint*)_First, (uint*)_Last);
     }
 
-    internal static unsafe void bgn(std.SocketListenerConstIterator* p)
+    internal static unsafe void IncrementSocketConstIterator(std.SocketListenerConstIterator* p)
     {
         *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 8;
     }
 
-    internal static unsafe void bgr(std.TimerListenerConstIterator* p)
+    internal static unsafe void IncrementTimerListenerConstIterator(std.TimerListenerConstIterator* p)
     {
         *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 12;
     }
 
-    internal static unsafe void bhh(std.TimerQueueConstIterator* p)
+    internal static unsafe void IncrementTimerQueueConstIterator(std.TimerQueueConstIterator* p)
     {
         *(int*)((nint)p + 8) = *(int*)((nint)p + 8) + 24;
     }
 
     // Two iterators must be on the same container.
-    internal static unsafe void bgo(std.SocketListenerConstIterator* p, std.SocketListenerConstIterator* _Right)
+    internal static unsafe void CheckSocketIteratorsCompatible(std.SocketListenerConstIterator* p, std.SocketListenerConstIterator* _Right)
     {
-        avo((std.UIntVectorConstIterator*)p, (std.UIntVectorConstIterator*)_Right);
+        CheckUIntVectorIteratorsCompatible((std.UIntVectorConstIterator*)p, (std.UIntVectorConstIterator*)_Right);
     }
 
-    internal static unsafe void bhx(std.TimerListenerConstIterator* p, std.TimerListenerConstIterator* _Right)
+    internal static unsafe void CheckTimerListenerIteratorsCompatible(std.TimerListenerConstIterator* p, std.TimerListenerConstIterator* _Right)
     {
-        avo((std.UIntVectorConstIterator*)p, (std.UIntVectorConstIterator*)_Right);
+        CheckUIntVectorIteratorsCompatible((std.UIntVectorConstIterator*)p, (std.UIntVectorConstIterator*)_Right);
     }
 
-    internal static unsafe void bil(std.TimerQueueConstIterator* p, std.TimerQueueConstIterator* _Right)
+    internal static unsafe void CheckTimerQueueIteratorsCompatible(std.TimerQueueConstIterator* p, std.TimerQueueConstIterator* _Right)
     {
-        avo((std.UIntVectorConstIterator*)p, (std.UIntVectorConstIterator*)_Right);
+        CheckUIntVectorIteratorsCompatible((std.UIntVectorConstIterator*)p, (std.UIntVectorConstIterator*)_Right);
     }
 
-    internal static unsafe AttachedTimerListener* bgq(std.TimerListenerConstIterator* p)
+    internal static unsafe AttachedTimerListener* TimerListenerConstIteratorPointer(std.TimerListenerConstIterator* p)
     {
         return *(AttachedTimerListener**)((nint)p + 8);
     }
 
-    internal static unsafe std.SocketListenerPair* bhw(std.SocketListenerConstIterator* p)
+    internal static unsafe std.SocketListenerPair* SocketConstIteratorPointer(std.SocketListenerConstIterator* p)
     {
         return *(std.SocketListenerPair**)((nint)p + 8);
     }
 
-    internal static unsafe std.TimerQueueEntry* bik(std.TimerQueueConstIterator* p)
+    internal static unsafe std.TimerQueueEntry* TimerQueueConstIteratorPointer(std.TimerQueueConstIterator* p)
     {
         return *(std.TimerQueueEntry**)((nint)p + 8);
     }
 
     // Reallocate to _Count elements: move them over, free the old block, orphan every iterator.
-    internal static unsafe void bhj(std.SocketListenerVector* p, uint _Count)
+    internal static unsafe void ReallocateSocketListeners(std.SocketListenerVector* p, uint _Count)
     {
         std.SocketListenerPair* ptr = AllocateSocketListeners((std.SocketListenerAllocator*)((nint)p + 16), _Count);
         UninitializedMoveSocketListeners(p, *(std.SocketListenerPair**)((nint)p + 4), *(std.SocketListenerPair**)((nint)p + 8), ptr);
@@ -123,13 +123,13 @@ unsafe partial class Module1
             DestroySocketListenerRange(p, *(std.SocketListenerPair**)((nint)p + 4), *(std.SocketListenerPair**)((nint)p + 8));
             DeallocateSocketListeners((std.SocketListenerAllocator*)((nint)p + 16), *(std.SocketListenerPair**)((nint)p + 4), SocketListenerCapacity(p));
         }
-        bsr((std._Container_base12*)p);
+        OrphanAll((std._Container_base12*)p);
         *(int*)((nint)p + 12) = (int)(ptr + _Count);
         *(int*)((nint)p + 8) = (int)(ptr + size);
         *(int*)((nint)p + 4) = (int)ptr;
     }
 
-    internal static unsafe void bhp(std.TimerListenerVector* p, uint _Count)
+    internal static unsafe void ReallocateTimerListeners(std.TimerListenerVector* p, uint _Count)
     {
         AttachedTimerListener* ptr = AllocateTimerListeners((std.TimerListenerAllocator*)((nint)p + 16), _Count);
         UninitializedMoveTimerListeners(p, *(AttachedTimerListener**)((nint)p + 4), *(AttachedTimerListener**)((nint)p + 8), ptr);
@@ -139,13 +139,13 @@ unsafe partial class Module1
             DestroyTimerListenerRange(p, *(AttachedTimerListener**)((nint)p + 4), *(AttachedTimerListener**)((nint)p + 8));
             DeallocateTimerListeners((std.TimerListenerAllocator*)((nint)p + 16), *(AttachedTimerListener**)((nint)p + 4), TimerListenerCapacity(p));
         }
-        bsr((std._Container_base12*)p);
+        OrphanAll((std._Container_base12*)p);
         *(int*)((nint)p + 12) = (int)(ptr + _Count);
         *(int*)((nint)p + 8) = (int)(ptr + size);
         *(int*)((nint)p + 4) = (int)ptr;
     }
 
-    internal static unsafe void bic(std.TimerQueue* p, uint _Count)
+    internal static unsafe void ReallocateTimerQueue(std.TimerQueue* p, uint _Count)
     {
         std.TimerQueueEntry* ptr = AllocateTimerQueueEntries((std.TimerQueueAllocator*)((nint)p + 16), _Count);
         UninitializedMoveTimerQueueEntries(p, *(std.TimerQueueEntry**)((nint)p + 4), *(std.TimerQueueEntry**)((nint)p + 8), ptr);
@@ -155,34 +155,34 @@ unsafe partial class Module1
             DestroyTimerQueueRange(p, *(std.TimerQueueEntry**)((nint)p + 4), *(std.TimerQueueEntry**)((nint)p + 8));
             DeallocateTimerQueueEntries((std.TimerQueueAllocator*)((nint)p + 16), *(std.TimerQueueEntry**)((nint)p + 4), TimerQueueCapacity(p));
         }
-        bsr((std._Container_base12*)p);
+        OrphanAll((std._Container_base12*)p);
         *(int*)((nint)p + 12) = (int)(ptr + _Count);
         *(int*)((nint)p + 8) = (int)(ptr + size);
         *(int*)((nint)p + 4) = (int)ptr;
     }
 
-    internal static unsafe void bhn(std.SocketListenerVector* p)
+    internal static unsafe void ThrowSocketListenersTooLong(std.SocketListenerVector* p)
     {
         throw new SEHException("vector<T> too long");
     }
 
-    internal static unsafe void bhu(std.TimerListenerVector* p)
+    internal static unsafe void ThrowTimerListenersTooLong(std.TimerListenerVector* p)
     {
         throw new SEHException("vector<T> too long");
     }
 
-    internal static unsafe void bii(std.TimerQueue* p)
+    internal static unsafe void ThrowTimerQueueTooLong(std.TimerQueue* p)
     {
         throw new SEHException("vector<T> too long");
     }
 
-    internal static unsafe void bir(std.PointerVector* p)
+    internal static unsafe void ThrowPointerVectorTooLong(std.PointerVector* p)
     {
         throw new SEHException("vector<T> too long");
     }
 
     // Copy [_First, _Last) to _Dest front to back; return the end of the copy.
-    internal static unsafe std.SocketListenerPair* bjd(std.SocketListenerPair* _First, std.SocketListenerPair* _Last, std.SocketListenerPair* _Dest, std._Nonscalar_ptr_iterator_tag __unnamed003)
+    internal static unsafe std.SocketListenerPair* CopySocketListenerRange(std.SocketListenerPair* _First, std.SocketListenerPair* _Last, std.SocketListenerPair* _Dest, std._Nonscalar_ptr_iterator_tag __unnamed003)
     {
         for (; _First != _Last; _First++, _Dest++)
         {
@@ -192,117 +192,117 @@ unsafe partial class Module1
         return _Dest;
     }
 
-    internal static unsafe AttachedTimerListener* bjh(AttachedTimerListener* _First, AttachedTimerListener* _Last, AttachedTimerListener* _Dest, std._Nonscalar_ptr_iterator_tag __unnamed003)
+    internal static unsafe AttachedTimerListener* CopyTimerListenerRange(AttachedTimerListener* _First, AttachedTimerListener* _Last, AttachedTimerListener* _Dest, std._Nonscalar_ptr_iterator_tag __unnamed003)
     {
         for (; _First != _Last; _First++, _Dest++)
-            bkd(null, _Dest, _First);
+            AllocatorConstructTimerListener(null, _Dest, _First);
         return _Dest;
     }
 
     // Destroying these elements releases nothing.
-    internal static unsafe void bjm(std.SocketListenerPair* _First, std.SocketListenerPair* _Last, std.SocketListenerAllocator* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
+    internal static unsafe void DestroySocketListenerElements(std.SocketListenerPair* _First, std.SocketListenerPair* _Last, std.SocketListenerAllocator* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
     {
     }
 
-    internal static unsafe void bjo(AttachedTimerListener* _First, AttachedTimerListener* _Last, std.TimerListenerAllocator* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
+    internal static unsafe void DestroyTimerListenerElements(AttachedTimerListener* _First, AttachedTimerListener* _Last, std.TimerListenerAllocator* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
     {
     }
 
-    internal static unsafe void bju(void** _First, void** _Last, std.PointerAllocator* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
+    internal static unsafe void DestroyPointerElements(void** _First, void** _Last, std.PointerAllocator* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
     {
     }
 
-    internal static unsafe void bjx(std.TimerQueueEntry* _First, std.TimerQueueEntry* _Last, std.TimerQueueAllocator* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
+    internal static unsafe void DestroyTimerQueueElements(std.TimerQueueEntry* _First, std.TimerQueueEntry* _Last, std.TimerQueueAllocator* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
     {
     }
 
-    internal static unsafe std.SocketListenerPair* bjy(uint _Count, int __unnamed001)
+    internal static unsafe std.SocketListenerPair* NewSocketListenerPairs(uint _Count, int __unnamed001)
     {
         if (_Count > uint.MaxValue / 8U)
             throw new SEHException("bad allocation");
         return (std.SocketListenerPair*)@new(_Count * 8U);
     }
 
-    internal static unsafe AttachedTimerListener* bjz(uint _Count, int __unnamed001)
+    internal static unsafe AttachedTimerListener* NewAttachedTimerListeners(uint _Count, int __unnamed001)
     {
         if (_Count > uint.MaxValue / 12U)
             throw new SEHException("bad allocation");
         return (AttachedTimerListener*)@new(_Count * 12U);
     }
 
-    internal static unsafe void** bka(uint _Count, int __unnamed001)
+    internal static unsafe void** NewPointers(uint _Count, int __unnamed001)
     {
         if (_Count > uint.MaxValue / 4U)
             throw new SEHException("bad allocation");
         return (void**)@new(_Count * 4U);
     }
 
-    internal static unsafe std.TimerQueueEntry* bkb(uint _Count, int __unnamed001)
+    internal static unsafe std.TimerQueueEntry* NewTimerQueueEntries(uint _Count, int __unnamed001)
     {
         if (_Count > uint.MaxValue / 24U)
             throw new SEHException("bad allocation");
         return (std.TimerQueueEntry*)@new(_Count * 24U);
     }
 
-    internal static unsafe void bkc(std.SocketListenerAllocator* p, std.SocketListenerPair* _Ptr, std.SocketListenerPair* _Val)
+    internal static unsafe void AllocatorConstructSocketListener(std.SocketListenerAllocator* p, std.SocketListenerPair* _Ptr, std.SocketListenerPair* _Val)
     {
         CopySocketListenerPair(_Ptr, _Val);
     }
 
-    internal static unsafe void bkd(std.TimerListenerAllocator* p, AttachedTimerListener* _Ptr, AttachedTimerListener* _Val)
+    internal static unsafe void AllocatorConstructTimerListener(std.TimerListenerAllocator* p, AttachedTimerListener* _Ptr, AttachedTimerListener* _Val)
     {
         *(int*)_Ptr = *(int*)_Val;
         *(int*)((nint)_Ptr + 4) = *(int*)((nint)_Val + 4);
         *(int*)((nint)_Ptr + 8) = *(int*)((nint)_Val + 8);
     }
 
-    internal static unsafe void bke(std.TimerQueueAllocator* p, std.TimerQueueEntry* _Ptr, std.TimerQueueEntry* _Val)
+    internal static unsafe void AllocatorConstructTimerQueueEntry(std.TimerQueueAllocator* p, std.TimerQueueEntry* _Ptr, std.TimerQueueEntry* _Val)
     {
         CopyTimerQueueEntry(_Ptr, _Val);
     }
 
-    internal static unsafe std._Nonscalar_ptr_iterator_tag bky(AttachedTimerListener* p, AttachedTimerListener* s)
+    internal static unsafe std._Nonscalar_ptr_iterator_tag TimerListenerPointerCategory(AttachedTimerListener* p, AttachedTimerListener* s)
     {
         return default(std._Nonscalar_ptr_iterator_tag);
     }
 
-    internal static unsafe std._Nonscalar_ptr_iterator_tag blf(std.TimerQueueEntry* p, std.TimerQueueEntry* s)
+    internal static unsafe std._Nonscalar_ptr_iterator_tag TimerQueuePointerCategory(std.TimerQueueEntry* p, std.TimerQueueEntry* s)
     {
         return default(std._Nonscalar_ptr_iterator_tag);
     }
 
-    internal static unsafe std._Scalar_ptr_iterator_tag blb(void** p, void** s)
+    internal static unsafe std._Scalar_ptr_iterator_tag PointerPointerCategory(void** p, void** s)
     {
         return default(std._Scalar_ptr_iterator_tag);
     }
 
-    internal static unsafe void** blc(void** p)
+    internal static unsafe void** PointerValueType(void** p)
     {
         return null;
     }
 
-    internal static unsafe void bld(void** _First, uint _Count, void** _Pval, std.PointerAllocator* _Al, void** __unnamed001, std._Scalar_ptr_iterator_tag __unnamed002)
+    internal static unsafe void UninitializedFillPointers(void** _First, uint _Count, void** _Pval, std.PointerAllocator* _Al, void** __unnamed001, std._Scalar_ptr_iterator_tag __unnamed002)
     {
         for (uint i = 0; i < _Count; i++)
             _First[i] = *_Pval;
     }
 
     // Move [_First, _Last) into raw storage at _Dest; return the end.
-    internal static unsafe std.SocketListenerPair* bkz(std.SocketListenerPair* _First, std.SocketListenerPair* _Last, std.SocketListenerPair* _Dest, std.SocketListenerAllocator* _Al)
+    internal static unsafe std.SocketListenerPair* UninitializedMoveSocketListeners(std.SocketListenerPair* _First, std.SocketListenerPair* _Last, std.SocketListenerPair* _Dest, std.SocketListenerAllocator* _Al)
     {
         for (; _First != _Last; _First++, _Dest++)
             ConstructSocketListener(_Al, _Dest, _First);
         return _Dest;
     }
 
-    internal static unsafe AttachedTimerListener* bla(AttachedTimerListener* _First, AttachedTimerListener* _Last, AttachedTimerListener* _Dest, std.TimerListenerAllocator* _Al)
+    internal static unsafe AttachedTimerListener* UninitializedMoveTimerListeners(AttachedTimerListener* _First, AttachedTimerListener* _Last, AttachedTimerListener* _Dest, std.TimerListenerAllocator* _Al)
     {
         for (; _First != _Last; _First++, _Dest++)
             ConstructTimerListener(_Al, _Dest, _First);
         return _Dest;
     }
 
-    internal static unsafe std.TimerQueueEntry* ble(std.TimerQueueEntry* _First, std.TimerQueueEntry* _Last, std.TimerQueueEntry* _Dest, std.TimerQueueAllocator* _Al)
+    internal static unsafe std.TimerQueueEntry* UninitializedMoveTimerQueueEntries(std.TimerQueueEntry* _First, std.TimerQueueEntry* _Last, std.TimerQueueEntry* _Dest, std.TimerQueueAllocator* _Al)
     {
         for (; _First != _Last; _First++, _Dest++)
             ConstructTimerQueueEntryAt(_Al, _Dest, _First);
@@ -310,27 +310,27 @@ unsafe partial class Module1
     }
 
     // A timer-queue entry's due time (+0) and AttachedTimerListener (+8).
-    internal static unsafe void bls(std.TimerQueueEntryBase* p, double* _Val1, AttachedTimerListener* _Val2)
+    internal static unsafe void ConstructTimerQueueEntryBase(std.TimerQueueEntryBase* p, double* _Val1, AttachedTimerListener* _Val2)
     {
         *(double*)p = *_Val1;
-        bkd(null, (AttachedTimerListener*)((nint)p + 8), _Val2);
+        AllocatorConstructTimerListener(null, (AttachedTimerListener*)((nint)p + 8), _Val2);
     }
 
     // A socket-listener pair's listener (+0) and socket (+4).
-    internal static unsafe void blm(std.SocketListenerPairBase* p, PacketListener** _Val1, UdpSocket** _Val2)
+    internal static unsafe void ConstructSocketListenerPairBase(std.SocketListenerPairBase* p, PacketListener** _Val1, UdpSocket** _Val2)
     {
         *(int*)p = (int)*_Val1;
         *(int*)((nint)p + 4) = (int)*_Val2;
     }
 
-    internal static unsafe std.SocketListenerIterator* blh(std.SocketListenerIterator* p, std.SocketListenerPair* _Ptr)
+    internal static unsafe std.SocketListenerIterator* SetSocketIteratorPointer(std.SocketListenerIterator* p, std.SocketListenerPair* _Ptr)
     {
         *(int*)((nint)p + 8) = (int)_Ptr;
         return p;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool blr(std.SocketListenerPair* _Left, std.SocketListenerPair* _Right)
+    internal static unsafe bool SocketListenerPairsEqual(std.SocketListenerPair* _Left, std.SocketListenerPair* _Right)
     {
         return *(int*)_Left == *(int*)_Right && *(int*)((nint)_Left + 4) == *(int*)((nint)_Right + 4);
     }
@@ -401,7 +401,7 @@ unsafe partial class Module1
         *(SocketReceiveMultiplexer.Implementation**)multiplexer = p;
     }
 
-    internal static unsafe void bdb(SocketReceiveMultiplexer.Implementation* p)
+    internal static unsafe void DestroyMultiplexer(SocketReceiveMultiplexer.Implementation* p)
     {
         DestroySocketListenerVector((std.SocketListenerVector*)p);
         DestroyTimerListenerVector((std.TimerListenerVector*)((nint)p + 20));
@@ -409,7 +409,7 @@ unsafe partial class Module1
         close(*(uint*)((nint)p + 48));
     }
 
-    internal static unsafe void bdc(SocketReceiveMultiplexer.Implementation* p, UdpSocket* socket, PacketListener* listener)
+    internal static unsafe void AttachSocketListener(SocketReceiveMultiplexer.Implementation* p, UdpSocket* socket, PacketListener* listener)
     {
         byte* pairBytes = stackalloc byte[8];
         std.SocketListenerPair* pair = (std.SocketListenerPair*)pairBytes;
@@ -418,7 +418,7 @@ unsafe partial class Module1
     }
 
     // Erase that pair: shift the tail down over it and destroy the last element.
-    internal static unsafe void bdd(SocketReceiveMultiplexer.Implementation* p, UdpSocket* socket, PacketListener* listener)
+    internal static unsafe void DetachSocketListener(SocketReceiveMultiplexer.Implementation* p, UdpSocket* socket, PacketListener* listener)
     {
         byte* pairBytes = stackalloc byte[8];
         std.SocketListenerPair* pair = (std.SocketListenerPair*)pairBytes;
@@ -427,34 +427,34 @@ unsafe partial class Module1
         std.SocketListenerPair* found = FindSocketListener(*(std.SocketListenerPair**)((nint)p + 4), last, pair);
         if (found != last)
         {
-            bfz((std.SocketListenerVector*)p, found, last);
+            OrphanSocketListenerRange((std.SocketListenerVector*)p, found, last);
             std.SocketListenerPair* end = CopySocketListenerRange(found + 1, last, found);
             DestroySocketListenerRange((std.SocketListenerVector*)p, end, last);
             *(std.SocketListenerPair**)((nint)p + 8) = end;
         }
     }
 
-    internal static unsafe void bde(SocketReceiveMultiplexer.Implementation* p, int periodMilliseconds, TimerListener* listener)
+    internal static unsafe void AttachPeriodicTimerListener(SocketReceiveMultiplexer.Implementation* p, int periodMilliseconds, TimerListener* listener)
     {
-        bde(p, periodMilliseconds, periodMilliseconds, listener);
+        AttachPeriodicTimerListener(p, periodMilliseconds, periodMilliseconds, listener);
     }
 
-    internal static unsafe void bde(SocketReceiveMultiplexer.Implementation* p, int initialDelayMilliseconds, int periodMilliseconds, TimerListener* listener)
+    internal static unsafe void AttachPeriodicTimerListener(SocketReceiveMultiplexer.Implementation* p, int initialDelayMilliseconds, int periodMilliseconds, TimerListener* listener)
     {
         byte* attachedBytes = stackalloc byte[12];
         AttachedTimerListener* attached = (AttachedTimerListener*)attachedBytes;
-        bcx(attached, initialDelayMilliseconds, periodMilliseconds, listener);
+        ConstructAttachedTimerListener(attached, initialDelayMilliseconds, periodMilliseconds, listener);
         PushBackTimerListener((std.TimerListenerVector*)((nint)p + 20), attached);
     }
 
-    internal static unsafe void bdf(SocketReceiveMultiplexer.Implementation* p, TimerListener* listener)
+    internal static unsafe void DetachPeriodicTimerListener(SocketReceiveMultiplexer.Implementation* p, TimerListener* listener)
     {
         std.TimerListenerVector* timers = (std.TimerListenerVector*)((nint)p + 20);
         AttachedTimerListener* last = *(AttachedTimerListener**)((nint)timers + 8);
         AttachedTimerListener* found = FindTimerListener(timers, listener);
         if (found != last)
         {
-            bgi(timers, found, last);
+            OrphanTimerListenerRange(timers, found, last);
             AttachedTimerListener* end = CopyTimerListenerRange(found + 1, last, found);
             DestroyTimerListenerRange(timers, end, last);
             *(AttachedTimerListener**)((nint)timers + 8) = end;
@@ -494,7 +494,7 @@ unsafe partial class Module1
     /// attached; fires each due timer still attached and queues it one period later. A Break stops
     /// it after the current call.
     /// </summary>
-    internal static unsafe void bdg(SocketReceiveMultiplexer.Implementation* p)
+    internal static unsafe void Run(SocketReceiveMultiplexer.Implementation* p)
     {
         *(int*)((nint)p + 40) = 0;
         std.SocketListenerVector* sockets = (std.SocketListenerVector*)p;
@@ -534,7 +534,7 @@ unsafe partial class Module1
             for (uint i = 0; i < count; i++)
             {
                 UdpSocket* socket = *(UdpSocket**)((nint)(pairs + i) + 4);
-                h[i] = bcl(*(UdpSocket.Implementation**)((nint)socket + 4));
+                h[i] = SocketHandle(*(UdpSocket.Implementation**)((nint)socket + 4));
             }
             h[count] = (void*)((nint)p + 44);
             // pollfd: +0 fd, +4 events (POLLIN 1), +6 revents.
@@ -578,7 +578,7 @@ unsafe partial class Module1
                     for (uint j = i + 1; j < count; j++)
                         if (*(int*)(fds + j * 8) == *(int*)(fds + i * 8))
                             *(short*)(fds + j * 8 + 6) = 0;
-                    int size = bcw(*(UdpSocket**)((nint)pair + 4), remote, data, bufferSize);
+                    int size = ReceiveFrom(*(UdpSocket**)((nint)pair + 4), remote, data, bufferSize);
                     if (size > 0)
                     {
                         PacketListener* listener = *(PacketListener**)pair;
@@ -596,7 +596,7 @@ unsafe partial class Module1
                     if (*(double*)first > now)
                         break;
                     CopyTimerQueueEntry(entry, first);
-                    bhc(queue, first, last);
+                    OrphanTimerQueueRange(queue, first, last);
                     memmove(first, first + 1, (uint)((last - first - 1) * 24));
                     *(std.TimerQueueEntry**)((nint)queue + 8) = last - 1;
                     TimerListener* listener = *(TimerListener**)((nint)entry + 16);
@@ -620,12 +620,12 @@ unsafe partial class Module1
         }
     }
 
-    internal static unsafe void bdh(SocketReceiveMultiplexer.Implementation* p)
+    internal static unsafe void Break(SocketReceiveMultiplexer.Implementation* p)
     {
         *(int*)((nint)p + 40) = 1;
     }
 
-    internal static unsafe void bdi(SocketReceiveMultiplexer.Implementation* p)
+    internal static unsafe void AsynchronousBreak(SocketReceiveMultiplexer.Implementation* p)
     {
         *(int*)((nint)p + 40) = 1;
         byte b = 0;

@@ -3,37 +3,37 @@ using System.Runtime.InteropServices;
 unsafe partial class Module1
 {
     // Big-endian reads of OSC 32- and 64-bit values.
-    internal static unsafe int bao(sbyte* p)
+    internal static unsafe int ReadInt32(sbyte* p)
     {
-        return (int)bap(p);
+        return (int)ReadUInt32(p);
     }
 
-    internal static unsafe uint bap(sbyte* p)
+    internal static unsafe uint ReadUInt32(sbyte* p)
     {
         byte* b = (byte*)p;
         return (uint)b[0] << 24 | (uint)b[1] << 16 | (uint)b[2] << 8 | b[3];
     }
 
-    internal static unsafe long baq(sbyte* p)
+    internal static unsafe long ReadInt64(sbyte* p)
     {
-        return (long)bar(p);
+        return (long)ReadUInt64(p);
     }
 
-    internal static unsafe ulong bar(sbyte* p)
+    internal static unsafe ulong ReadUInt64(sbyte* p)
     {
-        return (ulong)bap(p) << 32 | bap(p + 4);
+        return (ulong)ReadUInt32(p) << 32 | ReadUInt32(p + 4);
     }
 
     /// <summary>
-    /// Validates a message. ReceivedMessage: +0 address pattern (set by bbs), +4 type tags begin
+    /// Validates a message. ReceivedMessage: +0 address pattern (set by ConstructReceivedMessage), +4 type tags begin
     /// (after the ','), +8 type tags end, +12 arguments begin; all null when there are no type tags.
     /// </summary>
-    internal static unsafe void bbv(osc.ReceivedMessage* p, sbyte* data, uint size)
+    internal static unsafe void ValidateMessage(osc.ReceivedMessage* p, sbyte* data, uint size)
     {
         if (size == 0 || size % 4 != 0)
             throw new SEHException("messages must be 4-byte aligned and not empty");
         sbyte* end = data + size;
-        sbyte* tags = bam(data, end);
+        sbyte* tags = PaddedStringEnd(data, end);
         if (tags == null)
             throw new SEHException("unterminated address pattern");
         *(int*)((nint)p + 4) = 0;
@@ -43,7 +43,7 @@ unsafe partial class Module1
             return;
         if (*tags != ',')
             throw new SEHException("type tags must begin with ','");
-        sbyte* args = bam(tags, end);
+        sbyte* args = PaddedStringEnd(tags, end);
         if (args == null)
             throw new SEHException("unterminated type tags");
         sbyte* arg = args;
@@ -59,14 +59,14 @@ unsafe partial class Module1
                     arg += 8;
                     break;
                 case 's': case 'S':
-                    arg = bam(arg, end);
+                    arg = PaddedStringEnd(arg, end);
                     if (arg == null)
                         throw new SEHException("unterminated string argument");
                     break;
                 case 'b':
-                    if (arg + 4 > end || bap(arg) > (uint)(end - arg - 4))
+                    if (arg + 4 > end || ReadUInt32(arg) > (uint)(end - arg - 4))
                         throw new SEHException("blob argument exceeds message size");
-                    arg += 4 + ban(bap(arg));
+                    arg += 4 + RoundUpToMultipleOf4(ReadUInt32(arg));
                     break;
                 case 'T': case 'F': case 'N': case 'I':
                     break;
@@ -82,30 +82,30 @@ unsafe partial class Module1
     }
 
     /// <summary>
-    /// Validates a bundle: +0 time tag pointer, +4 first element, +8 element count (zeroed by bbw).
+    /// Validates a bundle: +0 time tag pointer, +4 first element, +8 element count (zeroed by ConstructReceivedBundle).
     /// </summary>
-    internal static unsafe void bbx(osc.ReceivedBundle* p, sbyte* data, uint size)
+    internal static unsafe void ValidateBundle(osc.ReceivedBundle* p, sbyte* data, uint size)
     {
         if (size < 16)
             throw new SEHException("bundles must be at least 16 bytes");
         if (size % 4 != 0)
             throw new SEHException("bundles must be 4-byte aligned");
-        if (bap(data) != 0x2362756E || bap(data + 4) != 0x646C6500) // "#bun" "dle\0"
+        if (ReadUInt32(data) != 0x2362756E || ReadUInt32(data + 4) != 0x646C6500) // "#bun" "dle\0"
             throw new SEHException("bundles must begin with \"#bundle\"");
         *(sbyte**)p = data + 8;
         *(sbyte**)((nint)p + 4) = data + 16;
         sbyte* end = data + size;
-        for (sbyte* e = data + 16; e < end; e += 4 + bap(e))
+        for (sbyte* e = data + 16; e < end; e += 4 + ReadUInt32(e))
         {
-            if (bap(e) % 4 != 0)
+            if (ReadUInt32(e) % 4 != 0)
                 throw new SEHException("bundle element sizes must be 4-byte aligned");
-            if (bap(e) > (uint)(end - e - 4))
+            if (ReadUInt32(e) > (uint)(end - e - 4))
                 throw new SEHException("bundle element exceeds bundle size");
             *(int*)((nint)p + 8) += 1;
         }
     }
 
-    internal static unsafe void azr(osc.Exception* p)
+    internal static unsafe void DestroyException(osc.Exception* p)
     {
     }
 }

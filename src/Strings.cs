@@ -4,84 +4,84 @@ using System.Runtime.InteropServices;
 // constructs and destroys of the string, wide string, string buffer and string stream.
 unsafe partial class Module1
 {
-    internal static unsafe sbyte* alb(sbyte* _First1, sbyte* _First2, uint _Count)
+    internal static unsafe sbyte* CharTraitsCopy(sbyte* _First1, sbyte* _First2, uint _Count)
     {
         memmove(_First1, _First2, _Count);
         return _First1;
     }
 
-    internal static unsafe sbyte* alc(sbyte* _First1, sbyte* _First2, uint _Count)
+    internal static unsafe sbyte* CharTraitsMove(sbyte* _First1, sbyte* _First2, uint _Count)
     {
         memmove(_First1, _First2, _Count);
         return _First1;
     }
 
-    internal static unsafe char* akx(char* _First1, char* _First2, uint _Count)
+    internal static unsafe char* WideCharTraitsCopy(char* _First1, char* _First2, uint _Count)
     {
         memmove(_First1, _First2, _Count * 2U);
         return _First1;
     }
 
-    internal static unsafe char* aky(char* _First1, char* _First2, uint _Count)
+    internal static unsafe char* WideCharTraitsMove(char* _First1, char* _First2, uint _Count)
     {
         memmove(_First1, _First2, _Count * 2U);
         return _First1;
     }
 
-    internal static unsafe int alg(sbyte* _Ch)
+    internal static unsafe int CharToInt(sbyte* _Ch)
     {
         return *(byte*)_Ch;
     }
 
-    internal static int alj()
+    internal static int CharTraitsEof()
     {
         return -1;
     }
 
-    internal static unsafe void atc(std.String* p, uint _Newsize)
+    internal static unsafe void StringSetSize(std.String* p, uint _Newsize)
     {
         *(int*)((nint)p + 20) = (int)_Newsize;
         *(sbyte*)((nint)StringPtr(p) + (int)_Newsize) = 0;
     }
 
-    internal static unsafe void ath(std.WideString* p, uint _Newsize)
+    internal static unsafe void WideStringSetSize(std.WideString* p, uint _Newsize)
     {
         *(int*)((nint)p + 20) = (int)_Newsize;
         *(char*)((nint)WideStringPtr(p) + (int)(_Newsize * 2U)) = '\0';
     }
 
-    internal static unsafe void atf(std.String* p)
+    internal static unsafe void StringThrowInvalidPosition(std.String* p)
     {
         throw new SEHException("invalid string position");
     }
 
-    internal static unsafe void atj(std.WideString* p)
+    internal static unsafe void WideStringThrowInvalidPosition(std.WideString* p)
     {
         throw new SEHException("invalid string position");
     }
 
-    internal static unsafe void avc(std.String* p)
+    internal static unsafe void StringThrowTooLong(std.String* p)
     {
         throw new SEHException("string too long");
     }
 
-    internal static unsafe void avf(std.WideString* p)
+    internal static unsafe void WideStringThrowTooLong(std.WideString* p)
     {
         throw new SEHException("string too long");
     }
 
-    internal static unsafe void auz(std.String* p, uint _Off, uint _Count, sbyte _Ch)
+    internal static unsafe void StringFill(std.String* p, uint _Off, uint _Count, sbyte _Ch)
     {
         memset((void*)((nint)StringPtr(p) + (int)_Off), (byte)_Ch, _Count);
     }
 
     /// <summary>
     /// Moves the first `_Oldlen` chars into a new heap block of capacity `_Newsize | 15`, or 1.5x
-    /// the old capacity when larger, at most `auy`. The old block is freed after the copy.
+    /// the old capacity when larger, at most `StringMaxSize`. The old block is freed after the copy.
     /// </summary>
-    internal static unsafe void ava(std.String* p, uint _Newsize, uint _Oldlen)
+    internal static unsafe void StringReallocate(std.String* p, uint _Newsize, uint _Oldlen)
     {
-        uint max = auy(p);
+        uint max = StringMaxSize(p);
         uint old = (uint)(*(int*)((nint)p + 24));
         uint cap = _Newsize | 15U;
         uint grown = max - old / 2U < old ? max : old + old / 2U;
@@ -91,16 +91,16 @@ unsafe partial class Module1
             cap = max;
         sbyte* ptr = CharAllocatorAllocate((std.CharAllocator*)((nint)p + 28), cap + 1U);
         if (0U < _Oldlen)
-            alb(ptr, StringPtr(p), _Oldlen);
+            CharTraitsCopy(ptr, StringPtr(p), _Oldlen);
         StringTidy(p, true, 0U);
         *(int*)((nint)p + 4) = (int)ptr;
         *(int*)((nint)p + 24) = (int)cap;
-        atc(p, _Oldlen);
+        StringSetSize(p, _Oldlen);
     }
 
-    internal static unsafe void ave(std.WideString* p, uint _Newsize, uint _Oldlen)
+    internal static unsafe void WideStringReallocate(std.WideString* p, uint _Newsize, uint _Oldlen)
     {
-        uint max = avd(p);
+        uint max = WideStringMaxSize(p);
         uint old = (uint)(*(int*)((nint)p + 24));
         uint cap = _Newsize | 7U;
         uint grown = max - old / 2U < old ? max : old + old / 2U;
@@ -108,25 +108,25 @@ unsafe partial class Module1
             cap = grown;
         if (max < cap)
             cap = max;
-        char* ptr = avu((std.WideCharAllocator*)((nint)p + 28), cap + 1U);
+        char* ptr = WideCharAllocatorAllocate((std.WideCharAllocator*)((nint)p + 28), cap + 1U);
         if (0U < _Oldlen)
-            akx(ptr, WideStringPtr(p), _Oldlen);
+            WideCharTraitsCopy(ptr, WideStringPtr(p), _Oldlen);
         WideStringTidy(p, true, 0U);
         *(int*)((nint)p + 4) = (int)ptr;
         *(int*)((nint)p + 24) = (int)cap;
-        ath(p, _Oldlen);
+        WideStringSetSize(p, _Oldlen);
     }
 
     /// <summary>
     /// Move-assignment: takes `_Right`'s chars or heap block and leaves `_Right` empty. Copies
     /// instead when the allocators differ.
     /// </summary>
-    internal static unsafe std.String* aqr(std.String* p, std.String* _Right)
+    internal static unsafe std.String* StringAssignContents(std.String* p, std.String* _Right)
     {
         if (p != _Right)
         {
             std.CharAllocator left, right;
-            if (awt(StringGetAllocator(p, &left), StringGetAllocator(_Right, &right)))
+            if (CharAllocatorsDiffer(StringGetAllocator(p, &left), StringGetAllocator(_Right, &right)))
             {
                 StringAssignFrom(p, _Right);
             }
@@ -134,7 +134,7 @@ unsafe partial class Module1
             {
                 StringTidy(p, true, 0U);
                 if ((uint)(*(int*)((nint)_Right + 24)) < 16U)
-                    alb((sbyte*)((nint)p + 4), (sbyte*)((nint)_Right + 4), (uint)(*(int*)((nint)_Right + 20) + 1));
+                    CharTraitsCopy((sbyte*)((nint)p + 4), (sbyte*)((nint)_Right + 4), (uint)(*(int*)((nint)_Right + 20) + 1));
                 else
                     *(int*)((nint)p + 4) = *(int*)((nint)_Right + 4);
                 *(int*)((nint)p + 20) = *(int*)((nint)_Right + 20);
@@ -148,27 +148,27 @@ unsafe partial class Module1
     /// <summary>
     /// Assigns a C string. Text that lies inside this string is assigned as a substring of it.
     /// </summary>
-    internal static unsafe std.String* aqr(std.String* p, sbyte* _Ptr)
+    internal static unsafe std.String* StringAssignContents(std.String* p, sbyte* _Ptr)
     {
         uint count = 0U;
         while (_Ptr[count] != 0)
             count++;
-        if (avb(p, _Ptr))
+        if (StringInside(p, _Ptr))
             return StringAssignRange(p, p, (uint)(_Ptr - StringConstPtr(p)), count);
         if (StringGrow(p, count, false))
         {
-            alb(StringPtr(p), _Ptr, count);
-            atc(p, count);
+            CharTraitsCopy(StringPtr(p), _Ptr, count);
+            StringSetSize(p, count);
         }
         return p;
     }
 
-    internal static unsafe sbyte* awx(uint _Count, int __unnamed001)
+    internal static unsafe sbyte* NewChars(uint _Count, int __unnamed001)
     {
         return (sbyte*)@new(_Count);
     }
 
-    internal static unsafe char* axp(uint _Count, void* __unnamed001)
+    internal static unsafe char* NewWideChars(uint _Count, void* __unnamed001)
     {
         if (_Count > uint.MaxValue / 2U)
             throw new SEHException("bad allocation");
@@ -177,44 +177,44 @@ unsafe partial class Module1
 
     // Stream buffer areas: +4 get first, +8 get next, +12 get end, +16 put first, +20 put next,
     // +24 put end.
-    internal static unsafe sbyte* bte(std.StreamBuf* p)
+    internal static unsafe sbyte* StreamBufGetFirst(std.StreamBuf* p)
     {
         return (sbyte*)*(int*)((nint)p + 4);
     }
 
-    internal static unsafe sbyte* btf(std.StreamBuf* p)
+    internal static unsafe sbyte* StreamBufGetNext(std.StreamBuf* p)
     {
         return (sbyte*)*(int*)((nint)p + 8);
     }
 
-    internal static unsafe sbyte* bti(std.StreamBuf* p)
+    internal static unsafe sbyte* StreamBufGetEnd(std.StreamBuf* p)
     {
         return (sbyte*)*(int*)((nint)p + 12);
     }
 
-    internal static unsafe sbyte* bth(std.StreamBuf* p)
+    internal static unsafe sbyte* StreamBufPutNext(std.StreamBuf* p)
     {
         return (sbyte*)*(int*)((nint)p + 20);
     }
 
-    internal static unsafe sbyte* btl(std.StreamBuf* p)
+    internal static unsafe sbyte* StreamBufPutEnd(std.StreamBuf* p)
     {
         return (sbyte*)*(int*)((nint)p + 24);
     }
 
-    internal static unsafe void btk(std.StreamBuf* p, sbyte* _First, sbyte* _Next, sbyte* _Last)
+    internal static unsafe void StreamBufSetGetArea(std.StreamBuf* p, sbyte* _First, sbyte* _Next, sbyte* _Last)
     {
         *(int*)((nint)p + 4) = (int)_First;
         *(int*)((nint)p + 8) = (int)_Next;
         *(int*)((nint)p + 12) = (int)_Last;
     }
 
-    internal static unsafe void btn(std.StreamBuf* p, sbyte* _First, sbyte* _Last)
+    internal static unsafe void StreamBufSetPutArea(std.StreamBuf* p, sbyte* _First, sbyte* _Last)
     {
-        btn(p, _First, _First, _Last);
+        StreamBufSetPutArea(p, _First, _First, _Last);
     }
 
-    internal static unsafe void btn(std.StreamBuf* p, sbyte* _First, sbyte* _Next, sbyte* _Last)
+    internal static unsafe void StreamBufSetPutArea(std.StreamBuf* p, sbyte* _First, sbyte* _Next, sbyte* _Last)
     {
         *(int*)((nint)p + 16) = (int)_First;
         *(int*)((nint)p + 20) = (int)_Next;
@@ -224,7 +224,7 @@ unsafe partial class Module1
     internal static unsafe void ConstructString(std.String* p)
     {
         std.ProxyAllocator al;
-        ConstructContainer((std._Container_base12*)p, awu(&al, (std.CharAllocator*)((nint)p + 28)));
+        ConstructContainer((std._Container_base12*)p, WrapCharAllocator(&al, (std.CharAllocator*)((nint)p + 28)));
         StringTidy(p, false, 0U);
     }
 
@@ -232,13 +232,13 @@ unsafe partial class Module1
     {
         StringTidy(p, true, 0U);
         std.ProxyAllocator al;
-        DestroyContainer((std._Container_base12*)p, awu(&al, (std.CharAllocator*)((nint)p + 28)));
+        DestroyContainer((std._Container_base12*)p, WrapCharAllocator(&al, (std.CharAllocator*)((nint)p + 28)));
     }
 
     internal static unsafe void ConstructWideString(std.WideString* p)
     {
         std.ProxyAllocator al;
-        ConstructContainer((std._Container_base12*)p, awy(&al, (std.WideCharAllocator*)((nint)p + 28)));
+        ConstructContainer((std._Container_base12*)p, WrapWideCharAllocator(&al, (std.WideCharAllocator*)((nint)p + 28)));
         WideStringTidy(p, false, 0U);
     }
 
@@ -246,7 +246,7 @@ unsafe partial class Module1
     {
         WideStringTidy(p, true, 0U);
         std.ProxyAllocator al;
-        DestroyContainer((std._Container_base12*)p, awy(&al, (std.WideCharAllocator*)((nint)p + 28)));
+        DestroyContainer((std._Container_base12*)p, WrapWideCharAllocator(&al, (std.WideCharAllocator*)((nint)p + 28)));
     }
 
     /// <summary>
@@ -255,7 +255,7 @@ unsafe partial class Module1
     internal static unsafe void ConstructStringBuf(std.StringBuf* p, std.String* _Str, int _Mode)
     {
         memset(p, 0, 72U);
-        auc(p, StringCStr(_Str), StringSize(_Str), aud(p, _Mode));
+        StringBufInit(p, StringCStr(_Str), StringSize(_Str), StringBufModeToState(p, _Mode));
     }
 
     internal static unsafe void DestroyStringBuf(std.StringBuf* p)

@@ -30,10 +30,10 @@ unsafe partial class Module1
 
     internal static unsafe void DestroyUdpSocket(UdpSocket* p)
     {
-        bcp(*(UdpSocket.Implementation**)((nint)p + 4), 1);
+        DeleteImplementation(*(UdpSocket.Implementation**)((nint)p + 4), 1);
     }
 
-    internal static unsafe void bcd(UdpSocket.Implementation* p)
+    internal static unsafe void DestroyUdpSocket(UdpSocket.Implementation* p)
     {
         if (*(int*)((nint)p + 4) != -1)
             close(*(uint*)((nint)p + 4));
@@ -46,7 +46,7 @@ unsafe partial class Module1
     /// route's source address from a scratch socket connected to remote; the port is the socket's
     /// own (any, -1, while it has none).
     /// </summary>
-    internal static unsafe void bce(UdpSocket.Implementation* p, IpEndpointName* result, IpEndpointName* remoteEndpoint)
+    internal static unsafe void LocalEndpointFor(UdpSocket.Implementation* p, IpEndpointName* result, IpEndpointName* remoteEndpoint)
     {
         byte* own = stackalloc byte[16];
         byte* route = stackalloc byte[16];
@@ -55,33 +55,33 @@ unsafe partial class Module1
         if (*(int*)((nint)own + 4) == 0)
         {
             uint s = socket(2, 2, 0);
-            bca((sockaddr_in*)route, remoteEndpoint);
+            SockAddrFromEndpoint((sockaddr_in*)route, remoteEndpoint);
             connect(s, (sockaddr*)route, 16);
             size = 16;
             getsockname(s, (sockaddr*)route, &size);
             close(s);
             *(int*)((nint)own + 4) = *(int*)((nint)route + 4);
         }
-        bcb(result, (sockaddr_in*)own);
+        EndpointFromSockAddr(result, (sockaddr_in*)own);
     }
 
-    internal static unsafe void bcf(UdpSocket.Implementation* p, IpEndpointName* remoteEndpoint)
+    internal static unsafe void Connect(UdpSocket.Implementation* p, IpEndpointName* remoteEndpoint)
     {
-        bca((sockaddr_in*)((nint)p + 8), remoteEndpoint);
+        SockAddrFromEndpoint((sockaddr_in*)((nint)p + 8), remoteEndpoint);
         if (connect(*(uint*)((nint)p + 4), (sockaddr*)((nint)p + 8), 16) < 0)
             throw new SEHException("unable to connect udp socket");
         *(byte*)((nint)p + 2) = 1;
     }
 
-    internal static unsafe void bcg(UdpSocket.Implementation* p, sbyte* data, int size)
+    internal static unsafe void Send(UdpSocket.Implementation* p, sbyte* data, int size)
     {
         send(*(uint*)((nint)p + 4), data, size, 0);
     }
 
-    internal static unsafe void bci(UdpSocket.Implementation* p, IpEndpointName* localEndpoint)
+    internal static unsafe void Bind(UdpSocket.Implementation* p, IpEndpointName* localEndpoint)
     {
         byte* addr = stackalloc byte[16];
-        bca((sockaddr_in*)addr, localEndpoint);
+        SockAddrFromEndpoint((sockaddr_in*)addr, localEndpoint);
         if (bind(*(uint*)((nint)p + 4), (sockaddr*)addr, 16) < 0)
             throw new SEHException("unable to bind udp socket");
         *(byte*)((nint)p + 1) = 1;
@@ -90,14 +90,14 @@ unsafe partial class Module1
     /// <summary>
     /// Bytes read (0 on error); the sender goes into remoteEndpoint.
     /// </summary>
-    internal static unsafe int bck(UdpSocket.Implementation* p, IpEndpointName* remoteEndpoint, sbyte* data, int size)
+    internal static unsafe int ReceiveFrom(UdpSocket.Implementation* p, IpEndpointName* remoteEndpoint, sbyte* data, int size)
     {
         byte* from = stackalloc byte[16];
         int fromSize = 16;
         int n = recvfrom(*(uint*)((nint)p + 4), data, size, 0, (sockaddr*)from, &fromSize);
         if (n < 0)
             return 0;
-        bcb(remoteEndpoint, (sockaddr_in*)from);
+        EndpointFromSockAddr(remoteEndpoint, (sockaddr_in*)from);
         return n;
     }
 }

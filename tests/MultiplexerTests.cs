@@ -118,8 +118,8 @@ public unsafe class MultiplexerTests
         own = Bound(out pd);
         UdpTests.Close(f);
         var to = stackalloc byte[8];
-        Module1.bcr(e, Module1.bbz((IpEndpointName*)to, 0x7F000001u, pf));
-        Module1.bcs(e, (sbyte*)to, 1);
+        Module1.Connect(e, Module1.ConstructIpEndpointName((IpEndpointName*)to, 0x7F000001u, pf));
+        Module1.Send(e, (sbyte*)to, 1);
         var m = NewMultiplexer(0);
         Module1.AttachPeriodicTimerListener(m, 200, Timer(0));
         Module1.AttachSocketListener(m, a, Packets(1));
@@ -137,7 +137,7 @@ public unsafe class MultiplexerTests
 
         // The refused send's error was read off e, and d2 waits in the detached socket.
         UdpSocket* g = UdpTests.Open(0);
-        Module1.bcu(g, Module1.bbz((IpEndpointName*)to, 0x7F000001u, pf));
+        Module1.Bind(g, Module1.ConstructIpEndpointName((IpEndpointName*)to, 0x7F000001u, pf));
         UdpTests.SendTo(g, UdpTests.Port(e), "z");
         UdpTests.SendTo(s, pd, "d3");
         UdpTests.Receive(e, "z", pf);

@@ -22,8 +22,8 @@ public unsafe class OscTests
             byte* o = stackalloc byte[16];
             try
             {
-                if (bundle) Module1.bbw((osc.ReceivedBundle*)o, (osc.ReceivedPacket*)packet);
-                else Module1.bbs((osc.ReceivedMessage*)o, (osc.ReceivedPacket*)packet);
+                if (bundle) Module1.ConstructReceivedBundle((osc.ReceivedBundle*)o, (osc.ReceivedPacket*)packet);
+                else Module1.ConstructReceivedMessage((osc.ReceivedMessage*)o, (osc.ReceivedPacket*)packet);
                 return null;
             }
             catch (SEHException e) { return e.Message; }
@@ -39,32 +39,32 @@ public unsafe class OscTests
         fixed (byte* d = B(Bundle))
         {
             int* packet = stackalloc int[] { (int)d, 48 };
-            Assert.True(Module1.bas((osc.ReceivedPacket*)packet));
+            Assert.True(Module1.PacketIsBundle((osc.ReceivedPacket*)packet));
             packet[1] = 0;
-            Assert.False(Module1.bas((osc.ReceivedPacket*)packet));
+            Assert.False(Module1.PacketIsBundle((osc.ReceivedPacket*)packet));
             packet[0] = (int)(d + 20);
             packet[1] = 8;
-            Assert.False(Module1.bas((osc.ReceivedPacket*)packet));
+            Assert.False(Module1.PacketIsBundle((osc.ReceivedPacket*)packet));
 
             sbyte* e = (sbyte*)d + 16;
-            Assert.Equal(8, Module1.bau((osc.ReceivedBundleElement*)&e));
-            Assert.True(Module1.bak((osc.ReceivedBundleElement*)&e) == d + 20);
-            Assert.False(Module1.bat((osc.ReceivedBundleElement*)&e));
+            Assert.Equal(8, Module1.BundleElementSize((osc.ReceivedBundleElement*)&e));
+            Assert.True(Module1.BundleElementContents((osc.ReceivedBundleElement*)&e) == d + 20);
+            Assert.False(Module1.BundleElementIsBundle((osc.ReceivedBundleElement*)&e));
             e += 12;
-            Assert.Equal(16, Module1.bau((osc.ReceivedBundleElement*)&e));
-            Assert.True(Module1.bat((osc.ReceivedBundleElement*)&e));
+            Assert.Equal(16, Module1.BundleElementSize((osc.ReceivedBundleElement*)&e));
+            Assert.True(Module1.BundleElementIsBundle((osc.ReceivedBundleElement*)&e));
         }
         fixed (byte* d = B("abc\0abcd\0\0\0\0\0\0\0\0"))
         {
             sbyte* s = (sbyte*)d;
-            Assert.True(Module1.bam(s) == s + 4);
-            Assert.True(Module1.bam(s + 4) == s + 12);
-            Assert.True(Module1.bam(s + 12) == s + 16);
-            Assert.True(Module1.bam(s + 4, s + 12) == s + 12);
-            Assert.True(Module1.bam(s + 4, s + 8) == null);
-            Assert.True(Module1.bam(s + 4, s + 4) == null);
+            Assert.True(Module1.PaddedStringEnd(s) == s + 4);
+            Assert.True(Module1.PaddedStringEnd(s + 4) == s + 12);
+            Assert.True(Module1.PaddedStringEnd(s + 12) == s + 16);
+            Assert.True(Module1.PaddedStringEnd(s + 4, s + 12) == s + 12);
+            Assert.True(Module1.PaddedStringEnd(s + 4, s + 8) == null);
+            Assert.True(Module1.PaddedStringEnd(s + 4, s + 4) == null);
         }
-        Assert.Equal(new uint[] { 0, 4, 4, 8 }, new[] { Module1.ban(0), Module1.ban(1), Module1.ban(4), Module1.ban(5) });
+        Assert.Equal(new uint[] { 0, 4, 4, 8 }, new[] { Module1.RoundUpToMultipleOf4(0), Module1.RoundUpToMultipleOf4(1), Module1.RoundUpToMultipleOf4(4), Module1.RoundUpToMultipleOf4(5) });
     }
 
     [Fact]
@@ -76,9 +76,9 @@ public unsafe class OscTests
         {
             int* packet = stackalloc int[] { (int)d, m.Length };
             byte* o = stackalloc byte[16];
-            Module1.bbs((osc.ReceivedMessage*)o, (osc.ReceivedPacket*)packet);
+            Module1.ConstructReceivedMessage((osc.ReceivedMessage*)o, (osc.ReceivedPacket*)packet);
             Assert.True(*(byte**)o == d);
-            Assert.Equal(0x2F666F6Fu, Module1.bbu((osc.ReceivedMessage*)o));
+            Assert.Equal(0x2F666F6Fu, Module1.AddressPatternAsUInt32((osc.ReceivedMessage*)o));
         }
         Assert.Null(Read("/a\0\0"));
     }
@@ -106,17 +106,17 @@ public unsafe class OscTests
         {
             int* packet = stackalloc int[] { (int)d, 48 };
             byte* o = stackalloc byte[12];
-            Module1.bbw((osc.ReceivedBundle*)o, (osc.ReceivedPacket*)packet);
-            Assert.Equal(0x0102030405060708ul, Module1.bby((osc.ReceivedBundle*)o));
+            Module1.ConstructReceivedBundle((osc.ReceivedBundle*)o, (osc.ReceivedPacket*)packet);
+            Assert.Equal(0x0102030405060708ul, Module1.BundleTimeTag((osc.ReceivedBundle*)o));
             Assert.Equal(2, *(int*)(o + 8));
 
             sbyte* e = (sbyte*)d + 16;
             byte* m = stackalloc byte[16];
-            Module1.bbs((osc.ReceivedMessage*)m, (osc.ReceivedBundleElement*)&e);
-            Assert.Equal(0x2F616200u, Module1.bbu((osc.ReceivedMessage*)m));
+            Module1.ConstructReceivedMessage((osc.ReceivedMessage*)m, (osc.ReceivedBundleElement*)&e);
+            Assert.Equal(0x2F616200u, Module1.AddressPatternAsUInt32((osc.ReceivedMessage*)m));
             e += 12;
-            Module1.bbw((osc.ReceivedBundle*)o, (osc.ReceivedBundleElement*)&e);
-            Assert.Equal(9ul, Module1.bby((osc.ReceivedBundle*)o));
+            Module1.ConstructReceivedBundle((osc.ReceivedBundle*)o, (osc.ReceivedBundleElement*)&e);
+            Assert.Equal(9ul, Module1.BundleTimeTag((osc.ReceivedBundle*)o));
             Assert.Equal(0, *(int*)(o + 8));
         }
     }
@@ -140,17 +140,17 @@ public unsafe class OscTests
             byte* a = stackalloc byte[8];
             var arg = (osc.ReceivedMessageArgument*)a;
             *(byte**)(a + 4) = d;
-            Assert.Equal((sbyte)'A', Module1.bbc(arg));
+            Assert.Equal((sbyte)'A', Module1.ArgumentAsChar(arg));
             *(byte**)(a + 4) = d + 4;
-            Assert.Equal(0x11223344u, Module1.bbe(arg));
-            Assert.Equal(0x11223344u, Module1.bbg(arg));
+            Assert.Equal(0x11223344u, Module1.ArgumentAsRgbaColor(arg));
+            Assert.Equal(0x11223344u, Module1.ArgumentAsMidiMessage(arg));
             *(byte**)(a + 4) = d + 8;
-            Assert.Equal(-2L, Module1.bbi(arg));
-            Assert.Equal(0xFFFFFFFFFFFFFFFEul, Module1.bbk(arg));
+            Assert.Equal(-2L, Module1.ArgumentAsInt64(arg));
+            Assert.Equal(0xFFFFFFFFFFFFFFFEul, Module1.ArgumentAsTimeTag(arg));
             *(byte**)(a + 4) = d + 16;
             void* data;
             uint size;
-            Module1.bbq(arg, &data, &size);
+            Module1.ArgumentAsBlob(arg, &data, &size);
             Assert.Equal(3u, size);
             Assert.True(data == d + 20);
         }
@@ -163,13 +163,13 @@ public unsafe class OscTests
         {
             byte* x = stackalloc byte[16];
             *(byte**)(x + 12) = text;
-            Assert.True(Module1.azs((osc.Exception*)x) == (sbyte*)text);
-            Module1.azw((osc.MalformedMessageException*)x);
-            Module1.azz((osc.MalformedBundleException*)x);
-            Module1.bac((osc.WrongArgumentTypeException*)x);
-            Module1.baf((osc.MissingArgumentException*)x);
-            Module1.bah((osc.ExcessArgumentException*)x);
-            Assert.True(Module1.azs((osc.Exception*)x) == (sbyte*)text);
+            Assert.True(Module1.ExceptionWhat((osc.Exception*)x) == (sbyte*)text);
+            Module1.DestroyMalformedMessageException((osc.MalformedMessageException*)x);
+            Module1.DestroyMalformedBundleException((osc.MalformedBundleException*)x);
+            Module1.DestroyWrongArgumentTypeException((osc.WrongArgumentTypeException*)x);
+            Module1.DestroyMissingArgumentException((osc.MissingArgumentException*)x);
+            Module1.DestroyExcessArgumentException((osc.ExcessArgumentException*)x);
+            Assert.True(Module1.ExceptionWhat((osc.Exception*)x) == (sbyte*)text);
         }
     }
 }

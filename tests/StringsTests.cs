@@ -124,13 +124,13 @@ public unsafe class StringsTests
     {
         std.String* p = Str("abcdef"), q = Str("x");
         byte* a = stackalloc byte[12], b = stackalloc byte[12], c = stackalloc byte[12];
-        Module1.aum((std.StringIterator*)a, Module1.StringCStr(p), (std._Container_base12*)p);
-        Module1.aum((std.StringIterator*)b, Module1.StringCStr(p), (std._Container_base12*)p);
-        Module1.aum((std.StringIterator*)c, Module1.StringCStr(q), (std._Container_base12*)q);
-        Module1.avl((std.StringIterator*)b, 4);
-        Assert.Equal(4, Module1.avm((std.StringConstIterator*)b, (std.StringConstIterator*)a));
+        Module1.ConstructStringIterator((std.StringIterator*)a, Module1.StringCStr(p), (std._Container_base12*)p);
+        Module1.ConstructStringIterator((std.StringIterator*)b, Module1.StringCStr(p), (std._Container_base12*)p);
+        Module1.ConstructStringIterator((std.StringIterator*)c, Module1.StringCStr(q), (std._Container_base12*)q);
+        Module1.StringIteratorAdvance((std.StringIterator*)b, 4);
+        Assert.Equal(4, Module1.StringConstIteratorDistance((std.StringConstIterator*)b, (std.StringConstIterator*)a));
         Assert.Equal((sbyte)'e', **(sbyte**)(b + 8));
-        Assert.Throws<SEHException>(() => Module1.avm((std.StringConstIterator*)c, (std.StringConstIterator*)a));
+        Assert.Throws<SEHException>(() => Module1.StringConstIteratorDistance((std.StringConstIterator*)c, (std.StringConstIterator*)a));
         Module1.DestroyStringIterator((std.StringIterator*)a);
         Module1.DestroyStringIterator((std.StringIterator*)b);
         Module1.DestroyStringIterator((std.StringIterator*)c);
@@ -145,7 +145,7 @@ public unsafe class StringsTests
         Module1.WideStringGrow(p, (uint)text.Length, false);
         for (int i = 0; i < text.Length; i++)
             Module1.WideStringPtr(p)[i] = text[i];
-        Module1.ath(p, (uint)text.Length);
+        Module1.WideStringSetSize(p, (uint)text.Length);
         return p;
     }
 
@@ -202,16 +202,16 @@ public unsafe class StringsTests
         Module1.StringStreamSetString(s, xyz);
         Assert.Equal('x', Next(s));
         var ex = (std.StreamBuf*)((byte*)s + 4);
-        sbyte* f = Module1.bte(ex);
+        sbyte* f = Module1.StreamBufGetFirst(ex);
         // Read to the end with nothing written past it.
-        Module1.btk(ex, f, f + 3, f + 3);
+        Module1.StreamBufSetGetArea(ex, f, f + 3, f + 3);
         Assert.Equal(-1, Next(s));
         // Chars written past the get area's end and past the high-water mark become readable.
-        Module1.btk(ex, f, f + 1, f + 1);
-        Module1.btn(ex, f, f + 2, f + 3);
+        Module1.StreamBufSetGetArea(ex, f, f + 1, f + 1);
+        Module1.StreamBufSetPutArea(ex, f, f + 2, f + 3);
         *(int*)((byte*)s + 64) = (int)(f + 1);
         Assert.Equal(0xFF, Next(s));
-        Assert.True(Module1.bti(ex) == f + 2);
+        Assert.True(Module1.StreamBufGetEnd(ex) == f + 2);
         Assert.Equal((int)(f + 2), *(int*)((byte*)s + 64));
         Assert.Equal(-1, Next(outOnly));
         Module1.StringStreamSetString(outOnly, xyz);

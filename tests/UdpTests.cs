@@ -12,8 +12,8 @@ public unsafe class UdpTests
         if (address != 0)
         {
             var e = stackalloc byte[8];
-            Module1.bcu(s, Module1.bbz((IpEndpointName*)e, address, 0));
-            Assert.True(Module1.bcv(s));
+            Module1.Bind(s, Module1.ConstructIpEndpointName((IpEndpointName*)e, address, 0));
+            Assert.True(Module1.IsBound(s));
         }
         return s;
     }
@@ -29,7 +29,7 @@ public unsafe class UdpTests
     {
         var r = stackalloc byte[8];
         var e = stackalloc byte[8];
-        Module1.bcq(s, (IpEndpointName*)r, Module1.bbz((IpEndpointName*)e, Loopback, 9));
+        Module1.LocalEndpointFor(s, (IpEndpointName*)r, Module1.ConstructIpEndpointName((IpEndpointName*)e, Loopback, 9));
         if (address != null) address[0] = *(int*)r;
         return *(int*)(r + 4);
     }
@@ -38,7 +38,7 @@ public unsafe class UdpTests
     {
         var buffer = stackalloc sbyte[32];
         var from = stackalloc int[2];
-        Assert.Equal(text.Length, Module1.bcw(s, (IpEndpointName*)from, buffer, 32));
+        Assert.Equal(text.Length, Module1.ReceiveFrom(s, (IpEndpointName*)from, buffer, 32));
         Assert.Equal(text, new string(buffer, 0, text.Length));
         Assert.Equal(new[] { (int)Loopback, fromPort }, new[] { from[0], from[1] });
     }
@@ -47,7 +47,7 @@ public unsafe class UdpTests
     {
         var e = stackalloc byte[8];
         fixed (byte* d = System.Text.Encoding.ASCII.GetBytes(text))
-            Module1.bct(s, Module1.bbz((IpEndpointName*)e, Loopback, port), (sbyte*)d, text.Length);
+            Module1.SendTo(s, Module1.ConstructIpEndpointName((IpEndpointName*)e, Loopback, port), (sbyte*)d, text.Length);
     }
 
     [Fact]
@@ -55,18 +55,18 @@ public unsafe class UdpTests
     {
         var e = stackalloc int[2];
         var a = stackalloc byte[16];
-        Module1.bbz((IpEndpointName*)e);
+        Module1.ConstructIpEndpointName((IpEndpointName*)e);
         Assert.Equal(new[] { -1, -1 }, new[] { e[0], e[1] });
-        Module1.bca((sockaddr_in*)a, (IpEndpointName*)e);
+        Module1.SockAddrFromEndpoint((sockaddr_in*)a, (IpEndpointName*)e);
         Assert.Equal(new byte[] { 2, 0, 0, 0, 0, 0, 0, 0 }, new[] { a[0], a[1], a[2], a[3], a[4], a[5], a[6], a[7] });
-        Module1.bcb(Module1.bbz((IpEndpointName*)e, 5, 5), (sockaddr_in*)a);
+        Module1.EndpointFromSockAddr(Module1.ConstructIpEndpointName((IpEndpointName*)e, 5, 5), (sockaddr_in*)a);
         Assert.Equal(new[] { -1, -1 }, new[] { e[0], e[1] });
 
-        Module1.bbz((IpEndpointName*)e, Loopback, 0x2328);
+        Module1.ConstructIpEndpointName((IpEndpointName*)e, Loopback, 0x2328);
         Assert.Equal(new[] { (int)Loopback, 0x2328 }, new[] { e[0], e[1] });
-        Module1.bca((sockaddr_in*)a, (IpEndpointName*)e);
+        Module1.SockAddrFromEndpoint((sockaddr_in*)a, (IpEndpointName*)e);
         Assert.Equal(new byte[] { 2, 0, 0x23, 0x28, 0x7F, 0, 0, 1 }, new[] { a[0], a[1], a[2], a[3], a[4], a[5], a[6], a[7] });
-        Module1.bcb((IpEndpointName*)e, (sockaddr_in*)a);
+        Module1.EndpointFromSockAddr((IpEndpointName*)e, (sockaddr_in*)a);
         Assert.Equal(new[] { (int)Loopback, 0x2328 }, new[] { e[0], e[1] });
     }
 
@@ -78,15 +78,15 @@ public unsafe class UdpTests
         int port = Port(a, address);
         Assert.Equal((int)Loopback, address[0]);
         Assert.NotEqual(-1, port);
-        Assert.False(Module1.bcv(c));
+        Assert.False(Module1.IsBound(c));
 
         SendTo(b, port, "hello");
         Receive(a, "hello", Port(b));
 
         var e = stackalloc byte[8];
-        Module1.bcr(c, Module1.bbz((IpEndpointName*)e, Loopback, port));
+        Module1.Connect(c, Module1.ConstructIpEndpointName((IpEndpointName*)e, Loopback, port));
         fixed (byte* d = new byte[] { (byte)'h', (byte)'i' })
-            Module1.bcs(c, (sbyte*)d, 2);
+            Module1.Send(c, (sbyte*)d, 2);
         Receive(a, "hi", Port(c));
         Close(a); Close(b); Close(c);
     }
@@ -110,18 +110,18 @@ public unsafe class UdpTests
         UdpSocket* a = Open(), b = Open(0);
         int port = Port(a);
         var e = stackalloc byte[8];
-        Module1.bbz((IpEndpointName*)e, Loopback, port);
-        var x = Assert.Throws<SEHException>(() => Module1.bcu(b, (IpEndpointName*)e));
+        Module1.ConstructIpEndpointName((IpEndpointName*)e, Loopback, port);
+        var x = Assert.Throws<SEHException>(() => Module1.Bind(b, (IpEndpointName*)e));
         Assert.Equal("unable to bind udp socket", x.Message);
-        Assert.False(Module1.bcv(b));
+        Assert.False(Module1.IsBound(b));
         Close(a);
         UdpSocket* c = Open(0);
-        Module1.bcr(c, (IpEndpointName*)e);
+        Module1.Connect(c, (IpEndpointName*)e);
         var d = stackalloc sbyte[4];
-        Module1.bcs(c, d, 4);
-        Assert.Equal(0, Module1.bcw(c, (IpEndpointName*)e, d, 4)); // refused: nobody holds the port
+        Module1.Send(c, d, 4);
+        Assert.Equal(0, Module1.ReceiveFrom(c, (IpEndpointName*)e, d, 4)); // refused: nobody holds the port
         Close(c);
-        Module1.bcu(b, (IpEndpointName*)e);
+        Module1.Bind(b, (IpEndpointName*)e);
         Assert.Equal(port, Port(b));
         Close(b);
     }
