@@ -81,7 +81,7 @@ partial class Module1
 		uint num3 = num;
 		return num3;
 	}
-	internal unsafe static void ApiAllocatorDeallocate(std.ApiAllocator* p, RtAudio.Api* _Ptr, uint __unnamed001)
+	internal unsafe static void ApiAllocatorDeallocate(std.ApiAllocator* p, RtAudio.Api* _Ptr, uint _Count)
 	{
 		delete((void*)_Ptr);
 	}
@@ -150,7 +150,7 @@ partial class Module1
 		bool result = num != 0;
 		return result;
 	}
-	internal unsafe static void ProxyAllocatorDeallocate(std.ProxyAllocator* p, std._Container_proxy* _Ptr, uint __unnamed001)
+	internal unsafe static void ProxyAllocatorDeallocate(std.ProxyAllocator* p, std._Container_proxy* _Ptr, uint _Count)
 	{
 		delete((void*)_Ptr);
 	}
@@ -446,7 +446,7 @@ partial class Module1
 		std._Scalar_ptr_iterator_tag result = default(std._Scalar_ptr_iterator_tag);
 		return result;
 	}
-	internal unsafe static uint* MoveUInts(uint* _First, uint* _Last, uint* _Dest, std._Scalar_ptr_iterator_tag __unnamed003)
+	internal unsafe static uint* MoveUInts(uint* _First, uint* _Last, uint* _Dest, std._Scalar_ptr_iterator_tag _Category)
 	{
 		int count = (int)(((nint)_Last - (nint)_First) >> 2);
 		memmove(_Dest, _First, (uint)(count * 4));
@@ -458,7 +458,7 @@ partial class Module1
 		std._Scalar_ptr_iterator_tag result = default(std._Scalar_ptr_iterator_tag);
 		return result;
 	}
-	internal unsafe static int* MoveInts(int* _First, int* _Last, int* _Dest, std._Scalar_ptr_iterator_tag __unnamed003)
+	internal unsafe static int* MoveInts(int* _First, int* _Last, int* _Dest, std._Scalar_ptr_iterator_tag _Category)
 	{
 		int count = (int)(((nint)_Last - (nint)_First) >> 2);
 		memmove(_Dest, _First, (uint)(count * 4));
@@ -470,7 +470,7 @@ partial class Module1
 		std._Scalar_ptr_iterator_tag result = default(std._Scalar_ptr_iterator_tag);
 		return result;
 	}
-	internal unsafe static RtAudio.Api* MoveApis(RtAudio.Api* _First, RtAudio.Api* _Last, RtAudio.Api* _Dest, std._Scalar_ptr_iterator_tag __unnamed003)
+	internal unsafe static RtAudio.Api* MoveApis(RtAudio.Api* _First, RtAudio.Api* _Last, RtAudio.Api* _Dest, std._Scalar_ptr_iterator_tag _Category)
 	{
 		int count = (int)(((nint)_Last - (nint)_First) >> 2);
 		memmove(_Dest, _First, (uint)(count * 4));
@@ -482,7 +482,7 @@ partial class Module1
 		uint* result = UninitializedMoveUInts(_First, _Last, _Dest, _Al, UIntValueType(_First), UIntPointerCategory(_First, _Dest));
 		return result;
 	}
-	internal unsafe static void DestroyUIntElements(uint* _First, uint* _Last, std.UIntAllocator* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
+	internal unsafe static void DestroyUIntElements(uint* _First, uint* _Last, std.UIntAllocator* _Al, std._Scalar_ptr_iterator_tag _Category)
 	{
 	}
 	internal unsafe static int* UninitializedMoveInts(int* _First, int* _Last, int* _Dest, std.IntAllocator* _Al)
@@ -490,7 +490,7 @@ partial class Module1
 		int* result = UninitializedMoveInts(_First, _Last, _Dest, _Al, IntValueType(_First), IntPointerCategory(_First, _Dest));
 		return result;
 	}
-	internal unsafe static void DestroyIntElements(int* _First, int* _Last, std.IntAllocator* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
+	internal unsafe static void DestroyIntElements(int* _First, int* _Last, std.IntAllocator* _Al, std._Scalar_ptr_iterator_tag _Category)
 	{
 	}
 	internal unsafe static RtAudio.Api* UninitializedMoveApis(RtAudio.Api* _First, RtAudio.Api* _Last, RtAudio.Api* _Dest, std.ApiAllocator* _Al)
@@ -498,7 +498,7 @@ partial class Module1
 		RtAudio.Api* result = UninitializedMoveApis(_First, _Last, _Dest, _Al, ApiValueType(_First), ApiPointerCategory(_First, _Dest));
 		return result;
 	}
-	internal unsafe static void DestroyApiElements(RtAudio.Api* _First, RtAudio.Api* _Last, std.ApiAllocator* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
+	internal unsafe static void DestroyApiElements(RtAudio.Api* _First, RtAudio.Api* _Last, std.ApiAllocator* _Al, std._Scalar_ptr_iterator_tag _Category)
 	{
 	}
 	internal unsafe static void DestroyProxyObject(std._Container_proxy* _Ptr)

@@ -471,7 +471,7 @@ unsafe partial class Module1
     /// The size argument is ignored. The block is released with `delete`, so it must come from
     /// `CharAllocatorAllocate`.
     /// </summary>
-    internal static unsafe void CharAllocatorDeallocate(std.CharAllocator* p, sbyte* _Ptr, uint __unnamed001)
+    internal static unsafe void CharAllocatorDeallocate(std.CharAllocator* p, sbyte* _Ptr, uint _Count)
     {
         delete((void*)_Ptr);
     }
@@ -976,7 +976,7 @@ unsafe partial class Module1
         return ptr;
     }
 
-    internal static unsafe void WideCharAllocatorDeallocate(std.WideCharAllocator* p, char* _Ptr, uint __unnamed001)
+    internal static unsafe void WideCharAllocatorDeallocate(std.WideCharAllocator* p, char* _Ptr, uint _Count)
     {
         delete((void*)_Ptr);
     }
@@ -1016,7 +1016,7 @@ unsafe partial class Module1
         return grown;
     }
 
-    internal static unsafe void UIntAllocatorDeallocate(std.UIntAllocator* p, uint* _Ptr, uint __unnamed001)
+    internal static unsafe void UIntAllocatorDeallocate(std.UIntAllocator* p, uint* _Ptr, uint _Count)
     {
         delete((void*)_Ptr);
     }
@@ -1057,7 +1057,7 @@ unsafe partial class Module1
         return grown;
     }
 
-    internal static unsafe void IntAllocatorDeallocate(std.IntAllocator* p, int* _Ptr, uint __unnamed001)
+    internal static unsafe void IntAllocatorDeallocate(std.IntAllocator* p, int* _Ptr, uint _Count)
     {
         delete((void*)_Ptr);
     }

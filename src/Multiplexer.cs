@@ -182,7 +182,7 @@ unsafe partial class Module1
     }
 
     // Copy [_First, _Last) to _Dest front to back; return the end of the copy.
-    internal static unsafe std.SocketListenerPair* CopySocketListenerRange(std.SocketListenerPair* _First, std.SocketListenerPair* _Last, std.SocketListenerPair* _Dest, std._Nonscalar_ptr_iterator_tag __unnamed003)
+    internal static unsafe std.SocketListenerPair* CopySocketListenerRange(std.SocketListenerPair* _First, std.SocketListenerPair* _Last, std.SocketListenerPair* _Dest, std._Nonscalar_ptr_iterator_tag _Category)
     {
         for (; _First != _Last; _First++, _Dest++)
         {
@@ -192,7 +192,7 @@ unsafe partial class Module1
         return _Dest;
     }
 
-    internal static unsafe AttachedTimerListener* CopyTimerListenerRange(AttachedTimerListener* _First, AttachedTimerListener* _Last, AttachedTimerListener* _Dest, std._Nonscalar_ptr_iterator_tag __unnamed003)
+    internal static unsafe AttachedTimerListener* CopyTimerListenerRange(AttachedTimerListener* _First, AttachedTimerListener* _Last, AttachedTimerListener* _Dest, std._Nonscalar_ptr_iterator_tag _Category)
     {
         for (; _First != _Last; _First++, _Dest++)
             AllocatorConstructTimerListener(null, _Dest, _First);
@@ -200,44 +200,44 @@ unsafe partial class Module1
     }
 
     // Destroying these elements releases nothing.
-    internal static unsafe void DestroySocketListenerElements(std.SocketListenerPair* _First, std.SocketListenerPair* _Last, std.SocketListenerAllocator* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
+    internal static unsafe void DestroySocketListenerElements(std.SocketListenerPair* _First, std.SocketListenerPair* _Last, std.SocketListenerAllocator* _Al, std._Nonscalar_ptr_iterator_tag _Category)
     {
     }
 
-    internal static unsafe void DestroyTimerListenerElements(AttachedTimerListener* _First, AttachedTimerListener* _Last, std.TimerListenerAllocator* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
+    internal static unsafe void DestroyTimerListenerElements(AttachedTimerListener* _First, AttachedTimerListener* _Last, std.TimerListenerAllocator* _Al, std._Nonscalar_ptr_iterator_tag _Category)
     {
     }
 
-    internal static unsafe void DestroyPointerElements(void** _First, void** _Last, std.PointerAllocator* _Al, std._Scalar_ptr_iterator_tag __unnamed003)
+    internal static unsafe void DestroyPointerElements(void** _First, void** _Last, std.PointerAllocator* _Al, std._Scalar_ptr_iterator_tag _Category)
     {
     }
 
-    internal static unsafe void DestroyTimerQueueElements(std.TimerQueueEntry* _First, std.TimerQueueEntry* _Last, std.TimerQueueAllocator* _Al, std._Nonscalar_ptr_iterator_tag __unnamed003)
+    internal static unsafe void DestroyTimerQueueElements(std.TimerQueueEntry* _First, std.TimerQueueEntry* _Last, std.TimerQueueAllocator* _Al, std._Nonscalar_ptr_iterator_tag _Category)
     {
     }
 
-    internal static unsafe std.SocketListenerPair* NewSocketListenerPairs(uint _Count, int __unnamed001)
+    internal static unsafe std.SocketListenerPair* NewSocketListenerPairs(uint _Count, int _Hint)
     {
         if (_Count > uint.MaxValue / 8U)
             throw new SEHException("bad allocation");
         return (std.SocketListenerPair*)@new(_Count * 8U);
     }
 
-    internal static unsafe AttachedTimerListener* NewAttachedTimerListeners(uint _Count, int __unnamed001)
+    internal static unsafe AttachedTimerListener* NewAttachedTimerListeners(uint _Count, int _Hint)
     {
         if (_Count > uint.MaxValue / 12U)
             throw new SEHException("bad allocation");
         return (AttachedTimerListener*)@new(_Count * 12U);
     }
 
-    internal static unsafe void** NewPointers(uint _Count, int __unnamed001)
+    internal static unsafe void** NewPointers(uint _Count, int _Hint)
     {
         if (_Count > uint.MaxValue / 4U)
             throw new SEHException("bad allocation");
         return (void**)@new(_Count * 4U);
     }
 
-    internal static unsafe std.TimerQueueEntry* NewTimerQueueEntries(uint _Count, int __unnamed001)
+    internal static unsafe std.TimerQueueEntry* NewTimerQueueEntries(uint _Count, int _Hint)
     {
         if (_Count > uint.MaxValue / 24U)
             throw new SEHException("bad allocation");
@@ -281,7 +281,7 @@ unsafe partial class Module1
         return null;
     }
 
-    internal static unsafe void UninitializedFillPointers(void** _First, uint _Count, void** _Pval, std.PointerAllocator* _Al, void** __unnamed001, std._Scalar_ptr_iterator_tag __unnamed002)
+    internal static unsafe void UninitializedFillPointers(void** _First, uint _Count, void** _Pval, std.PointerAllocator* _Al, void** _ValueType, std._Scalar_ptr_iterator_tag _Category)
     {
         for (uint i = 0; i < _Count; i++)
             _First[i] = *_Pval;

@@ -163,12 +163,12 @@ unsafe partial class Module1
         return p;
     }
 
-    internal static unsafe sbyte* NewChars(uint _Count, int __unnamed001)
+    internal static unsafe sbyte* NewChars(uint _Count, int _Hint)
     {
         return (sbyte*)@new(_Count);
     }
 
-    internal static unsafe char* NewWideChars(uint _Count, void* __unnamed001)
+    internal static unsafe char* NewWideChars(uint _Count, void* _Hint)
     {
         if (_Count > uint.MaxValue / 2U)
             throw new SEHException("bad allocation");

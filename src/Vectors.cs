@@ -242,28 +242,28 @@ unsafe partial class Module1
         throw new SEHException("vector<T> too long");
     }
 
-    internal static unsafe uint* NewUInts(uint _Count, int __unnamed001)
+    internal static unsafe uint* NewUInts(uint _Count, int _Hint)
     {
         if (_Count > uint.MaxValue / 4U)
             throw new SEHException("bad allocation");
         return (uint*)@new(_Count * 4U);
     }
 
-    internal static unsafe std._Container_proxy* NewProxies(uint _Count, void* __unnamed001)
+    internal static unsafe std._Container_proxy* NewProxies(uint _Count, void* _Hint)
     {
         if (_Count > uint.MaxValue / 8U)
             throw new SEHException("bad allocation");
         return (std._Container_proxy*)@new(_Count * 8U);
     }
 
-    internal static unsafe int* NewInts(uint _Count, void* __unnamed001)
+    internal static unsafe int* NewInts(uint _Count, void* _Hint)
     {
         if (_Count > uint.MaxValue / 4U)
             throw new SEHException("bad allocation");
         return (int*)@new(_Count * 4U);
     }
 
-    internal static unsafe RtAudio.Api* NewApis(uint _Count, void* __unnamed001)
+    internal static unsafe RtAudio.Api* NewApis(uint _Count, void* _Hint)
     {
         if (_Count > uint.MaxValue / 4U)
             throw new SEHException("bad allocation");
@@ -291,17 +291,17 @@ unsafe partial class Module1
         *_Ptr = *_Val;
     }
 
-    internal static unsafe uint* UninitializedMoveUInts(uint* _First, uint* _Last, uint* _Dest, std.UIntAllocator* _Al, uint* __unnamed001, std._Scalar_ptr_iterator_tag __unnamed002)
+    internal static unsafe uint* UninitializedMoveUInts(uint* _First, uint* _Last, uint* _Dest, std.UIntAllocator* _Al, uint* _ValueType, std._Scalar_ptr_iterator_tag _Category)
     {
         return MoveUInts(_First, _Last, _Dest);
     }
 
-    internal static unsafe int* UninitializedMoveInts(int* _First, int* _Last, int* _Dest, std.IntAllocator* _Al, int* __unnamed001, std._Scalar_ptr_iterator_tag __unnamed002)
+    internal static unsafe int* UninitializedMoveInts(int* _First, int* _Last, int* _Dest, std.IntAllocator* _Al, int* _ValueType, std._Scalar_ptr_iterator_tag _Category)
     {
         return MoveInts(_First, _Last, _Dest);
     }
 
-    internal static unsafe RtAudio.Api* UninitializedMoveApis(RtAudio.Api* _First, RtAudio.Api* _Last, RtAudio.Api* _Dest, std.ApiAllocator* _Al, RtAudio.Api* __unnamed001, std._Scalar_ptr_iterator_tag __unnamed002)
+    internal static unsafe RtAudio.Api* UninitializedMoveApis(RtAudio.Api* _First, RtAudio.Api* _Last, RtAudio.Api* _Dest, std.ApiAllocator* _Al, RtAudio.Api* _ValueType, std._Scalar_ptr_iterator_tag _Category)
     {
         return MoveApis(_First, _Last, _Dest);
     }
