@@ -111,13 +111,7 @@ unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool StringEmpty(std.String* p)
     {
-        int s;
-        if (*(int*)((nint)p + 20) == 0)
-            s = 1;
-        else
-            s = 0;
-        bool t = s != 0;
-        return t;
+        return *(int*)((nint)p + 20) == 0;
     }
 
     internal static unsafe uint WideStringSize(std.WideString* p)
@@ -585,14 +579,8 @@ unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool UIntVectorInside(std.UIntVector* p, uint* _Ptr)
     {
-        int num;
         // True only for first <= `_Ptr` < last. Pointers into spare capacity count as outside.
-        if (!((nuint)(nint)_Ptr >= (uint)(*(int*)((nint)p + 8))) && !((uint)(*(int*)((nint)p + 4)) > (nuint)(nint)_Ptr))
-            num = 1;
-        else
-            num = 0;
-        bool result = num != 0;
-        return result;
+        return !((nuint)(nint)_Ptr >= (uint)(*(int*)((nint)p + 8))) && !((uint)(*(int*)((nint)p + 4)) > (nuint)(nint)_Ptr);
     }
 
     /// <summary>
@@ -653,13 +641,7 @@ unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool IntVectorInside(std.IntVector* p, int* _Ptr)
     {
-        int num;
-        if (!((nuint)(nint)_Ptr >= (uint)(*(int*)((nint)p + 8))) && !((uint)(*(int*)((nint)p + 4)) > (nuint)(nint)_Ptr))
-            num = 1;
-        else
-            num = 0;
-        bool result = num != 0;
-        return result;
+        return !((nuint)(nint)_Ptr >= (uint)(*(int*)((nint)p + 8))) && !((uint)(*(int*)((nint)p + 4)) > (nuint)(nint)_Ptr);
     }
 
     internal static unsafe void IntVectorReserve(std.IntVector* p, uint _Count)
@@ -736,13 +718,7 @@ unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool ApiVectorInside(std.ApiVector* p, RtAudio.Api* _Ptr)
     {
-        int num;
-        if (!((nuint)(nint)_Ptr >= (uint)(*(int*)((nint)p + 8))) && !((uint)(*(int*)((nint)p + 4)) > (nuint)(nint)_Ptr))
-            num = 1;
-        else
-            num = 0;
-        bool result = num != 0;
-        return result;
+        return !((nuint)(nint)_Ptr >= (uint)(*(int*)((nint)p + 8))) && !((uint)(*(int*)((nint)p + 4)) > (nuint)(nint)_Ptr);
     }
 
     internal static unsafe void ApiVectorReserve(std.ApiVector* p, uint _Count)

@@ -5,19 +5,9 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
 internal static unsafe bool TimerQueueEntryLess(std.TimerQueueEntry* lhs, std.TimerQueueEntry* rhs)
 {
-int isEarlier;
 // Entries are ordered only by the double at offset 0, the due time; the listener is not compared.
 // Equal times give false both ways, so ties keep a strict ordering.
-if (*(double*)lhs < *(double*)rhs)
-{
-isEarlier = 1;
-}
-else
-{
-isEarlier = 0;
-}
-bool result = (isEarlier != 0 ? true : false);
-return result;
+return *(double*)lhs < *(double*)rhs;
 }
 internal static unsafe void InterruptSignalHandler(int signalNumber)
 {
@@ -243,34 +233,14 @@ return result;
 internal static unsafe bool SocketIteratorsEqual(std.SocketListenerConstIterator* iterator, std.SocketListenerConstIterator* _Right)
 {
 CheckSocketIteratorsCompatible(iterator, _Right);
-int isEqual;
 // Equality depends only on the element pointer at offset 8. The call above runs on both iterators
 // first.
-if (*(void**)((nint)iterator + 8) == *(void**)((nint)_Right + 8))
-{
-isEqual = 1;
-}
-else
-{
-isEqual = 0;
-}
-bool result = isEqual != 0;
-return result;
+return *(void**)((nint)iterator + 8) == *(void**)((nint)_Right + 8);
 }
 [return: MarshalAs(UnmanagedType.U1)]
 internal static unsafe bool SocketIteratorsDiffer(std.SocketListenerConstIterator* iterator, std.SocketListenerConstIterator* _Right)
 {
-int differs;
-if (!SocketIteratorsEqual(iterator, _Right))
-{
-differs = 1;
-}
-else
-{
-differs = 0;
-}
-bool result = differs != 0;
-return result;
+return !SocketIteratorsEqual(iterator, _Right);
 }
 internal static unsafe AttachedTimerListener* TimerListenerIteratorPointer(std.TimerListenerIterator* iterator)
 {
@@ -291,17 +261,7 @@ return result;
 [return: MarshalAs(UnmanagedType.U1)]
 internal static unsafe bool TimerListenerIteratorsDiffer(std.TimerListenerConstIterator* iterator, std.TimerListenerConstIterator* _Right)
 {
-int differs;
-if (!TimerListenerIteratorsEqual(iterator, _Right))
-{
-differs = 1;
-}
-else
-{
-differs = 0;
-}
-bool result = differs != 0;
-return result;
+return !TimerListenerIteratorsEqual(iterator, _Right);
 }
 internal static unsafe void PushBackTimerQueueEntry(std.TimerQueue* vector, std.TimerQueueEntry* _Val)
 {
@@ -336,18 +296,8 @@ ConstructTimerQueueEntryAt(allocator, *last, ForwardTimerQueueEntry(_Val));
 [return: MarshalAs(UnmanagedType.U1)]
 internal static unsafe bool IsTimerQueueEmpty(std.TimerQueue* vector)
 {
-int isEmpty;
 // The queue is empty exactly when first equals last, including when both are null.
-if (*(std.TimerQueueEntry**)((nint)vector + 4) == *(std.TimerQueueEntry**)((nint)vector + 8))
-{
-isEmpty = 1;
-}
-else
-{
-isEmpty = 0;
-}
-bool result = isEmpty != 0;
-return result;
+return *(std.TimerQueueEntry**)((nint)vector + 4) == *(std.TimerQueueEntry**)((nint)vector + 8);
 }
 internal static unsafe std.TimerQueueEntry* DereferenceTimerQueueIterator(std.TimerQueueIterator* iterator)
 {
@@ -363,17 +313,7 @@ return result;
 [return: MarshalAs(UnmanagedType.U1)]
 internal static unsafe bool TimerQueueIteratorsDiffer(std.TimerQueueConstIterator* iterator, std.TimerQueueConstIterator* _Right)
 {
-int differs;
-if (!TimerQueueIteratorsEqual(iterator, _Right))
-{
-differs = 1;
-}
-else
-{
-differs = 0;
-}
-bool result = differs != 0;
-return result;
+return !TimerQueueIteratorsEqual(iterator, _Right);
 }
 internal static unsafe void DestroySocketListenerRange(std.SocketListenerVector* vector, std.SocketListenerPair* _First, std.SocketListenerPair* _Last)
 {
@@ -384,19 +324,9 @@ internal static unsafe bool IsInsideSocketListeners(std.SocketListenerVector* ve
 {
 std.SocketListenerPair* first = *(std.SocketListenerPair**)((nint)vector + 4);
 std.SocketListenerPair* last = *(std.SocketListenerPair**)((nint)vector + 8);
-int isInside;
 // The range is half-open, [first, last). A pointer equal to last, or any pointer when the vector
 // is empty, counts as outside.
-if (!(_Ptr >= last) && !(first > _Ptr))
-{
-isInside = 1;
-}
-else
-{
-isInside = 0;
-}
-bool result = isInside != 0;
-return result;
+return !(_Ptr >= last) && !(first > _Ptr);
 }
 internal static unsafe void ReserveSocketListeners(std.SocketListenerVector* vector, uint _Count)
 {
@@ -453,17 +383,7 @@ internal static unsafe bool IsInsideTimerListeners(std.TimerListenerVector* vect
 {
 AttachedTimerListener* first = *(AttachedTimerListener**)((nint)vector + 4);
 AttachedTimerListener* last = *(AttachedTimerListener**)((nint)vector + 8);
-int isInside;
-if (!(_Ptr >= last) && !(first > _Ptr))
-{
-isInside = 1;
-}
-else
-{
-isInside = 0;
-}
-bool result = isInside != 0;
-return result;
+return !(_Ptr >= last) && !(first > _Ptr);
 }
 internal static unsafe void ReserveTimerListeners(std.TimerListenerVector* vector, uint _Count)
 {
@@ -523,18 +443,8 @@ return iterator;
 internal static unsafe bool TimerListenerIteratorsEqual(std.TimerListenerConstIterator* iterator, std.TimerListenerConstIterator* _Right)
 {
 CheckTimerListenerIteratorsCompatible(iterator, _Right);
-int isEqual;
 // As with socket iterators, only the element pointer at offset 8 decides equality.
-if (*(void**)((nint)iterator + 8) == *(void**)((nint)_Right + 8))
-{
-isEqual = 1;
-}
-else
-{
-isEqual = 0;
-}
-bool result = isEqual != 0;
-return result;
+return *(void**)((nint)iterator + 8) == *(void**)((nint)_Right + 8);
 }
 internal static unsafe uint PointerVectorCount(std.PointerVector* vector)
 {
@@ -569,17 +479,7 @@ internal static unsafe bool IsInsideTimerQueue(std.TimerQueue* vector, std.Timer
 {
 std.TimerQueueEntry* first = *(std.TimerQueueEntry**)((nint)vector + 4);
 std.TimerQueueEntry* last = *(std.TimerQueueEntry**)((nint)vector + 8);
-int isInside;
-if (!(_Ptr >= last) && !(first > _Ptr))
-{
-isInside = 1;
-}
-else
-{
-isInside = 0;
-}
-bool result = isInside != 0;
-return result;
+return !(_Ptr >= last) && !(first > _Ptr);
 }
 internal static unsafe void ReserveTimerQueue(std.TimerQueue* vector, uint _Count)
 {
@@ -634,18 +534,8 @@ return element;
 internal static unsafe bool TimerQueueIteratorsEqual(std.TimerQueueConstIterator* iterator, std.TimerQueueConstIterator* _Right)
 {
 CheckTimerQueueIteratorsCompatible(iterator, _Right);
-int isEqual;
 // Only the element pointer at offset 8 decides equality.
-if (*(void**)((nint)iterator + 8) == *(void**)((nint)_Right + 8))
-{
-isEqual = 1;
-}
-else
-{
-isEqual = 0;
-}
-bool result = isEqual != 0;
-return result;
+return *(void**)((nint)iterator + 8) == *(void**)((nint)_Right + 8);
 }
 internal static unsafe uint SocketListenerCapacity(std.SocketListenerVector* vector)
 {

@@ -93,17 +93,13 @@ partial class Module1
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool UIntVectorIteratorsDiffer(std.UIntVectorConstIterator* p, std.UIntVectorConstIterator* _Right)
 	{
-		int num = (!UIntVectorIteratorsEqual(p, _Right) ? 1 : 0);
-		bool result = num != 0;
-		return result;
+		return !UIntVectorIteratorsEqual(p, _Right);
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool UIntVectorIteratorLess(std.UIntVectorConstIterator* p, std.UIntVectorConstIterator* _Right)
 	{
 		CheckUIntVectorIteratorsCompatible(p, _Right);
-		int num = (((uint)(*(int*)((byte*)p + 8)) < (uint)(*(int*)((byte*)_Right + 8))) ? 1 : 0);
-		bool result = num != 0;
-		return result;
+		return (uint)(*(int*)((byte*)p + 8)) < (uint)(*(int*)((byte*)_Right + 8));
 	}
 	internal unsafe static std.UIntVectorIterator* ConstructUIntVectorIterator(std.UIntVectorIterator* p, uint* _Parg, std._Container_base12* _Pvector)
 	{
@@ -118,17 +114,13 @@ partial class Module1
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool IntVectorIteratorsDiffer(std.IntVectorConstIterator* p, std.IntVectorConstIterator* _Right)
 	{
-		int num = (!IntVectorIteratorsEqual(p, _Right) ? 1 : 0);
-		bool result = num != 0;
-		return result;
+		return !IntVectorIteratorsEqual(p, _Right);
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool IntVectorIteratorLess(std.IntVectorConstIterator* p, std.IntVectorConstIterator* _Right)
 	{
 		CheckIntVectorIteratorsCompatible(p, _Right);
-		int num = (((uint)(*(int*)((byte*)p + 8)) < (uint)(*(int*)((byte*)_Right + 8))) ? 1 : 0);
-		bool result = num != 0;
-		return result;
+		return (uint)(*(int*)((byte*)p + 8)) < (uint)(*(int*)((byte*)_Right + 8));
 	}
 	internal unsafe static std.ApiVectorIterator* ConstructApiVectorIterator(std.ApiVectorIterator* p, RtAudio.Api* _Parg, std._Container_base12* _Pvector)
 	{
@@ -138,17 +130,13 @@ partial class Module1
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool ApiVectorIteratorsDiffer(std.ApiVectorConstIterator* p, std.ApiVectorConstIterator* _Right)
 	{
-		int num = (!ApiVectorIteratorsEqual(p, _Right) ? 1 : 0);
-		bool result = num != 0;
-		return result;
+		return !ApiVectorIteratorsEqual(p, _Right);
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool ApiVectorIteratorLess(std.ApiVectorConstIterator* p, std.ApiVectorConstIterator* _Right)
 	{
 		CheckApiVectorIteratorsCompatible(p, _Right);
-		int num = (((uint)(*(int*)((byte*)p + 8)) < (uint)(*(int*)((byte*)_Right + 8))) ? 1 : 0);
-		bool result = num != 0;
-		return result;
+		return (uint)(*(int*)((byte*)p + 8)) < (uint)(*(int*)((byte*)_Right + 8));
 	}
 	internal unsafe static void ProxyAllocatorDeallocate(std.ProxyAllocator* p, std._Container_proxy* _Ptr, uint _Count)
 	{
@@ -236,25 +224,19 @@ partial class Module1
 	internal unsafe static bool UIntVectorIteratorsEqual(std.UIntVectorConstIterator* p, std.UIntVectorConstIterator* _Right)
 	{
 		CheckUIntVectorIteratorsCompatible(p, _Right);
-		int num = ((*(int*)((byte*)p + 8) == *(int*)((byte*)_Right + 8)) ? 1 : 0);
-		bool result = num != 0;
-		return result;
+		return *(int*)((byte*)p + 8) == *(int*)((byte*)_Right + 8);
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool IntVectorIteratorsEqual(std.IntVectorConstIterator* p, std.IntVectorConstIterator* _Right)
 	{
 		CheckIntVectorIteratorsCompatible(p, _Right);
-		int num = ((*(int*)((byte*)p + 8) == *(int*)((byte*)_Right + 8)) ? 1 : 0);
-		bool result = num != 0;
-		return result;
+		return *(int*)((byte*)p + 8) == *(int*)((byte*)_Right + 8);
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool ApiVectorIteratorsEqual(std.ApiVectorConstIterator* p, std.ApiVectorConstIterator* _Right)
 	{
 		CheckApiVectorIteratorsCompatible(p, _Right);
-		int num = ((*(int*)((byte*)p + 8) == *(int*)((byte*)_Right + 8)) ? 1 : 0);
-		bool result = num != 0;
-		return result;
+		return *(int*)((byte*)p + 8) == *(int*)((byte*)_Right + 8);
 	}
 	internal unsafe static std.StringIteratorBase* ConstructStringIteratorBase(std.StringIteratorBase* p)
 	{
@@ -345,9 +327,7 @@ partial class Module1
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool CharAllocatorsDiffer(std.CharAllocator* _Left, std.CharAllocator* _Right)
 	{
-		int num = (!CharAllocatorsEqual(_Left, _Right) ? 1 : 0);
-		bool result = num != 0;
-		return result;
+		return !CharAllocatorsEqual(_Left, _Right);
 	}
 	internal unsafe static std.ProxyAllocator* WrapCharAllocator(std.ProxyAllocator* p, std.CharAllocator* s)
 	{
@@ -627,16 +607,12 @@ partial class Module1
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool PacketIsBundle(osc.ReceivedPacket* p)
 	{
-		int num = ((PacketSize(p) > 0 && *PacketContents(p) == 35) ? 1 : 0);
-		bool result = num != 0;
-		return result;
+		return PacketSize(p) > 0 && *PacketContents(p) == 35;
 	}
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool BundleElementIsBundle(osc.ReceivedBundleElement* p)
 	{
-		int num = ((BundleElementSize(p) > 0 && *BundleElementContents(p) == 35) ? 1 : 0);
-		bool result = num != 0;
-		return result;
+		return BundleElementSize(p) > 0 && *BundleElementContents(p) == 35;
 	}
 	internal unsafe static int BundleElementSize(osc.ReceivedBundleElement* p)
 	{
@@ -743,8 +719,7 @@ partial class Module1
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool IsBound(UdpSocket.Implementation* p)
 	{
-		bool result = *(byte*)((byte*)p + 1) != 0;
-		return result;
+		return *(byte*)((byte*)p + 1) != 0;
 	}
 	internal unsafe static uint* SocketHandle(UdpSocket.Implementation* p)
 	{
@@ -786,8 +761,7 @@ partial class Module1
 	[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 	internal unsafe static bool IsBound(UdpSocket* p)
 	{
-		bool result = IsBound(*(UdpSocket.Implementation**)((byte*)p + 4));
-		return result;
+		return IsBound(*(UdpSocket.Implementation**)((byte*)p + 4));
 	}
 	internal unsafe static int ReceiveFrom(UdpSocket* p, IpEndpointName* remoteEndpoint, sbyte* data, int size)
 	{
