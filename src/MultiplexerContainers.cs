@@ -568,8 +568,7 @@ if (capacity < _Count)
 {
 capacity = _Count;
 }
-uint result = capacity;
-return result;
+return capacity;
 }
 internal static unsafe void DeallocateSocketListeners(std.SocketListenerAllocator* allocator, std.SocketListenerPair* _Ptr, uint count)
 {
@@ -610,8 +609,7 @@ if (capacity < _Count)
 {
 capacity = _Count;
 }
-uint result = capacity;
-return result;
+return capacity;
 }
 internal static unsafe void DeallocateTimerListeners(std.TimerListenerAllocator* allocator, AttachedTimerListener* _Ptr, uint count)
 {
@@ -701,8 +699,7 @@ if (capacity < _Count)
 {
 capacity = _Count;
 }
-uint result = capacity;
-return result;
+return capacity;
 }
 internal static unsafe void DeallocateTimerQueueEntries(std.TimerQueueAllocator* allocator, std.TimerQueueEntry* _Ptr, uint count)
 {

@@ -52,8 +52,7 @@ partial class Module1
 		{
 			result |= 0x10;
 		}
-		int num = result;
-		return num;
+		return result;
 	}
 	internal unsafe static uint ApiVectorCapacity(std.ApiVector* p)
 	{
@@ -78,8 +77,7 @@ partial class Module1
 		{
 			num = _Count;
 		}
-		uint num3 = num;
-		return num3;
+		return num;
 	}
 	internal unsafe static void ApiAllocatorDeallocate(std.ApiAllocator* p, RtAudio.Api* _Ptr, uint _Count)
 	{
@@ -180,9 +178,7 @@ partial class Module1
 	internal unsafe static uint UIntAllocatorMaxSize(std.UIntAllocator* p)
 	{
 		uint num = 1073741823u;
-		uint num2 = ((0 < num) ? num : 1u);
-		uint result = num2;
-		return result;
+		return 0 < num ? num : 1u;
 	}
 	internal unsafe static int* IntAllocatorAllocate(std.IntAllocator* p, uint _Count)
 	{
@@ -192,9 +188,7 @@ partial class Module1
 	internal unsafe static uint IntAllocatorMaxSize(std.IntAllocator* p)
 	{
 		uint num = 1073741823u;
-		uint num2 = ((0 < num) ? num : 1u);
-		uint result = num2;
-		return result;
+		return 0 < num ? num : 1u;
 	}
 	internal unsafe static RtAudio.Api* ApiAllocatorAllocate(std.ApiAllocator* p, uint _Count)
 	{
@@ -204,9 +198,7 @@ partial class Module1
 	internal unsafe static uint ApiAllocatorMaxSize(std.ApiAllocator* p)
 	{
 		uint num = 1073741823u;
-		uint num2 = ((0 < num) ? num : 1u);
-		uint result = num2;
-		return result;
+		return 0 < num ? num : 1u;
 	}
 	internal unsafe static std.StringIterator* StringIteratorAdvance(std.StringIterator* p, int _Off)
 	{
@@ -256,9 +248,7 @@ partial class Module1
 	internal unsafe static uint CharAllocatorMaxSize(std.CharAllocator* p)
 	{
 		uint num = uint.MaxValue;
-		uint num2 = ((0 < num) ? num : 1u);
-		uint result = num2;
-		return result;
+		return 0 < num ? num : 1u;
 	}
 	internal unsafe static char* WideCharAllocatorAllocate(std.WideCharAllocator* p, uint _Count)
 	{
@@ -268,9 +258,7 @@ partial class Module1
 	internal unsafe static uint WideCharAllocatorMaxSize(std.WideCharAllocator* p)
 	{
 		uint num = 2147483647u;
-		uint num2 = ((0 < num) ? num : 1u);
-		uint result = num2;
-		return result;
+		return 0 < num ? num : 1u;
 	}
 	internal unsafe static std.CharAllocator* ForwardCharAllocator(std.CharAllocator* _Arg)
 	{
