@@ -271,7 +271,7 @@ unsafe partial class Module1
         return default(std._Nonscalar_ptr_iterator_tag);
     }
 
-    internal static unsafe std._Scalar_ptr_iterator_tag PointerPointerCategory(void** p, void** s)
+    internal static unsafe std._Scalar_ptr_iterator_tag PointerElementCategory(void** p, void** s)
     {
         return default(std._Scalar_ptr_iterator_tag);
     }

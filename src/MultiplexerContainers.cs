@@ -912,12 +912,12 @@ return result;
 }
 internal static unsafe void DestroyPointerElements(void** _First, void** _Last, std.PointerAllocator* _Al)
 {
-std._Scalar_ptr_iterator_tag category = PointerPointerCategory(_First, _Last);
+std._Scalar_ptr_iterator_tag category = PointerElementCategory(_First, _Last);
 DestroyPointerElements(_First, _Last, _Al, category);
 }
 internal static unsafe void UninitializedFillPointers(void** _First, uint _Count, void** _Pval, std.PointerAllocator* _Al)
 {
-std._Scalar_ptr_iterator_tag category = PointerPointerCategory(_First, _First);
+std._Scalar_ptr_iterator_tag category = PointerElementCategory(_First, _First);
 UninitializedFillPointers(_First, _Count, _Pval, _Al, PointerValueType(_First), category);
 }
 internal static unsafe std.TimerQueueEntry* UninitializedMoveTimerQueueEntries(std.TimerQueue* vector, std.TimerQueueEntry* _First, std.TimerQueueEntry* _Last, std.TimerQueueEntry* _Ptr)

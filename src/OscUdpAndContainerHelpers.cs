@@ -756,11 +756,11 @@ partial class Module1
 		int result = ReceiveFrom(*(UdpSocket.Implementation**)((byte*)p + 4), remoteEndpoint, data, size);
 		return result;
 	}
-	internal unsafe static AttachedTimerListener* ConstructAttachedTimerListener(AttachedTimerListener* s, int id, int p, TimerListener* tl)
+	internal unsafe static AttachedTimerListener* ConstructAttachedTimerListener(AttachedTimerListener* attached, int initialDelayMilliseconds, int periodMilliseconds, TimerListener* listener)
 	{
-		*(int*)s = id;
-		*(int*)((byte*)s + 4) = p;
-		*(TimerListener**)((byte*)s + 8) = tl;
-		return s;
+		*(int*)attached = initialDelayMilliseconds;
+		*(int*)((byte*)attached + 4) = periodMilliseconds;
+		*(TimerListener**)((byte*)attached + 8) = listener;
+		return attached;
 	}
 }
