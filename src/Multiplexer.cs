@@ -393,7 +393,7 @@ unsafe partial class Module1
     /// </summary>
     internal static unsafe void ConstructMultiplexer(SocketReceiveMultiplexer* multiplexer)
     {
-        SocketReceiveMultiplexer.Implementation* p = (SocketReceiveMultiplexer.Implementation*)@new(52);
+        SocketReceiveMultiplexer.Implementation* p = (SocketReceiveMultiplexer.Implementation*)@new((uint)sizeof(SocketReceiveMultiplexer.Implementation));
         ConstructSocketListenerVector((std.SocketListenerVector*)p);
         ConstructTimerListenerVector((std.TimerListenerVector*)((nint)p + 20));
         *(int*)((nint)p + 40) = 0;
@@ -411,8 +411,7 @@ unsafe partial class Module1
 
     internal static unsafe void AttachSocketListener(SocketReceiveMultiplexer.Implementation* p, UdpSocket* socket, PacketListener* listener)
     {
-        byte* pairBytes = stackalloc byte[8];
-        std.SocketListenerPair* pair = (std.SocketListenerPair*)pairBytes;
+        std.SocketListenerPair* pair = stackalloc std.SocketListenerPair[1];
         ConstructSocketListenerPair(pair, &listener, &socket);
         PushBackSocketListener((std.SocketListenerVector*)p, pair);
     }
@@ -420,8 +419,7 @@ unsafe partial class Module1
     // Erase that pair: shift the tail down over it and destroy the last element.
     internal static unsafe void DetachSocketListener(SocketReceiveMultiplexer.Implementation* p, UdpSocket* socket, PacketListener* listener)
     {
-        byte* pairBytes = stackalloc byte[8];
-        std.SocketListenerPair* pair = (std.SocketListenerPair*)pairBytes;
+        std.SocketListenerPair* pair = stackalloc std.SocketListenerPair[1];
         ConstructSocketListenerPair(pair, &listener, &socket);
         std.SocketListenerPair* last = *(std.SocketListenerPair**)((nint)p + 8);
         std.SocketListenerPair* found = FindSocketListener(*(std.SocketListenerPair**)((nint)p + 4), last, pair);
@@ -441,8 +439,7 @@ unsafe partial class Module1
 
     internal static unsafe void AttachPeriodicTimerListener(SocketReceiveMultiplexer.Implementation* p, int initialDelayMilliseconds, int periodMilliseconds, TimerListener* listener)
     {
-        byte* attachedBytes = stackalloc byte[12];
-        AttachedTimerListener* attached = (AttachedTimerListener*)attachedBytes;
+        AttachedTimerListener* attached = stackalloc AttachedTimerListener[1];
         ConstructAttachedTimerListener(attached, initialDelayMilliseconds, periodMilliseconds, listener);
         PushBackTimerListener((std.TimerListenerVector*)((nint)p + 20), attached);
     }
@@ -499,14 +496,10 @@ unsafe partial class Module1
         *(int*)((nint)p + 40) = 0;
         std.SocketListenerVector* sockets = (std.SocketListenerVector*)p;
         std.TimerListenerVector* timers = (std.TimerListenerVector*)((nint)p + 20);
-        byte* queueBytes = stackalloc byte[20];
-        std.TimerQueue* queue = (std.TimerQueue*)queueBytes;
-        byte* handlesBytes = stackalloc byte[20];
-        std.PointerVector* handles = (std.PointerVector*)handlesBytes;
-        byte* entryBytes = stackalloc byte[24];
-        std.TimerQueueEntry* entry = (std.TimerQueueEntry*)entryBytes;
-        byte* remoteBytes = stackalloc byte[8];
-        IpEndpointName* remote = (IpEndpointName*)remoteBytes;
+        std.TimerQueue* queue = stackalloc std.TimerQueue[1];
+        std.PointerVector* handles = stackalloc std.PointerVector[1];
+        std.TimerQueueEntry* entry = stackalloc std.TimerQueueEntry[1];
+        IpEndpointName* remote = stackalloc IpEndpointName[1];
         const int bufferSize = 65536;
         uint count = SocketListenerCount(sockets);
         uint n = count + 1;

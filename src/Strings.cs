@@ -254,7 +254,7 @@ unsafe partial class Module1
     /// </summary>
     internal static unsafe void ConstructStringBuf(std.StringBuf* p, std.String* _Str, int _Mode)
     {
-        memset(p, 0, 72U);
+        memset(p, 0, (uint)sizeof(std.StringBuf));
         StringBufInit(p, StringCStr(_Str), StringSize(_Str), StringBufModeToState(p, _Mode));
     }
 

@@ -16,8 +16,8 @@ unsafe partial class Module1
     /// </summary>
     internal static unsafe void ConstructUdpSocket(UdpSocket* p)
     {
-        UdpSocket.Implementation* impl = (UdpSocket.Implementation*)@new(40);
-        memset(impl, 0, 40);
+        UdpSocket.Implementation* impl = (UdpSocket.Implementation*)@new((uint)sizeof(UdpSocket.Implementation));
+        memset(impl, 0, (uint)sizeof(UdpSocket.Implementation));
         *(uint*)((nint)impl + 4) = socket(2, 2, 0);
         if (*(int*)((nint)impl + 4) == -1)
         {
@@ -48,21 +48,21 @@ unsafe partial class Module1
     /// </summary>
     internal static unsafe void LocalEndpointFor(UdpSocket.Implementation* p, IpEndpointName* result, IpEndpointName* remoteEndpoint)
     {
-        byte* own = stackalloc byte[16];
-        byte* route = stackalloc byte[16];
+        sockaddr_in* own = stackalloc sockaddr_in[1];
+        sockaddr_in* route = stackalloc sockaddr_in[1];
         int size = 16;
         getsockname(*(uint*)((nint)p + 4), (sockaddr*)own, &size);
         if (*(int*)((nint)own + 4) == 0)
         {
             uint s = socket(2, 2, 0);
-            SockAddrFromEndpoint((sockaddr_in*)route, remoteEndpoint);
+            SockAddrFromEndpoint(route, remoteEndpoint);
             connect(s, (sockaddr*)route, 16);
             size = 16;
             getsockname(s, (sockaddr*)route, &size);
             close(s);
             *(int*)((nint)own + 4) = *(int*)((nint)route + 4);
         }
-        EndpointFromSockAddr(result, (sockaddr_in*)own);
+        EndpointFromSockAddr(result, own);
     }
 
     internal static unsafe void Connect(UdpSocket.Implementation* p, IpEndpointName* remoteEndpoint)
@@ -80,8 +80,8 @@ unsafe partial class Module1
 
     internal static unsafe void Bind(UdpSocket.Implementation* p, IpEndpointName* localEndpoint)
     {
-        byte* addr = stackalloc byte[16];
-        SockAddrFromEndpoint((sockaddr_in*)addr, localEndpoint);
+        sockaddr_in* addr = stackalloc sockaddr_in[1];
+        SockAddrFromEndpoint(addr, localEndpoint);
         if (bind(*(uint*)((nint)p + 4), (sockaddr*)addr, 16) < 0)
             throw new SEHException("unable to bind udp socket");
         *(byte*)((nint)p + 1) = 1;
@@ -92,12 +92,12 @@ unsafe partial class Module1
     /// </summary>
     internal static unsafe int ReceiveFrom(UdpSocket.Implementation* p, IpEndpointName* remoteEndpoint, sbyte* data, int size)
     {
-        byte* from = stackalloc byte[16];
+        sockaddr_in* from = stackalloc sockaddr_in[1];
         int fromSize = 16;
         int n = recvfrom(*(uint*)((nint)p + 4), data, size, 0, (sockaddr*)from, &fromSize);
         if (n < 0)
             return 0;
-        EndpointFromSockAddr(remoteEndpoint, (sockaddr_in*)from);
+        EndpointFromSockAddr(remoteEndpoint, from);
         return n;
     }
 }
