@@ -714,20 +714,20 @@ partial class Module1
 		uint* result = (uint*)((byte*)p + 4);
 		return result;
 	}
-	internal unsafe static void* DeleteImplementation(UdpSocket.Implementation* p, uint s)
+	internal unsafe static void* DeleteImplementation(UdpSocket.Implementation* p, uint flags)
 	{
 		DestroyUdpSocket(p);
-		if ((s & 1) != 0)
+		if ((flags & 1) != 0)
 		{
 			delete(p);
 		}
 		void* result = p;
 		return result;
 	}
-	internal unsafe static IpEndpointName* LocalEndpointFor(UdpSocket* p, IpEndpointName* s, IpEndpointName* remoteEndpoint)
+	internal unsafe static IpEndpointName* LocalEndpointFor(UdpSocket* p, IpEndpointName* endpoint, IpEndpointName* remoteEndpoint)
 	{
-		LocalEndpointFor(*(UdpSocket.Implementation**)((byte*)p + 4), s, remoteEndpoint);
-		IpEndpointName* result = s;
+		LocalEndpointFor(*(UdpSocket.Implementation**)((byte*)p + 4), endpoint, remoteEndpoint);
+		IpEndpointName* result = endpoint;
 		return result;
 	}
 	internal unsafe static void Connect(UdpSocket* p, IpEndpointName* remoteEndpoint)
